@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class BestiaryScript : MonoBehaviour
+{
+	public virtual void Update()
+	{
+	}
+	
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+[System.Serializable]
+public class StaticInfo : ObjectInfo
+{
+	public	bool				bHideWhenBlocking = true;
+	private bool				gBlockingSight = false;
+	public string				objectName = "Unknown";
+	public int					portraitIndex;
+	public bool					bAddBlocker = true;
+		
+	public override void OnDrawGizmos()
+	{
+		if( !renderer )
+		{
+			Color gizmoColor = Color.white;
+			gizmoColor.a = 0.5f;
+			Gizmos.color = gizmoColor;
+			
+			Gizmos.DrawWireCube( transform.position, new Vector3( 4, 0.1f, 4 ) );
+		}
+	}
+	
+	public override void  OnUnblockingCamera (){
+		if( gBlockingSight )
+		{
+			gBlockingSight = false;
+			SetTransparency();
+		}
+	}
+	
+	public override bool  OnBlockingCamera (){
+		if( !gBlockingSight && bHideWhenBlocking )
+		{
+			gBlockingSight = true;
+			SetTransparency();
+			return true;
+		}
+		
+		return false;
+	}
+	
+	public override void SetTransparency()
+	{
+		if( renderer && gInitiallyVisible )
+			renderer.enabled = !gBlockingSight;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class StaticLightDisabler : MonoBehaviour
+{
+	public bool			gLightsOn = true;
+}
