@@ -57,7 +57,7 @@ public class ACDungeon : Dungeon
 	}
 
 	
-	public override void LoadGhostsnStuff (SaveMessage saveMessage)
+	public virtual void LoadGhostsnStuff (SaveMessage saveMessage)
 	{
 		Debug.Log("LoadGhostsnSutff()");
 		if (gAegonGhost && gAegonPlayer && saveMessage != null) 
@@ -105,12 +105,12 @@ public class ACDungeon : Dungeon
 		}
 	}
 
-	public override void FireFinalizeSplit ()
+	public virtual void FireFinalizeSplit ()
 	{
 		StartCoroutine(FinalizeSplit());
 	}
 
-    public override IEnumerator FinalizeSplit ()
+    public virtual IEnumerator FinalizeSplit ()
 	{
 
 		gDM.SetBlockInput(false);
@@ -129,12 +129,12 @@ public class ACDungeon : Dungeon
 		gAegonGhost.animation.PlayQueued("Idle01");
 	}
 
-	public override void FireFinalizeMerge ()
+	public virtual void FireFinalizeMerge ()
 	{
 		StartCoroutine(FinalizeMerge());
 	}
 
-    public override IEnumerator FinalizeMerge ()
+    public virtual IEnumerator FinalizeMerge ()
 	{
 		Vector3 rotToUse = gAegonPlayer.transform.eulerAngles;
 		Vector3 posToUse = gAegonPlayer.transform.position;
@@ -175,11 +175,11 @@ public class ACDungeon : Dungeon
 		StartCoroutine(gDM.setEntity(gAegonMerged.transform, true));
 	}
 
-	public override void FireStartReanimate ()
+	public virtual void FireStartReanimate ()
 	{
 		StartCoroutine(StartReanimate());
 	}
-    public override IEnumerator StartReanimate ()
+    public virtual IEnumerator StartReanimate ()
 	{
 		int iLocX;
 		int iLocZ = 3;
@@ -246,7 +246,7 @@ public class ACDungeon : Dungeon
 		
 	}
 
-	public override IEnumerator SpawnGhost (Transform deadEntity)
+	public virtual IEnumerator SpawnGhost (Transform deadEntity)
 	{
 		Vector3 locToSpawn = new Vector3(deadEntity.position.x, 0, deadEntity.position.z);
 		yield return new WaitForSeconds(0.01f);
@@ -273,7 +273,7 @@ public class ACDungeon : Dungeon
 				entityInfo = transResult[i].GetComponent(typeof(EntityInfo)) as EntityInfo;
 				iDeathDamage = entityInfo.getHealthMax();
 				entityInfo.AddOverheadParticle(iDeathDamage.ToString(), Color.red, true);
-				gDM.myGUI.AddHitMessage(eName, entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 55), 
+				gDM.myGUI.AddHitMessage(eName, entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, 55), 
 						                Color.red, new Vector2(iDeathDamage, 0), false);
 				entityInfo.TakeDamage(iDeathDamage, true);	
 			}

@@ -36,7 +36,7 @@ public class ACDungeonMaster : DungeonMaster
                     flag = true;
                     gEscort = null;
                 }
-                this.myGUI.AddMessage(info.stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 15), Color.red);
+                this.myGUI.AddMessage(info.stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 15), Color.red);
                 bool flag2 = true;
                 for (i = 0; i < gPlayerList.length; i += 1)
                 {
@@ -45,16 +45,16 @@ public class ACDungeonMaster : DungeonMaster
                         flag2 = false;
                 }
                 if (flag2)
-                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 85), true);
+                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 85), true);
                 else if (this.bResetOnDeath)
                 {
                     this.bGameOver = true;
-                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 86), true);
+                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 86), true);
                 }
                 else if (flag)
                 {
                     this.bGameOver = true;
-                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 87), true);
+                    this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 87), true);
                 }
             }
         }
@@ -213,7 +213,7 @@ public class ACDungeonMaster : DungeonMaster
         if (this.bPlayerTurn && info.IsStunned())
         {
             this.PlayErrorSound();
-            this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x58));
+            this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x58));
             this.ClearSelection();
         }
         else
@@ -221,7 +221,7 @@ public class ACDungeonMaster : DungeonMaster
             if ((info2 || info3) && info.HasAttacked())
             {
                 this.PlayErrorSound();
-                this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x59));
+                this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x59));
                 this.ClearSelection();
             }
             else
@@ -229,7 +229,7 @@ public class ACDungeonMaster : DungeonMaster
                 if (((info2 && info2.IsEnemy) && info.getCurrentAttack().healing) && (!info4 || !flag))
                 {
                     this.PlayErrorSound();
-                    this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 90));
+                    this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 91));
                     this.ClearSelection();
                 }
                 else
@@ -237,7 +237,7 @@ public class ACDungeonMaster : DungeonMaster
                     if (this.bPlayerTurn && (this.bPathBlocked || this.bPathOutOfRange))
                     {
                         this.PlayErrorSound();
-                        this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x5b));
+                        this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x5b));
                         this.ClearSelection();
                     }
                     else

@@ -38,7 +38,7 @@ public class AcidTrigger : TriggerInfo
 			}
 			if (num != this.gObjectiveList.Length)
 			{
-				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TRIGGERSPRINGS, 75), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 75), " ("), num), "/"), this.gObjectiveList.Length), ")"));
 			}
 			else
 			{
@@ -47,11 +47,11 @@ public class AcidTrigger : TriggerInfo
 					acidTrigger = (AcidTrigger)this.gLinkedTriggers[0].GetComponent(typeof(AcidTrigger));
 					if (acidTrigger.bTriggered)
 					{
-						this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TRIGGERSPRINGS, 76), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+						this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 76), " ("), num), "/"), this.gObjectiveList.Length), ")"));
 						return;
 					}
 				}
-				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TRIGGERSPRINGS, 77), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 77), " ("), num), "/"), this.gObjectiveList.Length), ")"));
 				DKEntityInfo dKEntityInfo = null;
 				int i2 = 0;
 				while (i2 < this.gLinkedTriggers.Length)
@@ -72,7 +72,7 @@ public class AcidTrigger : TriggerInfo
 		}
 	}
 
-	public override DKEntityInfo SprayAcid()
+	public virtual DKEntityInfo SprayAcid()
 	{
 		if (this.bTriggered)
 		{
@@ -103,7 +103,7 @@ public class AcidTrigger : TriggerInfo
 			}
 			Vector2 vector = entityInfo.ModifyDamage(num2, num, false, true);
 			entityInfo.AddOverheadParticle(vector.x.ToString(), Color.red, true);
-			this.gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TRIGGERSPRINGS, 78), entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TRIGGERSPRINGS, 79), Color.red, vector, false);
+			this.gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 78), entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 79), Color.red, vector, false);
 			entityInfo.TakeDamage((int)vector.x, false);
 		}
 		return dKEntityInfo;

@@ -159,7 +159,7 @@ public class ArenaMaster : DungeonMaster
 
 
 
-    public override void SpawnWaveEnemies()
+    public virtual void SpawnWaveEnemies()
     {
         bool openedFloor = false;
         int i;
@@ -198,7 +198,7 @@ public class ArenaMaster : DungeonMaster
         spawnMaster.SpawnEnemies(this.gCurrentWave - 1, thisSpawners);
     }
 
-    public override void SetPlayerLevel()
+    public virtual void SetPlayerLevel()
     {
         PlayerInfo thisPlayerInfo = null;
         Transform thisPlayer = null;
@@ -218,12 +218,12 @@ public class ArenaMaster : DungeonMaster
         }
     }
 
-    public override void BeginIntro()
+    public virtual void BeginIntro()
     {
         StartCoroutine(gArenaIntro.BeginIntro());
     }
 
-    public override int GetWave()
+    public virtual int GetWave()
     {
         return gCurrentWave;
     }
@@ -863,7 +863,7 @@ public class ArenaMaster : DungeonMaster
         }
     }
 
-    public override void SaveGame(bool forceSave)
+    public virtual void SaveGame(bool forceSave)
     {
         if (forceSave || this.CanSave())
         {
@@ -871,7 +871,7 @@ public class ArenaMaster : DungeonMaster
             PlayerPrefs.Save();
         }
     }
-    public override void AutoSaveGame()
+    public virtual void AutoSaveGame()
     {
         PlayerPrefs.SetString("arenaSaveDate", System.DateTime.Now.ToString());
         PlayerPrefs.Save();

@@ -150,7 +150,7 @@ public class BQEntityInfo : EntityInfo
 		}
 	}
 
-	public override void OnDeath()
+	public virtual void OnDeath()
 	{
 		Component[] components = VortexEmitter.GetComponentsInChildren(typeof(ParticleEmitter), true);
 		ParticleEmitter particleEmitter = null;
@@ -162,12 +162,12 @@ public class BQEntityInfo : EntityInfo
 		gDM.SetBlockInput(true);
 	}
 	
-	public override void FireOnRespawn()
+	public virtual void FireOnRespawn()
 	{
 		StartCoroutine(OnRespawn());
 	}
 	
-	public override IEnumerator OnRespawn()
+	public virtual IEnumerator OnRespawn()
 	{
 		yield return new WaitForSeconds(2f);
 		if (!isntWorkingFlag)
@@ -187,7 +187,7 @@ public class BQEntityInfo : EntityInfo
 		gDM.CreateMoveTileCache();
 	}
 
-	public override bool AllStreamsOff()
+	public virtual bool AllStreamsOff()
 	{
 		return (!gSpoutList[0].gameObject.active && !gSpoutList[1].gameObject.active && !gSpoutList[2].gameObject.active);
 	}

@@ -35,7 +35,7 @@ public class CageTrigger : TriggerInfo
                     num2 += 1;
             }
             if (num2 != this.gObjectiveList.Length)
-                this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x4b) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
+                this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x4b) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
             else
             {
                 if (this.gLinkedTriggers.Length > 0)
@@ -43,21 +43,21 @@ public class CageTrigger : TriggerInfo
                     component = (CageTrigger)this.gLinkedTriggers[0].GetComponent(typeof(CageTrigger));
                     if (component.bTriggered)
                     {
-                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x4c) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
+                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x4c) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
                         return;
                     }
                 }
                 if (this.gLightningCage.gCagePhase == 3)
                 {
                     this.gLightningCage.ExplodeReanimator();
-                    this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 80) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
+                    this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 80) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
                 }
                 else
                 {
                     if ((this.gLightningCage.gCagePhase < 3) && this.gLightningCage.Activate())
-                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 0x51) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
+                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0x51) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
                     else
-                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE_QUEUE, 82) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
+                        this.gDM.myGUI.AddMessage(((((DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 82) + " (") + num2) + "/") + this.gObjectiveList.Length) + ")");
                 }
             }
         }

@@ -43,7 +43,7 @@ public class ChestInfo : DynamicInfo
 	    audio.Play();
 	}
 
-	public virtual void setPosition( Vector2 gridPos)
+	public override void setPosition( Vector2 gridPos)
 	{
 	    Transform tileTrans = null;
 	    TileInfo dInfo = null;

@@ -86,8 +86,8 @@ public class CombatOnOffScript : MonoBehaviour
 		    	convoTextUGui.gameObject.SetActive(true);
 		    if(!subTextUGui.gameObject.activeSelf)
 		    	subTextUGui.gameObject.SetActive(true);
-		    convoTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, 105);
-		    subTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, 106);
+		    convoTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 105);
+		    subTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 106);
 		    uGuiAnimator.SetInteger("State", 1);
 		}
 	}
@@ -109,8 +109,8 @@ public class CombatOnOffScript : MonoBehaviour
 		    audio.PlayOneShot(gDM.gameSoundEffects.combatEnded);
 		    
 		    Debug.Log("CombatOnOff EndCombat State 1 - uGui");
-		    convoTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, 107);
-		    subTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, 108);
+		    convoTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 107);
+		    subTextUGui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 108);
 		    uGuiAnimator.SetInteger("State", 1);
 	}
 
@@ -119,8 +119,8 @@ public class CombatOnOffScript : MonoBehaviour
 		levelIntro = true;
 		
 		if(gDM.chapterIntroMainID > -1) {
-		    ChapterIntro( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, gDM.chapterIntroMainID), 
-			          	  DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI_MISC, gDM.chapterIntroSubTextID));		
+		    ChapterIntro( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, gDM.chapterIntroMainID), 
+			          	  DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, gDM.chapterIntroSubTextID));		
 		} else {
 
 		    ChapterIntro( string.Empty, string.Empty);

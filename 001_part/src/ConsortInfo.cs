@@ -21,7 +21,7 @@ public class ConsortInfo : EntityInfo
 		{
 			//keep at least one HP for consort!
 			curHealth = 1;
-			gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 83) );
+			gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 83) );
 		}
 		UpdateHealthBar();		
 		if (damage > 0) 

@@ -18,7 +18,7 @@ public class DKEnemyBehavior : EnemyBehavior
 		base.Awake();
 	}
 
-	public override void GetTriggerList()
+	public virtual void GetTriggerList()
 	{
 		GameObject gameObject = GameObject.Find("Dungeon/Triggers");
 		this.gTriggerList = new AcidTrigger[9];
@@ -40,7 +40,7 @@ public class DKEnemyBehavior : EnemyBehavior
 		}
 	}
 
-	public override void ResetTriggers()
+	public virtual void ResetTriggers()
 	{
 		int i = 0;
 		int length = this.gTriggerList.Length;
@@ -85,7 +85,7 @@ public class DKEnemyBehavior : EnemyBehavior
 		}
 	}
 
-	public override int GetMassacreTargets()
+	public virtual int GetMassacreTargets()
 	{
 		DungeonMaster dM = this.gEntityInfo.getDM();
 		int num = 0;

@@ -211,7 +211,7 @@ public class DKEntityInfo : EntityInfo {
 		base.AddStatusEffect(effect, sourceScript);
 	}
 	
-	public override void ShatterArmor() {
+	public virtual void ShatterArmor() {
 		stats.defense = 24;
 		stats.strength = stats.strength + 18;
 		stats.movement = 5;
@@ -239,7 +239,7 @@ public class DKEntityInfo : EntityInfo {
 		} 
 	}
 	
-	public override void RefreshShield() {
+	public virtual void RefreshShield() {
 		StatusEffect existingStatus = null;
 		int statusID;
 		
@@ -258,7 +258,7 @@ public class DKEntityInfo : EntityInfo {
 
 	}
 	
-	public override void ApplyAcid() {
+	public virtual void ApplyAcid() {
 		Debug.Log("ApplyAcid()");
 		tookAcidDamage = true;
 		if (gAcidCount >= 3) {
@@ -275,10 +275,10 @@ public class DKEntityInfo : EntityInfo {
 		{
 			Debug.Log("ApplyAcid() - Shattered");
 			ShatterArmor();
-			gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 93));
+			gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 93));
 			gDM.myGUI.BeginEvent(armorRemovedEvent);
 		}
-		else gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 94));
+		else gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 94));
 		RefreshShield();
 	}
 	

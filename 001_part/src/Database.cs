@@ -37,6 +37,40 @@ public enum EnemyStates {Initial, Inactive, Patrol, Pursue}
 public enum EnemyTarget {Closest, Weakest, RandomInRange}
 
 [System.Serializable]
+public enum AttackShapes {Single, Self, AoE, Blast, Cleave, Charge}
+
+// Held in PlayerPrefs "gLoadType"; ESMasterObject writes 0, 2 and 4 there as raw ints.
+[System.Serializable]
+public enum DungeonLoadType {Initial = 0, Reload = 1, Transition = 3, LoadGame = 2, LoadAutoSave = 4}
+
+[System.Serializable]
+public enum DeviceTypes {PC, Web, Mac, iOS, Android, BlackBerry}
+[System.Serializable]
+public enum ControllerTypes {Sony, OUYA, NVIDIA, XBOX}
+[System.Serializable]
+public enum DIRECTIONS {LEFT, RIGHT, UP, DOWN}
+
+[System.Serializable]
+public enum ACTOR_ACTIONS {LOCATION, WALK_TO, TURN_ACTORS_ON, TURN_ACTORS_OFF, PLAY_ANIMATION}
+[System.Serializable]
+public enum CAMERA_ACTIONS {LOCATION, PLAY_ANIMATION, CAMERA_FADE_IN, CAMERA_FADE_OUT, DISABLE_CUTSCENECAMERA, ENABLE_CUTSCENECAMERA, SET_CAMERATARGET, SHAKE_CAM}
+// Index into a notification's platformText / uniqueID (0 touch, 1 PC, 2 console, 3 OUYA, as the tutorial's uniqueID).
+[System.Serializable]
+public enum PLATFORM_TEXT {TOUCH, PC, CONSOLE, OUYA, XBOX}
+
+// Lines of DMLocalization's MESSAGE table
+public enum MESSAGES {DESTRUCTABLE_DESTROYED = 73, DESTRUCTABLE_DAMAGED = 74}
+
+// Node groups of the path grid
+public class TILE
+{
+	public class LAYERS
+	{
+		public const int ENTITY = (int)PathID.Entity;
+	}
+}
+
+[System.Serializable]
 public enum EZGuiTypes{Low, Normal, High}
 
 [System.Serializable]

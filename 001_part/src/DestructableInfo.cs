@@ -35,7 +35,7 @@ public class DestructableInfo : DynamicInfo
 		
 		if(durability <= 0)
 		{
-			gDM.myGUI.AddMessage( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGES, (int)MESSAGES.DESTRUCTABLE_DESTROYED));
+			gDM.myGUI.AddMessage( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, (int)MESSAGES.DESTRUCTABLE_DESTROYED));
 			// check for animation by destroying
 			if(animation)
 			{
@@ -50,7 +50,7 @@ public class DestructableInfo : DynamicInfo
 		}
 		else
 		{
-			gDM.myGUI.AddMessage( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGES, (int)MESSAGES.DESTRUCTABLE_DAMAGED));
+			gDM.myGUI.AddMessage( DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, (int)MESSAGES.DESTRUCTABLE_DAMAGED));
 			Hashtable ht = new Hashtable();
 			ht.Add("x", 1.0f);
 			ht.Add("y", 1.0f);

@@ -188,7 +188,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 		
 		entityStats stats = entityInfo.stats;  //for shorthand
 		
-		if( gDM.bFreeMove && gDM.allowGroupMove ) guNameLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GENERAL, 139);
+		if( gDM.bFreeMove && gDM.allowGroupMove ) guNameLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 139);
 		else if( guNameLabel && guNameLabel.text != stats.entityName ) guNameLabel.text = stats.entityName;
 		
 		playerHealthString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gHPFormat, entityInfo.getHealth()), "/"), entityInfo.getHealthMax());
@@ -214,15 +214,15 @@ public partial class DungeonGUI : MonoBehaviour  {
 		if( entityInfo.getCurrentAttack() != null ) {
 			attackStats curAbility = entityInfo.getCurrentAttack();
 			if( entityInfo.IsEnemy ) { //defense
-				if( curAbility.attackNameID == 56 ) guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENUS, 56);
-				else if( guAbilityName && guAbilityName.text != DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ATTACKS, curAbility.attackNameID) ) guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ATTACKS, curAbility.attackNameID);
+				if( curAbility.attackNameID == 56 ) guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, 56);
+				else if( guAbilityName && guAbilityName.text != DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, curAbility.attackNameID) ) guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, curAbility.attackNameID);
 			} else {
 				if( curAbility.attackNameID == 56 ) {//defense
-					guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENUS, 56);
+					guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, 56);
 					guAbilityType.text = "Defense\n+2";
-				} else if( guAbilityName && guAbilityName.text != DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENUS, curAbility.attackNameID) ) {
-					guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENUS, curAbility.attackNameID);
-					guAbilityType.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENUS, curAbility.attackTypeDescriptionID);
+				} else if( guAbilityName && guAbilityName.text != DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, curAbility.attackNameID) ) {
+					guAbilityName.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, curAbility.attackNameID);
+					guAbilityType.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, curAbility.attackTypeDescriptionID);
 					
 					guAbilityType.text = RuntimeServices.op_Addition(guAbilityType.text, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", curAbility.damageMin), "-"), curAbility.damageMax), " Damage"));
 				}

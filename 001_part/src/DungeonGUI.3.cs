@@ -73,13 +73,13 @@ public partial class DungeonGUI : MonoBehaviour
             guAttackStatsBg.color = Color.grey;
 
             if (targetEntityInfo.IsEnemy && srcEntityInfo.getCurrentAttack().healing)
-                guAttackStatsLabel.text = srcEntityInfo.getCurrentAttack().attackName + "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 57);
+                guAttackStatsLabel.text = srcEntityInfo.getCurrentAttack().attackName + "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 57);
             else if (srcEntityInfo.IsStunned())
-                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 58);
+                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 58);
             else if (srcEntityInfo.HasAttacked())
-                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 59);
+                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 59);
             else
-                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 60);
+                guAttackStatsLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 60);
             return;
         }
 
@@ -93,12 +93,12 @@ public partial class DungeonGUI : MonoBehaviour
 
         // The label was reset to empty above, so the hit chance is always the first line and the
         // damage range the second.
-        guAttackStatsLabel.text += string.Empty + attack.attackAccuracy + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 61);
-        guAttackStatsLabel.text += "\n" + damageMin + "-" + damageMax + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 62);
+        guAttackStatsLabel.text += string.Empty + attack.attackAccuracy + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 61);
+        guAttackStatsLabel.text += "\n" + damageMin + "-" + damageMax + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 62);
 
         // An attack whose attackNameID equals 7 gets text 63 appended directly to the damage line.
         if (srcEntityInfo.getCurrentAttack().attackNameID == 7)
-            guAttackStatsLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 63);
+            guAttackStatsLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 63);
 
         Debug.Log("attack.statusEffect.statusType: " + attack.statusEffect.statusType);
 
@@ -108,23 +108,23 @@ public partial class DungeonGUI : MonoBehaviour
         switch (attack.statusEffect.statusType)
         {
             case statusEffects.FIRE:
-                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 41);
+                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 41);
                 break;
 
             case statusEffects.ICE:
-                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 42);
+                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 42);
                 break;
 
             case statusEffects.POISON:
-                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 40);
+                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 40);
                 break;
 
             case statusEffects.STUN:
-                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 43);
+                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 43);
                 break;
 
             case statusEffects.KNOCKBACK:
-                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 64);
+                guAttackStatsLabel.text += "\n" + attack.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 64);
                 break;
 
             case statusEffects.SHIELD:
@@ -133,7 +133,7 @@ public partial class DungeonGUI : MonoBehaviour
                 break;
 
             case statusEffects.DEFEND:
-                guAttackStatsLabel.text += "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 65);
+                guAttackStatsLabel.text += "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 65);
                 break;
         }
 
@@ -154,26 +154,26 @@ public partial class DungeonGUI : MonoBehaviour
             {
 
                 case statusEffects.GOLDSTEAL:
-                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 66);
+                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 66);
                     break;
 
                 case statusEffects.LIFESTEAL:
-                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 67);
+                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 67);
                     break;
 
 
                 case statusEffects.RESTOREATTACK:
-                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 68);
+                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 68);
                     break;
 
                 // Boost lines also show the weapon's minDamage as a plus amount. Example:
                 // hitChance 25 and minDamage 2 give "25% +2" followed by text 69.
                 case statusEffects.MOVEBOOST:
-                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% +" + equippedWeapon.statusEffect.minDamage + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 69);
+                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% +" + equippedWeapon.statusEffect.minDamage + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 69);
                     break;
 
                 case statusEffects.ATTACKBOOST:
-                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% +" + equippedWeapon.statusEffect.minDamage + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 70);
+                    guAttackStatsLabel.text += "\n" + equippedWeapon.statusEffect.hitChance + "% +" + equippedWeapon.statusEffect.minDamage + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 70);
                     break;
             }
         }
@@ -236,7 +236,7 @@ public partial class DungeonGUI : MonoBehaviour
     {
         // Healing picks text 34 and green. Otherwise text 35 and red are used. The same colour
         // choice is applied to the amount in slot 5.
-        string cActionString = isHealing ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 34) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 35);
+        string cActionString = isHealing ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 34) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 35);
 
         Message message = new Message(damage.y <= 0 ? 7 : 10);
 
@@ -244,18 +244,18 @@ public partial class DungeonGUI : MonoBehaviour
         message.component[1] = new MessageComponent(isHealing ? Color.green : Color.red, cActionString);
         // When the target is the source, text 0 replaces the target name. Text 1 follows in both
         // cases.
-        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 1));
+        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 1));
         message.component[3] = new MessageComponent(abilityColor, abilityName);
-        message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2));
+        message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2));
         message.component[5] = new MessageComponent(isHealing ? Color.green : Color.red, damage.x.ToString());
-        message.component[6] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 11));
+        message.component[6] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 11));
 
         if (damage.y > 0)
         {
             message.component[7] = new MessageComponent(Color.white, " (");
             // The secondary amount uses the same purple-red colour as shield messages.
             message.component[8] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), damage.y.ToString());
-            message.component[9] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 7) + ")");
+            message.component[9] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 7) + ")");
         }
 
         AddMessage(message);
@@ -269,7 +269,7 @@ public partial class DungeonGUI : MonoBehaviour
     {
         Message message = new Message(3);
 
-        message.component[0] = new MessageComponent(Color.white,sourceName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME,17) + targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 1));
+        message.component[0] = new MessageComponent(Color.white,sourceName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE,17) + targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 1));
         message.component[1] = new MessageComponent(abilityColor, abilityName);
         message.component[2] = new MessageComponent(Color.white, "!");
 
@@ -285,12 +285,12 @@ public partial class DungeonGUI : MonoBehaviour
         Message message = new Message(5);
 
         message.component[0] = new MessageComponent(Color.white, sourceName);
-        message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 18));
-        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 4));
+        message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 18));
+        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 4));
         message.component[3] = new MessageComponent(Color.green, numEffects.ToString());
         // Counts of zero or one use text 10 and larger counts use text 9, so the closing words can
         // follow the count.
-        message.component[4] = new MessageComponent(Color.white, numEffects <= 1 ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 10) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 9));
+        message.component[4] = new MessageComponent(Color.white, numEffects <= 1 ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 10) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 9));
 
         AddMessage(message);
     }
@@ -304,10 +304,10 @@ public partial class DungeonGUI : MonoBehaviour
         Message message = new Message(5);
 
         message.component[0] = new MessageComponent(Color.white, sourceName);
-        message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 19));
-        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2));
+        message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 19));
+        message.component[2] = new MessageComponent(Color.white, (targetName == sourceName ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 0) : targetName) + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2));
         message.component[3] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), shieldAmount.ToString());
-        message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 11));
+        message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 11));
 
         AddMessage(message);
     }
@@ -327,8 +327,8 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 6));
-                message.component[1] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 20));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 6));
+                message.component[1] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 20));
                 message.component[2] = new MessageComponent(Color.white, "!");
 
                 break;
@@ -336,8 +336,8 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 6));
-                message.component[1] = new MessageComponent(Color.blue, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 21));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 6));
+                message.component[1] = new MessageComponent(Color.blue, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 21));
                 message.component[2] = new MessageComponent(Color.white, "!");
 
                 break;
@@ -345,8 +345,8 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 6));
-                message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 22));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 6));
+                message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 22));
                 message.component[2] = new MessageComponent(Color.white, "!");
 
                 break;
@@ -355,8 +355,8 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 6));
-                message.component[1] = new MessageComponent(new Color(255 / 255f, 184 / 255f, 101 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 23));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 6));
+                message.component[1] = new MessageComponent(new Color(255 / 255f, 184 / 255f, 101 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 23));
                 message.component[2] = new MessageComponent(Color.white, "!");
 
                 break;
@@ -365,7 +365,7 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(1);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 13));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 13));
 
                 break;
         }
@@ -392,16 +392,16 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(damage.y <= 0 ? 5 : 8);
 
                 message.component[0] = new MessageComponent(Color.white, targetName);
-                message.component[1] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 24));
-                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2));
+                message.component[1] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 24));
+                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2));
                 message.component[3] = new MessageComponent(Color.red, damage.x.ToString());
-                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 11));
+                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 11));
 
                 if (damage.y > 0)
                 {
                     message.component[5] = new MessageComponent(Color.white, " (");
                     message.component[6] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), damage.y.ToString());
-                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 7) + ")");
+                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 7) + ")");
                 }
 
                 break;
@@ -410,16 +410,16 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(damage.y <= 0 ? 5 : 8);
 
                 message.component[0] = new MessageComponent(Color.white, targetName);
-                message.component[1] = new MessageComponent(Color.blue, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 25));
-                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2));
+                message.component[1] = new MessageComponent(Color.blue, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 25));
+                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2));
                 message.component[3] = new MessageComponent(Color.red, damage.x.ToString());
-                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 11));
+                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 11));
 
                 if (damage.y > 0)
                 {
                     message.component[5] = new MessageComponent(Color.white, " (");
                     message.component[6] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), damage.y.ToString());
-                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 7) + ")");
+                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 7) + ")");
                 }
 
                 break;
@@ -430,17 +430,17 @@ public partial class DungeonGUI : MonoBehaviour
 
                 // Poison and stun attach text 5 to the target name, where fire and ice keep the
                 // name as its own component.
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 5));
-                message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 26));
-                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 5));
+                message.component[1] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 26));
+                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2));
                 message.component[3] = new MessageComponent(Color.red, damage.x.ToString());
-                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 11));
+                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 11));
 
                 if (damage.y > 0)
                 {
                     message.component[5] = new MessageComponent(Color.white, " (");
                     message.component[6] = new MessageComponent(new Color(195 / 255f, 0f, 168 / 255f), damage.y.ToString());
-                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 7) + ")");
+                    message.component[7] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 7) + ")");
                 }
 
                 break;
@@ -451,9 +451,9 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 5));
-                message.component[1] = new MessageComponent(new Color(255 / 255f, 184 / 255f, 101 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 23));
-                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 12));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 5));
+                message.component[1] = new MessageComponent(new Color(255 / 255f, 184 / 255f, 101 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 23));
+                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 12));
 
                 break;
 
@@ -461,10 +461,10 @@ public partial class DungeonGUI : MonoBehaviour
 
                 message = new Message(3);
 
-                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 8));
+                message.component[0] = new MessageComponent(Color.white, targetName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 8));
                 // damage.x is concatenated directly after the amount, so the number is printed as
                 // the float's default string.
-                message.component[1] = new MessageComponent(new Color(224 / 255f, 169 / 255f, 34 / 255f), damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 27));
+                message.component[1] = new MessageComponent(new Color(224 / 255f, 169 / 255f, 34 / 255f), damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 27));
                 message.component[2] = new MessageComponent(Color.white, "!");
 
                 break;
@@ -476,10 +476,10 @@ public partial class DungeonGUI : MonoBehaviour
                 message.component[0] = new MessageComponent(Color.white, targetName);
                 // Lifesteal reports damage.x in red between text 3 and text 29, and takes no
                 // secondary amount.
-                message.component[1] = new MessageComponent(new Color(34 / 255f, 169 / 255f, 34 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 28));
-                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 3));
+                message.component[1] = new MessageComponent(new Color(34 / 255f, 169 / 255f, 34 / 255f), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 28));
+                message.component[2] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 3));
                 message.component[3] = new MessageComponent(Color.red, damage.x.ToString());
-                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 29));
+                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 29));
 
                 break;
 
@@ -490,10 +490,10 @@ public partial class DungeonGUI : MonoBehaviour
                 // Restore and the two boosts open with a fixed literal name rather than a
                 // parameter, and add "'s" to targetName.
                 message.component[0] = new MessageComponent(Color.white, "Roy");
-                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 30));
+                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 30));
                 message.component[2] = new MessageComponent(Color.white, targetName + "'s");
                 message.component[3] = new MessageComponent(Color.red, damage.x.ToString());
-                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 16));
+                message.component[4] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 16));
 
                 break;
 
@@ -502,12 +502,12 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(5);
 
                 message.component[0] = new MessageComponent(Color.white, "Roy");
-                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 24));
+                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 24));
                 message.component[2] = new MessageComponent(Color.white, targetName + "'s");
-                message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 32));
+                message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 32));
                 // Both damage values share this component. Example: (2, 3) gives "+2", text 2, "3"
                 // and then text 14, all in green.
-                message.component[4] = new MessageComponent(Color.green, "+" + damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2) + damage.y + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 14));
+                message.component[4] = new MessageComponent(Color.green, "+" + damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2) + damage.y + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 14));
 
                 break;
 
@@ -516,10 +516,10 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(5);
 
                 message.component[0] = new MessageComponent(Color.white, "Roy");
-                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 24));
+                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 24));
                 message.component[2] = new MessageComponent(Color.white, targetName + "'s");
-                message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 33));
-                message.component[4] = new MessageComponent(Color.green, "+" + damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 2) + damage.y + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 14));
+                message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 33));
+                message.component[4] = new MessageComponent(Color.green, "+" + damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2) + damage.y + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 14));
 
                 break;
         }
@@ -536,9 +536,9 @@ public partial class DungeonGUI : MonoBehaviour
     {
         Message message = new Message(4);
 
-        message.component[0] = new MessageComponent(Color.red, victimName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 15));
+        message.component[0] = new MessageComponent(Color.red, victimName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 15));
         message.component[1] = new MessageComponent(Color.white, " (");
-        message.component[2] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), "+" + xp + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 36));
+        message.component[2] = new MessageComponent(new Color(255 / 255f, 177 / 255f, 0f), "+" + xp + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 36));
         message.component[3] = new MessageComponent(Color.white, ")");
 
         AddMessage(message);

@@ -328,7 +328,7 @@ public partial class DungeonGUI : MonoBehaviour
 			if (CharInfo.gCurrentLevel + 1 <= CharInfo.LevelTable.Length)
 				newStats = "XP: " + CharInfo.gCurrentXP + "/" + CharInfo.LevelTable[CharInfo.gCurrentLevel].xpRequired;
 			else
-				newStats = "XP: " + CharInfo.gCurrentXP + "/" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CheatSheet, 140);
+				newStats = "XP: " + CharInfo.gCurrentXP + "/" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 140);
 			
 			if (guCardXPLabel && guCardXPLabel.text != newStats)
 				guCardXPLabel.text = newStats;

@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-[System.Serializable]
 public partial class DungeonGUI : MonoBehaviour
 {
     public virtual void PopulatePotionsUGui(bool bPurchased)

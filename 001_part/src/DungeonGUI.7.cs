@@ -429,19 +429,19 @@ public partial class DungeonGUI : MonoBehaviour {
 						
 						switch(flaskType) {
 							case PotionTypes.Strength:
-								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 142);
+								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 142);
 								break;
 							case PotionTypes.Defense:
-								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 143);
+								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 143);
 								break;
 							case PotionTypes.Speed:
-								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 144);
+								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 144);
 								break;
 							case PotionTypes.Fortify:
-								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 145);
+								statusEffectStr = flaskValue + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 145);
 								break;
 							case PotionTypes.UnStun:
-								statusEffectStr = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 146);
+								statusEffectStr = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 146);
 								break;
 						}
 					}
@@ -449,74 +449,74 @@ public partial class DungeonGUI : MonoBehaviour {
 					
 					
 					if (thisItem.gItem.potionType == PotionTypes.Healing ) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 147);
-						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 148) + "\n";
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 147);
+						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 148) + "\n";
 						if (entityInfo.getHealth() != entityInfo.getHealthMax()) {
-							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 149);
+							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 149);
 							guPotionPanelBodyLabel.text += " " + entityInfo.getHealth() + "/" + entityInfo.getHealthMax() + "\n";
 						} else {
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 150);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 150);
 							itemBlocked = true;
 						}
 						
 					} else if (thisItem.gItem.potionType == PotionTypes.Cure ) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 151);
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 151);
 						if(statusEffectStr != string.Empty) {
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 153);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 153);
 							itemBlocked = true;
 						}
 						
-						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 154) + entityInfo.GetNegativeStatusCount();
-						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 155) + "\n";
+						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 154) + entityInfo.GetNegativeStatusCount();
+						guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 155) + "\n";
 						
 					} else if (thisItem.gItem.potionType == PotionTypes.Strength) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 142);
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 142);
 						
 						if(statusEffectStr != string.Empty) {
-							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 156);
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 157);
+							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 156);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 157);
 							itemBlocked = true;
 						}
 						
 						guPotionPanelBodyLabel.text += statusEffectStr;
-						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 158);
+						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 158);
 						
 					} else if (thisItem.gItem.potionType == PotionTypes.Defense) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 143);
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 143);
 						
 						if(statusEffectStr != string.Empty) {
-							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 156);
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 157);
+							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 156);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 157);
 							itemBlocked = true;
 						}
 						
 						guPotionPanelBodyLabel.text += statusEffectStr;
-						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 158);
+						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 158);
 					} else if (thisItem.gItem.potionType == PotionTypes.Speed) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 144);
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 144);
 						
 						if(statusEffectStr != string.Empty) {
-							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 156);
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 157);
+							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 156);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 157);
 							itemBlocked = true;
 						}
 						
 						guPotionPanelBodyLabel.text += statusEffectStr;
-						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 158);
+						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 158);
 					} else if (thisItem.gItem.potionType == PotionTypes.Fortify) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 145);
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 145);
 						
 						if(statusEffectStr != string.Empty) {
-							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 156);
-							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 157);
+							guPotionPanelBodyLabel.text += DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 156);
+							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 157);
 							itemBlocked = true;
 						}
 						
 						guPotionPanelBodyLabel.text += statusEffectStr;
-						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 158);
+						guPotionPanelBodyLabel.text += "" + thisItem.gItem.itemDuration + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 158);
 					} else if (thisItem.gItem.potionType == PotionTypes.UnStun) {
-						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 146);
-						guPotionPanelBodyLabel.text += "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GUI, 148) + "\n";
+						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 146);
+						guPotionPanelBodyLabel.text += "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 148) + "\n";
 					}
 					
 					if(thisItem.gItem.potionType == PotionTypes.UnStun)

@@ -111,20 +111,6 @@ public partial class DungeonGUI : UnityEngine.MonoBehaviour
     private float[] gCombatFadeTime = new float[] { 2f, 3f, 4f, 5f, 6f, 7f, 8f, 9f };
     private int gNumCombatStrings = 8;
 
-    private struct Message
-    {
-        public UnityEngine.Renderer meshRendLeft;
-        public UnityEngine.Renderer meshRendRight;
-        public UnityEngine.Transform transLeftTop;
-        public UnityEngine.Transform transLeftBottom;
-        public UnityEngine.Transform transRightTop;
-        public UnityEngine.Transform transRightBottom;
-        public UnityEngine.Transform transMessageBody;
-        public UnityEngine.TextMesh messageBodyText;
-        public UnityEngine.TextMesh transLeftTopText;
-    }
-
-    private Message[] gCombatMessage = new Message[8];
     private float[] gCombatStringTime = new float[8];
     private const int gNumTabs = 5;
     private UnityEngine.Transform gPortraitParent;
@@ -379,42 +365,42 @@ public partial class DungeonGUI : UnityEngine.MonoBehaviour
 
         if (curEntity.getCurrentAttack().enabled)
         {
-            ab_titleLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, curEntity.getCurrentAttack().attackNameID);
+            ab_titleLabel.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, curEntity.getCurrentAttack().attackNameID);
 
             int damMin = stats.damageMin + curEntity.GetBonusDamage() / 2;
             int damMax = stats.damageMax + curEntity.GetBonusDamage();
 
             if (stats.attackRangeMax > 1 && !stats.healing)
                 if (curEntity.getCurrentAttack().attackNameID == 7)
-                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 0) + "</color>" +
-                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackTypeDescriptionID) + "</color>" + "\n" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 1) + "</color>" + "<color=#C81414>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 8) + "</color>" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 3) + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackDescriptionID);
+                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 0) + "</color>" +
+                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackTypeDescriptionID) + "</color>" + "\n" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 1) + "</color>" + "<color=#C81414>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 8) + "</color>" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 3) + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackDescriptionID);
                 else
-                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 0) + "</color>" +
-                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackTypeDescriptionID) + "</color>" + "\n" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 1) + "</color>" + "<color=#C81414>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 8) + "</color>" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 2) + "</color>" + "<color=#C81414>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 9)
-                        + "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackDescriptionID);
+                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 0) + "</color>" +
+                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackTypeDescriptionID) + "</color>" + "\n" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 1) + "</color>" + "<color=#C81414>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 8) + "</color>" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 2) + "</color>" + "<color=#C81414>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 9)
+                        + "\n" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackDescriptionID);
             else if (stats.healing)
                 if (stats.statusEffect.statusType == statusEffects.DEFEND)
-                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 0) + "</color>"
-                                            + "<color=#14C814>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 4) + "</color>" + "\n"
-                                            + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 5) + "</color>" + "<color=#14C814>" + "2" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 9) + "</color>"
-                                            + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 6);
+                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 0) + "</color>"
+                                            + "<color=#14C814>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 4) + "</color>" + "\n"
+                                            + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 5) + "</color>" + "<color=#14C814>" + "2" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 9) + "</color>"
+                                            + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 6);
                 else
-                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 0) + "</color>" +
-                        "<color=#14C814>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackTypeDescriptionID) + "</color>" + "\n" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 1) + "</color>" + "<color=#14C814>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 8) + "</color>" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 7) + "</color>" + "<color=#14C814>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 9)
+                    ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 0) + "</color>" +
+                        "<color=#14C814>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackTypeDescriptionID) + "</color>" + "\n" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 1) + "</color>" + "<color=#14C814>" + stats.attackRangeMin + " - " + stats.attackRangeMax + "</color>" + "<color=#FFFFFF>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 8) + "</color>" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 7) + "</color>" + "<color=#14C814>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 9)
                         + "\n"
-                        + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackDescriptionID);
+                        + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackDescriptionID);
             else
-                ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 0) + "</color>" +
-                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackTypeDescriptionID) + "</color>" + "\n" +
-                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 2) + "</color>" + "<color=#C81414>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 9)
+                ab_descrLabel.text = "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 0) + "</color>" +
+                        "<color=#C81414>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackTypeDescriptionID) + "</color>" + "\n" +
+                        "<color=#A0A0A0>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 2) + "</color>" + "<color=#C81414>" + damMin + " - " + damMax + "</color>" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LABEL, 9)
                         + "\n"
-                        + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITIES, stats.attackDescriptionID);
+                        + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, stats.attackDescriptionID);
 
             gLastGoodAbilityIndex = index;
         }

@@ -182,10 +182,10 @@ public partial class DungeonGUI : MonoBehaviour
         if ((bool)objectInfo && (bool)entityInfo && entityInfo.IsEnemy)
         {
             string text = new Color(224f / 255f, 169f / 255f, 34f / 255f) + entityInfo.stats.entityName + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 3) + " " + Color.white + entityInfo.stats.strength + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 6) + " " + Color.white + entityInfo.stats.defense + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 185) + " " + Color.white + entityInfo.stats.movement + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 164) + ": " + Color.white + entityInfo.curHealth + "\\" + entityInfo.stats.healthMax + "\n";
+            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 3) + " " + Color.white + entityInfo.stats.strength + "\n";
+            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 6) + " " + Color.white + entityInfo.stats.defense + "\n";
+            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 185) + " " + Color.white + entityInfo.stats.movement + "\n";
+            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 164) + ": " + Color.white + entityInfo.curHealth + "\\" + entityInfo.stats.healthMax + "\n";
             AdjustableNotification(true, new Vector2(0, 0), new Vector2(300, 250), text, null);
         }
     }

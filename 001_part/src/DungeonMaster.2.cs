@@ -325,7 +325,7 @@ public partial class DungeonMaster : MonoBehaviour {
 					if(entityToCureEffect == statusEffects.CURE
 						&& !gEntityInfo.HasStatusEffect() && gEntityInfo.getCurrentAttack().damageMax <= 0) {
 						ClearSelection();
-						myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.INGAME_GUI, 245));
+						myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 245));
 						return true;
 					}
 					else if(IsSmartSelect(gEntityInfo, gEntityInfo)) {
@@ -364,7 +364,7 @@ public partial class DungeonMaster : MonoBehaviour {
 				entityToCureEffect = gEntityInfo.getCurrentAttack().statusEffect.statusType;
 				if(entityToCureEffect == statusEffects.CURE && !gOtherInfo.HasStatusEffect()) {
 					PlayErrorSound();
-					myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.INGAME_GUI, 245));
+					myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 245));
 					return true;
 				}
 			}
@@ -378,7 +378,7 @@ public partial class DungeonMaster : MonoBehaviour {
 			if((gOtherDoorInfo && gOtherDoorInfo.keyID != 0
 				&& myGUI.gInventory.HasDoorKey(gOtherDoorInfo.keyID) == null)) {
 				PlayErrorSound();
-				myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.INGAME_GUI, 246));
+				myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 246));
 				ClearSelection(true);
 			}
 			else

@@ -504,7 +504,7 @@ public partial class DungeonMaster : MonoBehaviour
         if (bPlayerTurn && component1.IsStunned())
         {
             PlayErrorSound();
-            myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Game, 88));
+            myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 88));
             ClearSelection();
         }
         else
@@ -514,13 +514,13 @@ public partial class DungeonMaster : MonoBehaviour
             if (((!component2 ? (bool)component3 : true) && component1.HasAttacked()))
             {
                 PlayErrorSound();
-                myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Game, 89));
+                myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 89));
                 ClearSelection();
             }
             else if ((bool)component2 && component2.IsEnemy && component1.getCurrentAttack().healing)
             {
                 PlayErrorSound();
-                myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Game, 91));
+                myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 91));
                 ClearSelection();
             }
             else
@@ -530,7 +530,7 @@ public partial class DungeonMaster : MonoBehaviour
                 if (bPlayerTurn && (bPathBlocked || bPathOutOfRange))
                 {
                     PlayErrorSound();
-                    myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Game, 92));
+                    myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 92));
                     ClearSelection();
                 }
                 else
@@ -633,7 +633,7 @@ public partial class DungeonMaster : MonoBehaviour
                         else
                         {
                             myGUI.AddMessage(
-                                DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Inventory, 247));
+                                DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 247));
                         }
                     }
                     else if (component7)

@@ -108,7 +108,7 @@ public partial class DungeonMaster : MonoBehaviour
             int damageMax = attack.damageMax;
             Vector2 damageResult = targetScript.ModifyDamage(damageMin, damageMax, false, true, true);
             targetScript.AddOverheadParticle(damageResult.x.ToString(), Color.red, true);
-            myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 56), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACKS, attack.attackNameID), attack.attackColor, damageResult, false);
+            myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 56), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, attack.attackNameID), attack.attackColor, damageResult, false);
             statDamageTaken = (int)(statDamageTaken + damageResult.x);
             targetScript.TakeDamage((int)damageResult.x, false);
         }
@@ -182,9 +182,9 @@ public partial class DungeonMaster : MonoBehaviour
                                 damageResult = new Vector2( 101 , 101 );
                             targetScript.AddOverheadParticle(damageResult.x.ToString(), !attack.healing ? Color.red : Color.green, true);
                             if (sourceScript.IsEnemy)
-                                myGUI.AddHitMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACKS, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
+                                myGUI.AddHitMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
                             else
-                                myGUI.AddHitMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.PLAYERATTACKS, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
+                                myGUI.AddHitMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
                             if (targetScript.IsEnemy)
                                 statDamageDealt = (int)(statDamageDealt + damageResult.x);
                             else if (attack.healing)
@@ -208,11 +208,11 @@ public partial class DungeonMaster : MonoBehaviour
                             PlayGameServices.unlockAchievement("YOUR_SWING_AND_MISS_ACHIEVEMENT_ID", true);
                         }
                     }
-                    targetScript.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 54), Color.white, false);
+                    targetScript.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54), Color.white, false);
                     if (sourceScript.IsEnemy)
-                        myGUI.AddMissMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACKS, attack.attackNameID), attack.attackColor);
+                        myGUI.AddMissMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, attack.attackNameID), attack.attackColor);
                     else
-                        myGUI.AddMissMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.PLAYERATTACKS, attack.attackNameID), attack.attackColor);
+                        myGUI.AddMissMessage(sourceScript.stats.entityName, targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, attack.attackNameID), attack.attackColor);
 
                     targetScript.BlockDamage();
                     FinalizeAoEAttack(attack, sourceScript);
@@ -267,9 +267,9 @@ public partial class DungeonMaster : MonoBehaviour
                                 damageResult = potentialEntityScript.ModifyDamage(scaledMinDamage, scaledMaxDamage, attack.healing, sourceScript.IsEnemy);
                                 potentialEntityScript.AddOverheadParticle(damageResult.x.ToString(), !attack.healing ? Color.red : Color.green, true);
                                 if (sourceScript.IsEnemy)
-                                    myGUI.AddHitMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACKS, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
+                                    myGUI.AddHitMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
                                 else
-                                    myGUI.AddHitMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.PLAYERATTACKS, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
+                                    myGUI.AddHitMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, attack.attackNameID), attack.attackColor, damageResult, attack.healing);
 
                                 potentialEntityScript.TakeDamage((int)(!attack.healing ? damageResult.x : -damageResult.x), false);
                                 
@@ -286,11 +286,11 @@ public partial class DungeonMaster : MonoBehaviour
                                     PlayGameServices.unlockAchievement("YOUR_SWING_AND_MISS_ACHIEVEMENT_ID", true);
                                 }
                             }
-                            potentialEntityScript.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 54), Color.white, false);
+                            potentialEntityScript.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54), Color.white, false);
                             if (sourceScript.IsEnemy)
-                                myGUI.AddMissMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACKS, attack.attackNameID), attack.attackColor);
+                                myGUI.AddMissMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, attack.attackNameID), attack.attackColor);
                             else
-                                myGUI.AddMissMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.PLAYERATTACKS, attack.attackNameID), attack.attackColor);
+                                myGUI.AddMissMessage(sourceScript.stats.entityName, potentialEntityScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, attack.attackNameID), attack.attackColor);
                         }
 
                     }
@@ -429,7 +429,7 @@ public partial class DungeonMaster : MonoBehaviour
                                         damageMax = damageMax * attack.aoeStats.aoeDamageModifier / 100;
                                     Vector2 damageResult = targetEntityInfo.ModifyDamage(damageMin, damageMax, attack.healing, true);
                                     targetEntityInfo.AddOverheadParticle(damageResult.x.ToString(), !attack.healing ? Color.red : Color.green, true);
-                                    myGUI.AddHitMessage(sourceEntityInfo.stats.entityName, targetEntityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMMON, 37) ,Color.red, damageResult, attack.healing);
+                                    myGUI.AddHitMessage(sourceEntityInfo.stats.entityName, targetEntityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 37) ,Color.red, damageResult, attack.healing);
                                     targetEntityInfo.TakeDamage((int)(!attack.healing ? damageResult.x : -damageResult.x), !attack.impactEffect ? true : false);
                                 }
                             }
@@ -502,7 +502,7 @@ public partial class DungeonMaster : MonoBehaviour
                 if (allPlayersHaveAttacked)
                 {
                     yield return new WaitForSeconds(1);
-                    myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.DUNGEONGUI, 248));
+                    myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 248));
                 }
             }
 
@@ -511,7 +511,7 @@ public partial class DungeonMaster : MonoBehaviour
 
     public virtual IEnumerator FinalizeStatusAttack( EntityInfo entityInfo )
     {
-        return new DungeonMaster.FinalizeStatusAttackEnumerator(entityInfo, this).GetEnumerator();
+        return CheckStatus3(entityInfo);
     }
 
     public virtual CachedMoveTile GetTileFromPool(int pathIndex)

@@ -577,6 +577,7 @@ public partial class DungeonMaster : MonoBehaviour
 	}
 
 
+#if false // Older EndTurn, left out: it calls members that exist nowhere; EndTurn in DungeonMaster.9.cs is the one callers and overrides match
    public virtual IEnumerator EndTurn()
     {
         if (gEntity)
@@ -610,6 +611,7 @@ public partial class DungeonMaster : MonoBehaviour
 
         gDungeon.StartMasterTurn();
     }
+#endif
 	
 	public virtual void  UpdatePlayerStatusEffects()
 	{

@@ -281,7 +281,7 @@ public partial class DungeonMaster : MonoBehaviour
                     {
                         PlayEnemiesSpotted();
 
-                        myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI_DungeonMasterBase, 249), Color.red);
+                        myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 249), Color.red);
                         if (!entInfo.IsCharging() && !entInfo.IsAttackAnimPlaying())
                             entInfo.SetStopMove();
                     }
@@ -406,6 +406,7 @@ public partial class DungeonMaster : MonoBehaviour
         gChestList.Push(dynamic);
     }
 
+#if false // Older setEntity, left out: it calls members that exist nowhere and starts no AI; DungeonMaster.9.cs holds the one in use
     public virtual IEnumerator setEntity(Transform entity, bool snap)
     {
         if (entity == gEntity)
@@ -477,6 +478,7 @@ public partial class DungeonMaster : MonoBehaviour
             }
         }
     }
+#endif
 
     public virtual void CreateMoveTileCache()
     {
@@ -726,16 +728,16 @@ public partial class DungeonMaster : MonoBehaviour
                 }
 
                 if (bIsAllDead)
-                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI_ClientCloudManagementDialog, 85), true);
+                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 85), true);
                 else if (bResetOnDeath)
                 {
                     bGameOver = true;
-                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI_ClientCloudManagementDialog, 86), true);
+                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 86), true);
                 }
                 else if (isEscortDead)
                 {
                     bGameOver = true;
-                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI_ClientCloudManagementDialog, 87), true);
+                    myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 87), true);
                 }
             }
         }

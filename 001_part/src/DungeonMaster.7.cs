@@ -213,6 +213,7 @@ public partial class DungeonMaster : MonoBehaviour
         NextEventFromQueue();
     }
 
+#if false // Older EndGroupMove, left out: it calls members that exist nowhere; DungeonMaster.9.cs holds the one in use
     public virtual IEnumerator EndGroupMove()
     {
         Debug.LogWarning("EndGroupMove!!!");
@@ -336,6 +337,7 @@ public partial class DungeonMaster : MonoBehaviour
         }
         NextEventFromQueue();
     }
+#endif
     
     public virtual void EnableGroupMove(bool enable)
     {

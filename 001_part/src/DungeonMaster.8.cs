@@ -6,7 +6,7 @@ using Prime31;
 
 public partial class DungeonMaster {
 
-    public override void  EndLevel()
+    public virtual void  EndLevel()
     {		
 		int currentLevel;
 		if(Application.loadedLevel>PlayerPrefsScript.numLevels)
@@ -181,7 +181,7 @@ public partial class DungeonMaster {
 		}
     }
 	
-    public override void  LoadNextLevel()
+    public virtual void  LoadNextLevel()
     {	
 		int currentLevel;
 		if(Application.loadedLevel>PlayerPrefsScript.numLevels)
@@ -210,18 +210,18 @@ public partial class DungeonMaster {
 		}
     }	
 	
-    public override bool  GetDoubleTime()
+    public virtual bool  GetDoubleTime()
     {
 		return bDoubleTime;
     }
 	
-    public override void  SetDoubleTime(bool onOff)
+    public virtual void  SetDoubleTime(bool onOff)
     {
 		bDoubleTime=onOff;
     }
 	
 	
-    public override void  SetSelectionTargets(Transform target1, Transform target2)
+    public virtual void  SetSelectionTargets(Transform target1, Transform target2)
     {
 		waitForSelectionTarget=null;
 		waitForSelectionTarget2=null;
@@ -232,65 +232,71 @@ public partial class DungeonMaster {
 			waitForSelectionTarget2=target2;
     }
 	
+	// Tutorial hooks: the Tutorial master fills these in, the others need nothing here.
+    public virtual void  SetTargetObject(GameObject targetObj) {}
+    public virtual void  SetActiveEventSequence(EventSequence targetEvent) {}
+    public virtual void  EndEvent() {}
+    public virtual void  LootChest() {}
 	
-    public override void  GodMode(bool onOff)
+	
+    public virtual void  GodMode(bool onOff)
     {
         bGodMode = onOff;
     }
 	
-    public override void PlayErrorSound(){
+    public virtual void PlayErrorSound(){
 		audio.volume=PlayerPrefsScript.soundVol;
         if(gameSoundEffects.error){
 			audio.PlayOneShot(gameSoundEffects.error);
 		}
     }
 	
-    public override void PlaySelectionSound(){
+    public virtual void PlaySelectionSound(){
 		audio.volume=PlayerPrefsScript.soundVol;
         if(gameSoundEffects.inGameSelection){
 			audio.PlayOneShot(gameSoundEffects.inGameSelection);
 		}
     }
 	
-    public override void PlaySelectTargetSound(){
+    public virtual void PlaySelectTargetSound(){
 		audio.volume=PlayerPrefsScript.soundVol;
         if(gameSoundEffects.targetSelected){
 			audio.PlayOneShot(gameSoundEffects.targetSelected);
 		}
     }	
 	
-    public override void PlayEnemiesSpotted(){
+    public virtual void PlayEnemiesSpotted(){
 		audio.volume=PlayerPrefsScript.soundVol;
         if(gameSoundEffects.enemiesSpotted){
 			audio.PlayOneShot(gameSoundEffects.enemiesSpotted);
 		}
     }		
 	
-	public override void PlaySound(AudioClip soundToPlay){
+	public virtual void PlaySound(AudioClip soundToPlay){
 		audio.volume=PlayerPrefsScript.soundVol;
 		audio.PlayOneShot(soundToPlay);
 	}	
 
-    public override Transform GetgOther()
+    public virtual Transform GetgOther()
     {
         return gOther;
     }
 
-	public override Transform GetGSelection(){
+	public virtual Transform GetGSelection(){
 		return gSelection;	
 	}
 	
-	public override Transform getgCameraTarget(){
+	public virtual Transform getgCameraTarget(){
 		return gCameraTarget;
 	}	
 	
     
-	public override void SetQueueTimer(float time){
+	public virtual void SetQueueTimer(float time){
 		gQueueTimer=time;
 		NextEventFromQueue();
     }	
 	
-	public override void AmbushSmoke(GameObject[] enemyList)
+	public virtual void AmbushSmoke(GameObject[] enemyList)
 	{
 		PauseGame(true);
 		bQueueTimer=true;
@@ -299,7 +305,7 @@ public partial class DungeonMaster {
 		}
 	}
 	
-	public override void AmbushSpawnEnemies(GameObject[] enemyList)
+	public virtual void AmbushSpawnEnemies(GameObject[] enemyList)
 	{
         Debug.Log("AMBUSH STARTED!");
 		for(int i=0; i<enemyList.Length; i++) {
@@ -311,7 +317,7 @@ public partial class DungeonMaster {
 		ClearSelection();
 	}
 	
-	public override void StartEscort(GameObject escortObject)
+	public virtual void StartEscort(GameObject escortObject)
 	{
 		if(escortObject){
 			EnableEntity(escortObject.transform);
@@ -323,6 +329,7 @@ public partial class DungeonMaster {
 		ClearSelection();
 	}	
 	
+#if false // Older Teleport, left out: it loads a checkpoint with members that exist nowhere; DungeonMaster.9.cs's takes the Transform[3] that TriggerInfo sends
 	public override IEnumerator Teleport(Transform[] transforms)
 	{
 		//transforms[0] is the transform to teleport to, [1] is the identification transform
@@ -350,8 +357,9 @@ public partial class DungeonMaster {
 		SetBlockInput(false);
 		ClearSelection();
 	}	
+#endif
 	
-    public override void  AddEventToQueue(GameObject eventGameObject, string startEventFunction, object objectToPass)
+    public virtual void  AddEventToQueue(GameObject eventGameObject, string startEventFunction, object objectToPass)
     {
 		if(eventQueueRunning){
 	        eventQueueManager.Push(eventGameObject);
@@ -369,7 +377,7 @@ public partial class DungeonMaster {
 		}			
     }	
 	
-    public override void AddEventToFrontOfQueue(GameObject eventGameObject, string startEventFunction, object objectToPass)
+    public virtual void AddEventToFrontOfQueue(GameObject eventGameObject, string startEventFunction, object objectToPass)
     {
 		if(eventQueueRunning){
 	        eventQueueManager.Unshift(objectToPass);
@@ -387,7 +395,7 @@ public partial class DungeonMaster {
 		}
     }	
 	
-    public override void NextEventFromQueue()
+    public virtual void NextEventFromQueue()
     {
         if(eventQueueManager.length>0)
         {
@@ -411,23 +419,23 @@ public partial class DungeonMaster {
 			eventQueueRunning=false;
     }	
 	
-	public override bool IsEventRunning(){
+	public virtual bool IsEventRunning(){
 		return eventQueueRunning;	
 	}
 	
 	
 
 	
-    public override void PlayPlayerSelectSound(PlayerInfo playerInfo){
+    public virtual void PlayPlayerSelectSound(PlayerInfo playerInfo){
 		return;
 		
     }
 	
-	public override void PlayPlayerConfirmWalkSound(PlayerInfo playerInfo){
+	public virtual void PlayPlayerConfirmWalkSound(PlayerInfo playerInfo){
 		return;
     }
 	
-	public override void EnemiesAtStartup(GameObject[] gObjectiveList){
+	public virtual void EnemiesAtStartup(GameObject[] gObjectiveList){
 		Array disabledList=new Array();
 		
 		if(!gDungeon)
@@ -449,7 +457,7 @@ public partial class DungeonMaster {
 	}
 	
 	
-	public override void LoadFromDisabledList(SaveMessage saveMessage)
+	public virtual void LoadFromDisabledList(SaveMessage saveMessage)
 	{
         if(disabledObjsToCheckAtStartup==null)
 			return;
@@ -515,7 +523,7 @@ public partial class DungeonMaster {
 		
 		if (bStillAttacking) {
 			yield return new WaitForSeconds ((float)1);
-			myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE._DungeonMaster, 248));
+			myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 248));
 		}
     }  
 	

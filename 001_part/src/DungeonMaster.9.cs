@@ -3,7 +3,7 @@ using System.Collections;
 
 #pragma warning disable
 public partial class DungeonMaster : MonoBehaviour {
-private IEnumerator cycleEntity () {
+public virtual IEnumerator EndTurn () {
 if(bPlayerTurn && bFreeMove) yield break;
 myGUI.SetAttackEnabled(false, (attackStats)null, (EntityInfo)null, (EntityInfo)null, false);
 Transform[] transforms;
@@ -72,6 +72,7 @@ StartCoroutine_Auto(setEntity(transforms[0], true));
 }
 UpdateCursorVisibility();
 }
+#if false // Same as WaitASecond in DungeonMaster.6.cs, left out
 private IEnumerator WaitASecond (float amount) {
 while (gDMPaused) { 
 yield return new WaitForSeconds(amount);
@@ -86,7 +87,8 @@ myGUI.ToggleEndTurn(true);
 ClearSelection();
 }
 }
-private IEnumerator setEntity (Transform entity, bool snap) {
+#endif
+public virtual IEnumerator setEntity (Transform entity, bool snap) {
 Vector3 newPos;
 EntityInfo eInfo;
 EnemyBehavior eBeh;
@@ -205,7 +207,7 @@ plrInfo = gEntity.GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 PlayPlayerSelectSound(plrInfo) ;
 }
 }
-public IEnumerator EndGroupMove () {
+public virtual IEnumerator EndGroupMove () {
 if(allowGroupMove) {
 Debug.LogWarning("EndGroupMove!!!");
 if(!gEntity) yield break;
@@ -281,7 +283,7 @@ yield return new WaitForSeconds(0.1f);
 SaveGameSequential(1);
 NextEventFromQueue();
 }
-private IEnumerator Teleport (Transform[] transforms) {
+public virtual IEnumerator Teleport (Transform[] transforms) {
 Transform tile;
 Transform obj;
 EntityInfo eInfo;
@@ -315,7 +317,7 @@ yield return new WaitForSeconds(1f);
 ClearSelection();
 }
 else  {
-myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.DUNGEON, 97), Color.red) ;
+myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 97), Color.red) ;
 }
 }
 }

@@ -611,7 +611,7 @@ public partial class DungeonMaster : MonoBehaviour {
 
 					//3.21 direct identification from EntityInfo name/portrait
 					if (targetStats.stats.entityNameID > -1){ //localized get
-						myGUI.displayTargetStats(targetStats.stats, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, targetStats.stats.entityNameID), targetStats.getHealth(), targetStats.getHealthMax(), targetStats.GetCurrentShieldAmount(), targetStats.GetCurrentStatus());
+						myGUI.displayTargetStats(targetStats.stats, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, targetStats.stats.entityNameID), targetStats.getHealth(), targetStats.getHealthMax(), targetStats.GetCurrentShieldAmount(), targetStats.GetCurrentStatus());
 					}
 					else{ //non-localized
 						myGUI.displayTargetStats(targetStats.stats, targetStats.stats.entityName, targetStats.getHealth(), targetStats.getHealthMax(), targetStats.GetCurrentShieldAmount(), targetStats.GetCurrentStatus());
@@ -631,19 +631,19 @@ public partial class DungeonMaster : MonoBehaviour {
 			
 				if(doorInfo && doorInfo.keyID!=0 && myGUI.gInventory.HasDoorKey(doorInfo.keyID)==null){
 					if (doorInfo.objectNameID > -1){ //localized get
-						myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, doorInfo.objectNameID), doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 240) );
+						myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, doorInfo.objectNameID), doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 240) );
 					}
 					else{ //non-localized
-						myGUI.displayStaticTarget(doorInfo.objectName, doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 240) );
+						myGUI.displayStaticTarget(doorInfo.objectName, doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 240) );
 					}
 				}
 				else
 				{
 					if (doorInfo.objectNameID > -1){ //localized get
-						myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, doorInfo.objectNameID), doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 241));
+						myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, doorInfo.objectNameID), doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 241));
 					}
 					else{ //non-localized
-						myGUI.displayStaticTarget(doorInfo.objectName, doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 241) );
+						myGUI.displayStaticTarget(doorInfo.objectName, doorInfo.portraitIndex, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 241) );
 					}
 				}
 				myGUI.setTargetEnabled(true);
@@ -652,7 +652,7 @@ public partial class DungeonMaster : MonoBehaviour {
 			
 			else if (trapInfo){ 
 				if (trapInfo.objectNameID > -1){ //localized get
-					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, trapInfo.objectNameID), trapInfo.portraitIndex, "");
+					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, trapInfo.objectNameID), trapInfo.portraitIndex, "");
 				}
 				else{ //non-localized
 					myGUI.displayStaticTarget(trapInfo.objectName, trapInfo.portraitIndex, "");
@@ -663,10 +663,10 @@ public partial class DungeonMaster : MonoBehaviour {
 			
 			else if (staticInfo){ 
 				if (staticInfo.objectNameID > -1){ //localized get
-					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, staticInfo.objectNameID), staticInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 242) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 243)));
+					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, staticInfo.objectNameID), staticInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 242) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 243)));
 				}
 				else{ //non-localized
-					myGUI.displayStaticTarget(staticInfo.objectName, staticInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 242) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 243)));
+					myGUI.displayStaticTarget(staticInfo.objectName, staticInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 242) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 243)));
 				}
 				
 				myGUI.setTargetEnabled(true); 
@@ -676,10 +676,10 @@ public partial class DungeonMaster : MonoBehaviour {
 			else if (desInfo)
 			{
 				if (desInfo.objectNameID > -1){ //localized get
-					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Objects, desInfo.objectNameID), desInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 244) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 243)));
+					myGUI.displayStaticTarget(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENTITY, desInfo.objectNameID), desInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 244) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 243)));
 				}
 				else{ //non-localized
-					myGUI.displayStaticTarget(desInfo.objectName, desInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 244) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EventUI, 243)));
+					myGUI.displayStaticTarget(desInfo.objectName, desInfo.portraitIndex, (gOther ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 244) : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 243)));
 				}
 				
 				myGUI.setTargetEnabled(true); 

@@ -6,7 +6,7 @@ public class DungeonReward : ObjectInfo {
 public int gRewardAmount;
 public  DungeonReward () {
 }
-public override void SpawnGold (TileInfo tileInfo, int amount) {
+public virtual void SpawnGold (TileInfo tileInfo, int amount) {
 if(!gDM) {
 GameObject dungeonGO = GameObject.Find("Dungeon");
 gDM = dungeonGO.GetComponent(typeof(DungeonMaster)) as DungeonMaster;

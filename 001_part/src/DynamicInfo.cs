@@ -70,12 +70,12 @@ public class DynamicInfo : ObjectInfo
 		}
 	}
 	
-	public override void SetTile(Transform thisTile)
+	public virtual void SetTile(Transform thisTile)
 	{
 		gTile = thisTile;
 	}
 	
-	public override Transform GetTile()
+	public virtual Transform GetTile()
 	{
 		return gTile;
 	}

@@ -186,7 +186,7 @@ public class EnemyBehavior : MonoBehaviour
 			
 		}
 		if (GetCurrentCount() == 0) {
-			if (gCurrentState == EnemyStates.Initial) gCurrentState = (enemyType == EnemyTypes.Patrol) ? EnemyStates.Patrol : EnemyStates.Idle;
+			if (gCurrentState == EnemyStates.Initial) gCurrentState = (enemyType == EnemyTypes.Patrol) ? EnemyStates.Patrol : EnemyStates.Inactive;
 			dm.EnableNodeAtPosition(enemyPos, true, 1, gEntityInfo);
 			SetEnemyVisibility(false);
 			

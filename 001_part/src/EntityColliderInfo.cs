@@ -20,7 +20,7 @@ public class EntityColliderInfo : ObjectInfo {
 
 
 
- public override EntityInfo GetEntityInfo(){
+ public virtual EntityInfo GetEntityInfo(){
 
   GameObject entityObject = transform.parent.gameObject;
 

@@ -122,19 +122,19 @@ public class EntityInfo : DynamicInfo {
 		gParticleColors = new Array();
 	}
 
-	public override void OnDrawGizmos () {
+	public virtual void OnDrawGizmos () {
 		Color gizmoColor = (!IsEnemy) ? Color.blue : Color.red;
 		gizmoColor.a = 0.8f;
 		Gizmos.color = gizmoColor;
 	}
 
-	public override void PauseAnimations () {
+	public virtual void PauseAnimations () {
 		foreach (AnimationState animationState in base.animation) {
 			animationState.speed = 0f;
 		}
 	}
 
-	public override void UnPauseAnimations () {
+	public virtual void UnPauseAnimations () {
 		foreach (AnimationState animationState in base.animation) {
 			animationState.speed = 1f;
 		}
@@ -142,7 +142,7 @@ public class EntityInfo : DynamicInfo {
 		base.animation["Walk"].speed = walkSpeed;
 	}
 
-	public override void AllocateStatusArrays () {
+	public virtual void AllocateStatusArrays () {
 		gStatusType = new int[23];
 		gStatusInfo = new Vector3[23];
 		for (int statusIndex = 0; statusIndex < 23; statusIndex++) {
@@ -245,10 +245,10 @@ public class EntityInfo : DynamicInfo {
 			bCanDefend = true;
 			Array attackList = new Array((IEnumerable)attacks);
 			attackStats defendAttack = new attackStats();
-			defendAttack.attackName = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ATTACKS, 56);
+			defendAttack.attackName = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, 56);
 			defendAttack.attackNameID = 56;
 			defendAttack.attackTypeDescription = string.Empty;
-			defendAttack.attackDescription = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ATTACKS, 57);
+			defendAttack.attackDescription = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ABILITY, 57);
 			defendAttack.attackDescriptionID = 57;
 			defendAttack.attackColor = Color.blue;
 			defendAttack.attackRangeMin = 1;
@@ -411,9 +411,9 @@ public class EntityInfo : DynamicInfo {
 		alreadyApplied = this.HasEffect(effect);
 		if (statusType == statusEffects.ACCURACY) UnityEngine.Debug.Log("Drinking Accuracy - " + alreadyApplied);
 		if (statusType == statusEffects.GOLDSTEAL) {
-			this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 38), new Color(255f, 177f, 0f), false);
+			this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 38), new Color(255f, 177f, 0f), false);
 		} else if (statusType == statusEffects.RESTOREATTACK) {
-			this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 39), new Color(0f, 0f, 255f), false);
+			this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 39), new Color(0f, 0f, 255f), false);
 		}
 		if (!alreadyApplied) {
 			switch (statusType) {
@@ -457,22 +457,22 @@ public class EntityInfo : DynamicInfo {
 				switch (statusType) {
 					case statusEffects.POISON:
 						{
-							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 40), new Color(195f, 0f, 251f), false);
+							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 40), new Color(195f, 0f, 251f), false);
 						}
 						break;
 					case statusEffects.FIRE:
 						{
-							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 41), new Color(255f, 177f, 0f), false);
+							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 41), new Color(255f, 177f, 0f), false);
 						}
 						break;
 					case statusEffects.ICE:
 						{
-							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 42), new Color(0f, 0f, 255f), false);
+							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 42), new Color(0f, 0f, 255f), false);
 						}
 						break;
 					case statusEffects.STUN:
 						{
-							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 43), new Color(255f, 255f, 255f), false);
+							this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 43), new Color(255f, 255f, 255f), false);
 						}
 						break;
 				}
@@ -500,15 +500,15 @@ public class EntityInfo : DynamicInfo {
 						cureCount++;
 					}
 					if (cureCount > 0) {
-						this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 44), Color.white, false);
+						this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 44), Color.white, false);
 						gDM.myGUI.AddCureMessage(sourceScript.stats.entityName, stats.entityName, cureCount);
 					}
 				}
 				break;
 			case statusEffects.UNSTUN:
 				{
-					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 45), Color.white, false);
-					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 46));
+					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 45), Color.white, false);
+					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 46));
 					statusIndex = gCurrentStatus.length - 1;
 					for (; statusIndex >= 0; statusIndex--) {
 						statusType = ((StatusEffect)gCurrentStatus[statusIndex]).statusType;
@@ -519,8 +519,8 @@ public class EntityInfo : DynamicInfo {
 				break;
 			case statusEffects.THAW:
 				{
-					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 47), Color.white, false);
-					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 48));
+					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 47), Color.white, false);
+					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 48));
 					statusIndex = gCurrentStatus.length - 1;
 					for (; statusIndex >= 0; statusIndex--) {
 						statusType = ((StatusEffect)gCurrentStatus[statusIndex]).statusType;
@@ -530,8 +530,8 @@ public class EntityInfo : DynamicInfo {
 				break;
 			case statusEffects.DOUSE:
 				{
-					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 49), Color.white, false);
-					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 50));
+					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 49), Color.white, false);
+					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 50));
 					statusIndex = gCurrentStatus.length - 1;
 					for (; statusIndex >= 0; statusIndex--) {
 						statusType = ((StatusEffect)gCurrentStatus[statusIndex]).statusType;
@@ -541,8 +541,8 @@ public class EntityInfo : DynamicInfo {
 				break;
 			case statusEffects.ANTIDOTE:
 				{
-					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 51), Color.white, false);
-					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 52));
+					this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 51), Color.white, false);
+					gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 52));
 					statusIndex = gCurrentStatus.length - 1;
 					for (; statusIndex >= 0; statusIndex--) {
 						statusType = ((StatusEffect)gCurrentStatus[statusIndex]).statusType;
@@ -554,7 +554,7 @@ public class EntityInfo : DynamicInfo {
 				{
 					EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
 					if ((bool)(UnityEngine.Object)enemyBehavior && (bool)(UnityEngine.Object)sourceScript) {
-						this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 53), Color.white, false);
+						this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 53), Color.white, false);
 						enemyBehavior.SetTauntTarget(sourceScript.transform, effect.turnDuration);
 					}
 				}
@@ -610,7 +610,7 @@ public class EntityInfo : DynamicInfo {
 
 	public virtual void KnockbackFrom (Vector3 sourcePos, int numTiles) {
 		Vector3 flatPosition = new Vector3(transform.position.x, 0f, transform.position.z);
-		float diagonal = 0.707167f;
+		float diagonal = 0.7071068f;
 		Vector3 knockbackDirection = (flatPosition - sourcePos).normalized;
 		UnityEngine.Debug.LogWarning("knockbackDirection = " + knockbackDirection);
 		float angle = UnityEngine.Vector3.Angle(knockbackDirection, UnityEngine.Vector3.forward);
@@ -815,8 +815,8 @@ public class EntityInfo : DynamicInfo {
 
 	public virtual void FinalizeDisarm () {
 		TrapInfo trapInfo = (TrapInfo)(attackTarget.GetComponent(typeof(TrapInfo)) as TrapInfo);
-		if ((bool)(UnityEngine.Object)gDM.GetTextManager()) gDM.GetTextManager().DisplayCombatText(trapInfo.GetTile(), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 71), Color.red, false);
-		gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 55));
+		if ((bool)(UnityEngine.Object)gDM.GetTextManager()) gDM.GetTextManager().DisplayCombatText(trapInfo.GetTile(), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 71), Color.red, false);
+		gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 55));
 		trapInfo.DisarmTrap();
 		gDM.myGUI.BlockInput(false);
 		gDM.SetBlockInput(false);
@@ -1106,7 +1106,7 @@ public class EntityInfo : DynamicInfo {
 			if (!IsEnemy && !(PlayerPrefsScript.bFirstTimeDying)) {
 				PlayerPrefsScript.bFirstTimeDying = true;
 				PlayerPrefsScript.SetBool("bFirstTimeDying", true);
-				gDM.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUSTOM, 72), true);
+				gDM.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 72), true);
 			}
 			gDM.SetBlockInput(true);
 		} else if (damage > 0) {
@@ -1252,6 +1252,7 @@ public class EntityInfo : DynamicInfo {
 			if (!(bool)(UnityEngine.Object)tileObject) {
 				cachedPath.pathValid = false;
 				ScanPossibleCachedTarget();
+				return;
 			}
 			EntityInfo targetEntity = default(EntityInfo);
 			DestructableInfo targetDestructable = default(DestructableInfo);
@@ -1829,7 +1830,7 @@ public class EntityInfo : DynamicInfo {
 		if (this.IsStunned()) this.SetStunned(false);
 	}
 
-	public virtual bool OnObjectSelected (bool selectTarget) {
+	public override bool OnObjectSelected (bool selectTarget) {
 		if ((UnityEngine.Object)gDM != (UnityEngine.Object)null && getHealth() > 0 && selectTarget) {
 			Transform selectedTile = gDM.getTileAtPosition(gGridPos);
 			if (selectedTile != null) return gDM.SelectTile(selectedTile, curHealth <= 0 ? null : this.transform);

@@ -763,7 +763,7 @@ public class EventSequence : MonoBehaviour
 								bool flag38 = miscSequence.textID > -1;
 								if (flag38)
 								{
-									text.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STRINGS, miscSequence.textID);
+									text.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT, miscSequence.textID);
 								}
 								else
 								{
@@ -1195,7 +1195,7 @@ public class EventSequence : MonoBehaviour
 		Transform aSpeaker = talkingActor.transform;
 
 		guConversation.SetActive(true);
-		convoTextUgui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.DIALOGUE, thisConvo.uniqueID);
+		convoTextUgui.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUTSCENE, thisConvo.uniqueID);
 		if (!thisConvo.tapToContinue) {
 			tapToContinueUgui.gameObject.SetActive (false);
 		}
@@ -1271,10 +1271,10 @@ public class EventSequence : MonoBehaviour
 
 		bool completeEvent = false;
 
-		InputButtonType inputType = ((InputButtonType)input);
+		EVENT_KEYS inputType = ((EVENT_KEYS)input);
 		switch (inputType) 
 		{
-		case InputButtonType.SELECT:
+		case EVENT_KEYS.SELECTED:
 		{
 			TUTORIAL_ACTIONS tutorialAction = thisSequence.tutorialSequence.tutorialAction;
 			bool flag2 = tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_CONFIRMATION;
@@ -1294,37 +1294,37 @@ public class EventSequence : MonoBehaviour
 			StartCoroutine(NextEventIn(thisSequence.tutorialSequence.nextEventDelay));
 			return true;
 		}
-		case InputButtonType.MENU:
+		case EVENT_KEYS.SELECT:
 			if (bWaitingForSelection)
 			{
 				return true;
 			}
 			break;
-		case InputButtonType.ROTATE:
+		case EVENT_KEYS.ROTATE:
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_ROTATE)
 				completeEvent = true;
 			break;
-		case InputButtonType.ZOOM:
+		case EVENT_KEYS.ZOOM:
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_ZOOM)
 				completeEvent = true;
 			break;
-		case InputButtonType.WAIT: //NEXT PLAYER
+		case EVENT_KEYS.CHANGE_PLAYERS: //NEXT PLAYER
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_PLAYERS)
 				completeEvent = true;
 			break;
-		case InputButtonType.SPECIAL_ATTACK: //SWITCH ABILITY
+		case EVENT_KEYS.CHANGE_ABILITY: //SWITCH ABILITY
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_ABILITY)
 				completeEvent = true;
 			break;
-		case InputButtonType.SPRINT: //END TURN
+		case EVENT_KEYS.END_TURN: //END TURN
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_END_TURN)
 				completeEvent = true;
 			break;
-		case InputButtonType.INVENTORY: //OPEN INVENTORY
+		case EVENT_KEYS.INVENTORY: //OPEN INVENTORY
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_INVENTORY)
 				completeEvent = true;
 			break;
-		case InputButtonType.BACK: //RETURN TO DUNGEON
+		case EVENT_KEYS.PLAYER_TURN: //RETURN TO DUNGEON
 			if (thisSequence.tutorialSequence.tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_PLAYER_TURN)
 				completeEvent = true;
 			break;

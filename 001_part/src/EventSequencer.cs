@@ -282,18 +282,18 @@ public class EventSequenceController : MonoBehaviour
 		guNotification.SetActive(true);
 		
 		if(SystemInfo.deviceModel.Contains("OUYA"))
-			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT_SEQUENCE, thisNotification.uniqueID[(int)PLATFORM_TEXT.OUYA]);
+			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, thisNotification.uniqueID[(int)PLATFORM_TEXT.OUYA]);
 		else if(gDM.bConsoleControls && (gDM.controllerType == ControllerTypes.NVIDIA || gDM.controllerType == ControllerTypes.XBOX))
 		{
-			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT_SEQUENCE, thisNotification.uniqueID[(int)PLATFORM_TEXT.XBOX]);
+			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, thisNotification.uniqueID[(int)PLATFORM_TEXT.XBOX]);
 			return;
 		}
 		else if(gDM.bConsoleControls && gDM.controllerType == ControllerTypes.Sony)
-			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT_SEQUENCE, thisNotification.uniqueID[(int)PLATFORM_TEXT.CONSOLE]);
+			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, thisNotification.uniqueID[(int)PLATFORM_TEXT.CONSOLE]);
 		else if(PlayerPrefsScript.PCControls)
-			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT_SEQUENCE, thisNotification.uniqueID[(int)PLATFORM_TEXT.PC]);
+			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, thisNotification.uniqueID[(int)PLATFORM_TEXT.PC]);
 		else
-			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT_SEQUENCE, thisNotification.uniqueID[(int)PLATFORM_TEXT.TOUCH]);
+			guNotificationText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, thisNotification.uniqueID[(int)PLATFORM_TEXT.TOUCH]);
 	}
 	
 	public virtual void CloseNotification()

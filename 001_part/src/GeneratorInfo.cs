@@ -24,7 +24,7 @@ public class GeneratorInfo : StaticInfo
         gShockDamage = new Vector2(30, 40);
     }
     
-    public override void Awake()
+    public virtual void Awake()
     {
         GameObject charger;
         charger = GameObject.Find("Reanimator");
@@ -32,7 +32,7 @@ public class GeneratorInfo : StaticInfo
         bUsed = false;
     }
     
-    public override IEnumerator Spark(bool useInner, int innerCount)
+    public virtual IEnumerator Spark(bool useInner, int innerCount)
     {
         int numToUse;
         Transform tmpParent;
@@ -89,17 +89,17 @@ public class GeneratorInfo : StaticInfo
         tmpLightning.gameObject.SetActiveRecursively(false);
     }
     
-    public override void DealShockDamage(EntityInfo targetScript)
+    public virtual void DealShockDamage(EntityInfo targetScript)
     {
         Vector2 totalDamage;
         totalDamage = targetScript.ModifyDamage((int)gShockDamage.x, (int)gShockDamage.y, false, true, true);
         targetScript.AddOverheadParticle(totalDamage.x.ToString(), Color.red, true);
-        gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.misc_statusEffects, 95), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.message_statusEffects, 56), Color.red, totalDamage, false);
+        gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 95), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, 56), Color.red, totalDamage, false);
         targetScript.TakeDamage((int)totalDamage.x, true);
         gDM.ForceDisplayStats();
     }
     
-    public override void ConsumeGenerator()
+    public virtual void ConsumeGenerator()
     {
         bUsed = true;
         Transform impactTransform;
@@ -120,7 +120,7 @@ public class GeneratorInfo : StaticInfo
         }
     }
     
-    public override void DisableElectricity()
+    public virtual void DisableElectricity()
     {
         if (gLightningX && gLightningX.gameObject.active)
         {
@@ -138,7 +138,7 @@ public class GeneratorInfo : StaticInfo
         }
     }
     
-    public override int GetLinkCount()
+    public virtual int GetLinkCount()
     {
         int linkCount;
         GeneratorInfo tmpGenerator;

@@ -42,7 +42,7 @@ public class GhostBehavior : EnemyBehavior
         }
     }
 
-    public override void BeginMerge()
+    public virtual void BeginMerge()
     {
         Vector3 position = this.gACDungeon.gAegonPlayer.transform.position;
         Transform target = this.gDM.getgCameraTarget();

@@ -11,7 +11,7 @@ public class GoblinDoorInfo : SecretDoorInfo {
 	public int gPeonIndex;
 	public Vector2 gPoolIndex;
 	
-	public override void RegisterPool(GoblinPool pool, Vector2 poolIndex) {
+	public virtual void RegisterPool(GoblinPool pool, Vector2 poolIndex) {
 		gPool = pool;
 		gPoolIndex = poolIndex;
 	}

@@ -12,6 +12,7 @@ public class InitializeDungeonScript : MonoBehaviour
     {
         PlayerPrefsScript tempPrefScript = null;
         GameObject gObject = (GameObject) GameObject.Instantiate(Resources.Load("Steam Manager"));
+        gObject.name = "Steam Manager";
 
         GameObject gObject2 = (GameObject) GameObject.Instantiate(Resources.Load("Prime31"));
         ezGUI = (GameObject) GameObject.Instantiate(Resources.Load("EZ GUI uGui Dummy"));

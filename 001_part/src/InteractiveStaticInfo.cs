@@ -11,7 +11,7 @@ public class InteractiveStaticInfo : DynamicInfo
     public int[] loreID;
     public bool bLooted;
 
-    public override void Start()
+    public virtual void Start()
     {
         if (bLooted && (bool) animation)
         {
@@ -20,7 +20,7 @@ public class InteractiveStaticInfo : DynamicInfo
         }
     }
 
-    public override void OpenObject(DungeonGUI gGUI)
+    public virtual void OpenObject(DungeonGUI gGUI)
     {
         if (gObjectType == InteractiveType.Lore)
         {
@@ -29,7 +29,7 @@ public class InteractiveStaticInfo : DynamicInfo
                 var stringArray = new UnityScript.Lang.Array();
                 for (var i = 0; i < loreID.Length; i++)
                 {
-                    stringArray.Push(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Lore, loreID[i]));
+                    stringArray.Push(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LORE_UGUI, loreID[i]));
                 }
                 loreString = (string[]) stringArray.ToBuiltin(typeof(string));
                 gGUI.ToggleLorePopup(true, loreString);
@@ -46,7 +46,7 @@ public class InteractiveStaticInfo : DynamicInfo
         }
     }
 
-    public override bool IsLooted()
+    public virtual bool IsLooted()
     {
         return gObjectType != InteractiveType.Lore && bLooted;
     }

@@ -15,19 +15,19 @@ public class LeverInfo : ObjectInfo
         else return false;
     }
 
-    public override void PullDown()
+    public virtual void PullDown()
     {
         bPulledDown = true;
         animation.Play("Lever Pull Down");
     }
 
-    public override void PullUp()
+    public virtual void PullUp()
     {
         bPulledDown = false;
         animation.Play("Lever Pull Up");
     }
 
-    public override void ToggleLever()
+    public virtual void ToggleLever()
     {
         if (bPulledDown) PullUp();
         else PullDown();

@@ -215,7 +215,7 @@ public class NMDungeonMaster : DungeonMaster {
 					if (eScriptTarget && eScriptTarget.IsEnemy && eScriptTarget.getHealth() == 1 && Application.platform == RuntimePlatform.Android && !SystemInfo.deviceModel.Contains("OUYA") && !SystemInfo.deviceModel.Contains("Amazon"))
 						PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID", true);
 						
-					eScriptTarget.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 54), Color.white, false);
+					eScriptTarget.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54), Color.white, false);
 					myGUI.AddMissMessage(eScriptSource.stats.entityName, eScriptTarget.stats.entityName, myAtt.attackName, myAtt.attackColor);
 					
 					eScriptTarget.BlockDamage();
@@ -233,7 +233,7 @@ public class NMDungeonMaster : DungeonMaster {
 		FinalizeAoEAttack(attack, sourceScript, false);
 	}
 	
-	public override void FinalizeAoEAttack(attackStats attack, EntityInfo sourceScript, bool bPhylacteryAttacked) {
+	public virtual void FinalizeAoEAttack(attackStats attack, EntityInfo sourceScript, bool bPhylacteryAttacked) {
 		if (attack.attackShape == AttackShapes.Single || attack.attackShape == AttackShapes.Self || attack.attackShape == AttackShapes.Charge)
 			return;
 			
@@ -298,7 +298,7 @@ public class NMDungeonMaster : DungeonMaster {
 							if (eScriptTarget && eScriptTarget.IsEnemy && eScriptTarget.getHealth() == 1 && Application.platform == RuntimePlatform.Android && !SystemInfo.deviceModel.Contains("OUYA") && !SystemInfo.deviceModel.Contains("Amazon"))
 								PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID", true);
 							
-							string messagesToAdd = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 54);
+							string messagesToAdd = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54);
 							eScriptTarget.AddOverheadParticle(messagesToAdd, Color.white, false);
 							
 							myGUI.AddMissMessage(sourceScript.stats.entityName, eScriptTarget.stats.entityName, attack.attackName, attack.attackColor);
@@ -424,14 +424,14 @@ public class NMDungeonMaster : DungeonMaster {
 				}
 				
 				if (gameOver)
-					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 85), true);
+					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 85), true);
 				else if (bResetOnDeath) {
 					bGameOver = true;
-					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 86), true);
+					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 86), true);
 				}	
 				else if (escort) {
 					bGameOver = true;
-					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.UI, 96), true);
+					myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 96), true);
 				}
 			}
 		}

@@ -47,7 +47,7 @@ public class ObjectInfo : MonoBehaviour
 					return tileInfo.OnObjectSelected(selectTarget);	
 				}
 				else if(selectTarget){
-					return gDM.SelectTile(tileAtPosition);					
+					return gDM.SelectTile(tileAtPosition, null);					
 				}
 			}
 		}

@@ -244,7 +244,7 @@ public class PhylacteryInfo : EntityInfo
 	// Boss' turn - check to see if we should enrage,
 	// pick a generator to toggle
 	//==============================================
-	public override IEnumerator TakeTurn(Transform[] targetList)
+	public virtual IEnumerator TakeTurn(Transform[] targetList)
 	{
 		//------------------------
 		// If we're above a certain health, target
@@ -356,7 +356,7 @@ public class PhylacteryInfo : EntityInfo
 	{
 		Vector2 damage			= targetScript.ModifyDamage((int)gBlastDamage.x, (int)gBlastDamage.y, false, true, true);
 		targetScript.AddOverheadParticle(damage.x.ToString(), Color.red, true);
-		gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME_GUI, 95), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.COMBAT, 57), Color.red, damage, false );
+		gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 95), targetScript.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.ENEMYATTACK, 57), Color.red, damage, false );
 		targetScript.TakeDamage((int)damage.x, true);
 		gDM.ForceDisplayStats();
 	}

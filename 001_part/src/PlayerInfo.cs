@@ -235,16 +235,16 @@ public class PlayerInfo : MonoBehaviour
 				string strEndColor = "</color>";
 				// Builds rich-text lines from LevelTable[gCurrentLevel-1], the entry just reached.
 				// If several entries were applied, only the last one's bonuses are listed.
-				printText = strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 233) + strEndColor + "\n\n";
-				printText = printText + strGreen + gEntityInfo.stats.entityName + strEndColor + strTan + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 234) + strEndColor + "\n";
-				printText = printText + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 2) + strGreen + "+" + LevelTable[gCurrentLevel-1].addHP + strEndColor + "\n";
+				printText = strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 233) + strEndColor + "\n\n";
+				printText = printText + strGreen + gEntityInfo.stats.entityName + strEndColor + strTan + " " + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 234) + strEndColor + "\n";
+				printText = printText + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 2) + strGreen + "+" + LevelTable[gCurrentLevel-1].addHP + strEndColor + "\n";
 				// Magic users get a different label on the strength line.
-				printText = printText + strTan + (!gEntityInfo.stats.magicUser ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 3) + strEndColor + " " : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 235) + strEndColor + " ");
+				printText = printText + strTan + (!gEntityInfo.stats.magicUser ? DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 3) + strEndColor + " " : DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 235) + strEndColor + " ");
 				printText = printText + strGreen + "+" + LevelTable[gCurrentLevel-1].addStrength + strEndColor + "\n";
-				printText = printText + strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 6) + " " + strEndColor + strGreen + "+" + LevelTable[gCurrentLevel-1].addDefense + strEndColor;
+				printText = printText + strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 6) + " " + strEndColor + strGreen + "+" + LevelTable[gCurrentLevel-1].addDefense + strEndColor;
 				if(LevelTable[gCurrentLevel-1].unlocksAbility)
 				{
-					printText = printText + "\n" + strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 236) + strEndColor + " ";
+					printText = printText + "\n" + strTan + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 236) + strEndColor + " ";
 					printText = printText + strGreen + gPlayerAbilities[LevelTable[gCurrentLevel-1].abilityIndex].attackName + strEndColor;
 				}
 
@@ -563,7 +563,7 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public virtual void LevelNotify()
 	{
-		gDM.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.STATS_MAIN_MENU, 237), true, true);
+		gDM.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 237), true, true);
 	}
 	public virtual string GetPlayerName()
 	{

@@ -27,7 +27,7 @@ public class PossessedBehavior : EnemyBehavior
 		base.Awake();
 	}
 
-	public override void AdvancePhase()
+	public virtual void AdvancePhase()
 	{
 		this.gCage.AdvancePhase();
 	}
@@ -191,7 +191,7 @@ public class PossessedBehavior : EnemyBehavior
 			{
 				if (this.enemyType != EnemyTypes.Patrol)
 				{
-					this.gCurrentState = EnemyStates.Wander;
+					this.gCurrentState = EnemyStates.Inactive;
 				}
 				else
 				{

@@ -71,7 +71,7 @@ public class PossessedInfo : EntityInfo
 		}
 	}
 
-	public override void Split(int damage, bool playImpact)
+	public virtual void Split(int damage, bool playImpact)
 	{
 		this.setPosition(new Vector2(0f, 0f));
 		this.setHealth(0);

@@ -11,7 +11,7 @@ public class PyramidInfo : StaticInfo
 		
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		if (this.bUsed)
 		{
@@ -24,7 +24,7 @@ public class PyramidInfo : StaticInfo
 		}
 	}
 
-	public override void Consume()
+	public virtual void Consume()
 	{
 		this.bUsed = true;
 		Transform transform = base.transform.Find("Impact");

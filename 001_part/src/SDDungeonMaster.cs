@@ -208,7 +208,7 @@ public class SDDungeonMaster : DungeonMaster
                             && !SystemInfo.deviceModel.Contains("OUYA") && !SystemInfo.deviceModel.Contains("Amazon"))
                             Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER", true);
 
-                        target.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 54), Color.white, false);
+                        target.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54), Color.white, false);
                         myGUI.AddMissMessage(entity.stats.entityName, target.stats.entityName, curAttack.attackName, curAttack.attackColor);
                         target.BlockDamage();
                         if (!terrain || !bTerrain)
@@ -292,7 +292,7 @@ public class SDDungeonMaster : DungeonMaster
                                 && !SystemInfo.deviceModel.Contains("OUYA") && !SystemInfo.deviceModel.Contains("Amazon"))
                                 Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER", true);
 
-                            target.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.GAME, 54), Color.white, false);
+                            target.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 54), Color.white, false);
                             myGUI.AddMissMessage(sourceScript.stats.entityName, target.stats.entityName, attack.attackName, attack.attackColor);
                         }
                     }

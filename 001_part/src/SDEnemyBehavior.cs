@@ -31,7 +31,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		base.Awake();
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		Debug.LogWarning(this + " Start(). bAirborne = " + bAirborne);
 		if (bAirborne)
@@ -130,7 +130,7 @@ public class SDEnemyBehavior : EnemyBehavior
 
 	}
 	
-	public override void CreateTargetTileList()
+	public virtual void CreateTargetTileList()
 	{
 		int rowCtr = 0;
 		Vector3 pos = gEntityInfo.getPosition();
@@ -171,7 +171,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		}
 	}
 	
-	public override void BeginTakeOff()
+	public virtual void BeginTakeOff()
 	{
 		if (takeoffEffect)
 		{
@@ -186,7 +186,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		thisEntity.WindBlast();
 	}
 	
-	public override void FinalizeTakeOff()
+	public virtual void FinalizeTakeOff()
 	{
 		SDEntityInfo thisEntity = this.GetComponent(typeof(SDEntityInfo)) as SDEntityInfo;
 		thisEntity.SetAirborne();
@@ -199,7 +199,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		thisEntity.setPosition(this.transform.position);
 	}
 	
-	public override IEnumerator BreathFire()
+	public virtual IEnumerator BreathFire()
 	{
 		if (breathEffect)
 		{
@@ -226,7 +226,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		StartCoroutine(RoastEm());
 	}
 
-	public override IEnumerator RoastEm()
+	public virtual IEnumerator RoastEm()
 	{
 		Transform thisTarget = null;
 		gEntityInfo.setCurrentAttackIndex(2);
@@ -240,7 +240,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		gEntityInfo.gDM.cycleEntity(true);
 	}
 	
-	public override IEnumerator ClawEm()
+	public virtual IEnumerator ClawEm()
 	{
 		Transform thisTarget = null;
 		gEntityInfo.setCurrentAttackIndex(0);
@@ -253,7 +253,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		gEntityInfo.gDM.cycleEntity(true);
 	}
 	
-	public override IEnumerator WhipEm()
+	public virtual IEnumerator WhipEm()
 	{
 		Transform thisTarget = null;
 		gEntityInfo.setCurrentAttackIndex(1);
@@ -267,7 +267,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		gEntityInfo.gDM.cycleEntity(true);
 	}
 	
-	public override void FinalizeMakeItRain()
+	public virtual void FinalizeMakeItRain()
 	{
 		SDEntityInfo thisEntity = this.GetComponent(typeof(SDEntityInfo)) as SDEntityInfo;
 		bAirborne = true;
@@ -282,7 +282,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		thisEntity.setPosition(this.transform.position);
 	}
 	
-	public override IEnumerator Land(SDEntityInfo entityInfo)
+	public virtual IEnumerator Land(SDEntityInfo entityInfo)
 	{
 		bAirborne = false;
 		entityInfo.setPosition(this.transform.position);
@@ -306,7 +306,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		bWaitATurn = true;
 	}
 	
-	public override void SetVisibility(bool visible)
+	public virtual void SetVisibility(bool visible)
 	{
 		Component[] rendererList = null;
 		Renderer thisRenderer = null;
@@ -434,7 +434,7 @@ public class SDEnemyBehavior : EnemyBehavior
 		if (GetCurrentCount() == 0)
 		{
 			if (gCurrentState == EnemyStates.Initial)
-				gCurrentState = (enemyType != EnemyTypes.Patrol) ? EnemyStates.Look : EnemyStates.Path;
+				gCurrentState = (enemyType != EnemyTypes.Patrol) ? EnemyStates.Inactive : EnemyStates.Patrol;
 			gDM.EnableNodeAtPosition(enemyPos, true, 1, gEntityInfo);
 			SetEnemyVisibility(false);
 		}

@@ -85,7 +85,7 @@ public class SDEntityInfo : EntityInfo {
 		sdBehaviorScript.CreateTargetTileList();
 	}
 	
-	public override Vector2 GetGridPosAtIndex(Vector2 gridPos, int index) {		
+	public virtual Vector2 GetGridPosAtIndex(Vector2 gridPos, int index) {		
 		if( index >= 12) { 
 			return gridPos;
 		}
@@ -203,7 +203,7 @@ public class SDEntityInfo : EntityInfo {
 		return false;
 	}
 	
-	public override void WindBlast() {
+	public virtual void WindBlast() {
 		Transform [] playerList = gDM.GetPlayerList();
 		setCurrentAttackIndex(3);
 		gDM.ShakeCamera(1.0f);
@@ -213,7 +213,7 @@ public class SDEntityInfo : EntityInfo {
 		setCurrentAttackIndex(0);
 	}
 	
-	public override void MakeItRain() {
+	public virtual void MakeItRain() {
 		setCurrentAttackIndex(4);
 		attackStats attackStat = getCurrentAttack();
 		gDM.ShakeCamera(1.0f);
@@ -224,14 +224,14 @@ public class SDEntityInfo : EntityInfo {
 		setCurrentAttackIndex(0);
 	}
 	
-	public override void FireRainFinalizeAttack() {
+	public virtual void FireRainFinalizeAttack() {
 		Transform [] playerList = gDM.GetPlayerList();
 		for( int i = 0; i < playerList.Length; ++i) {	
 			gDM.FinalizeAttack(playerList[i]);
 		}
 	}
 	
-	public override void SetAirborne() {
+	public virtual void SetAirborne() {
 		Transform tileTrans = null;
 		TileInfo dInfo = null;
 		
@@ -254,7 +254,7 @@ public class SDEntityInfo : EntityInfo {
 		sdBehaviorScript.SetVisibility(false);
 	}
 	
-	public override void SetLanded() {
+	public virtual void SetLanded() {
 		Transform tileTrans = null;
 		TileInfo dInfo = null;		
 		for(int index = 0; index < gGridPosArray.Length; ++index) {

@@ -20,7 +20,7 @@ public class SecretDoorInfo : DynamicInfo
 	private float					fFadeStepCounter = 1.0f;
 	private bool					bMainMaterialSet = true;
 	
-	public override void Awake ()
+	public virtual void Awake ()
 	{
 		Transform doorMesh = (transform as Transform).Find("Door");
 		Component[] rendererComms = doorMesh.GetComponentsInChildren(typeof(Renderer));
@@ -46,22 +46,22 @@ public class SecretDoorInfo : DynamicInfo
 			bDontPlaySound = true;
 	}
 	
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		SetTransparencyNew();
 	}
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
 	
 	}
 	
-	public override void  EventOpenDoor (){
+	public virtual void  EventOpenDoor (){
 		OpenDoor();
 		gDM.NextEventFromQueue();
 	}
 
-	public override void  OpenDoor ()
+	public virtual void  OpenDoor ()
 	{ 
 		if( animation != null ) 
 			animation.Play();
@@ -87,7 +87,7 @@ public class SecretDoorInfo : DynamicInfo
 		}
 	}
 	
-	public override void  CloseDoor (){
+	public virtual void  CloseDoor (){
 		bOpen = false;
 		
 		Transform tempTile = GetTile();
@@ -129,7 +129,7 @@ public class SecretDoorInfo : DynamicInfo
 		return false;
 	}
 
-	public override void  DisableDoor (){
+	public virtual void  DisableDoor (){
 		gameObject.SetActiveRecursively( false );
 		gDM.CheckFogOfWar();
 		gDM.CheckEnemySight(true);
@@ -137,10 +137,10 @@ public class SecretDoorInfo : DynamicInfo
 		gDM.CreateMoveTileCache();
 	}
 
-	public override void  EnableDoor (){
+	public virtual void  EnableDoor (){
 	}
 	
-	public override void PlayCrumblingDoorSound()
+	public virtual void PlayCrumblingDoorSound()
 	{
 		if( bDontPlaySound )
 		{
@@ -153,7 +153,7 @@ public class SecretDoorInfo : DynamicInfo
 			audio.PlayOneShot( crumbleSound );
 	}
 		
-	public override void SetTransparencyNew()
+	public virtual void SetTransparencyNew()
 	{
 		if( !gInitiallyVisible && PlayerPrefsScript.bFogOfWar )
 			return;
@@ -181,7 +181,7 @@ public class SecretDoorInfo : DynamicInfo
 		}
 	}
 	
-	public override void SetTransparency()
+	public virtual void SetTransparency()
 	{
 		Debug.Log( "SecretDoor SetTransparency()" );
 		
@@ -211,14 +211,14 @@ public class SecretDoorInfo : DynamicInfo
 		}
 	}
 	
-	public override void SetBlockingSight( object blockingSight )
+	public virtual void SetBlockingSight( object blockingSight )
 	{
 		gBlockingSight = System.Convert.ToBoolean(blockingSight);
 		
 		bSetTransparency = true;
 	}
 	
-	public override bool  GetBlockingSight (){
+	public virtual bool  GetBlockingSight (){
 		return gBlockingSight;
 	}
 }

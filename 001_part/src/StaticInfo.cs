@@ -9,7 +9,7 @@ public class StaticInfo : ObjectInfo
 	public int					portraitIndex;
 	public bool					bAddBlocker = true;
 		
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 		if( !renderer )
 		{
@@ -21,7 +21,7 @@ public class StaticInfo : ObjectInfo
 		}
 	}
 	
-	public override void  OnUnblockingCamera (){
+	public virtual void  OnUnblockingCamera (){
 		if( gBlockingSight )
 		{
 			gBlockingSight = false;
@@ -29,7 +29,7 @@ public class StaticInfo : ObjectInfo
 		}
 	}
 	
-	public override bool  OnBlockingCamera (){
+	public virtual bool  OnBlockingCamera (){
 		if( !gBlockingSight && bHideWhenBlocking )
 		{
 			gBlockingSight = true;
@@ -40,7 +40,7 @@ public class StaticInfo : ObjectInfo
 		return false;
 	}
 	
-	public override void SetTransparency()
+	public virtual void SetTransparency()
 	{
 		if( renderer && gInitiallyVisible )
 			renderer.enabled = !gBlockingSight;

@@ -11,11 +11,11 @@ public class TeleporterInfo : DynamicInfo
     public TeleporterInfo()
     {
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         teleporter = transform.Find("Teleporter").gameObject;
     }
-    public override void Start()
+    public virtual void Start()
     {
         if (!(bool)(Object)gDM)
         {
@@ -23,7 +23,7 @@ public class TeleporterInfo : DynamicInfo
             gDM = dungeon.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
         }
     }
-    public override System.Collections.IEnumerator ActivateTeleporter(Transform teleportLocation)
+    public virtual System.Collections.IEnumerator ActivateTeleporter(Transform teleportLocation)
     {
         Debug.Log((object)"ActivateTeleporter()");
         gDM.SetBlockInput(true);
@@ -37,7 +37,7 @@ public class TeleporterInfo : DynamicInfo
         gDM.SetBlockInput(false);
         gDM.NextEventFromQueue();
     }
-    public override void Update()
+    public virtual void Update()
     {
     }
 }

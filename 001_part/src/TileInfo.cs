@@ -23,7 +23,7 @@ public class TileInfo : ObjectInfo {
     public bool bWaterRaised;
     protected GameObject gWaterSurface;
 
-    public override void Awake () {
+    public virtual void Awake () {
         if (bWater && gWaterObject) {
             Transform mySurface = gWaterObject.transform;
             mySurface = mySurface.Find("Surface");
@@ -42,7 +42,7 @@ public class TileInfo : ObjectInfo {
         }
     }
 	
-	public override void Start () {
+	public virtual void Start () {
 		if (!gDM) {
 			Debug.Log("No DM Found!");
 			return;
@@ -87,10 +87,10 @@ public class TileInfo : ObjectInfo {
             gDM.EnableNodeAtPosition(transform.position, false, 2, null);
         }
     }
-    public override Transform[] GetAmbientList () {
+    public virtual Transform[] GetAmbientList () {
         return gAmbient;
     }
-    public override void DisableAmbientObjects () {
+    public virtual void DisableAmbientObjects () {
         for (int i=0; i<gAmbient.Length; i++) {
             if (gAmbient[i]) {
                 Component[] renders = null;
@@ -102,7 +102,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void EnableAmbientObjects () {
+    public virtual void EnableAmbientObjects () {
         for (int i=0; i<gAmbient.Length; i++) {
             if (gAmbient[i]) {
                 Component[] renders = null;
@@ -114,7 +114,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void EnableEntityObject (bool enable) {
+    public virtual void EnableEntityObject (bool enable) {
         ChestInfo m_chest;
         Component[] children;
         
@@ -131,10 +131,10 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override Transform GetGoldPile () {
+    public virtual Transform GetGoldPile () {
         return gGoldPile;
     }
-    public override void DisableGoldPileObjects () {
+    public virtual void DisableGoldPileObjects () {
         if (gGoldPile) {
             Component[] renders = null;
                 
@@ -144,7 +144,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void EnableGoldPileObjects () {
+    public virtual void EnableGoldPileObjects () {
         if (gGoldPile) {
             DungeonReward m_goldPile = gGoldPile.GetComponent(typeof(DungeonReward)) as DungeonReward;
             if (gGoldPile) {
@@ -157,10 +157,10 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override Transform GetTrophy () {
+    public virtual Transform GetTrophy () {
         return gTrophy;
     }
-    public override void DisableTrophyObjects () {
+    public virtual void DisableTrophyObjects () {
         if (gTrophy) {
             Component[] renders = null;
                 
@@ -170,7 +170,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void EnableTrophyObjects () {
+    public virtual void EnableTrophyObjects () {
         if (gTrophy) {
             TrophyInfo m_trophy = gTrophy.GetComponent(typeof(TrophyInfo)) as TrophyInfo;
             if (gTrophy) {
@@ -186,7 +186,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void OnTriggerEnter (Collider other) {
+    public virtual void OnTriggerEnter (Collider other) {
         int layerMask;
         Vector3 direction;
         float distance;
@@ -274,7 +274,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void RevealSurroundingWalls (int x, int y) {
+    public virtual void RevealSurroundingWalls (int x, int y) {
         WallInfo _wall = null;
         SecretDoorInfo _door = null;
         TileInfo _tile = null;
@@ -297,7 +297,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-    public override void EnableTileObject (bool enable) {
+    public virtual void EnableTileObject (bool enable) {
         if (enable) {
             EnableEntityObject(true);
             EnableAmbientObjects();
@@ -346,7 +346,7 @@ public class TileInfo : ObjectInfo {
             gWaterObject.SetActiveRecursively(enable);
         }
     }
-    public override void RaiseWater () {
+    public virtual void RaiseWater () {
         if (gWaterSurface) {
             gDM.SetBlockInput(true);
             iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.position.x, 0, transform.position.z),
@@ -359,7 +359,7 @@ public class TileInfo : ObjectInfo {
             gDM.SaveWaterLevel(gGridPos, true);
         }
     }
-    public override void LowerWater () {
+    public virtual void LowerWater () {
         if (gWaterSurface) {
             gDM.SetBlockInput(true);
             iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.position.x, -5, transform.position.z),
@@ -372,21 +372,21 @@ public class TileInfo : ObjectInfo {
             gDM.SaveWaterLevel(gGridPos, false);
         }
     }
-    public override void FinalizeRaiseWater () {
+    public virtual void FinalizeRaiseWater () {
         gDM.SetBlockInput(false);
         bWaterRaised = true;
         if (!getEntity()) {
             gDM.EnableNodeAtPosition(transform.position, true, 5, null);
         }
     }
-    public override void FinalizeLowerWater () {
+    public virtual void FinalizeLowerWater () {
         gDM.SetBlockInput(false);
         bWaterRaised = false;
         gDM.EnableNodeAtPosition(transform.position, false, 1, null);
         gDM.EnableNodeAtPosition(transform.position, false, 0, null);
         gDM.EnableNodeAtPosition(transform.position, false, 2, null);
     }
-    public override void OnTriggerExit (Collider other) {
+    public virtual void OnTriggerExit (Collider other) {
         if (other.name == "FogSphere" && PlayerPrefsScript.bFogOfWar) {
             Transform _transform = other.transform ? other.transform.parent : null;
             PlayerInfo _playerInfo = _transform ? _transform.GetComponent(typeof(PlayerInfo)) as PlayerInfo : null;
@@ -400,7 +400,7 @@ public class TileInfo : ObjectInfo {
             }
         }
     }
-	public override void setEntity(Transform thisEntity) {
+	public virtual void setEntity(Transform thisEntity) {
 		gEntity = thisEntity;
 		
         if (gDM && !gDM.bInitialSetup && !gDM.bFreeMove && gTrap && gTrap.gameObject.active) {
@@ -414,26 +414,26 @@ public class TileInfo : ObjectInfo {
             _triggerInfo.Trigger(thisEntity);
         }
     }
-	public override Transform getEntity() {
+	public virtual Transform getEntity() {
 		return gEntity && gEntity.gameObject.active ? gEntity : null;
     }
-    public override int GetEntityType () {
+    public virtual int GetEntityType () {
         EntityInfo _enemy = gEntity.GetComponent(typeof(EntityInfo)) as EntityInfo;
         return _enemy == null ? 0 : 1;
     }
-    public override void setTrap(Transform trap) {
+    public virtual void setTrap(Transform trap) {
 		gTrap = trap;
     }
-    public override Transform getTrap() {
+    public virtual Transform getTrap() {
         return !(gDM && gDM.bFreeMove) && gTrap && gTrap.gameObject.active ? gTrap : null;
     }
-    public override Transform getTrapEditor() {
+    public virtual Transform getTrapEditor() {
         return gTrap && gTrap.gameObject.active ? gTrap : null;
     }
-    public override void setTrigger(Transform trigger) {
+    public virtual void setTrigger(Transform trigger) {
         gTrigger = trigger;
     }
-    public override Transform getTrigger() {
+    public virtual Transform getTrigger() {
         if (gTrigger && gTrigger.gameObject.active) {
             TriggerInfo _ti;
             _ti = gTrigger.GetComponent(typeof(TriggerInfo)) as TriggerInfo;
@@ -443,13 +443,13 @@ public class TileInfo : ObjectInfo {
         }
         return null;
     }
-    public override Transform getTriggerEditor() {
+    public virtual Transform getTriggerEditor() {
         return gTrigger;
     }
-    public override Vector3 GetTileWorldPosition () {
+    public virtual Vector3 GetTileWorldPosition () {
         return transform.position;
     }
-    public override Transform GetTileObject () {
+    public virtual Transform GetTileObject () {
         SecretDoorInfo _door = gEntity ? gEntity.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo : null;
         if (gDM != null && gInitiallyVisible && !_door) {
             if (gDestructable && gDestructable.gameObject.active) {

@@ -15,7 +15,7 @@ public class TrapInfo : DynamicInfo
 	public	attackStats	overwriteTrapAttack;								//> Trap Attack
 	private GameObject	gCurrentProjectile;									//> Projectile Possibility
 	
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 		Color myRed	= Color.red;
 		myRed.a 	= 0.5f;
@@ -25,14 +25,14 @@ public class TrapInfo : DynamicInfo
 	
 	//
 	//	DisarmTrap()
-	public override void DisarmTrap()
+	public virtual void DisarmTrap()
 	{
 		gameObject.SetActiveRecursively(false);
 	}
 	
 	//
 	//	SpringTrap()
-	public override void SpringTrap(Transform targetObj)
+	public virtual void SpringTrap(Transform targetObj)
 	{
 		// Verify We Are Attacking An Entity
 		if( ! targetObj ) return;

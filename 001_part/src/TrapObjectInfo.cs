@@ -15,20 +15,20 @@ public class TrapObjectInfo : ObjectInfo
 	public	Transform		targetObj;
 	
 	//	Awake(): Initializes Trap Object
-	public override void Awake()
+	public virtual void Awake()
 	{
 		audio.volume	= PlayerPrefsScript.soundVol;
 	}
 	
 	//	Start(): Initializes Trap Object Data
-	public override void Start()
+	public virtual void Start()
 	{
 		GameObject dungeonObj	= GameObject.Find("Dungeon");
 		if(dungeonObj)	gDM			= dungeonObj.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
 	}
 	
 	//	ApplyDamage(): Duration Is Over. Inflict damage to Enemy Transform.
-	public override void ApplyDamage()
+	public virtual void ApplyDamage()
     {
 		if(gDM) gDM.FinalizeTrapAttack(gameObject.transform, targetObj);
     }

@@ -23,7 +23,7 @@ public class TriggerInfo : ObjectInfo
 	private bool bDoNotReverse;
 	private bool bDoNotCheckMSObjectives;
 	public TriggerInfo[] allTriggers;
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 		Color tempColor = Color.green;
 		tempColor.a = 0.5f;
@@ -31,7 +31,7 @@ public class TriggerInfo : ObjectInfo
 		Gizmos.DrawWireCube(transform.position, new Vector3((float)3, 0.1f, (float)3));
 	}
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		if (!bIsAwake)
 		{
@@ -106,12 +106,12 @@ public class TriggerInfo : ObjectInfo
 		}
 	}
 	
-	public override void Trigger(Transform targetObj)
+	public virtual void Trigger(Transform targetObj)
 	{
 		Trigger(targetObj, false);
 	}
 
-	public override void Trigger(Transform targetObj, bool forceTrigger)
+	public virtual void Trigger(Transform targetObj, bool forceTrigger)
 	{
 		bool bDestroyTrigger = false;
 		int i;
@@ -206,7 +206,7 @@ public class TriggerInfo : ObjectInfo
 						}
 						if (tempTriggerEvent.boolean1)
 						{
-							gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGES, 232));
+							gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 232));
 							gDM.ShakeCamera(1f);
 						}
 						break;
@@ -225,7 +225,7 @@ public class TriggerInfo : ObjectInfo
 						}
 						if (tempTriggerEvent.boolean1)
 						{
-							gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGES, 232));
+							gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 232));
 							gDM.ShakeCamera(1f);
 						}
 						break;
@@ -437,7 +437,7 @@ public class TriggerInfo : ObjectInfo
 									if (tempEntityInfo && !tempEntityInfo.IsFlying)
 									{
 										bRaiseWater = false;
-										gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGES, 231));
+										gDM.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 231));
 										break;
 									}
 								}
@@ -502,13 +502,13 @@ public class TriggerInfo : ObjectInfo
 		}
 	}
 	
-	public override void Deactivate()
+	public virtual void Deactivate()
 	{
 		Debug.Log("Deactivating " + this.gameObject.name);
 		gameObject.SetActive(false);
 	}
 	
-	public override void ShowTeleporter(bool show)
+	public virtual void ShowTeleporter(bool show)
 	{
 		Transform teleporter = transform.Find("Teleporter");
 		if (teleporter)
@@ -517,7 +517,7 @@ public class TriggerInfo : ObjectInfo
 		}
 	}
 	
-	public override void CheckMSTriggerObjectives()
+	public virtual void CheckMSTriggerObjectives()
 	{
 		if (!bDoNotCheckMSObjectives)
 		{
@@ -590,7 +590,7 @@ public class TriggerInfo : ObjectInfo
 		}
 	}
 	
-	public override bool CheckFinalObjective(Transform targetObj)
+	public virtual bool CheckFinalObjective(Transform targetObj)
 	{
 		int i;
 		gObjectiveCopy.Clear();
@@ -609,7 +609,7 @@ public class TriggerInfo : ObjectInfo
 		return gObjectiveList == null || gObjectiveList.Length <= 0;
 	}
 	
-	public override void SpawnReward(Vector3 rewardPos)
+	public virtual void SpawnReward(Vector3 rewardPos)
 	{
 		if (gReward)
 		{
@@ -620,7 +620,7 @@ public class TriggerInfo : ObjectInfo
 		}
 	}
 
-	public override bool TriggerSecretDoors(TriggerEvent triggerEvent)
+	public virtual bool TriggerSecretDoors(TriggerEvent triggerEvent)
 	{
 		bool bSoundFX = false;
 		Debug.Log("secretDoor: " + triggerEvent + " " + triggerEvent.objectiveList.Length);
@@ -636,19 +636,19 @@ public class TriggerInfo : ObjectInfo
 		return bSoundFX;
 	}
 
-	public override void CloseSecretDoor(GameObject secretDoorGO)
+	public virtual void CloseSecretDoor(GameObject secretDoorGO)
 	{
 		SecretDoorInfo tempSecretDoorInfo = secretDoorGO.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo;
 		tempSecretDoorInfo.CloseDoor();
 	}
 
-	public override void LoadTriggeredTrigger(SaveMessage saveMessage)
+	public virtual void LoadTriggeredTrigger(SaveMessage saveMessage)
 	{
 		int i;
 		int j;
 		if (gReward)
 		{
-			TileInfo tempTileInfo = gDM.GetTileInfoAtPosition(new Vector2(gReward.transform.position.x, gReward.transform.position.z));
+			TileInfo tempTileInfo = gDM.GetTileInfoAtPosition(new Vector2(Mathf.Round(-gReward.transform.position.z / 10), Mathf.Round(gReward.transform.position.x / 10)));
 			Debug.Log("Getting tileInfo at: " + new Vector2(gReward.transform.position.x, gReward.transform.position.z));
 			if (tempTileInfo)
 			{

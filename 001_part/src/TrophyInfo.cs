@@ -18,7 +18,7 @@ public class TrophyInfo : ObjectInfo
     {
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         Dungeon dungeon = null;
         GameObject dungeon2 = GameObject.Find("Dungeon");
@@ -38,7 +38,7 @@ public class TrophyInfo : ObjectInfo
         }
     }
 
-    public override void Awake()
+    public virtual void Awake()
     {
         bTrophies = PlayerPrefsX.GetBoolArray("bTrophies");
         if (bTrophies[trophyIndex])
@@ -60,7 +60,7 @@ public class TrophyInfo : ObjectInfo
             bTrophies = PlayerPrefsX.GetBoolArray("bTrophies");
             bTrophies[trophyIndex] = true;
             PlayerPrefsX.SetBoolArray("bTrophies", bTrophies);
-            string text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.SHOP, 239);
+            string text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 239);
             if (gDM.GetTextManager())
             {
                 gDM.GetTextManager().DisplayCombatText(tile, text, Color.yellow, false);
@@ -354,7 +354,7 @@ public class TrophyInfo : ObjectInfo
                         break;
                     }
             }
-            string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.SHOP, 238), " "), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.Traits, trophyIndex));
+            string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 238), " "), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TROPHY, trophyIndex));
             gDM.myGUI.RegularNotification(text2, true);
             AudioSource.PlayClipAtPoint(audio.clip, transform.position, PlayerPrefsScript.soundVol);
         }

@@ -184,7 +184,7 @@ public class WallInfo : ObjectInfo
     /// <summary>
     /// Returns true, meaning selectable, only while the wall does not block sight.
     /// </summary>
-    public virtual bool OnObjectSelected(bool selectTarget) => !gBlockingSight;
+    public override bool OnObjectSelected(bool selectTarget) => !gBlockingSight;
 
     public virtual void SetBlockingSight(object blockingSight)
     {

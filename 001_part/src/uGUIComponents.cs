@@ -1,13 +1,14 @@
 /*
  * Holds inspector references to the HUD, menus, conversation, store, character card and loot
- * widgets, so other scripts can reach them through one component. Its only behaviour, BringInTest,
- * drives the pause menu animator. A value of 0 activates the pause menu object and sets PauseState
- * to 1. A value of 1 sets PauseState to 0 without deactivating the object. Any other value does
- * nothing.
+ * widgets, so other scripts can reach them through one component. BringInTest drives the pause
+ * menu animator. A value of 0 activates the pause menu object and sets PauseState to 1. A value of
+ * 1 sets PauseState to 0 without deactivating the object. Any other value does nothing.
+ * SetConsoleControls switches between the default and the joystick event system.
  */
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 [Serializable]
 public class uGUIComponents : MonoBehaviour
@@ -103,5 +104,16 @@ public class uGUIComponents : MonoBehaviour
             guPauseMenuAnimator.SetInteger("PauseState", 1);
         }
         else if (test == 1) guPauseMenuAnimator.SetInteger("PauseState", 0);
+    }
+
+    /// <summary>
+    /// Switches the uGUI input to the joystick event system (true) or back to the default one.
+    /// </summary>
+    public virtual void SetConsoleControls(bool bConsole)
+    {
+        defaultEventSystem.SetActive(!bConsole);
+        joystickEventSystem.SetActive(bConsole);
+        GameObject eventSystemObject = bConsole ? joystickEventSystem : defaultEventSystem;
+        EventSystem.current = eventSystemObject.GetComponent(typeof(EventSystem)) as EventSystem;
     }
 }

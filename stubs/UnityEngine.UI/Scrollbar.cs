@@ -1,0 +1,15 @@
+// Stands in for UnityEngine.UI.Scrollbar: holds its position from 0 to 1.
+namespace UnityEngine.UI
+{
+	public class Scrollbar : Selectable
+	{
+		[SerializeField]
+		private float m_Value;
+
+		public float value
+		{
+			get { return m_Value; }
+			set { m_Value = Mathf.Clamp01(value); }
+		}
+	}
+}
