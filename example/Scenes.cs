@@ -278,9 +278,6 @@ public static class Scenes
 		p.input = ui.GetComponentInChildren<DungeonInput>(true);
 		roots.Add(ui);
 
-		// the achievements receiver the DungeonMaster looks up by name (the initializer's clone is "Steam Manager(Clone)")
-		roots.Add(Host.Root("Steam Manager", typeof(SteamManager)));
-
 		GameObject invGo = Host.Root("Inventory", typeof(DungeonInventory));
 		p.inventory = invGo.GetComponent<DungeonInventory>();
 		// the heroes' starting gear (no bonus, so the store lists none of it)

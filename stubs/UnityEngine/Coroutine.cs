@@ -16,23 +16,19 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string methodName;
-		internal IEnumerator routine;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal int lastFrame;
 		object waitingOn;
 		float resumeAt;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			this.owner = owner; this.routine = routine; this.methodName = methodName;
+			this.owner = owner;
 			stack.Push(routine);
 		}
 
-		internal void Stop() { done = true; }
-
-		// true when the coroutine may run its next step in this phase of the frame
+		// true when the coroutine may run its next step in this frame
 		internal bool Ready()
 		{
 			if (done) return false;

@@ -67,7 +67,7 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			catch (Exception e) { Debug.LogException(e); return null; }
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (result is IEnumerator && mb != null) return StartCoroutine(mb, (IEnumerator)result, m.Name);
+			if (result is IEnumerator && mb != null) return StartCoroutine(mb, (IEnumerator)result);
 			return result;
 		}
 
@@ -321,7 +321,7 @@ namespace UnityEngine
 
 		// ---------- coroutines ----------
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (Object.IsNull(mb) || !mb.go.activeInHierarchy)
@@ -329,7 +329,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.IsNull(mb) ? "null" : mb.name) + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(mb, routine, name);
+			Coroutine co = new Coroutine(mb, routine);
 			coroutines.Add(co);
 			co.Step();
 			return co;
@@ -353,7 +353,7 @@ namespace UnityEngine
 			IEnumerator routine;
 			try { routine = (IEnumerator)m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
-			return StartCoroutine(mb, routine, methodName);
+			return StartCoroutine(mb, routine);
 		}
 
 		internal static void StopCoroutines(MonoBehaviour mb)

@@ -10,7 +10,9 @@
 //   EngineHost.Run(20);  or  EngineHost.Frame();          // frames: Start, Update, invokes, coroutines, LateUpdate, OnGUI, destroys, scene loads
 //   Input.SetButton("Fire1", true); Input.SetKey(KeyCode.A, true); Input.SetAxis("Vertical", 1f);
 //   Input.mousePosition = ...; Input.SetJoystickNames(new[] { "pad" }); Input.SetTouches(new Touch[0]); Input.deviceOrientation = ...;
+//   Input.SetKey(KeyCode.Mouse0, true) holds mouse button 0. GetButtonDown/GetKeyDown are true only on the first frame held.
 //   Application.persistentDataPath = tempFolder;  Application.platform = RuntimePlatform.Android;   // host overrides
+//       // setting persistentDataPath makes PlayerPrefs reload from that folder; values not yet Save()d are dropped
 //   EngineHost.Log holds every logged line ("Log: ...", "Warning: ...", "Error: ...", "Exception: ..."); EngineHost.Echo also receives it.
 using System;
 using System.Collections.Generic;
