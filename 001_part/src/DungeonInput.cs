@@ -294,6 +294,7 @@ public class DungeonInput : MonoBehaviour {
 	//======================================================
 	//======================================================
 	public virtual void ReadPlayerPrefs() {
+		bConfirmEndTurn = PlayerPrefs.GetInt("bConfirmEndTurn", 1) == 1;
 		GameObject guiCanvas = GameObject.Find("uGUI");
 		if(guiCanvas != null) {
 			Debug.Log("ReadPlayerPrefs");

@@ -40,7 +40,7 @@ namespace UnityEngine
 		static int level = 3;
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, 5); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, 8); }	// the levels the game cycles through: 0-2 and 6-8
 		internal static void Reset() { level = 3; }
 	}
 
