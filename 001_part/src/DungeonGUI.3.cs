@@ -502,7 +502,7 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(5);
 
                 message.component[0] = new MessageComponent(Color.white, "Roy");
-                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 24));
+                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 31));
                 message.component[2] = new MessageComponent(Color.white, targetName + "'s");
                 message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 32));
                 // Both damage values share this component. Example: (2, 3) gives "+2", text 2, "3"
@@ -516,7 +516,7 @@ public partial class DungeonGUI : MonoBehaviour
                 message = new Message(5);
 
                 message.component[0] = new MessageComponent(Color.white, "Roy");
-                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 24));
+                message.component[1] = new MessageComponent(Color.green, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 31));
                 message.component[2] = new MessageComponent(Color.white, targetName + "'s");
                 message.component[3] = new MessageComponent(Color.white, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 33));
                 message.component[4] = new MessageComponent(Color.green, "+" + damage.x + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 2) + damage.y + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 14));
