@@ -18,5 +18,6 @@ public class ChallengeMapAdjustNameScript : MonoBehaviour
 		string challengeCompleteBoolStr = "challengeCompleted" + challengeMapNum;
 		bool challengeCompleted = PlayerPrefsX.GetBool(challengeCompleteBoolStr);
 		Transform completeText = transform.Find("Challenge Map/Complete_Text");
+		completeText.gameObject.SetActive(challengeCompleted);
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.EventSystems.EventSystem: the current input event system and its selected object; nothing is drawn, so a UI raycast hits nothing.
+// Stands in for UnityEngine.EventSystems.EventSystem: the current input event system and its selected object; nothing is drawn, so a UI raycast hits only what the host says is under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -33,9 +33,13 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
+		// host side: the UI objects under the pointer (none unless the host sets them)
+		public List<GameObject> underPointer = new List<GameObject>();
+
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
+			foreach (GameObject go in underPointer) raycastResults.Add(new RaycastResult { gameObject = go });
 		}
 	}
 }

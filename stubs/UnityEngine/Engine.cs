@@ -520,6 +520,7 @@ namespace UnityEngine
 			RunCoroutines();
 			Animation.TickAll();
 			Each("LateUpdate");
+			GUI.Labels.Clear(); GUI.Textures.Clear();
 			Each("OnGUI");
 			RunPendingDestroys();
 			SceneLoader.RunPending();
