@@ -379,6 +379,9 @@ public class SmallScriptTests : GameTest
 		GameObject box = Host.Root("Box");
 		box.SetActive(true);
 		LTHelpers.RotateBy(box, new Vector3(0, 90, 0), 0.5f);
+		GameObject head = Host.Root("Head");
+		head.SetActive(true);
+		LTHelpers.LookTo(head, new Vector3(-5, 0, 0), 0.5f);
 		fader.StartCoroutine(LTHelpers.ShakePosition(box, new Vector3(1, 1, 0), 0.5f));
 		EngineHost.Run(3);
 		Assert.NotEqual(Vector3.zero, box.transform.position);
@@ -387,6 +390,7 @@ public class SmallScriptTests : GameTest
 		Assert.Equal(0f, music.volume);
 		Assert.Null(music.GetComponent<LTAudioFader>());
 		Assert.Equal(90f, box.transform.eulerAngles.y, 3);
+		Assert.Equal(270f, head.transform.eulerAngles.y, 3);		// facing -x
 		Assert.Equal(Vector3.zero, box.transform.position);
 	}
 }
