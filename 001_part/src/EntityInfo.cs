@@ -1800,7 +1800,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void PathError () {
-		PathComplete(null);
+		PathComplete(new Vector3[0]);
 	}
 
 	public virtual void AddOverheadParticle (string textToDisplay, Color theColor, bool bIsNumber) {
