@@ -336,7 +336,7 @@ public static class Scenes
 					w.transform.position = Cell(row, col);
 					WallInfo wi = w.GetComponent<WallInfo>();
 					wi.setDM(p.dm, p.dungeon);
-					wi.setPosition(new Vector2(row, col));
+					wi.setPosition(new Vector2(col, row));	// a tile or wall holds its grid place as (x, y) = (column, row), as RegisterTile and the fog save read it
 					p.dungeon.RegisterWall(wi, new Vector2(col, row));
 					p.dungeon.gWallData[row * Size + col] = 1;
 					p.walls.Add(wi);
@@ -347,7 +347,7 @@ public static class Scenes
 					t.transform.position = Cell(row, col);
 					TileInfo ti = t.GetComponent<TileInfo>();
 					ti.setDM(p.dm, p.dungeon);
-					ti.setPosition(new Vector2(row, col));
+					ti.setPosition(new Vector2(col, row));
 					p.dungeon.RegisterTile(ti, new Vector2(col, row));
 					p.dungeon.gFloorData[row * Size + col] = 1;
 					p.tiles[row, col] = ti;

@@ -28,8 +28,35 @@ public class CombatTests : GameTest
 		unit.setPosition(unit.transform.position);
 	}
 
-	/// <summary>The enemy has seen the party already (the sight check each step makes), so a move is not cut short.</summary>
-	static void Spotted(Scenes.LevelParts level) { level.dm.CheckEnemySight(true); }
+	/// <summary>A unit made by the host's builder and linked to the level as the Dungeon links its dynamic layer (call before the first frame).</summary>
+	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy)
+	{
+		GameObject holder = new GameObject("Unbuilt");	// inactive until its fields are filled, as a scene's object wakes
+		holder.SetActive(false);
+		EntityInfo unit = Scenes.Unit(name, holder.transform, (row, col), enemy, 29, 10);
+		unit.gameObject.SetActive(false);
+		unit.transform.parent = level.dungeonObject.transform.Find("Dynamic");
+		unit.gameObject.SetActive(true);
+		UnityEngine.Object.DestroyImmediate(holder);
+		unit.setDM(level.dm, level.dungeon);
+		unit.setPosition(unit.transform.position);
+		level.dm.registerEntity(unit.transform);
+		return unit;
+	}
+
+	/// <summary>
+	/// The enemies have seen the party already (the sight check each step makes), so a move is not cut short; the
+	/// first hero is selected again, which works out its reach with the enemies in sight.
+	/// </summary>
+	static void Spotted(Scenes.LevelParts level)
+	{
+		DungeonMaster dm = level.dm;
+		dm.CheckEnemySight(true);
+		dm.cycleEntity(true);
+		dm.cycleEntity(true);
+		EntityInfo hero = level.heroes[0];
+		Player.RunUntil(() => dm.GetEntity() == hero.transform && !dm.gPauseGame && hero.gBuildPathCacheIndex < 0 && hero.gBuildTargetCacheIndex < 0, 600);
+	}
 
 	static List<Transform> Shown(Scenes.LevelParts level, string layer)
 	{
@@ -43,6 +70,8 @@ public class CombatTests : GameTest
 			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
 		return all;
 	}
+
+	static uGUIComponents Hud(Scenes.LevelParts level) => level.uGUI.GetComponent<uGUIComponents>();
 
 	static bool Idle(Scenes.LevelParts level, EntityInfo unit)
 	{
@@ -85,11 +114,8 @@ public class CombatTests : GameTest
 		Scenes.LevelParts level = Boot(l => { Place(l.heroes[1], 3, 1); Place(l.enemy, 4, 2); });
 		DungeonMaster dm = level.dm;
 		EntityInfo hero = level.heroes[0];
-		Spotted(level);
 		hero.setMovement(2);
-		dm.cycleEntity(true);
-		dm.cycleEntity(true);		// back to hero A: its reach is worked out again
-		Player.Watch(10);
+		Spotted(level);
 
 		Assert.False(dm.SelectTile(level.tiles[4, 1].transform, null));
 		Assert.False(dm.SelectTile(level.walls[0].transform, null));
@@ -120,5 +146,72 @@ public class CombatTests : GameTest
 		Assert.Equal(0, EngineHost.ErrorCount);
 		CachedPath door = level.heroes[0].gTargetCache.Cast<CachedPath>().First(c => c.pathTransform == doorTile);
 		Assert.True(door.pathBlocked);
+	}
+
+	//==================================================================================================
+	// 2. Attack shapes
+	/// <summary>Runs frames until <paramref name="done"/>, then 30 more; returns the overhead texts shown meanwhile.</summary>
+	static List<string> RunNoting(Scenes.LevelParts level, Func<bool> done, int frames = 900)
+	{
+		List<string> seen = new List<string>();
+		HashSet<OverheadTextUgui> known = new HashSet<OverheadTextUgui>();
+		Transform canvas = level.uGUI.transform.Find("Overhead Canvas");
+		Func<bool> note = () =>
+		{
+			foreach (OverheadTextUgui t in canvas.GetComponentsInChildren<OverheadTextUgui>())
+				if (known.Add(t)) seen.Add(t.GetComponent<UnityEngine.UI.Text>().text);
+			return false;
+		};
+		Player.RunUntil(() => note() || done(), frames);
+		Player.RunUntil(note, 30);
+		return seen;
+	}
+
+	/// <summary>Sends the current hero at <paramref name="target"/> (two clicks); returns the overhead texts shown.</summary>
+	static List<string> Fight(Scenes.LevelParts level, EntityInfo hero, EntityInfo target)
+	{
+		DungeonMaster dm = level.dm;
+		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
+		Player.Watch(5);
+		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
+		return RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
+	}
+
+	static attackStats Shape(EntityInfo unit, AttackShapes shape, int area, int width)
+	{
+		attackStats a = unit.getCurrentAttack();
+		a.attackShape = shape;
+		a.aoeStats.attackArea = area;
+		a.aoeStats.attackWidth = width;
+		a.aoeStats.aoeSuccessChance = 100;
+		a.aoeStats.aoeDamageModifier = 100;
+		a.aoeStats.aoeIndicatorTile = EngineHost.Asset(() => new GameObject("AoE Tile"));
+		a.attackAccuracy = 100;
+		return a;
+	}
+
+	[Fact]
+	public void TheAttackPreviewShowsHitChanceAndDamageThenACleaveHitsEachEnemyInItsLine()
+	{
+		EntityInfo second = null;	// a bat behind the skeleton, in the line of the cleave
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 1, 4, true));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		Shape(hero, AttackShapes.Cleave, 2, 1);
+		Spotted(level);
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		Player.Watch(5);
+		Assert.Equal("100% Hit\n2-7Pts Damage", Hud(level).guAttackStatsLabel.text);	// 2-4, +3/2 and +3 strength, -1 defense
+		Assert.Equal(new[] { level.tiles[1, 4].transform }, dm.GetAoETiles().Cast<Transform>());
+		Assert.Single(level.dungeonObject.transform.Find("AreaOfEffect").Cast<Transform>());
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		List<string> shown = RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
+		Assert.Equal(8, first.getHealth());
+		Assert.Equal(9, second.getHealth());
+		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
+		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
