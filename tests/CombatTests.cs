@@ -214,4 +214,34 @@ public class CombatTests : GameTest
 		Assert.Equal(new[] { "4", "3" }, shown);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	[Fact]
+	public void ARangedBlastFliesAsAProjectileAndSplashesTheEnemiesAroundItsTarget()
+	{
+		EntityInfo second = null;	// a bat beside the skeleton
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 2, 3, true));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		attackStats bolt = Shape(hero, AttackShapes.AoE, 1, 1);
+		bolt.attackRangeMin = 2;
+		bolt.attackRangeMax = 3;
+		bolt.projectile = EngineHost.Asset(() => new GameObject("Bolt", typeof(ProjectileBehavior)));
+		Spotted(level);
+		Vector3 at = hero.transform.position;
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		Player.Watch(20);		// each tile to shoot from is tried in turn
+		Assert.Contains(level.tiles[2, 3].transform, dm.GetAoETiles().Cast<Transform>());
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		bool flew = false;
+		List<string> shown = RunNoting(level, () => (flew |= hero.transform.Find("Projectile") != null) && hero.HasAttacked() && Idle(level, hero));
+
+		Assert.True(flew);
+		Assert.Null(hero.transform.Find("Projectile"));		// gone once it arrived
+		Assert.Equal(at, hero.transform.position);		// in range already: shot from where it stood
+		Assert.Equal(new[] { 8, 9 }, new[] { first.getHealth(), second.getHealth() });
+		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
+		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
