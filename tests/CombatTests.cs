@@ -1,0 +1,247 @@
+// Combat and turns: moving, the attack shapes, status effects, the enemy's AI, free move, death and levelling, the
+// camera jobs and the HUD, each started as a player or the engine starts it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : GameTest
+{
+	/// <summary>Boots the level as BootLevel does, with <paramref name="setup"/> run on the built scene before its first frame.</summary>
+	static Scenes.LevelParts Boot(Action<Scenes.LevelParts> setup)
+	{
+		PlayerPrefs.SetInt("bFogOfWar", 0);
+		EngineHost.LoadScene(Scenes.Level);
+		Scenes.LevelParts level = Scenes.Last;
+		setup(level);
+		DungeonMaster dm = level.dm;
+		Player.RunUntil(() => Player.IntroFinished && !dm.gPauseGame && !dm.GetDMPaused() && !dm.IsEventRunning() && !level.gui.InputBlocked(), 1200);
+		return level;
+	}
+
+	/// <summary>Stands a unit on grid cell (row, col) before the level starts.</summary>
+	static void Place(EntityInfo unit, int row, int col)
+	{
+		unit.transform.position = Scenes.Cell(row, col);
+		unit.setPosition(unit.transform.position);
+	}
+
+	/// <summary>A unit made by the host's builder and linked to the level as the Dungeon links its dynamic layer (call before the first frame).</summary>
+	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy)
+	{
+		GameObject holder = new GameObject("Unbuilt");	// inactive until its fields are filled, as a scene's object wakes
+		holder.SetActive(false);
+		EntityInfo unit = Scenes.Unit(name, holder.transform, (row, col), enemy, 29, 10);
+		unit.gameObject.SetActive(false);
+		unit.transform.parent = level.dungeonObject.transform.Find("Dynamic");
+		unit.gameObject.SetActive(true);
+		UnityEngine.Object.DestroyImmediate(holder);
+		unit.setDM(level.dm, level.dungeon);
+		unit.setPosition(unit.transform.position);
+		level.dm.registerEntity(unit.transform);
+		return unit;
+	}
+
+	/// <summary>
+	/// The enemies have seen the party already (the sight check each step makes), so a move is not cut short; the
+	/// first hero is selected again, which works out its reach with the enemies in sight.
+	/// </summary>
+	static void Spotted(Scenes.LevelParts level)
+	{
+		DungeonMaster dm = level.dm;
+		dm.CheckEnemySight(true);
+		dm.cycleEntity(true);
+		dm.cycleEntity(true);
+		EntityInfo hero = level.heroes[0];
+		Player.RunUntil(() => dm.GetEntity() == hero.transform && !dm.gPauseGame && hero.gBuildPathCacheIndex < 0 && hero.gBuildTargetCacheIndex < 0, 600);
+	}
+
+	static List<Transform> Shown(Scenes.LevelParts level, string layer)
+	{
+		return level.dungeonObject.transform.Find(layer).Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+	}
+
+	static List<string> Messages(Scenes.LevelParts level)
+	{
+		List<string> all = new List<string>();
+		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
+			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
+		return all;
+	}
+
+	static uGUIComponents Hud(Scenes.LevelParts level) => level.uGUI.GetComponent<uGUIComponents>();
+
+	static bool Idle(Scenes.LevelParts level, EntityInfo unit)
+	{
+		DungeonMaster dm = level.dm;
+		return !unit.IsMoving() && !unit.IsAttackAnimPlaying() && !dm.IsEventRunning() && !dm.gPauseGame;
+	}
+
+	static void Dbg(string s) { System.IO.File.AppendAllText("/tmp/ct/log", s + "\n"); }
+
+	//==================================================================================================
+	// 1. Move
+	[Fact]
+	public void ATileSelectedShowsItsPathAndSelectedAgainWalksItTileByTile()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		Spotted(level);
+		Transform tile = level.tiles[3, 2].transform;
+
+		Assert.True(dm.SelectTile(tile, null));
+		Player.Watch(5);
+		List<Transform> crumbs = Shown(level, "Path");
+		Assert.Equal(4, crumbs.Count);		// start, two steps and the end: three tiles away
+		Assert.Contains(crumbs, c => c.position == tile.position);
+
+		Assert.True(dm.SelectTile(tile, null));
+		HashSet<Vector3> stood = new HashSet<Vector3>();
+		Player.RunUntil(() => { stood.Add(hero.transform.position); return stood.Count > 1 && Idle(level, hero); }, 600);
+		Assert.Equal(tile.position, hero.transform.position);
+		Assert.Equal(tile, hero.GetTile());
+		Assert.Equal(5 - 3, hero.getMovement());
+		Assert.Contains(Scenes.Cell(2, 2), stood);	// along the path: round hero B, who stands at (2, 1)
+	}
+
+	[Fact]
+	public void TilesPastTheRangeOrWalledInByUnitsCannotBeReached()
+	{
+		// the corner (4, 1) is shut in by hero B at (3, 1) and the enemy at (4, 2)
+		Scenes.LevelParts level = Boot(l => { Place(l.heroes[1], 3, 1); Place(l.enemy, 4, 2); });
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		hero.setMovement(2);
+		Spotted(level);
+
+		Assert.False(dm.SelectTile(level.tiles[4, 1].transform, null));
+		Assert.False(dm.SelectTile(level.walls[0].transform, null));
+		Assert.False(dm.SelectTile(level.tiles[3, 3].transform, null));	// four tiles away, two left
+		Assert.True(dm.SelectTile(level.tiles[2, 2].transform, null));
+
+		// an enemy past the reach: its path is drawn, but going there is refused with the game's message
+		Assert.True(dm.SelectTile(level.enemy.GetTile(), level.enemy.transform));
+		Player.Watch(5);
+		Assert.True(dm.SelectTile(level.enemy.GetTile(), level.enemy.transform));
+		Assert.Equal("Current selection is unreachable.", Messages(level).Last());
+		Player.Watch(20);
+		Assert.Equal(Scenes.Cell(1, 1), hero.transform.position);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ATileOffThePathGridIsUnreachableAndNoError()
+	{
+		// the path grids stop a column short of the door's tile (2, 5), which the hero's reach takes in
+		Scenes.LevelParts level = Boot(l =>
+		{
+			Place(l.heroes[0], 2, 3);
+			foreach (AstarClasses.Grid g in l.dungeonObject.GetComponent<AstarPath>().grids) g.width = Scenes.Size - 1;
+		});
+		Player.Watch(10);
+		Transform doorTile = level.tiles[Scenes.Door.row, Scenes.Door.col].transform;
+		Assert.Equal(0, EngineHost.ErrorCount);
+		CachedPath door = level.heroes[0].gTargetCache.Cast<CachedPath>().First(c => c.pathTransform == doorTile);
+		Assert.True(door.pathBlocked);
+	}
+
+	//==================================================================================================
+	// 2. Attack shapes
+	/// <summary>Runs frames until <paramref name="done"/>, then 30 more; returns the overhead texts shown meanwhile.</summary>
+	static List<string> RunNoting(Scenes.LevelParts level, Func<bool> done, int frames = 900)
+	{
+		List<string> seen = new List<string>();
+		HashSet<OverheadTextUgui> known = new HashSet<OverheadTextUgui>();
+		Transform canvas = level.uGUI.transform.Find("Overhead Canvas");
+		Func<bool> note = () =>
+		{
+			foreach (OverheadTextUgui t in canvas.GetComponentsInChildren<OverheadTextUgui>())
+				if (known.Add(t)) seen.Add(t.GetComponent<UnityEngine.UI.Text>().text);
+			return false;
+		};
+		Player.RunUntil(() => note() || done(), frames);
+		Player.RunUntil(note, 30);
+		return seen;
+	}
+
+	/// <summary>Sends the current hero at <paramref name="target"/> (two clicks); returns the overhead texts shown.</summary>
+	static List<string> Fight(Scenes.LevelParts level, EntityInfo hero, EntityInfo target)
+	{
+		DungeonMaster dm = level.dm;
+		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
+		Player.Watch(5);
+		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
+		return RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
+	}
+
+	static attackStats Shape(EntityInfo unit, AttackShapes shape, int area, int width)
+	{
+		attackStats a = unit.getCurrentAttack();
+		a.attackShape = shape;
+		a.aoeStats.attackArea = area;
+		a.aoeStats.attackWidth = width;
+		a.aoeStats.aoeSuccessChance = 100;
+		a.aoeStats.aoeDamageModifier = 100;
+		a.aoeStats.aoeIndicatorTile = EngineHost.Asset(() => new GameObject("AoE Tile"));
+		a.attackAccuracy = 100;
+		return a;
+	}
+
+	[Fact]
+	public void TheAttackPreviewShowsHitChanceAndDamageThenACleaveHitsEachEnemyInItsLine()
+	{
+		EntityInfo second = null;	// a bat behind the skeleton, in the line of the cleave
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 1, 4, true));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		Shape(hero, AttackShapes.Cleave, 2, 1);
+		Spotted(level);
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		Player.Watch(5);
+		Assert.Equal("100% Hit\n2-7Pts Damage", Hud(level).guAttackStatsLabel.text);	// 2-4, +3/2 and +3 strength, -1 defense
+		Assert.Equal(new[] { level.tiles[1, 4].transform }, dm.GetAoETiles().Cast<Transform>());
+		Assert.Single(level.dungeonObject.transform.Find("AreaOfEffect").Cast<Transform>());
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		List<string> shown = RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
+		Assert.Equal(8, first.getHealth());
+		Assert.Equal(9, second.getHealth());
+		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
+		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ARangedBlastFliesAsAProjectileAndSplashesTheEnemiesAroundItsTarget()
+	{
+		EntityInfo second = null;	// a bat beside the skeleton
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 2, 3, true));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		attackStats bolt = Shape(hero, AttackShapes.AoE, 1, 1);
+		bolt.attackRangeMin = 2;
+		bolt.attackRangeMax = 3;
+		bolt.projectile = EngineHost.Asset(() => new GameObject("Bolt", typeof(ProjectileBehavior)));
+		Spotted(level);
+		Vector3 at = hero.transform.position;
+
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		Player.Watch(20);		// each tile to shoot from is tried in turn
+		Assert.Contains(level.tiles[2, 3].transform, dm.GetAoETiles().Cast<Transform>());
+		Assert.True(dm.SelectTile(first.GetTile(), first.transform));
+		bool flew = false;
+		List<string> shown = RunNoting(level, () => (flew |= hero.transform.Find("Projectile") != null) && hero.HasAttacked() && Idle(level, hero));
+
+		Assert.True(flew);
+		Assert.Null(hero.transform.Find("Projectile"));		// gone once it arrived
+		Assert.Equal(at, hero.transform.position);		// in range already: shot from where it stood
+		Assert.Equal(new[] { 8, 9 }, new[] { first.getHealth(), second.getHealth() });
+		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
+		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
