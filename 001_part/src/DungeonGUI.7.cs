@@ -108,8 +108,8 @@ public partial class DungeonGUI : MonoBehaviour {
 			SetMainHUD(true, true, true);						// SetMainHUD.
 			
 			guLootPopup.gameObject.SetActive(false);					// Loot Popup.
+			gDM.NextEventFromQueue();
 		}
-		gDM.NextEventFromQueue();
 	}
 	
 	public virtual void ToggleInteractivePopup(InteractiveStaticInfo interactiveInfo)	{

@@ -23,7 +23,6 @@ public partial class DungeonMaster : MonoBehaviour
         }
         ClearSelection(true);
         gBlockInput = false;
-        NextEventFromQueue();
     }
 
     public virtual void LootInteractive()

@@ -1,0 +1,156 @@
+// Items and the level's objects: loot (chest, interactive object, lore tablet), gold piles, equipping, potions, doors and traps.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ItemTests : GameTest
+{
+	/// <summary>A list-item prefab as the inventory's containers hold it: a button with its name, count, price and level texts.</summary>
+	static GameObject Row(string name)
+	{
+		return EngineHost.Asset(() =>
+		{
+			GameObject go = new GameObject(name, typeof(RectTransform), typeof(Button), typeof(DungeonIcon), typeof(DungeonItemInventory), typeof(BroadcastPurchaseOrEquipItem));
+			foreach (string t in new[] { "Item Name", "Item Icon/Count", "Price", "Level Required", "Status Effects", "Item Icon/Item Name" })
+				Host.At<Text>(go, t);
+			return go;
+		});
+	}
+
+	/// <summary>Gives the level's loot table rows to show in lists, and the gold row.</summary>
+	static void Rows(Scenes.LevelParts level, params DungeonItem[] extra)
+	{
+		level.inventory.gLootTable = level.inventory.gLootTable.Concat(extra).ToArray();
+		foreach (DungeonItem item in level.inventory.gLootTable) item.uGuiListItemContainer = Row(item.itemName);
+		level.inventory.GoldUguiListItemContainer = Row("Gold");
+	}
+
+	static List<string> Messages(Scenes.LevelParts level)
+	{
+		List<string> all = new List<string>();
+		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
+			all.Add(Regex.Replace(t.GetComponent<Text>().text, "<[^>]*>", ""));
+		return all;
+	}
+
+	static bool Has(Scenes.LevelParts level, int itemID) => level.inventory.gInventoryList.ToBuiltin(typeof(DungeonItem)) is DungeonItem[] a && a.Any(i => i.itemID == itemID);
+
+	/// <summary>Sends the current hero at a tile (select, then select again) and waits until everything has settled.</summary>
+	static void SendAt(Scenes.LevelParts level, Transform tile, Transform other)
+	{
+		DungeonMaster dm = level.dm;
+		Assert.True(dm.SelectTile(tile, other));
+		Player.Watch(5);
+		dm.SelectTile(tile, other);
+		Player.RunUntil(() => dm.GetEntity().GetComponent<EntityInfo>().IsMoving(), 60);
+		Player.RunUntil(() => !dm.GetEntity().GetComponent<EntityInfo>().IsMoving() && !dm.gBlockInput && !dm.gPauseGame && !dm.IsEventRunning(), 900);
+		Player.Watch(5);
+	}
+
+	/// <summary>Puts an object of the level into its layer at (row, col) and links it as the dungeon links its layers on waking.</summary>
+	static T Place<T>(Scenes.LevelParts level, string layer, int row, int col) where T : DynamicInfo
+	{
+		GameObject go = Host.Obj(typeof(T).Name, level.dungeonObject.transform.Find(layer), typeof(T), typeof(AudioSource), typeof(MeshRenderer));
+		go.transform.position = Scenes.Cell(row, col);
+		T info = go.GetComponent<T>();
+		Host.Serialized(info);
+		info.setDM(level.dm, level.dungeon);
+		info.setPosition(go.transform.position);
+		if (layer == "Chests")
+		{
+			level.dm.registerChest(info);
+			level.dm.EnableNodeAtPosition(go.transform.position, false, 5, null);
+		}
+		return info;
+	}
+
+	/// <summary>The level's enemy killed: the party explores freely.</summary>
+	static void Explore(Scenes.LevelParts level)
+	{
+		level.enemy.TakeDamage(100, false);
+		Player.RunUntil(() => !level.enemy.gameObject.activeSelf && !level.dm.IsEventRunning() && !level.dm.gPauseGame, 600);
+		Assert.True(level.dm.bFreeMove);
+	}
+
+	[Fact]
+	public void AHeroSentAtTheChestOpensItAndTheLootPopupFillsTheInventory()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		Rows(level, Scenes.Item(20, "Red Potion", ItemTypes.Potion, ItemUsers.All), Scenes.Item(21, "Iron Key", ItemTypes.Key, ItemUsers.All));
+		level.chest.lootInfo = new[] { Scenes.Item(20, "", ItemTypes.Potion, ItemUsers.All), Scenes.Item(21, "", ItemTypes.Key, ItemUsers.All) };
+		level.chest.lootInfo[0].itemCount = 2;
+		ui.guLootPopup.SetActive(false);
+		level.chest.eventSequence = new GameObject("After Loot");	// queued behind the loot: runs once the popup is closed
+		Explore(level);
+
+		Transform chestTile = level.chest.GetTile();
+		SendAt(level, chestTile, level.chest.transform);
+		Assert.True(ui.guLootPopup.activeSelf);
+		Assert.True(level.chest.IsLooted());
+		Assert.False(level.chest.gameObject.activeSelf);
+		string[] listed = ui.guLootList.transform.Cast<Transform>().Select(t => t.Find("Item Name").GetComponent<Text>().text + "/" + t.Find("Item Icon/Count").GetComponent<Text>().text).ToArray();
+		Assert.Equal(new[] { "/25", "Red Potion/2", "Iron Key/1" }, listed);
+		Assert.Equal(25, level.inventory.gGoldAmount);
+		Assert.Equal(25, dm.statGoldAccrued);
+		Assert.True(Has(level, 20) && Has(level, 21));
+		Assert.True(dm.gPauseGame);
+		Assert.True(dm.IsEventRunning());		// the popup holds the queue
+
+		level.input.ToggleLootPopup();
+		Assert.False(ui.guLootPopup.activeSelf);
+		Assert.False(dm.gPauseGame);
+		Assert.False(dm.IsEventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AnInteractiveObjectGivesItsLootOnceAndALoreTabletShowsItsPages()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		Rows(level, Scenes.Item(20, "Red Potion", ItemTypes.Potion, ItemUsers.All));
+		ui.guLootPopup.SetActive(false);
+		ui.guParchmentGameObject.SetActive(false);
+		Explore(level);
+		InteractiveStaticInfo urn = Place<InteractiveStaticInfo>(level, "Chests", 3, 2);
+		urn.goldAmount = 7;
+		urn.lootInfo = new[] { Scenes.Item(20, "", ItemTypes.Potion, ItemUsers.All) };
+		InteractiveStaticInfo tablet = Place<InteractiveStaticInfo>(level, "Chests", 1, 4);
+		tablet.gObjectType = InteractiveType.Lore;
+		tablet.loreID = new[] { 0, 1 };
+
+		SendAt(level, urn.GetTile(), urn.transform);
+		Assert.True(ui.guLootPopup.activeSelf);
+		Assert.Equal(2, ui.guLootList.transform.childCount);
+		Assert.Equal(7, level.inventory.gGoldAmount);
+		Assert.True(Has(level, 20) && urn.IsLooted());
+		level.input.ToggleLootPopup();
+		Assert.False(ui.guLootPopup.activeSelf || dm.gPauseGame);
+		SendAt(level, urn.GetTile(), urn.transform);		// opened again: empty
+		Assert.False(ui.guLootPopup.activeSelf);
+		Assert.Equal(7, level.inventory.gGoldAmount);
+
+		SendAt(level, tablet.GetTile(), tablet.transform);
+		Assert.True(ui.guParchmentGameObject.activeSelf);
+		Text page = ui.guParchmentText;
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LORE_UGUI, 0), page.text);
+		Assert.False(ui.guParchmentLeft.gameObject.activeSelf);
+		level.input.LorePageRight();
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LORE_UGUI, 1), page.text);
+		Assert.False(ui.guParchmentRight.gameObject.activeSelf);
+		level.input.LorePageRight();			// the last page: stays
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LORE_UGUI, 1), page.text);
+		level.input.LorePageLeft();
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.LORE_UGUI, 0), page.text);
+		level.input.DismissLorePopupUgui();
+		Assert.False(dm.gPauseGame || dm.IsEventRunning());
+		Assert.False(tablet.IsLooted());		// a tablet may be read again
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
