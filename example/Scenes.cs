@@ -292,7 +292,7 @@ public static class Scenes
 		p.dungeon = d.GetComponent<Dungeon>();
 		p.dm = d.GetComponent<DungeonMaster>();
 		p.gui = d.GetComponent<DungeonGUI>();
-		p.dungeon.rewardObject = EngineHost.Asset(() => new GameObject("Gold", typeof(DungeonReward)));	// the gold a kill may drop
+		p.dungeon.rewardObject = EngineHost.Asset(() => new GameObject("Gold", typeof(DungeonReward), typeof(AudioSource)));	// the gold a kill may drop
 		d.GetComponent<FPSCounter>().enabled = false;
 		DungeonBuilder builder = d.GetComponent<DungeonBuilder>();
 		builder.gLevelID = LevelName;

@@ -153,4 +153,44 @@ public class ItemTests : GameTest
 		Assert.False(tablet.IsLooted());		// a tablet may be read again
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	[Fact]
+	public void AKilledEnemyMayDropGoldWhichTheHeroPicksUpBySelectingItsTile()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		TileInfo tile = level.enemy.GetTile().GetComponent<TileInfo>();
+		UnityEngine.Random.InitState(0);		// the roll drops gold
+		Explore(level);
+		DungeonReward pile = tile.gReward;
+		Assert.True(pile);
+		Assert.Equal(tile.transform, pile.transform.parent);
+		Assert.Equal(10, dm.LoadReward(tile.gGridPos));
+
+		tile.OnObjectSelected(true);		// the click on the pile's tile
+		Assert.False(pile);
+		Assert.Null(tile.gReward);
+		Assert.Equal(10, level.inventory.gGoldAmount);
+		Assert.Equal(10, dm.statGoldAccrued);
+		Assert.Equal(0, dm.LoadReward(tile.gGridPos));
+		Assert.Contains(level.uGUI.transform.Find("Overhead Canvas").GetComponentsInChildren<Text>(), t => t.text.Contains("+10 Gold"));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void GoldDroppedTwiceOnATileMakesOnePileAndAChestPlacedThereTakesIt()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		TileInfo tile = level.tiles[3, 2];
+		dm.SpawnGoldAtTile(tile, 10);
+		dm.SpawnGoldAtTile(tile, 5);
+		Assert.Equal(15, tile.gReward.gRewardAmount);
+		Assert.Single(tile.GetComponentsInChildren<DungeonReward>());
+
+		ChestInfo chest = Place<ChestInfo>(level, "Chests", 3, 2);
+		Assert.Equal(15, chest.goldAmount);
+		Assert.Empty(tile.GetComponentsInChildren<DungeonReward>());
+		Assert.Equal(0, dm.LoadReward(tile.gGridPos));
+	}
 }
