@@ -91,6 +91,7 @@ public static class Scenes
 		GameObject inv = Host.Path(ui, "Inventory Canvas");
 		Host.Add<RectTransform>(inv);
 		Animator invAnimator = Host.At<Animator>(ui, "Inventory Canvas/Inventory Bg");
+		Host.Add<InventoryDefaultButton>(invAnimator.gameObject);
 		GameObject guiCanvas = Host.Path(ui, "GUI Canvas");
 		Host.Get<Animator>(guiCanvas);
 		Animator pause = Host.At<Animator>(ui, "GUI Canvas/Pause Menu");

@@ -15,7 +15,7 @@ public class ItemTests : GameTest
 		{
 			GameObject go = new GameObject(name, typeof(RectTransform), typeof(Button), typeof(DungeonIcon), typeof(DungeonItemInventory), typeof(BroadcastPurchaseOrEquipItem));
 			foreach (string t in new[] { "Item Name", "Item Icon/Count", "Price", "Level Required", "Status Effects", "Item Icon/Item Name" })
-				Host.At<Text>(go, t);
+				{ Host.At<RectTransform>(go, t); Host.At<Text>(go, t); }
 			return go;
 		});
 	}
@@ -27,6 +27,36 @@ public class ItemTests : GameTest
 		foreach (DungeonItem item in level.inventory.gLootTable) item.uGuiListItemContainer = Row(item.itemName);
 		level.inventory.GoldUguiListItemContainer = Row("Gold");
 	}
+
+	static DungeonItem Gear(int id, string name, ItemTypes type, ItemUsers user, int value, int level = 0)
+	{
+		DungeonItem item = Scenes.Item(id, name, type, user);
+		item.itemValue = value;
+		item.itemLevelRequired = level;
+		return item;
+	}
+
+	/// <summary>The character card opened by its button (its 3D hero given the idle clips), on tab <paramref name="tab"/>.</summary>
+	static uGUIComponents OpenCard(Scenes.LevelParts level, int tab)
+	{
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		foreach (Transform hero in ui.guCardCharacters) Host.Anim(hero.gameObject, Host.Clip("Idle01", 2f), Host.Clip("Idle02", 2f));
+		level.input.ToggleCharacterCard();
+		level.input.SetCardTab(tab);
+		EngineHost.Run(2);
+		return ui;
+	}
+
+	/// <summary>The card list's rows by item name; a click on one is its button's onClick.</summary>
+	static Dictionary<string, Button> CardRows(uGUIComponents ui)
+	{
+		Dictionary<string, Button> rows = new Dictionary<string, Button>();
+		foreach (DungeonIcon icon in ui.guCardInventoryList.GetComponentsInChildren<DungeonIcon>())
+			if (icon.gItem != null) rows[icon.gItem.itemName] = icon.GetComponent<Button>();
+		return rows;
+	}
+
+	static void NoErrors() => Assert.Empty(EngineHost.Log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")));
 
 	static List<string> Messages(Scenes.LevelParts level)
 	{
@@ -105,7 +135,7 @@ public class ItemTests : GameTest
 		Assert.False(ui.guLootPopup.activeSelf);
 		Assert.False(dm.gPauseGame);
 		Assert.False(dm.IsEventRunning());
-		Assert.Equal(0, EngineHost.ErrorCount);
+		NoErrors();
 	}
 
 	[Fact]
@@ -151,7 +181,7 @@ public class ItemTests : GameTest
 		level.input.DismissLorePopupUgui();
 		Assert.False(dm.gPauseGame || dm.IsEventRunning());
 		Assert.False(tablet.IsLooted());		// a tablet may be read again
-		Assert.Equal(0, EngineHost.ErrorCount);
+		NoErrors();
 	}
 
 	[Fact]
@@ -174,7 +204,7 @@ public class ItemTests : GameTest
 		Assert.Equal(10, dm.statGoldAccrued);
 		Assert.Equal(0, dm.LoadReward(tile.gGridPos));
 		Assert.Contains(level.uGUI.transform.Find("Overhead Canvas").GetComponentsInChildren<Text>(), t => t.text.Contains("+10 Gold"));
-		Assert.Equal(0, EngineHost.ErrorCount);
+		NoErrors();
 	}
 
 	[Fact]
@@ -192,5 +222,41 @@ public class ItemTests : GameTest
 		Assert.Equal(15, chest.goldAmount);
 		Assert.Empty(tile.GetComponentsInChildren<DungeonReward>());
 		Assert.Equal(0, dm.LoadReward(tile.gGridPos));
+	}
+
+	[Fact]
+	public void TheCardEquipsAWeaponAndArmourItsHeroMayUseAndTheOldOnesGoBackToTheBag()
+	{
+		Scenes.LevelParts level = BootLevel();
+		PlayerInfo payter = level.heroes[0].GetComponent<PlayerInfo>();
+		DungeonItem[] found = { Gear(5, "Long Sword", ItemTypes.Weapon, ItemUsers.Pater, 3), Gear(6, "Great Sword", ItemTypes.Weapon, ItemUsers.Pater, 9, 4),
+			Gear(7, "War Axe", ItemTypes.Weapon, ItemUsers.Winfred, 4), Gear(8, "Chainmail", ItemTypes.Armor, ItemUsers.Pater, 2) };
+		Rows(level, found);
+		foreach (DungeonItem item in found) level.inventory.AddInventory(item);
+
+		uGUIComponents ui = OpenCard(level, 1);
+		Assert.True(level.dm.gPauseGame);
+		Dictionary<string, Button> rows = CardRows(ui);
+		Assert.Equal(new[] { "Great Sword", "Long Sword" }, rows.Keys.OrderBy(k => k));	// the dwarf's axe is not listed
+		rows["Long Sword"].onClick.Invoke();
+		Assert.Equal(5, payter.GetEquippedWeapon().itemID);
+		Assert.True(Has(level, 1) && !Has(level, 5));		// the short sword is back in the bag
+		CardRows(ui)["Great Sword"].onClick.Invoke();		// level 4 required
+		Assert.Equal(5, payter.GetEquippedWeapon().itemID);
+		Assert.True(Has(level, 6));
+
+		level.input.SetCardTab(2);
+		EngineHost.Run(2);
+		CardRows(ui)["Chainmail"].onClick.Invoke();
+		Assert.Equal(8, payter.GetEquippedArmor().itemID);
+		Assert.True(Has(level, 2) && !Has(level, 8));
+
+		level.input.SetCardTab(0);
+		Assert.EndsWith("6 (3+3)", ui.guCardStrengthLabel.text);
+		Assert.Equal("Defense: 3 (1+2)", ui.guCardDefenseLabel.text);
+		Assert.Equal(6, level.heroes[0].GetBonusDamage());	// strength and the sword's bonus in the next attack
+		level.input.ToggleCharacterCard();
+		Assert.False(level.dm.gPauseGame);
+		NoErrors();
 	}
 }
