@@ -36,6 +36,45 @@ public class ItemTests : GameTest
 		return item;
 	}
 
+	static DungeonItem Potion(int id, string name, PotionTypes type, int value, int duration = 0)
+	{
+		DungeonItem item = Scenes.Item(id, name, ItemTypes.Potion, ItemUsers.All);
+		item.potionType = type;
+		item.itemValue = value;
+		item.itemDuration = duration;
+		return item;
+	}
+
+	static StatusEffect Status(statusEffects type, int id)
+	{
+		StatusEffect effect = new StatusEffect();
+		effect.statusID = id;
+		effect.statusType = type;
+		effect.minDamage = effect.maxDamage = 1;
+		effect.turnDuration = 3;
+		return effect;
+	}
+
+	/// <summary>Clicks the potion row named <paramref name="name"/> on the card's open potion list, then Drink on the confirm panel if it shows.</summary>
+	static bool Drink(Scenes.LevelParts level, uGUIComponents ui, string name)
+	{
+		Animator card = ui.guCharCardAnimator;
+		ui.guCantDrinkPanel.SetActive(false);
+		CardRows(ui)[name].onClick.Invoke();
+		if (card.GetInteger("ConfirmPotion") != 1) return false;
+		level.input.DrinkPotion();
+		return !ui.guCantDrinkPanel.activeSelf;
+	}
+
+	/// <summary>The potion refused on the card's potion list: the can't-drink panel shows <paramref name="reason"/>.</summary>
+	static void Refused(Scenes.LevelParts level, string name, string reason)
+	{
+		uGUIComponents ui = OpenCard(level, 3);
+		Assert.False(Drink(level, ui, name));
+		Assert.True(ui.guCantDrinkPanel.activeSelf);
+		Assert.Equal(reason, ui.guCantDrinkText.text);
+	}
+
 	/// <summary>The character card opened by its button (its 3D hero given the idle clips), on tab <paramref name="tab"/>.</summary>
 	static uGUIComponents OpenCard(Scenes.LevelParts level, int tab)
 	{
@@ -257,6 +296,111 @@ public class ItemTests : GameTest
 		Assert.Equal(6, level.heroes[0].GetBonusDamage());	// strength and the sword's bonus in the next attack
 		level.input.ToggleCharacterCard();
 		Assert.False(level.dm.gPauseGame);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AFoundHealingPotionDrunkFromTheCardHealsTheHeroAndLeavesTheBag()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		Rows(level, Potion(20, "Red Potion", PotionTypes.Healing, 5));
+		level.inventory.AddInventory(level.inventory.GetItemByID(20));
+		level.inventory.AddInventory(level.inventory.GetItemByID(20));
+		hero.curHealth = 12;
+
+		uGUIComponents ui = OpenCard(level, 3);
+		Assert.True(Drink(level, ui, "Red Potion"));
+		Assert.Equal(17, hero.getHealth());
+		Assert.Equal(new[] { 1 }, level.inventory.gInventoryCountList);
+		Assert.Equal(0, ui.guCharCardAnimator.GetInteger("ConfirmPotion"));
+		Assert.False(level.dm.gPauseGame);		// the card closes
+
+		hero.curHealth = hero.getHealthMax();
+		Refused(level, "Red Potion", "Currently at Full Health!");
+		Assert.True(Has(level, 20));
+		NoErrors();
+	}
+
+	[Fact]
+	public void StatusPotionsLiftTheirOwnAfflictionAndARemedyWithNothingToLiftIsRefused()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		(PotionTypes potion, statusEffects status)[] remedies = { (PotionTypes.Cure, statusEffects.POISON), (PotionTypes.Antidote, statusEffects.POISON),
+			(PotionTypes.Thaw, statusEffects.ICE), (PotionTypes.Douse, statusEffects.FIRE), (PotionTypes.UnStun, statusEffects.STUN) };
+		Rows(level, remedies.Select((r, i) => Potion(30 + i, r.potion.ToString(), r.potion, 1)).ToArray());
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		for (int i = 0; i < remedies.Length; i++)
+		{
+			level.inventory.AddInventory(level.inventory.GetItemByID(30 + i));
+			hero.AddStatusEffect(Status(remedies[i].status, 3), null, false);
+			OpenCard(level, 3);
+			Assert.True(Drink(level, ui, remedies[i].potion.ToString()), remedies[i].potion.ToString());
+			Assert.Equal(0, hero.GetNegativeStatusCount());
+			Assert.False(hero.IsStunned());
+			Assert.False(Has(level, 30 + i));
+		}
+
+		level.inventory.AddInventory(level.inventory.GetItemByID(30));
+		Refused(level, "Cure", "Not afflicted!");		// nothing to cure: the potion is kept
+		Assert.True(Has(level, 30));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AFlaskRaisesItsStatForItsTurnsAndBlocksASecondFlaskButNotACure()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		Rows(level, Potion(40, "Strength Flask", PotionTypes.Strength, 2, 3), Potion(41, "Defense Flask", PotionTypes.Defense, 2, 3),
+			Potion(42, "Cure", PotionTypes.Cure, 1), Potion(43, "Eagle Eye", PotionTypes.Accuracy, 100, 2));
+		foreach (int id in new[] { 40, 41, 42, 43 }) level.inventory.AddInventory(level.inventory.GetItemByID(id));
+		int bonus = hero.GetBonusDamage();
+
+		uGUIComponents ui = OpenCard(level, 3);
+		Assert.True(Drink(level, ui, "Strength Flask"));
+		Assert.Equal(bonus + 2, hero.GetBonusDamage());
+		Assert.Equal(PotionTypes.Strength, hero.GetCurrentFlaskType());
+
+		Refused(level, "Defense Flask", "Can't drink this because...");	// one flask at a time
+		Assert.Contains("2 Strength", ui.guPotionPanelBodyLabel.text);
+
+		hero.AddStatusEffect(Status(statusEffects.POISON, 3), null, false);
+		Assert.True(Drink(level, ui, "Cure"));			// a flask does not stand in the way of a cure
+		Assert.Equal(0, hero.GetNegativeStatusCount());
+		Assert.Equal(bonus + 2, hero.GetBonusDamage());	// the flask stays
+
+		level.dm.cycleEntity(true);
+		Player.RunUntil(() => level.dm.GetEntity() == level.heroes[1].transform, 300);
+		EntityInfo dwarf = level.heroes[1];
+		OpenCard(level, 3);
+		Assert.True(Drink(level, ui, "Eagle Eye"));
+		Assert.Equal(100, dwarf.GetModifiedAccuracy(statusEffects.ACCURACY));
+		NoErrors();
+	}
+
+	[Fact]
+	public void APurchasedPotionDrunkFromThePurchasedListUsesUpItsCount()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		Rows(level, Potion(20, "Red Potion", PotionTypes.Healing, 5), Potion(21, "Big Red Potion", PotionTypes.Healing, 9));
+		PlayerPrefsX.SetIntArray("PurchasedPotions", new[] { 21, 20 });
+		PlayerPrefsX.SetIntArray("PurchasedPotionCount", new[] { 1, 2 });
+
+		for (int left = 1; left >= 0; left--)
+		{
+			hero.curHealth = 5;
+			uGUIComponents ui = OpenCard(level, 3);
+			level.input.LoadPotionsUGui(true);
+			EngineHost.Run(2);
+			Assert.True(Drink(level, ui, "Red Potion"));
+			Assert.Equal(10, hero.getHealth());
+			Assert.Equal(left == 1 ? new[] { 21, 20 } : new[] { 21 }, PlayerPrefsX.GetIntArray("PurchasedPotions"));
+			Assert.Equal(left == 1 ? new[] { 1, 1 } : new[] { 1 }, PlayerPrefsX.GetIntArray("PurchasedPotionCount"));
+		}
+		Assert.False(Has(level, 20));
 		NoErrors();
 	}
 }

@@ -461,7 +461,7 @@ public partial class DungeonGUI : MonoBehaviour {
 						
 					} else if (thisItem.gItem.potionType == PotionTypes.Cure ) {
 						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 151);
-						if(statusEffectStr != string.Empty) {
+						if(entityInfo.GetNegativeStatusCount() == 0) {
 							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 153);
 							itemBlocked = true;
 						}
