@@ -91,6 +91,7 @@ public static class Scenes
 		GameObject inv = Host.Path(ui, "Inventory Canvas");
 		Host.Add<RectTransform>(inv);
 		Animator invAnimator = Host.At<Animator>(ui, "Inventory Canvas/Inventory Bg");
+		Host.Add<InventoryDefaultButton>(invAnimator.gameObject);
 		GameObject guiCanvas = Host.Path(ui, "GUI Canvas");
 		Host.Get<Animator>(guiCanvas);
 		Animator pause = Host.At<Animator>(ui, "GUI Canvas/Pause Menu");
@@ -292,7 +293,7 @@ public static class Scenes
 		p.dungeon = d.GetComponent<Dungeon>();
 		p.dm = d.GetComponent<DungeonMaster>();
 		p.gui = d.GetComponent<DungeonGUI>();
-		p.dungeon.rewardObject = EngineHost.Asset(() => new GameObject("Gold", typeof(DungeonReward)));	// the gold a kill may drop
+		p.dungeon.rewardObject = EngineHost.Asset(() => new GameObject("Gold", typeof(DungeonReward), typeof(AudioSource)));	// the gold a kill may drop
 		d.GetComponent<FPSCounter>().enabled = false;
 		DungeonBuilder builder = d.GetComponent<DungeonBuilder>();
 		builder.gLevelID = LevelName;
@@ -463,6 +464,7 @@ public static class Scenes
 		GameObject col = Host.Obj("Collider", go.transform, typeof(BoxCollider));
 		Host.Obj("Health Bar", go.transform, typeof(HealthBarScript));
 		Host.Obj("ShadowBlob", go.transform, typeof(MeshRenderer));
+		Host.Obj("Stun Emitter", go.transform, typeof(ParticleEmitter));
 
 		EntityInfo e = Host.Add<EntityInfo>(go);
 		e.IsEnemy = enemy;

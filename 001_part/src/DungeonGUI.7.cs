@@ -108,8 +108,8 @@ public partial class DungeonGUI : MonoBehaviour {
 			SetMainHUD(true, true, true);						// SetMainHUD.
 			
 			guLootPopup.gameObject.SetActive(false);					// Loot Popup.
+			gDM.NextEventFromQueue();
 		}
-		gDM.NextEventFromQueue();
 	}
 	
 	public virtual void ToggleInteractivePopup(InteractiveStaticInfo interactiveInfo)	{
@@ -461,7 +461,7 @@ public partial class DungeonGUI : MonoBehaviour {
 						
 					} else if (thisItem.gItem.potionType == PotionTypes.Cure ) {
 						statusPear = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 151);
-						if(statusEffectStr != string.Empty) {
+						if(entityInfo.GetNegativeStatusCount() == 0) {
 							uGUIComponentsObj.guCantDrinkText.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 153);
 							itemBlocked = true;
 						}
