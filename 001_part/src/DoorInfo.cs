@@ -139,7 +139,6 @@ public class DoorInfo : DynamicInfo
 			doorInfo.bOpen = true;
 		}
 		
-		gDM.NextEventFromQueue();
 	}
 	
 	public virtual void QuickOpen()
