@@ -21,8 +21,15 @@ public class LevelObjectTests : GameTest
 		return e;
 	}
 
-	/// <summary>A trigger on the "Triggers" layer at (row, col), its tile holding it as the scene does; woken once set up.</summary>
 	static TriggerInfo MakeTrigger(Scenes.LevelParts level, (int row, int col) at, params TriggerEvent[] events)
+	{
+		TriggerInfo t = NewTrigger(level, at, events);
+		t.gameObject.SetActive(true);
+		return t;
+	}
+
+	/// <summary>A trigger on the "Triggers" layer at (row, col), its tile holding it as the scene does; asleep until activated.</summary>
+	static TriggerInfo NewTrigger(Scenes.LevelParts level, (int row, int col) at, params TriggerEvent[] events)
 	{
 		GameObject go = Host.Obj("Trigger " + at, level.dungeonObject.transform.Find("Triggers"));
 		go.SetActive(false);
@@ -32,7 +39,6 @@ public class LevelObjectTests : GameTest
 		t.setDM(level.dm, level.dungeon);
 		t.setPosition(go.transform.position);
 		level.tiles[at.row, at.col].gTrigger = go.transform;
-		go.SetActive(true);
 		return t;
 	}
 
@@ -160,5 +166,99 @@ public class LevelObjectTests : GameTest
 		toggle.Trigger(level.heroes[0].transform);
 		Assert.False(door.bOpen);
 		Assert.False(dm.IsEventRunning());
+	}
+
+	/// <summary>A teleport trigger as the scene holds it: its "Teleporter" child (TeleporterInfo, with its own "Teleporter" pad).</summary>
+	static TriggerInfo MakeTeleport(Scenes.LevelParts level, (int row, int col) at, (int row, int col) to)
+	{
+		TriggerEvent e = Event(TriggerTypes.Teleport);
+		e.teleportLocation = level.tiles[to.row, to.col].transform;
+		TriggerInfo t = MakeTrigger(level, at, e);
+		GameObject pad = Host.Obj("Teleporter", t.transform, typeof(AudioSource));
+		Host.Obj("Teleporter", pad.transform);
+		TeleporterInfo tp = Host.Add<TeleporterInfo>(pad);
+		tp.tpActivated = EngineHost.Asset(() => new GameObject("Teleport Flash"));
+		EngineHost.Run(1);
+		return t;
+	}
+
+	[Fact]
+	public void ATeleportMovesTheHeroToItsDestinationButNotOntoAnother()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		TriggerInfo blocked = MakeTeleport(level, (3, 3), Scenes.HeroB);
+		blocked.Trigger(hero.transform);
+		WaitQueue(level);
+		Assert.Equal("The teleporter is blocked on the other side.", LastMessage(level));
+		Assert.Equal(Scenes.Cell(1, 1), hero.transform.position);
+
+		TriggerInfo teleport = MakeTeleport(level, (1, 2), (4, 1));
+		teleport.Trigger(hero.transform);
+		WaitQueue(level);
+		Assert.Equal(Scenes.Cell(4, 1), hero.transform.position);
+		Assert.Equal(level.tiles[4, 1].transform, hero.GetTile());
+		Assert.False(teleport.gameObject.activeSelf);
+		Assert.False(level.dm.IsEventRunning());
+	}
+
+	[Fact]
+	public void ALeverMeetsAMultiStateObjective()
+	{
+		Scenes.LevelParts level = BootLevel();
+		GameObject lever = Host.Obj("Lever", level.dungeonObject.transform.Find("Static"));
+		Host.Anim(lever, Host.Clip("Lever Pull Down", 0.5f), Host.Clip("Lever Pull Up", 0.5f));
+		LeverInfo leverInfo = Host.Add<LeverInfo>(lever);
+		GameObject bridge = Prop("Bridge", false);
+		TriggerInfo pull = MakeTrigger(level, (1, 2), Event(TriggerTypes.ToggleLever, lever));
+		pull.gDestroyOnTrigger = false;
+		TriggerInfo goal = MakeTrigger(level, (4, 4), Event(TriggerTypes.EnableObjects, bridge));
+		goal.bMultiStateObjective = true;
+		goal.gDestroyOnTrigger = false;
+		goal.gObjectiveList = new[] { lever };
+		goal.gObjectiveBoolList = new[] { true };
+
+		goal.Trigger(level.heroes[0].transform);	// not met yet: nothing happens
+		Assert.False(bridge.activeSelf);
+		pull.Trigger(level.heroes[0].transform);
+		Assert.True(leverInfo.bPulledDown);
+		Assert.True(bridge.activeSelf);
+		pull.Trigger(level.heroes[0].transform);
+		Assert.False(leverInfo.bPulledDown);
+	}
+
+	[Fact]
+	public void AnObjectiveTriggerShowsItsRewardOnceEveryListedEnemyIsDead()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo second = HiddenEnemy(level, "Goblin", (4, 2));
+		dm.EnableEntity(second.transform);
+		GameObject chest = Host.Obj("Reward Chest", level.dungeonObject.transform.Find("Chests"), typeof(ChestInfo), typeof(BoxCollider));
+		TriggerInfo goal = NewTrigger(level, (4, 4));
+		goal.bObjective = true;
+		goal.gObjectiveList = new[] { level.enemy.gameObject, second.gameObject };
+		goal.gReward = chest.GetComponent<ChestInfo>();
+		goal.gameObject.SetActive(true);
+		Assert.False(chest.activeSelf);
+
+		level.enemy.TakeDamage(100, false);
+		Assert.True(Player.RunUntil(() => !level.enemy.gameObject.activeSelf, 600));
+		Assert.False(chest.activeSelf);
+		Vector3 at = second.transform.position;
+		second.TakeDamage(100, false);
+		Assert.True(Player.RunUntil(() => !second.gameObject.activeSelf, 600));
+		Assert.True(chest.activeSelf);
+		Assert.Equal(new Vector3(at.x, 0, at.z), chest.transform.position);
+		Assert.False(dm.CheckNodeAtPosition(at, 4));	// the chest stands there
+	}
+
+	[Fact]
+	public void TheEndOfLevelTriggerShowsTheLevelClearedPanel()
+	{
+		Scenes.LevelParts level = BootLevel();
+		MakeTrigger(level, (1, 2), Event(TriggerTypes.EndOfLevel)).Trigger(level.heroes[0].transform);
+		Assert.True(level.dm.bGameOver);
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
 	}
 }
