@@ -261,4 +261,76 @@ public class LevelObjectTests : GameTest
 		Assert.True(level.dm.bGameOver);
 		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
 	}
+
+	[Fact]
+	public void SecretDoorToggleAndCutsceneEventsRevealTheDoorFlipTheObjectsAndStartTheSequence()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		GameObject secret = Host.Obj("Secret Door", level.dungeonObject.transform.Find("Dynamic"), typeof(BoxCollider));
+		secret.SetActive(false);
+		secret.transform.position = Scenes.Cell(4, 1);
+		Host.Obj("Door", secret.transform, typeof(MeshRenderer));
+		Host.Anim(secret, Host.Clip("Secret Door Open", 1f), Host.Clip("Secret Door Close", 1f));
+		SecretDoorInfo door = Host.Add<SecretDoorInfo>(secret);
+		secret.SetActive(true);
+		door.setDM(dm, level.dungeon);
+		door.setPosition(secret.transform.position);
+		GameObject on = Prop("Torch On", true), off = Prop("Torch Off", false);
+		SequenceContainerObject step = new SequenceContainerObject();
+		Host.Serialized(step);
+		step.sequenceType = SEQUENCE_TYPES.TUTORIAL_ACTION;
+		step.tutorialSequence.tutorialAction = TUTORIAL_ACTIONS.MESSAGE;
+		EventSequence cutscene = Host.Add<EventSequence>(new GameObject("Cutscene"));
+		cutscene.sequence = new[] { step };
+		TriggerEvent reveal = Event(TriggerTypes.SecretDoor, secret);
+		reveal.boolean1 = true;
+		TriggerEvent play = Event(TriggerTypes.Event);
+		play.cutsceneObject = cutscene.gameObject;
+		int secrets = dm.statSecretsFound;
+
+		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off), play).Trigger(level.heroes[0].transform);
+		Assert.True(door.bOpen);
+		Assert.Null(level.tiles[4, 1].getEntity());
+		Assert.True(dm.CheckNodeAtPosition(secret.transform.position, 4));
+		Assert.Equal(secrets + 1, dm.statSecretsFound);
+		Assert.Contains("A secret has been revealed?", LastMessage(level));
+		Assert.False(on.activeSelf);
+		Assert.True(off.activeSelf);
+		Assert.Same(cutscene, level.gui.GetCurrentEvent());
+	}
+
+	[Fact]
+	public void WaterRisesOnATriggerButWillNotDrainUnderAHeroAndAnEscortJoinsWhenItsTriggerFires()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		TileInfo pool = level.tiles[Scenes.HeroB.row, Scenes.HeroB.col];
+		pool.bWater = true;
+		pool.gWaterObject = Host.Obj("Water", pool.transform);
+		Host.Obj("Surface", pool.gWaterObject.transform);
+		pool.Awake();							// the scene's water tile finds its surface on waking
+		TriggerInfo lever = MakeTrigger(level, (1, 2), Event(TriggerTypes.ToggleWater, pool.gameObject));
+		lever.gDestroyOnTrigger = false;
+
+		lever.Trigger(level.heroes[0].transform);
+		Assert.True(Player.RunUntil(() => pool.bWaterRaised, 300));
+		Assert.False(dm.gBlockInput);
+		lever.Trigger(level.heroes[0].transform);	// the dwarf stands in it
+		Assert.Equal("There is a click, but nothing happens.", LastMessage(level));
+		EngineHost.Run(150);
+		Assert.True(pool.bWaterRaised);
+
+		GameObject hold = new GameObject("Hold");
+		hold.SetActive(false);
+		EntityInfo villager = Scenes.Unit("Villager", hold.transform, (4, 1), false, 1, 5);
+		Object.DestroyImmediate(villager.GetComponent<PlayerInfo>());
+		Host.Add<EscortBehavior>(villager.gameObject);
+		villager.transform.parent = level.dungeonObject.transform.Find("Dynamic");
+		MakeTrigger(level, (3, 3), Event(TriggerTypes.StartEscort, villager.gameObject)).Trigger(level.heroes[0].transform);
+		Assert.True(villager.gameObject.activeSelf);
+		Assert.Equal(villager.transform, dm.GetEscort());
+		Assert.Equal(level.tiles[4, 1].transform, villager.GetTile());
+		Assert.False(dm.IsEventRunning());
+	}
 }
