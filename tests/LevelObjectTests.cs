@@ -333,4 +333,37 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(level.tiles[4, 1].transform, villager.GetTile());
 		Assert.False(dm.IsEventRunning());
 	}
+
+	[Fact]
+	public void AHeroBattersABarricadeUntilItBreaksAndFreesItsTile()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		TileInfo tile = level.tiles[1, 2];
+		GameObject go = Host.Obj("Plank Barricade", level.dungeonObject.transform.Find("Dynamic"), typeof(BoxCollider));
+		go.transform.position = tile.transform.position;
+		Host.Obj("Planks", go.transform, typeof(MeshRenderer));
+		DestructableInfo barricade = Host.Add<DestructableInfo>(go);
+		barricade.durability = 2;
+		barricade.setDM(dm, level.dungeon);
+		barricade.setPosition(go.transform.position);
+		tile.gDestructable = barricade;
+		tile.Start();							// the tile starts holding its barricade, as in the scene
+		Assert.False(dm.CheckNodeAtPosition(tile.transform.position, 5));
+
+		Assert.True(dm.SelectTile(tile.transform, go.transform));
+		Player.Watch(5);
+		Assert.True(dm.SelectTile(tile.transform, go.transform));
+		Assert.True(Player.RunUntil(() => level.heroes[0].HasAttacked() && !dm.IsEventRunning(), 600));
+		Assert.Equal(1, barricade.durability);
+		Assert.Equal("The barricade shudders and weakens.", LastMessage(level));
+		Assert.True(go.activeSelf);
+
+		dm.StartCoroutine(barricade.TakeDurabilityDamage());	// the next blow
+		Player.Watch(5);
+		Assert.Equal("The barricade has been destroyed!", LastMessage(level));
+		Assert.False(go.activeSelf);
+		Assert.Null(tile.getEntity());
+		Assert.True(dm.CheckNodeAtPosition(tile.transform.position, 5));
+	}
 }
