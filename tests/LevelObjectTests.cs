@@ -366,4 +366,57 @@ public class LevelObjectTests : GameTest
 		Assert.Null(tile.getEntity());
 		Assert.True(dm.CheckNodeAtPosition(tile.transform.position, 5));
 	}
+
+	/// <summary>
+	/// The host's physics for the fog: each floor tile within reach of a hero's "FogSphere" gets its trigger enter,
+	/// as the sphere's collider would send it where the hero stands.
+	/// </summary>
+	static void FogSpheresTouchTiles(Scenes.LevelParts level)
+	{
+		foreach (EntityInfo hero in level.heroes)
+		{
+			Transform sphere = hero.transform.Find("FogSphere");
+			if (sphere == null) sphere = Host.Obj("FogSphere", hero.transform, typeof(BoxCollider)).transform;
+			sphere.localPosition = Vector3.zero;
+			foreach (TileInfo tile in level.tiles)
+				if (tile != null && Vector3.Distance(tile.transform.position, sphere.position) <= 15f)
+					tile.OnTriggerEnter(sphere.GetComponent<Collider>());
+		}
+	}
+
+	[Fact]
+	public void FogLiftsAroundThePartyAsItMovesAndStaysLiftedInTheSavedGame()
+	{
+		PlayerPrefs.SetInt("bFogOfWar", 1);
+		EngineHost.LoadScene(Scenes.Level);
+		Scenes.LevelParts level = Scenes.Last;
+		Player.RunUntil(() => Player.IntroFinished && !level.dm.gPauseGame && !level.dm.IsEventRunning(), 1200);
+		TileInfo near = level.tiles[1, 2], ahead = level.tiles[1, 3], far = level.tiles[4, 4];
+		WallInfo northWall = level.walls.Find(w => w.name == "Wall 0,2");
+		Assert.False(near.gInitiallyVisible || near.renderer.enabled);
+
+		FogSpheresTouchTiles(level);
+		Assert.True(near.gInitiallyVisible && near.renderer.enabled);
+		Assert.True(northWall.gInitiallyVisible);
+		Assert.False(ahead.gInitiallyVisible || far.gInitiallyVisible);
+
+		level.dm.CreateMoveTileCache();		// the moves open now that the tiles are seen
+		Assert.True(level.dm.SelectTile(near.transform, null));
+		Player.Watch(5);
+		Assert.True(level.dm.SelectTile(near.transform, null));
+		Assert.True(Player.RunUntil(() => level.heroes[0].transform.position == near.transform.position, 300));
+		FogSpheresTouchTiles(level);
+		Assert.True(ahead.gInitiallyVisible);
+		Assert.False(far.gInitiallyVisible);
+
+		level.input.SaveGame();
+		Restart();
+		Open(Scenes.MainMenu);
+		EngineHost.LoadScene(Scenes.Level);
+		EngineHost.Run(5);
+		Assert.True(Scenes.Last.dm.gameWasLoaded);
+		Assert.True(Scenes.Last.tiles[1, 3].gInitiallyVisible && Scenes.Last.tiles[1, 3].renderer.enabled);
+		Assert.False(Scenes.Last.tiles[4, 4].gInitiallyVisible || Scenes.Last.tiles[4, 4].renderer.enabled);
+		Assert.True(Scenes.Last.walls.Find(w => w.name == "Wall 0,2").gInitiallyVisible);
+	}
 }
