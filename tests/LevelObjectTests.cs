@@ -419,4 +419,40 @@ public class LevelObjectTests : GameTest
 		Assert.False(Scenes.Last.tiles[4, 4].gInitiallyVisible || Scenes.Last.tiles[4, 4].renderer.enabled);
 		Assert.True(Scenes.Last.walls.Find(w => w.name == "Wall 0,2").gInitiallyVisible);
 	}
+
+	/// <summary>A trophy standing on the tile at (row, col), as the scene holds it.</summary>
+	static TrophyInfo MakeTrophy(Scenes.LevelParts level, (int row, int col) at, int index)
+	{
+		GameObject go = Host.Obj("Trophy " + index, level.dungeonObject.transform.Find("Static"), typeof(AudioSource), typeof(BoxCollider));
+		go.SetActive(false);
+		go.transform.position = Scenes.Cell(at.row, at.col);
+		Host.Obj("Statue", go.transform, typeof(MeshRenderer));
+		TrophyInfo trophy = Host.Add<TrophyInfo>(go);
+		trophy.trophyIndex = index;
+		level.tiles[at.row, at.col].gTrophy = go.transform;
+		go.SetActive(true);
+		return trophy;
+	}
+
+	[Fact]
+	public void ATrophyClickedOnANewGameIsMarkedAnnouncedAndCountedTowardTheTrophyAchievements()
+	{
+		Scenes.LevelParts level = BootLevel();
+		Application.platform = RuntimePlatform.Android;
+		Prime31.PlayGameServices.Sent.Clear();
+		TrophyInfo trophy = MakeTrophy(level, (3, 3), 4);	// nothing has written "bTrophies" yet
+		Assert.False(trophy.bFoundTrophy);
+
+		Assert.True(trophy.OnObjectSelected(true));			// the click's ray hits it
+		Assert.True(PlayerPrefsX.GetBoolArray("bTrophies")[4]);
+		Assert.False(trophy.gameObject.activeSelf);
+		Assert.Equal("You found the Dr. Jonas Phooey Trophy", level.uGUI.GetComponent<uGUIComponents>().guNotificationText.text);
+		Assert.Contains(level.uGUI.GetComponentsInChildren<OverheadTextUgui>(), t => t.GetComponent<UnityEngine.UI.Text>().text == "Trophy!");
+		Assert.Equal(new[] { "unlock ACHIEVEMENT_ID_1" }, Prime31.PlayGameServices.Sent);
+
+		MakeTrophy(level, (3, 2), 9).OnObjectSelected(true);
+		MakeTrophy(level, (3, 1), 2).OnObjectSelected(true);
+		Assert.Equal(new[] { "unlock ACHIEVEMENT_ID_1", "increment ACHIEVEMENT_ID_2 1", "increment ACHIEVEMENT_ID_2 1" }, Prime31.PlayGameServices.Sent);
+		Assert.True(MakeTrophy(level, (4, 1), 4).bFoundTrophy);	// found before: it wakes as found
+	}
 }

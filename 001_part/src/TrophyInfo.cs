@@ -41,6 +41,7 @@ public class TrophyInfo : ObjectInfo
     public virtual void Awake()
     {
         bTrophies = PlayerPrefsX.GetBoolArray("bTrophies");
+        System.Array.Resize(ref bTrophies, Mathf.Max(bTrophies.Length, 25));
         if (bTrophies[trophyIndex])
         {
             bFoundTrophy = true;
@@ -58,6 +59,7 @@ public class TrophyInfo : ObjectInfo
         if (tile)
         {
             bTrophies = PlayerPrefsX.GetBoolArray("bTrophies");
+            System.Array.Resize(ref bTrophies, Mathf.Max(bTrophies.Length, 25));
             bTrophies[trophyIndex] = true;
             PlayerPrefsX.SetBoolArray("bTrophies", bTrophies);
             string text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 239);
