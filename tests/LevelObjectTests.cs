@@ -455,4 +455,45 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(new[] { "unlock ACHIEVEMENT_ID_1", "increment ACHIEVEMENT_ID_2 1", "increment ACHIEVEMENT_ID_2 1" }, Prime31.PlayGameServices.Sent);
 		Assert.True(MakeTrophy(level, (4, 1), 4).bFoundTrophy);	// found before: it wakes as found
 	}
+
+	[Fact]
+	public void CombatAchievementsSetTheirFlagsOnceAndReachGooglePlay()
+	{
+		Scenes.LevelParts level = BootLevel();
+		Application.platform = RuntimePlatform.Android;
+		Prime31.PlayGameServices.Sent.Clear();
+		EntityInfo enemy = level.enemy;
+		level.heroes[0].getCurrentAttack().attackAccuracy = 0;
+		enemy.setHealth(1);
+
+		level.dm.FinalizeAttack(enemy.transform);		// the attack clip's event: a miss on a foe at 1 HP
+		level.dm.FinalizeAttack(enemy.transform);
+		Assert.True(PlayerPrefsScript.GetBool("ACHIEVEMENT_SwingAndMiss"));
+		Assert.Equal(new[] { "unlock YOUR_SWING_AND_MISS_ACHIEVEMENT_ID" }, Prime31.PlayGameServices.Sent);
+
+		Prime31.PlayGameServices.Sent.Clear();
+		enemy.setHealth(enemy.getHealthMax());
+		enemy.TakeDamage(enemy.getHealthMax() + 20, false);	// one blow from full health, 20 past it
+		Assert.True(PlayerPrefsScript.GetBool("ACHIEVEMENT_DeadlyForce") && PlayerPrefsScript.GetBool("ACHIEVEMENT_Overkill"));
+		Assert.False(PlayerPrefsScript.GetBool("ACHIEVEMENT_DamageMiser"));
+		Assert.Equal(new[] { "unlock YOUR_ACHIEVEMENT_ID_DEADLY_FORCE", "unlock YOUR_ACHIEVEMENT_ID_OVERKILL" }, Prime31.PlayGameServices.Sent);
+	}
+
+	[Fact]
+	public void FinishingAChapterSetsItsAchievementOnceAndReachesSteamAndGooglePlay()
+	{
+		EngineHost.RegisterScene(3, "03 Level 1-3", () => Scenes.BuildLevel());	// the chapter's last level
+		PlayerPrefs.SetInt("bFogOfWar", 0);
+		EngineHost.LoadScene(3);
+		Scenes.LevelParts level = Scenes.Last;
+		WaitQueue(level);
+		Application.platform = RuntimePlatform.Android;
+		Prime31.PlayGameServices.Sent.Clear();
+
+		MakeTrigger(level, (1, 2), Event(TriggerTypes.EndOfLevel)).Trigger(level.heroes[0].transform);
+		MakeTrigger(level, (2, 2), Event(TriggerTypes.EndOfLevel)).Trigger(level.heroes[0].transform);
+		Assert.True(PlayerPrefsScript.GetBool("ACHIEVEMENT_Chap1"));
+		Assert.Equal(new[] { 0 }, GameObject.Find("Steam Manager").GetComponent<SteamManager>().sent);
+		Assert.Equal(new[] { "unlock " + GPGManager.destiny_island__mushrooms }, Prime31.PlayGameServices.Sent);
+	}
 }
