@@ -9,12 +9,20 @@ public class EventTests : GameTest
 {
 	static GameObject holder;
 
-	/// <summary>Loads the level without running a frame, adding what a level with events holds.</summary>
+	public EventTests() { holder = null; }
+
+	/// <summary>Loads the level without running a frame, with what a level with events holds.</summary>
 	static Scenes.LevelParts Load()
 	{
 		PlayerPrefs.SetInt("bFogOfWar", 0);
 		EngineHost.LoadScene(Scenes.Level);
-		Scenes.LevelParts level = Scenes.Last;
+		return Scenery(Scenes.Last);
+	}
+
+	static Scenes.LevelParts Boot() => Scenery(BootLevel());
+
+	static Scenes.LevelParts Scenery(Scenes.LevelParts level)
+	{
 		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
 		Host.Add<RectTransform>(ui.eventTextUgui);
 		Host.Get<Text>(ui.eventTextUgui);
@@ -112,6 +120,182 @@ public class EventTests : GameTest
 		Assert.Equal(0, HudState(level));
 		level.input.NextEvent();
 		Assert.False(ambush.EventRunning() || dm.gBlockInput || dm.IsEventRunning());
+		NoExceptions();
+	}
+
+	static SequenceContainerObject Actor(ACTOR_ACTIONS action, Vector3 to = default, float timer = 0f)
+	{
+		SequenceContainerObject step = Step(SEQUENCE_TYPES.ACTOR_ACTION, timer);
+		step.actorSequence.actorAction = action;
+		step.actorSequence.moveToPos = to;
+		return step;
+	}
+
+	/// <summary>A cutscene actor as the scene holds it: off until the sequence turns the actors on.</summary>
+	static ActorInfo Cast(string name)
+	{
+		GameObject go = Host.Root(name, typeof(ActorInfo));
+		Host.Anim(go, Host.Loop(Host.Clip("Idle01", 2f)), Host.Loop(Host.Clip("Walk", 1f)), Host.Clip("Wave", 1f));
+		ActorInfo actor = go.GetComponent<ActorInfo>();
+		actor.characterName = name;
+		actor.portraitUgui = Host.Sprites(1, name)[0];
+		return actor;
+	}
+
+	/// <summary>The Continue button, a frame after the step began.</summary>
+	static void Continue(Scenes.LevelParts level)
+	{
+		EngineHost.Frame();
+		level.input.NextEvent();
+	}
+
+	[Fact]
+	public void ActorAndCameraStepsMoveTheCastAndTheCutsceneCamera()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		Camera cutscene = level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera;
+		ActorInfo sage = Cast("Sage");
+		SequenceContainerObject walk = Actor(ACTOR_ACTIONS.WALK_TO, new Vector3(30, 0, -40));
+		walk.actorSequence.walkSpeed = 10f;
+		SequenceContainerObject wave = Actor(ACTOR_ACTIONS.PLAY_ANIMATION);
+		wave.actorSequence.animClip = sage.animation["Wave"].clip;
+		SequenceContainerObject place = Camera(CAMERA_ACTIONS.LOCATION);
+		place.cameraSequence.moveToPos = new Vector3(5, 30, 5);
+		place.cameraSequence.fieldOfView = 40f;
+		SequenceContainerObject fade = Camera(CAMERA_ACTIONS.CAMERA_FADE_OUT);
+		fade.cameraSequence.fadeTime = 2f;
+		SequenceContainerObject target = Camera(CAMERA_ACTIONS.SET_CAMERATARGET);
+		target.cameraSequence.moveToPos = new Vector3(40, 0, -30);
+		EventSequence seq = Sequence<EventSequence>("Cutscene", Actor(ACTOR_ACTIONS.TURN_ACTORS_ON), Actor(ACTOR_ACTIONS.LOCATION, new Vector3(30, 0, -30)),
+			walk, wave, place, fade, target, Camera(CAMERA_ACTIONS.SHAKE_CAM), Camera(CAMERA_ACTIONS.DISABLE_CUTSCENECAMERA), Actor(ACTOR_ACTIONS.TURN_ACTORS_OFF));
+		seq.actorsInScene = new[] { sage };
+
+		level.gui.BeginEvent(seq.gameObject);
+		Assert.True(sage.gameObject.activeSelf);
+		Assert.True(sage.animation.IsPlaying("Idle01"));
+		Assert.False(level.heroes[0].gameObject.activeSelf);	// the party steps aside for the cast
+		Continue(level);
+		Assert.Equal(new Vector3(30, 0, -30), sage.transform.position);
+		Continue(level);
+		Assert.True(sage.animation.IsPlaying("Walk"));
+		Assert.True(Player.RunUntil(() => sage.animation.IsPlaying("Idle01"), 120));	// walked there, back to idle
+		Assert.Equal(new Vector3(30, 0, -40), sage.transform.position);
+		Continue(level);
+		Assert.True(sage.animation.IsPlaying("Wave"));
+		Continue(level);
+		Assert.True(cutscene.enabled && !dm.cameraScript.GetCamera().enabled);
+		Assert.Equal(new Vector3(5, 30, 5), cutscene.transform.position);
+		Assert.Equal(40f, cutscene.fieldOfView);
+		Continue(level);
+		Animator banner = dm.combatOnOffText.GetComponent<Animator>();
+		Assert.True(banner.gameObject.activeSelf);				// CombatOnOffScript.CameraFadeUgui
+		Assert.Equal(3, banner.GetInteger("State"));
+		Assert.Equal(0.5f, banner.speed);
+		Continue(level);
+		Assert.Equal(0, banner.GetInteger("State"));			// the fade is dismissed
+		Assert.Equal(new Vector3(40, 0, -30), dm.getgCameraTarget().position);
+		Continue(level);
+		Assert.NotNull(cutscene.GetComponent<iTween>());		// shaking
+		Continue(level);
+		Assert.False(cutscene.enabled);
+		Assert.True(dm.cameraScript.GetCamera().enabled);
+		Continue(level);
+		Assert.False(sage.gameObject.activeSelf);
+		Assert.True(level.heroes[0].gameObject.activeSelf);
+		Continue(level);
+		Assert.False(seq.EventRunning());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AConversationLineShowsTheSpeakerAndTheLineAndANotificationStepItsText()
+	{
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		Scenes.LevelParts level = Boot();
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		ActorInfo sage = Cast("Sage");
+		SequenceContainerObject line = Step(SEQUENCE_TYPES.CONVERSATION);
+		line.conversation.uniqueID = 3;
+		line.conversation.tapToContinue = true;
+		SequenceContainerObject note = Step(SEQUENCE_TYPES.NOTIFICATION);
+		note.notification.uniqueID = new[] { 5, 6, 7, 8, 9 };	// touch, PC, console, OUYA, XBOX
+		EventSequence seq = Sequence<EventSequence>("Talk", line, note);
+		seq.actorsInScene = new[] { sage };
+
+		level.gui.BeginEvent(seq.gameObject);
+		Assert.True(ui.guConversation.activeSelf);
+		Assert.Equal("Sage", ui.convoNameUgui.text);
+		Assert.Same(sage.portraitUgui, ui.convoPortraitUgui.sprite);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.CUTSCENE, 3), ui.convoTextUgui.text);
+		Assert.True(ui.tapToContinueUgui.gameObject.activeSelf);
+		Assert.Equal("Click to Continue", ui.tapToContinueUgui.text);
+		Continue(level);
+		Assert.False(ui.guConversation.activeSelf);
+		Assert.True(ui.guNotification.activeSelf);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, 6), ui.guNotificationText.text);	// PC controls on Windows
+		Continue(level);
+		Assert.False(ui.guNotification.activeSelf);
+		Assert.False(seq.EventRunning());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void MiscStepsActOnTheLevelAndAChainedSequenceFollowsThisOne()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		GameObject music = GameObject.Find("BG Music");
+		music.GetComponent<AudioSource>().clip = new AudioClip();
+		music.GetComponent<AudioSource>().loop = true;
+		music.GetComponent<AudioSource>().Play();
+		GameObject lever = Host.Obj("Lever", null);
+		Host.Anim(lever, Host.Clip("Pull", 1f));
+		GameObject prefab = EngineHost.Asset(() => new GameObject("Sparkle"));
+		EventSequence next = Sequence<EventSequence>("Next", Misc(MISC_ACTIONS.TURN_HUD));
+		SequenceContainerObject pause = Misc(MISC_ACTIONS.PAUSE_DM);
+		pause.miscSequence.turnHud = true;
+		SequenceContainerObject group = Misc(MISC_ACTIONS.ENABLE_GROUP_MOVE);
+		group.miscSequence.boolean1 = true;
+		SequenceContainerObject spawn = Misc(MISC_ACTIONS.INSTANTIATE_OBJECT, prefab);
+		spawn.miscSequence.pos = new Vector3(30, 0, -30);
+		SequenceContainerObject text = Misc(MISC_ACTIONS.SET_TEXT);
+		text.miscSequence.textID = 2;
+		SequenceContainerObject song = Misc(MISC_ACTIONS.PLAY_MUSIC);
+		SequenceContainerObject pull = Misc(MISC_ACTIONS.PLAY_ANIMATION, lever);
+		pull.miscSequence.animClip = lever.animation["Pull"].clip;
+		EventSequence seq = Sequence<EventSequence>("Misc", Misc(MISC_ACTIONS.TURN_HUD), pause, group,
+			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, song, pull,
+			Misc(MISC_ACTIONS.TOGGLE_OBJ_ENABLE, lever), Misc(MISC_ACTIONS.NEXT_EVENTSEQUENCE, next.gameObject));
+
+		level.gui.BeginEvent(seq.gameObject);
+		Assert.Equal(0, HudState(level));
+		Continue(level);
+		Assert.True(dm.GetDMPaused());
+		Continue(level);
+		Assert.True(dm.allowGroupMove);
+		Continue(level);
+		Assert.False(level.heroes[1].gameObject.activeSelf);
+		Continue(level);
+		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Sparkle") && t.position == new Vector3(30, 0, -30));
+		Continue(level);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT, 2), level.uGUI.GetComponent<uGUIComponents>().eventTextUgui.GetComponent<Text>().text);
+		Continue(level);
+		Assert.False(music.GetComponent<AudioSource>().isPlaying);	// the sequence's own music instead
+		Continue(level);
+		Assert.True(lever.animation.IsPlaying("Pull"));
+		Continue(level);
+		Assert.False(lever.activeSelf);
+		Continue(level);
+		Assert.True(seq.EventRunning());					// the chained one waits its turn
+		Assert.False(next.EventRunning());
+		Continue(level);
+		Assert.False(seq.EventRunning());
+		Assert.True(music.GetComponent<AudioSource>().isPlaying);
+		Assert.False(dm.GetDMPaused());
+		Assert.True(next.EventRunning());
+		Continue(level);
+		Assert.False(next.EventRunning() || dm.IsEventRunning() || dm.gBlockInput);
 		NoExceptions();
 	}
 }
