@@ -298,4 +298,39 @@ public class EventTests : GameTest
 		Assert.False(next.EventRunning() || dm.IsEventRunning() || dm.gBlockInput);
 		NoExceptions();
 	}
+
+	[Fact]
+	public void StepsAdvanceAtACameraClipsEndAndByTimeAndSkipEndsTheLevelOnce()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
+		SequenceContainerObject flyby = Camera(CAMERA_ACTIONS.PLAY_ANIMATION);
+		flyby.cameraSequence.animClip = controller.cutsceneCamera.animation["Flyby"].clip;
+		flyby.cameraSequence.nextEventOnEnd = true;
+		EventSequence seq = Sequence<EventSequence>("Outro", flyby, Misc(MISC_ACTIONS.TURN_HUD, null, 0.5f), Misc(MISC_ACTIONS.SET_TEXT),
+			Misc(MISC_ACTIONS.TURN_HUD), Misc(MISC_ACTIONS.END_LEVEL));
+		EventSequence after = Sequence<EventSequence>("After", Misc(MISC_ACTIONS.TURN_HUD));
+		EventSequence last = Sequence<EventSequence>("Last", Misc(MISC_ACTIONS.TURN_HUD));
+		level.gui.BeginEvent(seq.gameObject);
+		level.gui.BeginEvent(after.gameObject);
+		level.gui.BeginEvent(last.gameObject);
+
+		Assert.True(controller.cutsceneCamera.animation.IsPlaying("Flyby"));
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 1, 120));	// the clip ended
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 2, 120));	// the timer ran out
+		Player.Watch(60);
+		Assert.Equal(2, controller.gEventSequenceIndex);								// waits for Continue
+
+		level.input.SkipCutscene();
+		Assert.False(seq.EventRunning());
+		Assert.True(level.dm.bGameOver);
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		Assert.True(after.EventRunning());			// the queue moved on by one
+		Assert.False(last.EventRunning());
+		Continue(level);
+		Assert.True(last.EventRunning());
+		Continue(level);
+		Assert.False(level.dm.IsEventRunning());
+		NoExceptions();
+	}
 }
