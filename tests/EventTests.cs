@@ -333,4 +333,59 @@ public class EventTests : GameTest
 		Assert.False(level.dm.IsEventRunning());
 		NoExceptions();
 	}
+
+	[Fact]
+	public void NotificationsQueueAndOneAskedToHandsTheEventQueueOnWhenClosed()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		EventSequence seq = Sequence<EventSequence>("After", Misc(MISC_ACTIONS.TURN_HUD));
+		dm.AddEventToQueue(level.heroes[0].gameObject, "LevelNotify", null);	// as a hero's first level-up queues it
+		level.gui.BeginEvent(seq.gameObject);									// waits behind it
+		dm.AdjustableNotification(false, Vector2.zero, new Vector2(300, 200), "A lever creaks.", null);
+
+		Assert.True(ui.guNotification.activeSelf && dm.gPauseGame);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 237), ui.guNotificationText.text);
+		Assert.False(seq.EventRunning());
+		level.input.CloseNotification();
+		Assert.Equal("A lever creaks.", ui.guNotificationText.text);
+		Assert.True(seq.EventRunning());
+		Assert.False(dm.gPauseGame);
+		level.input.CloseNotification();					// a plain one hands nothing on
+		Assert.False(ui.guNotification.activeSelf);
+		Assert.Equal(0, level.dungeonObject.GetComponent<EventSequenceController>().gEventSequenceIndex);
+		Continue(level);
+		Assert.False(seq.EventRunning() || dm.IsEventRunning() || dm.gPauseGame);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheContinuePromptAndANotificationStepAreWordedForTheControls()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		ui.tapToContinueUgui.text = "Tap to Continue";
+		ActorInfo sage = Cast("Sage");
+		SequenceContainerObject note = Step(SEQUENCE_TYPES.NOTIFICATION);
+		note.notification.uniqueID = new[] { 5, 6, 7, 8, 9 };	// touch, PC, console, OUYA, XBOX
+		EventSequence seq = Sequence<EventSequence>("Talk", Step(SEQUENCE_TYPES.CONVERSATION), note);
+		seq.actorsInScene = new[] { sage };
+
+		foreach ((bool pad, ControllerTypes type, string prompt, int line) in new[] { (false, ControllerTypes.Sony, "Tap to Continue", 5),
+			(true, ControllerTypes.Sony, "Press X to Continue", 7), (true, ControllerTypes.OUYA, "Press O to Continue", 5), (true, ControllerTypes.XBOX, "Press A to Continue", 9) })
+		{
+			dm.bConsoleControls = pad;
+			dm.controllerType = type;
+			level.gui.BeginEvent(seq.gameObject);
+			Assert.Equal(prompt, ui.tapToContinueUgui.text);
+			Continue(level);
+			Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, line), ui.guNotificationText.text);
+			Continue(level);
+			Assert.False(seq.EventRunning());
+		}
+		NoExceptions();
+	}
 }
