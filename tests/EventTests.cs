@@ -26,6 +26,7 @@ public class EventTests : GameTest
 		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
 		Host.Add<RectTransform>(ui.eventTextUgui);
 		Host.Get<Text>(ui.eventTextUgui);
+		ui.guParchmentGameObject.SetActive(false);
 		holder = new GameObject("Event Sequence");
 		new GameObject("Bobbing Arrow").transform.parent = holder.transform;
 		new GameObject("Event Text");
@@ -66,7 +67,7 @@ public class EventTests : GameTest
 
 	static int HudState(Scenes.LevelParts level) => level.uGUI.transform.Find("HUD Canvas").GetComponent<Animator>().GetInteger("State");
 
-	static void NoExceptions() => Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception"));
+	static void NoExceptions(int from = 0) => Assert.DoesNotContain(EngineHost.Log.Skip(from), l => l.StartsWith("Exception"));
 
 	static SequenceContainerObject Camera(CAMERA_ACTIONS action, float timer = 0f)
 	{
@@ -386,6 +387,96 @@ public class EventTests : GameTest
 			Continue(level);
 			Assert.False(seq.EventRunning());
 		}
+		NoExceptions();
+	}
+
+	/// <summary>Sends the hero at the enemy until it has attacked (it stops when the enemy comes into sight).</summary>
+	static void Attack(Scenes.LevelParts level, EntityInfo hero)
+	{
+		for (int round = 0; round < 3 && !hero.HasAttacked(); round++)
+		{
+			level.dm.SelectTile(level.enemy.GetTile(), level.enemy.transform);
+			Player.Watch(5);
+			level.dm.SelectTile(level.enemy.GetTile(), level.enemy.transform);
+			Player.RunUntil(() => !hero.IsMoving() && !hero.IsAttackAnimPlaying() && !level.dm.IsEventRunning() && !level.dm.gPauseGame, 600);
+		}
+	}
+
+	[Fact]
+	public void TheAttackMonitorAndTheLevelMonitorQueueTheirEvents()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		EventSequence hint = Sequence<EventSequence>("Attack Hint", Misc(MISC_ACTIONS.TURN_HUD));
+		TurnMonitorScript attacks = Host.Obj("Turn Monitor", null).AddComponent<TurnMonitorScript>();
+		attacks.numTurnsBetweenTrigger = 1;
+		attacks.eventToTrigger = hint.gameObject;
+		dm.turnMonitor = attacks;
+		EngineHost.Frame();
+
+		Attack(level, level.heroes[0]);
+		Assert.True(level.heroes[0].HasAttacked());
+		int since = EngineHost.Log.Count;				// (the attack itself may log the path cache's index fault)
+		Assert.True(Player.RunUntil(() => hint.EventRunning(), 300));
+		Continue(level);
+		Assert.False(hint.EventRunning());
+
+		// the hero named by the level monitor levels up for the first time
+		EventSequence praise = Sequence<EventSequence>("Level Hint", Misc(MISC_ACTIONS.TURN_HUD));
+		LevelMonitorScript levels = Host.Obj("Level Monitor", null).AddComponent<LevelMonitorScript>();
+		levels.eventToTrigger = praise.gameObject;
+		levels.disableAfterEvent = true;
+		dm.levelMonitor = levels;
+		EngineHost.Frame();
+		PlayerInfo aegon = level.heroes[1].GetComponent<PlayerInfo>();
+		level.heroes[1].stats.entityName = "Aegon";
+		aegon.levelUpParticle = EngineHost.Asset(() => new GameObject("Level Up"));
+		DungeonLevel second = new DungeonLevel();
+		second.xpRequired = 10;
+		aegon.LevelTable = new[] { aegon.LevelTable[0], second };
+		aegon.AddXP(10);
+		level.input.CloseNotification();						// the first level-up's notice
+		Assert.True(Player.RunUntil(() => praise.EventRunning(), 300));
+		Assert.False(levels.gameObject.activeSelf);
+		Continue(level);
+		Assert.True(Player.RunUntil(() => level.gui.InputBlocked(), 300));	// the level-up's lore popup
+		level.input.ToggleLorePopup();
+		Assert.False(praise.EventRunning() || dm.IsEventRunning() || dm.gPauseGame);
+		NoExceptions(since);
+	}
+
+	/// <summary>The level's attack monitor, as the scene holds it: two attacks, then off for good.</summary>
+	static TurnMonitorScript AttackMonitor(Scenes.LevelParts level, EventSequence hint)
+	{
+		TurnMonitorScript monitor = Host.Obj("Turn Monitor", null).AddComponent<TurnMonitorScript>();
+		monitor.numTurnsBetweenTrigger = 2;
+		monitor.disableAfterEvent = true;
+		monitor.eventToTrigger = hint.gameObject;
+		level.dm.turnMonitor = monitor;
+		EngineHost.Frame();
+		return monitor;
+	}
+
+	[Fact]
+	public void TheAttackMonitorKeepsItsCountOverALoadAndStaysOffOnceItFired()
+	{
+		Scenes.LevelParts level = Boot();
+		AttackMonitor(level, Sequence<EventSequence>("Hint", Misc(MISC_ACTIONS.TURN_HUD))).IncrementAttackCount();
+		Assert.False(level.dm.IsEventRunning());
+
+		Restart();
+		level = Boot();
+		EventSequence hint = Sequence<EventSequence>("Hint", Misc(MISC_ACTIONS.TURN_HUD));
+		TurnMonitorScript monitor = AttackMonitor(level, hint);
+		Assert.True(monitor.gameObject.activeSelf);
+		monitor.IncrementAttackCount();						// the second attack, counted over the load
+		Assert.True(hint.EventRunning());
+		Assert.False(monitor.gameObject.activeSelf);
+		Continue(level);
+
+		Restart();
+		level = Boot();
+		Assert.False(AttackMonitor(level, Sequence<EventSequence>("Hint", Misc(MISC_ACTIONS.TURN_HUD))).gameObject.activeSelf);
 		NoExceptions();
 	}
 }

@@ -136,6 +136,8 @@ public partial class DungeonMaster : MonoBehaviour
             DestructableInfo destructibleTarget = (DestructableInfo)targetObj.GetComponent(typeof(DestructableInfo));
             if ((bool)sourceScript && ((bool)targetScript || (bool)destructibleTarget))
             {
+                if (turnMonitor && turnMonitor.gameObject.active)
+                    turnMonitor.IncrementAttackCount();
                 attackStats attack = sourceScript.getCurrentAttack();
                 int attackAccuracy = attack.attackAccuracy;
                 if (sourceScript.GetEffectOfType(statusEffects.ACCURACY) != 0)
