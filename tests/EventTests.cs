@@ -479,4 +479,52 @@ public class EventTests : GameTest
 		Assert.False(AttackMonitor(level, Sequence<EventSequence>("Hint", Misc(MISC_ACTIONS.TURN_HUD))).gameObject.activeSelf);
 		NoExceptions();
 	}
+
+	[Fact]
+	public void TheChapterBannerStartsTheLevelsStartEventAndTheCombatBannersHoldTheQueueUntilTheyFinish()
+	{
+		Scenes.LevelParts level = Load();
+		DungeonMaster dm = level.dm;
+		EventSequence start = Sequence<EventSequence>("Start", Misc(MISC_ACTIONS.TURN_HUD));
+		dm.eventAtStart = true;
+		dm.eventToTrigger = start.gameObject;
+		dm.chapterIntroMainID = 139;
+		dm.chapterIntroSubTextID = 140;
+		CombatOnOffScript banner = dm.combatOnOffText;
+		Animator anim = banner.GetComponent<Animator>();
+		Text title = banner.transform.Find("MainText").GetComponent<Text>();
+
+		EngineHost.Run(5);									// DungeonMaster queues QueuedIntro
+		Assert.Equal(2, anim.GetInteger("State"));
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 139), title.text);
+		Assert.True(dm.gPauseGame && dm.gBlockInput);
+		banner.SendMessage("Finish");						// the banner clip's event
+		Assert.False(banner.gameObject.activeSelf);
+		Assert.Equal(1, level.uGUI.transform.Find("HUD Canvas").GetComponent<Animator>().GetInteger("VisitStore"));	// offered first
+		Assert.False(start.EventRunning());
+		level.input.DontVisitStore();
+		Assert.True(start.EventRunning());					// then the start event, once
+		Assert.False(dm.eventAtStart);
+		Continue(level);
+		Assert.False(dm.gPauseGame || dm.gBlockInput || dm.IsEventRunning());
+		Assert.Equal(1, HudState(level));
+
+		foreach ((string begin, int line) in new[] { ("StartCombat", 105), ("EndCombat", 107) })
+		{
+			banner.gameObject.SetActive(true);				// as the DungeonMaster queues it
+			dm.AddEventToQueue(banner.gameObject, begin, null);
+			EventSequence after = Sequence<EventSequence>("After " + begin, Misc(MISC_ACTIONS.TURN_HUD));
+			level.gui.BeginEvent(after.gameObject);
+			Assert.Equal(1, anim.GetInteger("State"));
+			Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, line), title.text);
+			Assert.True(dm.gBlockInput);
+			Assert.False(after.EventRunning());
+			banner.SendMessage("Finish");
+			Assert.True(after.EventRunning());
+			Continue(level);
+			Assert.False(dm.gBlockInput || dm.IsEventRunning());
+			Assert.Equal(1, HudState(level));
+		}
+		NoExceptions();
+	}
 }
