@@ -268,7 +268,7 @@ public static class Scenes
 	/// DungeonBuilder, AstarPath, FPSCounter) with its layers, a walled room, two heroes, one enemy, a chest and a door;
 	/// "uGUI", "Inventory" and the common objects.
 	/// </summary>
-	public static LevelParts BuildLevel()
+	public static LevelParts BuildLevel(Type dungeonType = null, Type masterType = null, Action<LevelParts, List<GameObject>> extra = null)
 	{
 		LevelParts p = new LevelParts();
 		Last = p;
@@ -286,7 +286,7 @@ public static class Scenes
 			Item(3, "Hand Axe", ItemTypes.Weapon, ItemUsers.Winfred), Item(4, "Hide Vest", ItemTypes.Armor, ItemUsers.Winfred) };
 		roots.Add(invGo);
 
-		GameObject d = Host.Root("Dungeon", typeof(Dungeon), typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
+		GameObject d = Host.Root("Dungeon", dungeonType ?? typeof(Dungeon), masterType ?? typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
 			typeof(ESDungeonSaver), typeof(DungeonBuilder), typeof(AstarPath), typeof(FPSCounter), typeof(AudioSource));
 		p.dungeonObject = d;
 		p.dungeon = d.GetComponent<Dungeon>();
@@ -391,6 +391,7 @@ public static class Scenes
 		es.doorObjects = new[] { doorGo };
 		es.dungeonObject = d;
 		es.inventoryObject = invGo;
+		if (extra != null) extra(p, roots);	// a boss level's own objects: roots (Host.Root) go into the list where they wake
 
 		Host.Activate(roots.ToArray());
 		return p;
@@ -446,7 +447,7 @@ public static class Scenes
 	/// A unit on the dynamic layer at (row, col): EntityInfo (+ PlayerInfo or EnemyBehavior), Seeker, the "Collider" and
 	/// health-bar children, and the clips the code plays, the attack clip carrying FinalizeAttack as the asset does.
 	/// </summary>
-	public static EntityInfo Unit(string name, Transform layer, (int row, int col) at, bool enemy, int portrait, int attackNameID)
+	public static EntityInfo Unit(string name, Transform layer, (int row, int col) at, bool enemy, int portrait, int attackNameID, Type info = null, Type brain = null)
 	{
 		GameObject go = Host.Obj(name, layer);
 		go.transform.position = Cell(at.row, at.col);
@@ -464,7 +465,7 @@ public static class Scenes
 		Host.Obj("Health Bar", go.transform, typeof(HealthBarScript));
 		Host.Obj("ShadowBlob", go.transform, typeof(MeshRenderer));
 
-		EntityInfo e = Host.Add<EntityInfo>(go);
+		EntityInfo e = (EntityInfo)Host.Add(go, info ?? typeof(EntityInfo));
 		e.IsEnemy = enemy;
 		e.objectName = name;
 		e.stats.entityName = name;
@@ -495,7 +496,7 @@ public static class Scenes
 
 		if (enemy)
 		{
-			EnemyBehavior eb = Host.Add<EnemyBehavior>(go);
+			EnemyBehavior eb = (EnemyBehavior)Host.Add(go, brain ?? typeof(EnemyBehavior));
 			eb.enemyType = EnemyTypes.Basic;
 		}
 		else

@@ -1,0 +1,125 @@
+// The boss levels: each built as its scene holds it (the host's level plus the boss's own objects), booted through the
+// loader by its level name, and its mechanic played the way the game starts it.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BossTests : GameTest
+{
+	/// <summary>Registers the level under <paramref name="name"/>, goes through the loader to it and waits until the party may act.</summary>
+	static Scenes.LevelParts Boot(string name, Type dungeon, Type master, Action<Scenes.LevelParts, List<GameObject>> extra)
+	{
+		EngineHost.RegisterScene(Scenes.Level, name, () => Scenes.BuildLevel(dungeon, master, extra));
+		PlayerPrefs.SetInt("bFogOfWar", 0);
+		PlayerPrefs.SetString("LevelName", name);
+		EngineHost.LoadScene(Scenes.Loader);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == name, 300));
+		Scenes.LevelParts level = Scenes.Last;
+		DungeonMaster dm = level.dm;
+		Player.RunUntil(() => Player.IntroFinished && !dm.gPauseGame && !dm.GetDMPaused() && !dm.IsEventRunning() && !level.gui.InputBlocked(), 1200);
+		return level;
+	}
+
+	// (a Transform enumerates its children, so xunit's Contains would compare units by their children)
+	static bool Enemy(Scenes.LevelParts level, Component unit) => Array.IndexOf(level.dm.GetEnemyList(), unit.transform) >= 0;
+
+	static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
+
+	/// <summary>A root woken before the "Dungeon" (the level's masters look it up in their Awake).</summary>
+	static GameObject RootBeforeDungeon(Scenes.LevelParts p, List<GameObject> roots, string name, params Type[] components)
+	{
+		GameObject go = Host.Root(name, components);
+		roots.Insert(roots.IndexOf(p.dungeonObject), go);
+		return go;
+	}
+
+	/// <summary>Ends the heroes' turn as the End Turn button does and runs until the turn is theirs again.</summary>
+	static bool EndTurnAndWait(Scenes.LevelParts level, Func<bool> during = null)
+	{
+		DungeonMaster dm = level.dm;
+		level.input.EndTurn();
+		Player.Watch(2);
+		level.input.ConfirmEndTurnUGui(true);
+		bool enemyTurn = false;
+		return Player.RunUntil(() => (enemyTurn |= !dm.bPlayerTurn) && dm.bPlayerTurn && !dm.gBlockInput, 3000) && enemyTurn;
+	}
+
+	//==================================================================================================
+	// GK: the goblin king
+	GoblinPool pool;
+	EntityInfo[] peons;
+
+	Scenes.LevelParts BootGoblinKing()
+	{
+		return Boot("Goblin King", typeof(GKDungeon), typeof(GKDungeonMaster), (p, roots) =>
+		{
+			Transform dynamic = Layer(p, "Dynamic");
+			GameObject cam = RootBeforeDungeon(p, roots, "GoblinCam", typeof(Camera));
+			cam.tag = "MainCamera";
+			cam.GetComponent<Camera>().enabled = false;
+			pool = RootBeforeDungeon(p, roots, "GoblinPool", typeof(GoblinPool)).GetComponent<GoblinPool>();
+			p.dm.gCamera = Layer(p, "Camera").gameObject;
+			GameObject king = Host.Root("Goblin King", typeof(King));	// on his throne, out of the fight
+			Host.Anim(king, Host.Loop(Host.Clip("Idle1", 2f)), Host.Clip("Attack", 1f, "FinishSummon", 0.8f));
+			roots.Add(king);
+			pool.goblinKing = king;
+			peons = new EntityInfo[3];
+			for (int i = 0; i < peons.Length; i++)
+			{
+				peons[i] = Scenes.Unit("Peon " + i, dynamic, (0, 0), true, 31, 10);	// kept at the origin until summoned
+				Host.Add<Peon>(peons[i].gameObject);
+				peons[i].gameObject.SetActive(false);
+			}
+			pool.goblinList = Array.ConvertAll(peons, e => e.gameObject);
+			GameObject doors = Host.Root("Goblin Doors");
+			roots.Add(doors);
+			for (int i = 0; i < pool.spawnInfo.Length; i++)	// pools 0, 1 by the south wall, 2, 3 by the east wall
+			{
+				pool.spawnInfo[i] = new SpawningPool();
+				for (int j = 0; j < 2; j++)
+				{
+					(int row, int col) at = i < 2 ? (4, 1 + j) : (2 + j, 4);
+					GameObject door = Host.Obj("Goblin Door " + i + j, doors.transform, typeof(GoblinDoorInfo), typeof(BoxCollider), typeof(AudioSource));
+					door.transform.position = Scenes.Cell(i < 2 ? 5 : at.row, i < 2 ? at.col : 5);
+					Host.Obj("Door", door.transform, typeof(MeshRenderer));
+					Host.Anim(door, Host.Clip("Secret Door Open", 0.5f, "DisableDoor", 0.5f), Host.Clip("Secret Door Close", 0.5f, "EnableDoor", 0.5f)).playAutomatically = false;
+					pool.spawnInfo[i].sourceDoor[j] = door.transform;
+					pool.spawnInfo[i].targetTile[j] = p.tiles[at.row, at.col].transform;
+				}
+			}
+		});
+	}
+
+	[Fact]
+	public void GoblinKingSummonsPeonsThroughTheDoorsOnTheEnemyTurnAndTheTurnGoesOn()
+	{
+		Scenes.LevelParts level = BootGoblinKing();
+		Assert.False(peons[0].gameObject.activeSelf);
+
+		Assert.True(EndTurnAndWait(level));
+
+		Assert.False(pool.bSpawningGoblins);	// every door it opened has closed
+		Assert.False(GameObject.Find("GoblinCam").GetComponent<Camera>().enabled);
+		Assert.Equal(new[] { true, true, false }, Array.ConvertAll(peons, e => e.gameObject.activeSelf));
+		Assert.True(Enemy(level, peons[0]));
+		Assert.True(Enemy(level, peons[1]));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ADeadPeonGoesBackToThePoolAndIsSummonedAgain()
+	{
+		Scenes.LevelParts level = BootGoblinKing();
+		Assert.True(EndTurnAndWait(level));
+		peons[0].TakeDamage(100, false);
+		Player.RunUntil(() => !peons[0].gameObject.activeSelf, 300);
+		Assert.Equal(Vector3.zero, peons[0].transform.position);
+		Assert.False(Enemy(level, peons[0]));
+
+		Assert.True(EndTurnAndWait(level));	// two in the field of three: the king summons the dead one and the last
+
+		Assert.Equal(new[] { true, true, true }, Array.ConvertAll(peons, e => e.gameObject.activeSelf));
+		Assert.True(Enemy(level, peons[0]));
+	}
+}
