@@ -45,6 +45,24 @@ public class BossTests : GameTest
 		return Player.RunUntil(() => (enemyTurn |= !dm.bPlayerTurn) && dm.bPlayerTurn && !dm.gBlockInput, 3000) && enemyTurn;
 	}
 
+	/// <summary>An event asset as the level's event objects carry it: it counts its plays and ends at once.</summary>
+	public class PlayedEvent : EventSequence
+	{
+		public int played;
+		public override void Awake() { }
+		public override void Start() { }
+		public override void BeginEvent(GameObject eventObject)
+		{
+			played++;
+			GameObject.Find("Dungeon").GetComponent<DungeonMaster>().NextEventFromQueue();
+		}
+	}
+
+	static PlayedEvent Event(string name) => Host.Add<PlayedEvent>(new GameObject(name));
+
+	/// <summary>A unit's step onto the tile at (row, col), as its move sets the tile's occupant on arrival.</summary>
+	static void Step(Scenes.LevelParts level, int row, int col, Component unit) => level.tiles[row, col].setEntity(unit ? unit.transform : null);
+
 	//==================================================================================================
 	// GK: the goblin king
 	GoblinPool pool;
@@ -121,5 +139,99 @@ public class BossTests : GameTest
 
 		Assert.Equal(new[] { true, true, true }, Array.ConvertAll(peons, e => e.gameObject.activeSelf));
 		Assert.True(Enemy(level, peons[0]));
+	}
+
+	//==================================================================================================
+	// DK: the death knight
+	DKEntityInfo knight;
+	AcidTrigger[] sprays;
+
+	Scenes.LevelParts BootDeathKnight()
+	{
+		return Boot("Death Knight", typeof(Dungeon), typeof(DKDungeonMaster), (p, roots) =>
+		{
+			knight = (DKEntityInfo)Scenes.Unit("Death Knight", Layer(p, "Dynamic"), (3, 3), true, 32, 10, typeof(DKEntityInfo), typeof(DKEnemyBehavior));
+			GameObject k = knight.gameObject;
+			Host.Anim(k, Host.Clip("Attack2", 1f), Host.Clip("Attack3", 1f));
+			knight.attacks = new[] { knight.attacks[0], knight.attacks[0], knight.attacks[0] };
+			knight.gAttackImpact = new Animation[3];
+			for (int i = 0; i < 3; i++) knight.gAttackImpact[i] = Host.Anim(Host.Obj("Impact " + i, k.transform), Host.Clip("Impact", 0.5f));
+			knight.gDKUnBrokenBip01 = Host.Obj("Bip01", k.transform);
+			knight.gDKBrokenBip01 = Host.Obj("Bip01 Broken", k.transform);
+			knight.gDKBrokenSMesh = Host.Obj("Broken Mesh", k.transform, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+			knight.DKShieldEffect.statusType = statusEffects.SHIELD;
+			knight.DKShieldEffect.statusID = 20;
+			knight.DKShieldEffect.turnDuration = 5;
+			knight.stats.healthMax = knight.curHealth = 60;
+			knight.isWorkingEvent = Event("Acid Works").gameObject;
+			knight.armorRemovedEvent = Event("Armor Removed").gameObject;
+			Event("Death Knight Outro");
+			// two plates the heroes stand on; the spray plates under the knight and beside him
+			Transform triggers = Layer(p, "Triggers");
+			(int, int)[] at = { (4, 1), (4, 2), (3, 3), (3, 4) };
+			AcidTrigger[] all = new AcidTrigger[4];
+			for (int i = 0; i < 4; i++)
+			{
+				all[i] = Host.Obj("Acid " + i, triggers, typeof(AcidTrigger)).GetComponent<AcidTrigger>();
+				all[i].transform.position = Scenes.Cell(at[i].Item1, at[i].Item2);
+				p.tiles[at[i].Item1, at[i].Item2].gTrigger = all[i].transform;
+			}
+			sprays = new[] { all[2], all[3] };
+			for (int i = 0; i < 2; i++)
+			{
+				all[i].gObjectiveList = new[] { all[0].gameObject, all[1].gameObject };
+				all[i].gLinkedTriggers = new[] { all[2].transform, all[3].transform };
+			}
+		});
+	}
+
+	[Fact]
+	public void AcidPlatesSprayTheirOccupantsWhenAllAreTakenAndEatTheKnightsArmour()
+	{
+		Scenes.LevelParts level = BootDeathKnight();
+		EntityInfo a = level.heroes[0], b = level.heroes[1];
+		Step(level, 3, 3, knight);
+		Step(level, 3, 4, level.enemy);
+		int knightHealth = knight.getHealth(), skeletonHealth = level.enemy.getHealth();
+
+		Step(level, 4, 1, a);						// one plate of two: nothing yet
+		Assert.Equal(0, knight.gAcidCount);
+		Step(level, 4, 2, b);						// both taken: the spray plates hit whoever stands on them
+		Player.Watch(30);
+
+		Assert.Equal(1, knight.gAcidCount);
+		Assert.True(knight.getHealth() < knightHealth);
+		Assert.True(level.enemy.getHealth() < skeletonHealth);
+		Assert.Equal(1, knight.isWorkingEvent.GetComponent<PlayedEvent>().played);
+		Step(level, 4, 2, null);
+		Step(level, 4, 2, b);						// sprayed already: the plates wait for the knight's turn
+		Assert.Equal(1, knight.gAcidCount);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TheKnightIsShieldedAndStrikesBackUntilTheThirdAcidShattersHisArmourAndHisDeathEndsTheLevel()
+	{
+		Scenes.LevelParts level = BootDeathKnight();
+		Assert.True(knight.HasEffect(knight.DKShieldEffect));
+		knight.TakeDamage(8, true);
+		Assert.True(knight.IsAnimPlaying("Attack3"));			// the counter-strike
+		Assert.True(knight.HasEffect(knight.DKShieldEffect));	// renewed after the hit
+		knight.ApplyAcid();
+		knight.ApplyAcid();
+		Assert.Equal(1, knight.stats.defense);					// two acids: the armour holds
+		Player.Watch(60);
+
+		knight.ApplyAcid();
+		Assert.Equal(24, knight.stats.defense);
+		Assert.False(knight.HasEffect(knight.DKShieldEffect));
+		Assert.Equal(1, knight.armorRemovedEvent.GetComponent<PlayedEvent>().played);
+		knight.TakeDamage(1, true);
+		Assert.False(knight.IsAnimPlaying("Attack3"));
+
+		knight.TakeDamage(100, true);
+		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 300));
+		Assert.Equal(1, GameObject.Find("Death Knight Outro").GetComponent<PlayedEvent>().played);
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
