@@ -215,7 +215,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gSeenPastList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gSeenPastList " + aBehaviorInfo.gSeenPastList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -236,7 +235,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gTargetList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gTargetList " + aBehaviorInfo.gTargetList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -259,7 +257,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gSeenCurrentList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gSeenCurrentList " + aBehaviorInfo.gSeenCurrentList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -630,7 +627,7 @@ public class ESMasterObject : MonoBehaviour {
 			Debug.Log("Loading Inventory ID Auto");
 			aDungeonInventory.gInventoryIDList = reader.ReadArray<int>("AutoInventoryIDList");
 		}
-		else if(whichSave == 2 && ES2.Exists("IaG.txt?tag=UserInventoryIDList")) {
+		else if(whichSave >= 2 && ES2.Exists("IaG.txt?tag=UserInventoryIDList")) {
 			Debug.Log("Loading Inventory ID User");
 			aDungeonInventory.gInventoryIDList = reader.ReadArray<int>("UserInventoryIDList");
 		}
@@ -644,7 +641,7 @@ public class ESMasterObject : MonoBehaviour {
 			Debug.Log("Loading Inventory Count Auto");
 			aDungeonInventory.gInventoryCountList = reader.ReadArray<int>("AutoInventoryCountList");
 		}
-		else if(whichSave == 2 && ES2.Exists("IaG.txt?tag=UserInventoryCountList")) {
+		else if(whichSave >= 2 && ES2.Exists("IaG.txt?tag=UserInventoryCountList")) {
 			Debug.Log("Loading Inventory Count User");
 			aDungeonInventory.gInventoryCountList = reader.ReadArray<int>("UserInventoryCountList");
 		}

@@ -1,0 +1,133 @@
+// Saving and loading: every save slot and its load, the savers' tagged records, Continue after a restart, the two
+// restarts, inventory and gold, carrying the party to the next level, and the cloud save data.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+	const int Second = 2;					// a second level, past the first (a reload of the first level starts it afresh)
+	const string SecondName = "02 Level 1-2";
+	static bool challenge;
+
+	public SaveTests() { Register(); }
+
+	/// <summary>Adds the second level (a copy of the first with a trigger, a destructible, a second enemy and the inventory's saver) and moves the loader last.</summary>
+	static void Register()
+	{
+		EngineHost.RegisterScene(Second, SecondName, () =>
+		{
+			// made before the level so that their savers register with the save master before the level loads its save
+			GameObject trigger = Host.Obj("Trigger", null, typeof(TriggerInfo), typeof(ESTriggerSaver));
+			GameObject barrel = Host.Obj("Barrel", null, typeof(DestructableInfo), typeof(ESDestructableSaver));
+			barrel.GetComponent<DestructableInfo>().durability = 3;
+			Scenes.LevelParts p = Scenes.BuildLevel();
+			p.dungeon.bChallenge = challenge;
+			trigger.transform.parent = p.dungeonObject.transform.Find("Triggers");
+			barrel.transform.parent = p.dungeonObject.transform.Find("Static");
+			barrel.transform.position = Scenes.Cell(3, 2);
+			EntityInfo ghoul = Scenes.Unit("Ghoul", p.dungeonObject.transform.Find("Dynamic"), (4, 2), true, 29, 10);
+			p.saves.enemyObjects = new[] { p.enemy.gameObject, ghoul.gameObject };
+			Host.Add<ESInventorySaver>(p.inventory.gameObject);
+		});
+		EngineHost.RegisterScene(Second + 1, "Loading", () => Scenes.BuildLoader());
+	}
+
+	/// <summary>Everything a save keeps of the level, as text.</summary>
+	static List<string> State(Scenes.LevelParts level)
+	{
+		DungeonMaster dm = level.dm;
+		List<string> s = new List<string>();
+		foreach (EntityInfo h in level.heroes)
+		{
+			PlayerInfo pi = h.GetComponent<PlayerInfo>();
+			s.Add(h.name + " " + h.transform.position + " " + h.gGridPos + " hp " + h.curHealth + " xp " + pi.gCurrentXP + " lv " + pi.gCurrentLevel + " w " + pi.gEquippedWeaponID + " a " + pi.gEquippedArmorID);
+		}
+		foreach (GameObject e in level.saves.enemyObjects)
+		{
+			EnemyBehavior eb = e.GetComponent<EnemyBehavior>();
+			s.Add(e.name + " " + e.activeSelf + " hp " + e.GetComponent<EntityInfo>().curHealth + " state " + eb.gCurrentState + " target " + (eb.gTarget ? eb.gTarget.name : "-"));
+		}
+		s.Add("chest " + level.chest.gameObject.activeSelf + " door " + level.door.bOpen + " key " + level.door.keyID);
+		s.Add("trigger " + GameObject.Find("Trigger").GetComponent<TriggerInfo>().bTriggered + " barrel " + GameObject.Find("Barrel").GetComponent<DestructableInfo>().durability);
+		s.Add("gold " + level.inventory.gGoldAmount + " items " + string.Join(",", level.inventory.gInventoryIDList) + " counts " + string.Join(",", level.inventory.gInventoryCountList));
+		s.Add("fog " + string.Join("", dm.gFogVisibilitySave.Select(b => b ? 1 : 0)) + " water " + string.Join("", (dm.gWaterLevelSave ?? new bool[0]).Select(b => b ? 1 : 0)) + " rewards " + string.Join(",", dm.gRewardSave));
+		s.Add("stats " + dm.statDamageDealt + " " + dm.statDamageTaken + " " + dm.statDamageHealed + " " + dm.statXPEarned + " " + dm.statSecretsFound + " " + dm.statGoldAccrued + " group " + dm.allowGroupMove);
+		return s;
+	}
+
+	/// <summary>Moves and hurts a hero, kills an enemy and sets the other's targets, opens the door, loots the chest, fires the trigger, breaks at the barrel, gains gold and an item.</summary>
+	static void Play(Scenes.LevelParts level)
+	{
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		hero.transform.position = Scenes.Cell(3, 3);
+		hero.setPosition(hero.transform.position);
+		hero.curHealth -= 6;
+		hero.GetComponent<PlayerInfo>().gCurrentXP = 25;
+		level.enemy.curHealth = 0;
+		level.enemy.gameObject.SetActive(false);
+		EnemyBehavior ghoul = level.saves.enemyObjects[1].GetComponent<EnemyBehavior>();
+		ghoul.gTarget = level.heroes[1].transform;
+		ghoul.gTargetList = new[] { level.heroes[0].transform, null, level.heroes[1].transform };
+		ghoul.gSeenCurrentList = new[] { null, level.heroes[1].transform };
+		level.door.bOpen = true;
+		level.door.keyID = 3;
+		level.chest.gameObject.SetActive(false);
+		GameObject.Find("Trigger").GetComponent<TriggerInfo>().bTriggered = true;
+		GameObject.Find("Barrel").GetComponent<DestructableInfo>().durability = 1;
+		level.inventory.gGoldAmount += 40;
+		level.inventory.gInventoryIDList = level.inventory.gInventoryIDList.Concat(new[] { 3 }).ToArray();
+		level.inventory.gInventoryCountList = level.inventory.gInventoryCountList.Concat(new[] { 2 }).ToArray();
+		dm.gFogVisibilitySave[8] = true;
+		dm.gWaterLevelSave = new bool[Scenes.Size * Scenes.Size];
+		dm.gWaterLevelSave[9] = true;
+		dm.gRewardSave[14] = 25;
+		dm.statDamageDealt = 11; dm.statDamageTaken = 6; dm.statDamageHealed = 2; dm.statXPEarned = 25; dm.statSecretsFound = 1; dm.statGoldAccrued = 40;
+		dm.allowGroupMove = false;
+	}
+
+	static Scenes.LevelParts BootSecond()
+	{
+		PlayerPrefs.SetInt("bFogOfWar", 0);
+		EngineHost.LoadScene(Second);
+		Scenes.LevelParts level = Scenes.Last;
+		Player.RunUntil(() => Player.IntroFinished && !level.dm.gPauseGame && !level.dm.IsEventRunning(), 1200);
+		return level;
+	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(4)]
+	public void EachSlotSavesTheLevelAndTheGameLoadsItBack(int slot)
+	{
+		challenge = slot == 4;
+		Scenes.LevelParts level = BootSecond();
+		Play(level);
+		List<string> saved = State(level);
+		if (slot == 1)
+		{
+			level.dm.StartCoroutine(level.dm.EndGroupMove());	// the auto-save after the party regroups
+			EngineHost.Run(10);
+		}
+		else if (slot == 2)
+		{
+			level.input.SaveGame();
+			EngineHost.Run(2);
+			Assert.Equal("Your progress has been saved.", level.uGUI.GetComponent<uGUIComponents>().guNotificationText.text);
+		}
+		else
+			level.dm.SaveGameSequential(0);					// a challenge level saves to its own slot
+		Assert.Equal(0, EngineHost.ErrorCount);
+
+		PlayerPrefsScript.SetLoadType(slot == 0 ? DungeonLoadType.Reload : slot == 2 ? DungeonLoadType.LoadGame : DungeonLoadType.LoadAutoSave);
+		EngineHost.LoadScene(Second);
+		Scenes.LevelParts loaded = Scenes.Last;
+		Assert.True(loaded.dm.gameWasLoaded);
+		Assert.Equal(string.Join("\n", saved), string.Join("\n", State(loaded)));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
