@@ -11,7 +11,7 @@ public class SaveTests : GameTest
 	const string SecondName = "02 Level 1-2";
 	static bool challenge;
 
-	public SaveTests() { Register(); }
+	public SaveTests() { challenge = false; Register(); }
 
 	/// <summary>Adds the second level (a copy of the first with a trigger, a destructible, a second enemy and the inventory's saver) and moves the loader last.</summary>
 	static void Register()
@@ -128,6 +128,46 @@ public class SaveTests : GameTest
 		Scenes.LevelParts loaded = Scenes.Last;
 		Assert.True(loaded.dm.gameWasLoaded);
 		Assert.Equal(string.Join("\n", saved), string.Join("\n", State(loaded)));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void SaversKeepTaggedRecordsBesideEachSaveAndLoadThemBack()
+	{
+		Scenes.LevelParts level = BootSecond();				// the level start's save, slot 0
+		TriggerInfo trigger = GameObject.Find("Trigger").GetComponent<TriggerInfo>();
+		DestructableInfo barrel = GameObject.Find("Barrel").GetComponent<DestructableInfo>();
+		TriggerEvent enable = new TriggerEvent();
+		Host.Serialized(enable);
+		enable.eventType = TriggerTypes.EnableObjects;
+		enable.eventObject = new[] { barrel.gameObject };
+		trigger.gTriggerEvents = new[] { enable };
+		trigger.bTriggered = true;
+		barrel.durability = 1;
+		level.dm.statDamageDealt = 9;
+		level.inventory.gGoldAmount = 70;
+		level.input.SaveGame();								// slot 2
+		trigger.bTriggered = false;
+		barrel.durability = 2;
+		barrel.gameObject.SetActive(false);
+		level.dm.statDamageDealt = 5;
+		level.inventory.gGoldAmount = 0;
+
+		SaveMessage user = new SaveMessage(2, Second);
+		trigger.GetComponent<ESTriggerSaver>().EasyLoad(user);	// a fired trigger loads the objects it enabled
+		level.dungeonObject.SendMessage("EasyLoad", user);
+		level.inventory.SendMessage("EasyLoad", user);
+		Assert.True(trigger.bTriggered);
+		Assert.True(barrel.gameObject.activeSelf);
+		Assert.Equal(1, barrel.durability);
+		Assert.Equal(9, level.dm.statDamageDealt);
+		Assert.Equal(70, level.inventory.gGoldAmount);
+
+		SaveMessage start = new SaveMessage(0, Second);		// beside the sequential records of "DTSQ_<n>.txt"
+		trigger.GetComponent<ESTriggerSaver>().EasyLoad(start);
+		level.dungeonObject.SendMessage("EasyLoad", start);
+		Assert.False(trigger.bTriggered);
+		Assert.Equal(0, level.dm.statDamageDealt);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }

@@ -462,6 +462,12 @@ public class ESMasterObject : MonoBehaviour {
 		writer.Dispose();
 		Debug.Log("Save Closed...");
 
+		// each registered object's savers add their tagged records
+		SaveMessage saveMessage = new SaveMessage(whichSave, level);
+		foreach(GameObject[] savedObjects in new GameObject[][] {playerObjects, enemyObjects, intStaticObjects, chestObjects, triggerObjects, secretDoorObjects, doorObjects, destructableObjects, cagesObjects, cageTriggerObjects, escortObjects, isActiveObjects, pyramidObjects, new GameObject[] {phylacteryObject, dungeonObject, inventoryObject}})
+			foreach(GameObject savedObject in savedObjects)
+				if(savedObject) savedObject.SendMessage("EasySave", saveMessage, SendMessageOptions.DontRequireReceiver);
+
 		SaveInventoryAndGold(whichSave);
 		return true;
 	}

@@ -286,8 +286,10 @@ public class ES2Reader : IDisposable
 		return new ES2Reader(path);
 	}
 
+	// The next sequential (untagged) record: the tags saved beside them are read by tag.
 	ES2Entry Next()
 	{
+		while (next < entries.Count && entries[next].tag != null) next++;
 		if (next >= entries.Count) throw new EndOfStreamException("ES2: no more data in " + file);
 		return entries[next++];
 	}
