@@ -135,6 +135,7 @@ public static class Scenes
 		// the store: its list and the store view's gold and scrollbar
 		GameObject storeGo = Host.Path(ui, "UIStoreHandler");
 		StoreHandler storeHandler = Host.Add<StoreHandler>(storeGo);
+		Host.Add<AudioSource>(storeGo);		// plays the coin sound of a purchase
 		storeHandler.uGC = c;
 		c.guStoreHandler = storeHandler;
 		Host.At<Text>(store.gameObject, "Store View/Background 2nd Layer/Gold Amount");

@@ -170,4 +170,43 @@ public class SaveTests : GameTest
 		Assert.Equal(0, level.dm.statDamageDealt);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	[Fact]
+	public void EachSlotKeepsItsInventoryListsThroughTheOtherSlotsSavesAPurchaseAndALevelChange()
+	{
+		Scenes.LevelParts level = BootLevel();
+		ESMasterObject saves = level.saves;
+		DungeonInventory inventory = level.inventory;
+		for (int slot = 2; slot >= 0; slot--)
+		{
+			inventory.gInventoryIDList = new[] { 1, 2 + slot };
+			inventory.gInventoryCountList = new[] { 1, 1 + slot };
+			inventory.gGoldAmount = 100 + slot;
+			saves.SaveInventoryAndGold(slot);
+		}
+		for (int slot = 0; slot < 3; slot++)
+		{
+			Assert.True(saves.LoadInventoryAndGold(slot));
+			Assert.Equal(new[] { 1, 2 + slot }, inventory.gInventoryIDList);
+			Assert.Equal(new[] { 1, 1 + slot }, inventory.gInventoryCountList);
+			Assert.Equal(100, inventory.gGoldAmount);
+		}
+
+		DungeonItem sword = Scenes.Item(7, "Long Sword", ItemTypes.Weapon, ItemUsers.Pater);
+		sword.storePrice = 30;
+		inventory.gLootTable = inventory.gLootTable.Concat(new[] { sword }).ToArray();
+		DungeonIcon icon = Host.Obj("Long Sword", null, typeof(DungeonIcon)).GetComponent<DungeonIcon>();
+		icon.gItem = sword;
+		StoreHandler store = level.uGUI.GetComponentInChildren<StoreHandler>(true);
+		store.PurchaseItemUGui(icon);
+		store.ConfirmPurchase();
+		Assert.Equal(70, saves.GetGoldAmount());
+		level.dungeon.SaveBetweenLevelData();
+		for (int slot = 1; slot < 3; slot++)
+		{
+			saves.LoadInventoryAndGold(slot);
+			Assert.Equal(new[] { 1, 2 + slot }, inventory.gInventoryIDList);
+		}
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }

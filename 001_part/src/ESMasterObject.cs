@@ -528,43 +528,38 @@ public class ESMasterObject : MonoBehaviour {
 			else if(whichSave == 1) {
 				Debug.Log("Saving Inventory ID Auto");
 				writer.Write(aDungeonInventory.gInventoryIDList, "AutoInventoryIDList");
-				if(aIDList != null && aIDList.Length > 0)
-					writer.Write(aIDList, "InventoryIDList");
-				if(aIDListUserSave != null && aIDListUserSave.Length > 0)
-					writer.Write(aIDListUserSave, "UserInventoryIDList");
 			}
 			else {
 				Debug.Log("Saving Inventory ID User");
 				writer.Write(aDungeonInventory.gInventoryIDList, "UserInventoryIDList");
-				if(aIDList != null && aIDList.Length > 0)
-					writer.Write(aIDList, "InventoryIDList");
-				if(aIDListAutoSave != null && aIDListAutoSave.Length > 0)
-					writer.Write(aIDListAutoSave, "AutoInventoryIDList");
 			}
 		}
 		else
 			Debug.Log("Didn't Save ID List!");
+		// the other slots' lists are written back as they were
+		if(whichSave != 0 && aIDList != null && aIDList.Length > 0)
+			writer.Write(aIDList, "InventoryIDList");
+		if(whichSave != 1 && aIDListAutoSave != null && aIDListAutoSave.Length > 0)
+			writer.Write(aIDListAutoSave, "AutoInventoryIDList");
+		if(whichSave < 2 && aIDListUserSave != null && aIDListUserSave.Length > 0)
+			writer.Write(aIDListUserSave, "UserInventoryIDList");
 		
 		if(aDungeonInventory.gInventoryCountList.Length > 0) {
 			if(whichSave == 0) 
 				writer.Write(aDungeonInventory.gInventoryCountList, "InventoryCountList");
-			else if(whichSave == 1) {
+			else if(whichSave == 1)
 				writer.Write(aDungeonInventory.gInventoryCountList, "AutoInventoryCountList");
-				if(aCountList != null && aCountList.Length > 0)
-					writer.Write(aCountList, "InventoryCountList");
-				if(aCountListUserSave != null && aCountListUserSave.Length > 0)
-					writer.Write(aCountListUserSave, "UserInventoryCountList");
-			}
-			else {
+			else
 				writer.Write(aDungeonInventory.gInventoryCountList, "UserInventoryCountList");
-				if(aCountList != null && aCountList.Length > 0)
-					writer.Write(aCountList, "InventoryCountList");
-				if(aCountListAutoSave != null && aCountListAutoSave.Length > 0)
-					writer.Write(aCountListAutoSave, "AutoInventoryCountList");
-			}
 		}
 		else
 			Debug.Log("Didn't Save Count List!");
+		if(whichSave != 0 && aCountList != null && aCountList.Length > 0)
+			writer.Write(aCountList, "InventoryCountList");
+		if(whichSave != 1 && aCountListAutoSave != null && aCountListAutoSave.Length > 0)
+			writer.Write(aCountListAutoSave, "AutoInventoryCountList");
+		if(whichSave < 2 && aCountListUserSave != null && aCountListUserSave.Length > 0)
+			writer.Write(aCountListUserSave, "UserInventoryCountList");
 		
 		writer.Write(goldAmount, "GoldAmount");
 		writer.Save(false);
