@@ -209,4 +209,52 @@ public class SaveTests : GameTest
 		}
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	[Fact]
+	public void ContinueInTheNextRunLoadsTheAutoAndTheUserSaveOfTheLastRun()
+	{
+		Scenes.LevelParts level = BootLevel();
+		level.heroes[0].curHealth = 11;
+		level.dm.SaveGameSequential(1);
+		level.heroes[0].curHealth = 7;
+		level.input.SaveGame();
+		Restart();
+		Register();
+
+		Open(Scenes.MainMenu);
+		Assert.Equal(Scenes.Level, PlayerPrefs.GetInt("AutoSaveLevel"));
+		Assert.Equal(Scenes.Level, PlayerPrefs.GetInt("UserSaveLevel"));
+		Buttons.ContinueGame();
+		Buttons.LoadAutoSave();
+		Assert.True(RunUntilLoaded(Scenes.LevelName));
+		Assert.True(Scenes.Last.dm.gameWasLoaded);
+		Assert.Equal(11, Scenes.Last.heroes[0].curHealth);
+
+		Open(Scenes.MainMenu);
+		Buttons.ContinueGame();
+		Buttons.LoadUserSave();
+		Assert.True(RunUntilLoaded(Scenes.LevelName));
+		Assert.Equal(7, Scenes.Last.heroes[0].curHealth);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void RestartsReloadTheAutoSaveOrTheLevelStart()
+	{
+		Scenes.LevelParts level = BootSecond();
+		level.heroes[0].curHealth = 9;
+		level.dm.SaveGameSequential(1);
+		level.heroes[0].curHealth = 3;
+		level.input.RestartFromAutoSave();
+		Assert.True(Player.RunUntil(() => Scenes.Last != level, 300));
+		level = Scenes.Last;
+		Assert.Equal(9, level.heroes[0].curHealth);
+
+		level.input.RestartFromBeginningOfLevel();
+		Assert.True(Player.RunUntil(() => Scenes.Last != level, 300));
+		Assert.True(Scenes.Last.dm.gameWasLoaded);
+		Assert.Equal(0, Scenes.Last.dm.iGameWasLoaded);
+		Assert.Equal(20, Scenes.Last.heroes[0].curHealth);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
