@@ -30,9 +30,12 @@ public class SaveTests : GameTest
 			EntityInfo ghoul = Scenes.Unit("Ghoul", p.dungeonObject.transform.Find("Dynamic"), (4, 2), true, 29, 10);
 			p.saves.enemyObjects = new[] { p.enemy.gameObject, ghoul.gameObject };
 			Host.Add<ESInventorySaver>(p.inventory.gameObject);
+			p.inventory.gLootTable = p.inventory.gLootTable.Concat(new[] { Sword() }).ToArray();
 		});
 		EngineHost.RegisterScene(Second + 1, "Loading", () => Scenes.BuildLoader());
 	}
+
+	static DungeonItem Sword() => Scenes.Item(5, "Long Sword", ItemTypes.Weapon, ItemUsers.Pater);
 
 	/// <summary>Everything a save keeps of the level, as text.</summary>
 	static List<string> State(Scenes.LevelParts level)
@@ -256,5 +259,66 @@ public class SaveTests : GameTest
 		Assert.Equal(0, Scenes.Last.dm.iGameWasLoaded);
 		Assert.Equal(20, Scenes.Last.heroes[0].curHealth);
 		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TheNextLevelGetsThePartysGearXPAndInventoryLessKeysAndTheLastOneEndsAtTheMenu()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonItem key = Scenes.Item(9, "Iron Key", ItemTypes.Key, ItemUsers.Pater);
+		level.inventory.gLootTable = level.inventory.gLootTable.Concat(new[] { Sword(), key }).ToArray();
+		PlayerInfo payter = level.heroes[0].GetComponent<PlayerInfo>();
+		payter.gEquippedWeaponID = 5;
+		payter.gCurrentXP = 40;
+		level.inventory.gInventoryIDList = new[] { 3, 9 };
+		level.inventory.gInventoryCountList = new[] { 2, 1 };
+		level.inventory.gGoldAmount = 55;
+		level.dm.EndLevel();
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		level.input.LoadNextLevel();
+		Assert.True(RunUntilLoaded(SecondName));
+
+		Scenes.LevelParts next = Scenes.Last;
+		PlayerInfo carried = next.heroes[0].GetComponent<PlayerInfo>();
+		Assert.Equal(new[] { 5, 2, 40 }, new[] { carried.gEquippedWeaponID, carried.gEquippedArmorID, carried.gCurrentXP });
+		Assert.Equal(new[] { 3 }, next.inventory.gInventoryIDList);
+		Assert.Equal(new[] { 2 }, next.inventory.gInventoryCountList);
+		Assert.Equal(55, next.inventory.gGoldAmount);
+		Assert.Equal(Second, PlayerPrefs.GetInt("SaveLevel"));
+		Assert.Equal(Second, PlayerPrefs.GetInt("LastLevelUnlocked"));
+
+		next.dm.EndLevel();
+		next.dm.LoadNextLevel();
+		Assert.Equal(Second, PlayerPrefs.GetInt("lastLevelCleared"));
+		Assert.True(RunUntilLoaded(Scenes.MainMenuName));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void CloudSaveDataGoesBackIntoThePrefsAndTheSaveFile()
+	{
+		Scenes.LevelParts level = BootLevel();
+		level.dm.SaveGameSequential(1);
+		level.input.SaveGame();
+		PlayerPrefs.SetInt("GoldAmount", 80);
+		PlayerPrefsX.SetIntArray("AutoInventoryIDList", new[] { 3, 4 });
+		PlayerPrefsX.SetIntArray("UserInventoryCountList", new[] { 2 });
+		string[] keys = { "SaveLevel", "autoSaveDate", "userSaveDate", "AutoInventoryIDList", "UserInventoryCountList" };
+		System.Func<string[]> prefs = () => keys.Select(k => PlayerPrefs.HasKey(k) ? PlayerPrefs.GetString(k, "") + PlayerPrefs.GetInt(k) : "none").ToArray();
+		string[] saved = prefs();
+		RuntimePlatform platform = Application.platform;
+		Application.platform = RuntimePlatform.Android;
+		level.dm.CloudSave(2);
+		Application.platform = platform;
+		string upload = EngineHost.Log.Find(l => l.StartsWith("Log: Cloud Save: ")).Substring("Log: Cloud Save: ".Length);
+
+		PlayerPrefs.DeleteAll();								// another device
+		Open(Scenes.MainMenu);
+		MainMenuDriver2 driver = Object.FindObjectOfType(typeof(MainMenuDriver2)) as MainMenuDriver2;
+		driver.LoadAdditionalPlayerPrefs();
+		Assert.Equal(80, PlayerPrefs.GetInt("GoldAmount"));
+		Assert.Equal(saved, prefs());
+		driver.SaveCloudSaveToLocal(upload);
+		Assert.Equal(ES2.LoadRaw("sequentialSaveUser.txt"), ES2.LoadRaw("UserEasySave.txt"));
 	}
 }

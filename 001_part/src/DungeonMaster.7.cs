@@ -563,23 +563,23 @@ public partial class DungeonMaster : MonoBehaviour
             ES2.Save(PlayerPrefs.GetInt("GoldAmount"), "AdditionalStuff.txt?tag=GoldAmount");
             ES2.Save(PlayerPrefs.GetInt("SaveLevel"), "AdditionalStuff.txt?tag=SaveLevel");
             ES2.Save(PlayerPrefs.GetString("autoSaveDate"), "AdditionalStuff.txt?tag=autoSaveDate");
-            if (!PlayerPrefs.HasKey("AutoInventoryIDList"))
+            if (PlayerPrefs.HasKey("AutoInventoryIDList"))
             {
                 Debug.Log("Saving AutoInventoryIDList");
                 ES2.Save(PlayerPrefsX.GetIntArray("AutoInventoryIDList"), "AdditionalStuff.txt?tag=AutoInventoryIDList");
             }
-            if (!PlayerPrefs.HasKey("AutoInventoryCountList"))
+            if (PlayerPrefs.HasKey("AutoInventoryCountList"))
             {
                 Debug.Log("Saving AutoInventoryCountList");
                 ES2.Save(PlayerPrefsX.GetIntArray("AutoInventoryCountList"), "AdditionalStuff.txt?tag=AutoInventoryCountList");
             }
             ES2.Save(PlayerPrefs.GetString("userSaveDate"), "AdditionalStuff.txt?tag=userSaveDate");
-            if (!PlayerPrefs.HasKey("UserInventoryIDList"))
+            if (PlayerPrefs.HasKey("UserInventoryIDList"))
             {
                 Debug.Log("Saving UserInventoryIDList");
                 ES2.Save(PlayerPrefsX.GetIntArray("UserInventoryIDList"), "AdditionalStuff.txt?tag=UserInventoryIDList");
             }
-            if (!PlayerPrefs.HasKey("UserInventoryCountList"))
+            if (PlayerPrefs.HasKey("UserInventoryCountList"))
             {
                 Debug.Log("Saving UserInventoryCountList");
                 ES2.Save(PlayerPrefsX.GetIntArray("UserInventoryCountList"), "AdditionalStuff.txt?tag=UserInventoryCountList");

@@ -117,7 +117,7 @@ public class MainMenuDriver2 : MonoBehaviour
 
 	public virtual void  SaveCloudSaveToLocal ( string data  ){
 		Debug.Log("Saving Cloud Data to ES2");
-		byte[] bytesToEncode = System.Text.Encoding.UTF8.GetBytes(data);
+		byte[] bytesToEncode = System.Convert.FromBase64String(data);		// the cloud holds the save as base64 (DungeonMaster.CloudSave)
 		ES2.SaveRaw(bytesToEncode, "UserEasySave.txt");
 
 	}
