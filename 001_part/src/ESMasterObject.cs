@@ -215,7 +215,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gSeenPastList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gSeenPastList " + aBehaviorInfo.gSeenPastList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -236,7 +235,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gTargetList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gTargetList " + aBehaviorInfo.gTargetList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -259,7 +257,6 @@ public class ESMasterObject : MonoBehaviour {
 						if(aBehaviorInfo.gSeenCurrentList[j].gameObject.name != "New Game Object")
 							k++;
 					}
-					else break;
 				}
 				if(bShowDebugLog) Debug.Log("Saving Enemy gSeenCurrentList " + aBehaviorInfo.gSeenCurrentList.Length + " actual count: " + k);
 				writer.Write(k);
@@ -465,6 +462,12 @@ public class ESMasterObject : MonoBehaviour {
 		writer.Dispose();
 		Debug.Log("Save Closed...");
 
+		// each registered object's savers add their tagged records
+		SaveMessage saveMessage = new SaveMessage(whichSave, level);
+		foreach(GameObject[] savedObjects in new GameObject[][] {playerObjects, enemyObjects, intStaticObjects, chestObjects, triggerObjects, secretDoorObjects, doorObjects, destructableObjects, cagesObjects, cageTriggerObjects, escortObjects, isActiveObjects, pyramidObjects, new GameObject[] {phylacteryObject, dungeonObject, inventoryObject}})
+			foreach(GameObject savedObject in savedObjects)
+				if(savedObject) savedObject.SendMessage("EasySave", saveMessage, SendMessageOptions.DontRequireReceiver);
+
 		SaveInventoryAndGold(whichSave);
 		return true;
 	}
@@ -525,43 +528,38 @@ public class ESMasterObject : MonoBehaviour {
 			else if(whichSave == 1) {
 				Debug.Log("Saving Inventory ID Auto");
 				writer.Write(aDungeonInventory.gInventoryIDList, "AutoInventoryIDList");
-				if(aIDList != null && aIDList.Length > 0)
-					writer.Write(aIDList, "InventoryIDList");
-				if(aIDListUserSave != null && aIDListUserSave.Length > 0)
-					writer.Write(aIDListUserSave, "UserInventoryIDList");
 			}
 			else {
 				Debug.Log("Saving Inventory ID User");
 				writer.Write(aDungeonInventory.gInventoryIDList, "UserInventoryIDList");
-				if(aIDList != null && aIDList.Length > 0)
-					writer.Write(aIDList, "InventoryIDList");
-				if(aIDListAutoSave != null && aIDListAutoSave.Length > 0)
-					writer.Write(aIDListAutoSave, "AutoInventoryIDList");
 			}
 		}
 		else
 			Debug.Log("Didn't Save ID List!");
+		// the other slots' lists are written back as they were
+		if(whichSave != 0 && aIDList != null && aIDList.Length > 0)
+			writer.Write(aIDList, "InventoryIDList");
+		if(whichSave != 1 && aIDListAutoSave != null && aIDListAutoSave.Length > 0)
+			writer.Write(aIDListAutoSave, "AutoInventoryIDList");
+		if(whichSave < 2 && aIDListUserSave != null && aIDListUserSave.Length > 0)
+			writer.Write(aIDListUserSave, "UserInventoryIDList");
 		
 		if(aDungeonInventory.gInventoryCountList.Length > 0) {
 			if(whichSave == 0) 
 				writer.Write(aDungeonInventory.gInventoryCountList, "InventoryCountList");
-			else if(whichSave == 1) {
+			else if(whichSave == 1)
 				writer.Write(aDungeonInventory.gInventoryCountList, "AutoInventoryCountList");
-				if(aCountList != null && aCountList.Length > 0)
-					writer.Write(aCountList, "InventoryCountList");
-				if(aCountListUserSave != null && aCountListUserSave.Length > 0)
-					writer.Write(aCountListUserSave, "UserInventoryCountList");
-			}
-			else {
+			else
 				writer.Write(aDungeonInventory.gInventoryCountList, "UserInventoryCountList");
-				if(aCountList != null && aCountList.Length > 0)
-					writer.Write(aCountList, "InventoryCountList");
-				if(aCountListAutoSave != null && aCountListAutoSave.Length > 0)
-					writer.Write(aCountListAutoSave, "AutoInventoryCountList");
-			}
 		}
 		else
 			Debug.Log("Didn't Save Count List!");
+		if(whichSave != 0 && aCountList != null && aCountList.Length > 0)
+			writer.Write(aCountList, "InventoryCountList");
+		if(whichSave != 1 && aCountListAutoSave != null && aCountListAutoSave.Length > 0)
+			writer.Write(aCountListAutoSave, "AutoInventoryCountList");
+		if(whichSave < 2 && aCountListUserSave != null && aCountListUserSave.Length > 0)
+			writer.Write(aCountListUserSave, "UserInventoryCountList");
 		
 		writer.Write(goldAmount, "GoldAmount");
 		writer.Save(false);
@@ -630,7 +628,7 @@ public class ESMasterObject : MonoBehaviour {
 			Debug.Log("Loading Inventory ID Auto");
 			aDungeonInventory.gInventoryIDList = reader.ReadArray<int>("AutoInventoryIDList");
 		}
-		else if(whichSave == 2 && ES2.Exists("IaG.txt?tag=UserInventoryIDList")) {
+		else if(whichSave >= 2 && ES2.Exists("IaG.txt?tag=UserInventoryIDList")) {
 			Debug.Log("Loading Inventory ID User");
 			aDungeonInventory.gInventoryIDList = reader.ReadArray<int>("UserInventoryIDList");
 		}
@@ -644,7 +642,7 @@ public class ESMasterObject : MonoBehaviour {
 			Debug.Log("Loading Inventory Count Auto");
 			aDungeonInventory.gInventoryCountList = reader.ReadArray<int>("AutoInventoryCountList");
 		}
-		else if(whichSave == 2 && ES2.Exists("IaG.txt?tag=UserInventoryCountList")) {
+		else if(whichSave >= 2 && ES2.Exists("IaG.txt?tag=UserInventoryCountList")) {
 			Debug.Log("Loading Inventory Count User");
 			aDungeonInventory.gInventoryCountList = reader.ReadArray<int>("UserInventoryCountList");
 		}
