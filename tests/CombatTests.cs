@@ -29,12 +29,13 @@ public class CombatTests : GameTest
 	}
 
 	/// <summary>A unit made by the host's builder and linked to the level as the Dungeon links its dynamic layer (call before the first frame).</summary>
-	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy)
+	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy, Action<EntityInfo> dress = null)
 	{
 		GameObject holder = new GameObject("Unbuilt");	// inactive until its fields are filled, as a scene's object wakes
 		holder.SetActive(false);
 		EntityInfo unit = Scenes.Unit(name, holder.transform, (row, col), enemy, 29, 10);
 		unit.gameObject.SetActive(false);
+		if (dress != null) dress(unit);
 		unit.transform.parent = level.dungeonObject.transform.Find("Dynamic");
 		unit.gameObject.SetActive(true);
 		UnityEngine.Object.DestroyImmediate(holder);
@@ -69,6 +70,17 @@ public class CombatTests : GameTest
 		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
 			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
 		return all;
+	}
+
+	/// <summary>End Turn pressed (and confirmed); runs the enemies' turn until the party's comes back.</summary>
+	static void EndTurn(Scenes.LevelParts level)
+	{
+		DungeonMaster dm = level.dm;
+		level.input.EndTurn();
+		Player.Watch(2);
+		level.input.ConfirmEndTurnUGui(true);
+		Assert.True(Player.RunUntil(() => !dm.bPlayerTurn, 600));
+		Assert.True(Player.RunUntil(() => dm.bPlayerTurn && !dm.gBlockInput && !dm.gPauseGame, 3000));
 	}
 
 	static uGUIComponents Hud(Scenes.LevelParts level) => level.uGUI.GetComponent<uGUIComponents>();
@@ -172,7 +184,7 @@ public class CombatTests : GameTest
 	{
 		DungeonMaster dm = level.dm;
 		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
-		Player.Watch(5);
+		Player.Watch(20);		// the path shows (a ranged or charge attack tries each tile to strike from in turn)
 		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
 		return RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
 	}
@@ -242,6 +254,64 @@ public class CombatTests : GameTest
 		Assert.Equal(new[] { 8, 9 }, new[] { first.getHealth(), second.getHealth() });
 		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
 		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AHealMendsAHeroAndAMissedBlowIsBlocked()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo healer = level.heroes[0], friend = level.heroes[1], enemy = level.enemy;
+		attackStats heal = healer.getCurrentAttack();
+		heal.healing = true;
+		heal.attackAccuracy = 100;
+		heal.damageMin = heal.damageMax = 5;
+		friend.curHealth = 10;
+		friend.getCurrentAttack().attackAccuracy = 0;
+		Spotted(level);
+
+		List<string> shown = Fight(level, healer, friend);
+		Assert.Equal(17, friend.getHealth());		// 5, and 1-3 from strength
+		Assert.Equal("Payter HEALED Failston with Slash for 7 damage!", Messages(level).Last());
+		Assert.Equal(new[] { "7" }, shown);
+
+		dm.cycleEntity(true);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && friend.gBuildPathCacheIndex < 0 && friend.gBuildTargetCacheIndex < 0, 600);
+		shown = Fight(level, friend, enemy);
+		Assert.Equal(enemy.stats.healthMax, enemy.getHealth());
+		Assert.Equal("Failston MISSED Skeleton with Chop!", Messages(level).Last());
+		Assert.Equal(new[] { "Miss!" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AChargeAddsTheDistanceRunToItsDamageAndADefendingEnemyTakesLess()
+	{
+		EntityInfo guard = null;	// an enemy that can defend and cannot move: it defends on its turn
+		Scenes.LevelParts level = Boot(l => guard = AddUnit(l, "Guard", 4, 3, true, u => { u.stats.movement = 0; Host.Anim(u.gameObject, Host.Clip("InitDefend", 0.5f, "FinalizeAttack", 0.2f)); }));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], friend = level.heroes[1], enemy = level.enemy;
+		hero.stats.strength = friend.stats.strength = 0;
+		attackStats charge = Shape(hero, AttackShapes.Charge, 0, 0);
+		charge.attackRangeMax = 3;
+		charge.damageMin = charge.damageMax = 4;
+		Host.Anim(hero.gameObject, Host.Clip("Charge_Dips", 0.3f), Host.Loop(Host.Clip("Charge_Loop", 0.5f)));
+		friend.getCurrentAttack().damageMin = friend.getCurrentAttack().damageMax = 6;
+		friend.getCurrentAttack().attackAccuracy = 100;
+		Spotted(level);
+
+		// two tiles run: 4 + 2/2 .. 4 + 2, less 1 defense, scaled 1.1 at this difficulty; a plain blow gives 3
+		Assert.Equal(new[] { "5" }, Fight(level, hero, enemy));
+		Assert.Equal(Scenes.Cell(1, 2), hero.transform.position);
+		Assert.Equal("Payter HIT Skeleton with Slash for 5 damage!", Messages(level).Last());
+
+		EndTurn(level);
+		Assert.Contains("Guard adopts a defensive posture.", Messages(level));
+		Assert.True(guard.HasDefendStatus());
+		dm.cycleEntity(true);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && friend.gBuildPathCacheIndex < 0 && friend.gBuildTargetCacheIndex < 0, 600);
+		Assert.Equal(new[] { "3" }, Fight(level, friend, guard));	// 6 less 1 + 2 defense, scaled: 3 where 5 without the defence
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
