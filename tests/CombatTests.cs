@@ -73,14 +73,17 @@ public class CombatTests : GameTest
 	}
 
 	/// <summary>End Turn pressed (and confirmed); runs the enemies' turn until the party's comes back.</summary>
-	static void EndTurn(Scenes.LevelParts level)
+	static void EndTurn(Scenes.LevelParts level) { EndTurnNoting(level, out _); }
+
+	/// <summary>As <see cref="EndTurn"/>, noting the overhead texts shown.</summary>
+	static void EndTurnNoting(Scenes.LevelParts level, out List<string> shown)
 	{
 		DungeonMaster dm = level.dm;
 		level.input.EndTurn();
 		Player.Watch(2);
 		level.input.ConfirmEndTurnUGui(true);
 		Assert.True(Player.RunUntil(() => !dm.bPlayerTurn, 600));
-		Assert.True(Player.RunUntil(() => dm.bPlayerTurn && !dm.gBlockInput && !dm.gPauseGame, 3000));
+		shown = RunNoting(level, () => dm.bPlayerTurn && !dm.gBlockInput && !dm.gPauseGame, 3000);
 	}
 
 	static uGUIComponents Hud(Scenes.LevelParts level) => level.uGUI.GetComponent<uGUIComponents>();
@@ -312,6 +315,47 @@ public class CombatTests : GameTest
 		dm.cycleEntity(true);
 		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && friend.gBuildPathCacheIndex < 0 && friend.gBuildTargetCacheIndex < 0, 600);
 		Assert.Equal(new[] { "3" }, Fight(level, friend, guard));	// 6 less 1 + 2 defense, scaled: 3 where 5 without the defence
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	//==================================================================================================
+	// 3. Status effects
+	static StatusEffect Status(statusEffects type, int id, int damage, int turns)
+	{
+		StatusEffect e = new StatusEffect();
+		e.statusID = id;
+		e.statusType = type;
+		e.hitChance = 100;
+		e.minDamage = e.maxDamage = damage;
+		e.turnDuration = turns;
+		return e;
+	}
+
+	[Fact]
+	public void APoisonedBlowTicksAtTheStartOfEachTurnShowsItsIconAndWearsOff()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], enemy = level.enemy;
+		enemy.getCurrentAttack().statusEffect = Status(statusEffects.POISON, 3, 2, 2);
+		enemy.getCurrentAttack().attackAccuracy = 100;
+		GameObject icon = Hud(level).guPoisonedStatus;
+
+		// the skeleton's turn: its blow poisons hero A, and the party's turn starts with the first tick
+		EndTurnNoting(level, out List<string> shown);
+		Assert.Equal(new[] { "Skeleton HIT Payter with Bone Claw for 3 damage!", "Payter has been POISONED!", "Payter is POISONED for 2 damage!" }, Messages(level).TakeLast(3));
+		Assert.Equal(new[] { "3", "Poison", "2" }, shown);
+		Assert.Equal(20 - 3 - 2, hero.getHealth());
+		Assert.True(icon.activeSelf);
+
+		enemy.getCurrentAttack().statusEffect.statusType = statusEffects.NONE;
+		EndTurnNoting(level, out shown);
+		Assert.Equal("Payter is POISONED for 2 damage!", Messages(level).Last());
+		Assert.True(icon.activeSelf);
+		EndTurnNoting(level, out shown);		// two turns: worn off
+		Assert.DoesNotContain("Payter is POISONED for 2 damage!", Messages(level).TakeLast(1));
+		Assert.Equal(0, hero.GetCurrentStatus().length);
+		Assert.False(icon.activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
