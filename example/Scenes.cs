@@ -17,6 +17,7 @@ public static class Scenes
 	/// <summary>Registers the three scenes and the resources; call after EngineHost.Reset().</summary>
 	public static void RegisterAll()
 	{
+		Size = 6;
 		EngineHost.RegisterScene(MainMenu, MainMenuName, () => BuildMainMenu());
 		EngineHost.RegisterScene(Level, LevelName, () => BuildLevel());
 		EngineHost.RegisterScene(Loader, "Loading", () => BuildLoader());
@@ -257,7 +258,7 @@ public static class Scenes
 	public static LevelParts Last;
 
 	// the room: rows 1..4, columns 1..5 of a 6 x 6 grid, walled around; the door sits in the east wall (row 2, column 5)
-	public const int Size = 6;
+	public static int Size = 6;	// a boss level's room may be larger (RegisterAll sets it back)
 	public static readonly (int row, int col) HeroA = (1, 1), HeroB = (2, 1), Enemy = (1, 3), Chest = (4, 4), Door = (2, 5);
 
 	/// <summary>World position of grid cell (row, col): x = 10·col, z = −10·row.</summary>

@@ -24,6 +24,13 @@ public class BossTests : GameTest
 	// (a Transform enumerates its children, so xunit's Contains would compare units by their children)
 	static bool Enemy(Scenes.LevelParts level, Component unit) => Array.IndexOf(level.dm.GetEnemyList(), unit.transform) >= 0;
 
+	/// <summary>More clips for a unit; its idle stays the clip that plays on its own.</summary>
+	static void AddClips(Component unit, params AnimationClip[] clips)
+	{
+		AnimationClip idle = unit.GetComponent<Animation>().clip;
+		Host.Anim(unit.gameObject, clips).clip = idle;
+	}
+
 	static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
 
 	/// <summary>A root woken before the "Dungeon" (the level's masters look it up in their Awake).</summary>
@@ -152,7 +159,7 @@ public class BossTests : GameTest
 		{
 			knight = (DKEntityInfo)Scenes.Unit("Death Knight", Layer(p, "Dynamic"), (3, 3), true, 32, 10, typeof(DKEntityInfo), typeof(DKEnemyBehavior));
 			GameObject k = knight.gameObject;
-			Host.Anim(k, Host.Clip("Attack2", 1f), Host.Clip("Attack3", 1f));
+			AddClips(knight, Host.Clip("Attack2", 1f), Host.Clip("Attack3", 1f));
 			knight.attacks = new[] { knight.attacks[0], knight.attacks[0], knight.attacks[0] };
 			knight.gAttackImpact = new Animation[3];
 			for (int i = 0; i < 3; i++) knight.gAttackImpact[i] = Host.Anim(Host.Obj("Impact " + i, k.transform), Host.Clip("Impact", 0.5f));
@@ -232,6 +239,126 @@ public class BossTests : GameTest
 		knight.TakeDamage(100, true);
 		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 300));
 		Assert.Equal(1, GameObject.Find("Death Knight Outro").GetComponent<PlayedEvent>().played);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	//==================================================================================================
+	// AC: the possession boss
+	ACDungeon ac;
+	LightningCage cage;
+	Reanimator reanimator;
+	EntityInfo[] risen;
+
+	static EntityInfo BossUnit(string name, Transform layer, (int, int) at, bool enemy, Type info, Type brain)
+	{
+		EntityInfo e = Scenes.Unit(name, layer, at, enemy, 33, 10, info, brain);
+		e.stats.healthMax = e.curHealth = 200;
+		return e;
+	}
+
+	/// <summary>Plain parts a scene object holds by name (pyramid and rod pieces).</summary>
+	static GameObject Parts(GameObject go, params string[] names)
+	{
+		foreach (string n in names) Host.Obj(n, go.transform, n == "Impact" ? typeof(ExplodeAllTheThings) : typeof(MeshRenderer));
+		return go;
+	}
+
+	Scenes.LevelParts BootPossession()
+	{
+		Scenes.Size = 14;	// the ghost's fixed flight points lie at x 100-105, z -60 to -110
+		return Boot("Possession", typeof(ACDungeon), typeof(ACDungeonMaster), (p, roots) =>
+		{
+			Transform dynamic = Layer(p, "Dynamic");
+			ac = (ACDungeon)p.dungeon;
+			EntityInfo merged = BossUnit("Aegon", dynamic, (6, 6), true, typeof(PossessedInfo), typeof(PossessedBehavior));
+			AddClips(merged, Host.Clip("SlamStaff", 1f, "FinalizeAoEAttack", 0.5f));
+			attackStats slam = new attackStats();
+			Host.Serialized(slam);
+			slam.attackName = "Slam Staff";
+			slam.attackShape = AttackShapes.AoE;
+			slam.attackAnim = merged.GetComponent<Animation>()["SlamStaff"].clip;
+			merged.attacks = new[] { merged.attacks[0], slam, merged.attacks[0], merged.attacks[0] };
+			EntityInfo hero = BossUnit("Aegon the Hero", dynamic, (6, 6), false, null, null);
+			EntityInfo ghost = BossUnit("Aegon's Ghost", dynamic, (6, 6), true, typeof(GhostInfo), typeof(GhostBehavior));
+			AddClips(ghost, Host.Clip("Merge", 1f, "BeginMerge", 0.5f));
+			ac.gAegonMerged = merged.gameObject;
+			ac.gAegonPlayer = hero.gameObject;
+			ac.gAegonGhost = ghost.gameObject;
+			ac.gPossessEffect = Host.Obj("Possess Effect", p.dungeonObject.transform);
+			p.dm.gSmokeParticle = EngineHost.Asset(() => new GameObject("Smoke"));
+			Event("Dont Hit Aegon");
+			Event("TheEnd");
+
+			// the cage of each phase: plates (7,5) and (7,7) around the inner tile (6,6); outer tiles (5,6), (7,6)
+			GameObject cages = Host.Root("Cages", typeof(LightningCage));
+			roots.Add(cages);
+			cage = cages.GetComponent<LightningCage>();
+			cage.gCageList = new GameObject[4];
+			cage.gTileList = new LightningCage.Cage[4];
+			cage.gRaiseWater = new TriggerInfo[4];
+			Transform triggers = Layer(p, "Triggers");
+			for (int phase = 0; phase < 4; phase++)
+			{
+				cage.gCageList[phase] = Host.Obj("Cage " + phase, cages.transform, typeof(MeshRenderer));
+				LightningCage.Cage c = cage.gTileList[phase] = new LightningCage.Cage();
+				c.externalList = new[] { p.tiles[5, 6].transform, p.tiles[7, 6].transform };
+				c.internalList = phase < 3 ? new[] { p.tiles[6, 6].transform } : new[] { p.tiles[10, 9].transform, p.tiles[10, 10].transform, p.tiles[10, 11].transform };
+				c.highlightList = new GameObject[8];
+				for (int i = 0; i < 8; i++) c.highlightList[i] = Host.Obj("Highlight " + phase + i, cages.transform, typeof(MeshRenderer));
+				GameObject pyramid = Parts(Host.Obj("Pyramid " + phase, cages.transform, typeof(PyramidInfo), typeof(BoxCollider)), "Short", "Impact", "Fire02", "Glow01");
+				c.pyramidList = new[] { pyramid.GetComponent<PyramidInfo>() };
+				cage.gRaiseWater[phase] = Host.Obj("Raise Water " + phase, triggers, typeof(TriggerInfo)).GetComponent<TriggerInfo>();
+				c.triggerList = new CageTrigger[0];
+			}
+			CageTrigger[] plates = new CageTrigger[2];
+			for (int i = 0; i < 2; i++)
+			{
+				plates[i] = Host.Obj("Cage Plate " + i, triggers, typeof(CageTrigger)).GetComponent<CageTrigger>();
+				plates[i].transform.position = Scenes.Cell(7, 5 + 2 * i);
+				p.tiles[7, 5 + 2 * i].gTrigger = plates[i].transform;
+			}
+			foreach (CageTrigger plate in plates) plate.gObjectiveList = new[] { plates[0].gameObject, plates[1].gameObject };
+			cage.gTileList[0].triggerList = plates;
+			roots.Add(Parts(Host.Root("Lightning Rod"), "Impact"));
+			reanimator = RootBeforeDungeon(p, roots, "Reanimator", typeof(Reanimator)).GetComponent<Reanimator>();
+			risen = new EntityInfo[3];
+			for (int i = 0; i < risen.Length; i++)
+			{
+				risen[i] = Scenes.Unit("Risen " + i, dynamic, (0, 0), true, 34, 10);
+				Host.Add<ReanimatedInfo>(risen[i].gameObject);
+				risen[i].gameObject.SetActive(false);	// buried at the origin until raised
+			}
+			reanimator.gReanimateList = Array.ConvertAll(risen, e => e.gameObject);
+		});
+	}
+
+	[Fact]
+	public void ThePossessedHeroShrugsOffHitsSplitsWhenHealedAndTheGhostMergesBackOnItsTurn()
+	{
+		Scenes.LevelParts level = BootPossession();
+		PossessedInfo merged = ac.gAegonMerged.GetComponent<PossessedInfo>();
+		EntityInfo hero = ac.gAegonPlayer.GetComponent<EntityInfo>(), ghost = ac.gAegonGhost.GetComponent<EntityInfo>();
+		Assert.True(Enemy(level, merged));
+		Assert.False(ac.gAegonGhost.activeSelf);
+
+		merged.TakeDamage(9, true);
+		Player.Watch(5);
+		Assert.Equal(merged.getHealthMax(), merged.getHealth());
+		Assert.Equal(1, GameObject.Find("Dont Hit Aegon").GetComponent<PlayedEvent>().played);
+
+		merged.TakeDamage(-5, true);			// healed: the hero comes out and the ghost flies off
+		Assert.True(Player.RunUntil(() => Enemy(level, ghost), 300));
+		Assert.False(ac.gAegonMerged.activeSelf);
+		Assert.Contains(hero.transform, level.dm.GetPlayerList());
+		Assert.Equal(hero.getHealthMax(), hero.getHealth());
+		Assert.Equal(new Vector3(100, 0, -60), ghost.transform.position);
+
+		Assert.True(EndTurnAndWait(level));		// the ghost's turn: it flies back into the hero
+		Assert.True(ac.gAegonMerged.activeSelf);
+		Assert.False(ac.gAegonGhost.activeSelf);
+		Assert.False(ac.gAegonPlayer.activeSelf);
+		Assert.Equal(-1, Array.IndexOf(level.dm.GetPlayerList(), hero.transform));
+		Assert.True(Enemy(level, merged));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
