@@ -83,7 +83,7 @@ public class SaveTests : GameTest
 		level.inventory.gGoldAmount += 40;
 		level.inventory.gInventoryIDList = level.inventory.gInventoryIDList.Concat(new[] { 3 }).ToArray();
 		level.inventory.gInventoryCountList = level.inventory.gInventoryCountList.Concat(new[] { 2 }).ToArray();
-		dm.gFogVisibilitySave[8] = true;
+		dm.gFogVisibilitySave[8] = !dm.gFogVisibilitySave[8];
 		dm.gWaterLevelSave = new bool[Scenes.Size * Scenes.Size];
 		dm.gWaterLevelSave[9] = true;
 		dm.gRewardSave[14] = 25;
@@ -320,5 +320,27 @@ public class SaveTests : GameTest
 		Assert.Equal(saved, prefs());
 		driver.SaveCloudSaveToLocal(upload);
 		Assert.Equal(ES2.LoadRaw("sequentialSaveUser.txt"), ES2.LoadRaw("UserEasySave.txt"));
+	}
+
+	[Fact]
+	public void LoadsRefuseAnotherLevelsSaveAMissingFileOrAnUnknownSlot()
+	{
+		Scenes.LevelParts level = BootLevel();
+		level.dm.SaveGameSequential(1);
+		PlayerPrefs.SetInt("AutoSaveLevel", Second);			// the auto save now belongs to another level
+		level.heroes[0].curHealth = 4;
+		Assert.False(level.saves.LoadGame(1));
+		Assert.Equal(4, level.heroes[0].curHealth);
+		int files = System.IO.Directory.GetFiles(Application.persistentDataPath).Length;
+		Assert.False(level.saves.SaveGame(5));
+		Assert.Equal(files, System.IO.Directory.GetFiles(Application.persistentDataPath).Length);
+
+		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "sequentialSaveAuto.txt"));
+		level.input.RestartFromAutoSave();						// no auto save: the level starts afresh and saves its start
+		Assert.True(Player.RunUntil(() => Scenes.Last != level, 300));
+		Assert.False(Scenes.Last.dm.gameWasLoaded);
+		Assert.Equal(DungeonLoadType.Initial, PlayerPrefsScript.gLoadType);
+		Assert.Equal(20, Scenes.Last.heroes[0].curHealth);
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
