@@ -123,7 +123,7 @@ public class SaveTests : GameTest
 			Assert.Equal("Your progress has been saved.", level.uGUI.GetComponent<uGUIComponents>().guNotificationText.text);
 		}
 		else
-			level.dm.SaveGameSequential(0);					// a challenge level saves to its own slot
+			level.dm.SaveGameSequential(0);					// the level-start slot; a challenge level saves to slot 4 instead
 		Assert.Equal(0, EngineHost.ErrorCount);
 
 		PlayerPrefsScript.SetLoadType(slot == 0 ? DungeonLoadType.Reload : slot == 2 ? DungeonLoadType.LoadGame : DungeonLoadType.LoadAutoSave);
