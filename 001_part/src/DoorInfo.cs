@@ -138,8 +138,6 @@ public class DoorInfo : DynamicInfo
 			
 			doorInfo.bOpen = true;
 		}
-		
-		gDM.NextEventFromQueue();
 	}
 	
 	public virtual void QuickOpen()
