@@ -139,7 +139,7 @@ public static class Scenes
 		c.guStoreHandler = storeHandler;
 		Host.At<Text>(store.gameObject, "Store View/Background 2nd Layer/Gold Amount");
 		Host.At<Scrollbar>(store.gameObject, "Store View/Scrollbar");
-		storeHandler.uGuiStoreList = Host.At<GridLayoutGroup>(store.gameObject, "Store View/List");
+		storeHandler.uGuiStoreList = Host.At<GridLayoutGroup>(store.gameObject, "Store View/Viewport/List");
 		Host.FillWidgets(storeHandler, Host.Path(store.gameObject, "Store Widgets").transform);
 
 		// the two event systems
