@@ -115,4 +115,46 @@ public class StoreTests : GameTest
 		Assert.Equal(new[] { 2 }, PlayerPrefsX.GetIntArray("PurchasedPotionCount"));
 		Assert.Equal("2", Rows(store)[0].transform.Find("Item Icon/Count").GetComponent<Text>().text);
 	}
+
+	[Fact]
+	public void GoldPacksGoToBillingWhichAnswersUnpaidSoNoGoldIsCreditedAndTheStoreIsShownDown()
+	{
+		Scenes.LevelParts level = StoreLevel(50);
+		StoreHandler store = Store(level);
+		store.appStoreDown.SetActive(false);
+		store.LoadIAPStore();
+		Assert.True(store.appStoreDown.activeSelf);		// no billing on this device
+
+		GoogleIAB.Requested.Clear();
+		store.PurchaseButton1();
+		store.PurchaseButton2();
+		store.PurchaseButton3();
+		store.PurchaseButton4();
+		store.PurchaseButton5();
+		EngineHost.Run(5);
+		Assert.Equal(new[] { "dchd_1000gold", "dchd_7500gold", "dchd_20kgold", "dchd_50kgold", "dchd_200kgold" }, GoogleIAB.Requested);
+		Assert.Equal(50, level.saves.GetGoldAmount());
+	}
+
+	[Fact]
+	public void OnOuyaTheFullGameButtonAndTheGoldPacksAskTheOuyaStoreWhichAnswersUnpaid()
+	{
+		SystemInfo.deviceModel = "OUYA Console";
+		EngineHost.RegisterScene(Scenes.MainMenu, Scenes.MainMenuName, () => { Scenes.BuildMainMenu(); new GameObject("OUYAChecker", typeof(OUYAChecker)); });
+		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => { Scenes.BuildLevel(); new GameObject("OUYAChecker", typeof(OUYAChecker)); });
+		Input.SetJoystickNames(new[] { "OUYA Game Controller" });
+		Open(Scenes.MainMenu);
+		OuyaStore.Requested.Clear();
+		Input.SetKey(KeyCode.JoystickButton2, true);		// the pad's buy button
+		EngineHost.Run(2);
+		Input.SetKey(KeyCode.JoystickButton2, false);
+		Assert.Equal(new[] { "DC_FullGame" }, OuyaStore.Requested);
+		Assert.Equal(0, PlayerPrefs.GetInt("OGU"));
+
+		Scenes.LevelParts level = StoreLevel(50);
+		Store(level).PurchaseButton3();
+		Assert.Equal(new[] { "DC_FullGame", "DC_20000Gold" }, OuyaStore.Requested);
+		Assert.Equal(50, level.saves.GetGoldAmount());
+		Assert.Equal(0, PlayerPrefs.GetInt("OGU"));
+	}
 }

@@ -19,13 +19,14 @@ namespace UnityEngine
 		{
 			w = 1920; h = 1080; fullScreen = true; showCursor = true;
 			orientation = ScreenOrientation.LandscapeLeft;
+			SystemInfo.deviceModel = "PC";
 		}
 	}
 
 	public static class SystemInfo
 	{
 		static string id;
-		public static string deviceModel { get { return "PC"; } }
+		public static string deviceModel { get; set; } = "PC";	// the host may name another device
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static string processorType { get { return "Generic CPU"; } }
 		public static int processorCount { get { return Environment.ProcessorCount; } }
