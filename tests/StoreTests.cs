@@ -148,12 +148,13 @@ public class StoreTests : GameTest
 		Input.SetKey(KeyCode.JoystickButton2, true);		// the pad's buy button
 		EngineHost.Run(2);
 		Input.SetKey(KeyCode.JoystickButton2, false);
-		Assert.Equal(new[] { "DC_FullGame" }, OuyaStore.Requested);
+		GameObject.Find("Main Menu").GetComponent<MainMenuDriver2>().storeHandler.PurchaseButton1();	// the menu's store front
+		Assert.Equal(new[] { "DC_FullGame", "DC_1000Gold" }, OuyaStore.Requested);
 		Assert.Equal(0, PlayerPrefs.GetInt("OGU"));
 
 		Scenes.LevelParts level = StoreLevel(50);
 		Store(level).PurchaseButton3();
-		Assert.Equal(new[] { "DC_FullGame", "DC_20000Gold" }, OuyaStore.Requested);
+		Assert.Equal(new[] { "DC_FullGame", "DC_1000Gold", "DC_20000Gold" }, OuyaStore.Requested);
 		Assert.Equal(50, level.saves.GetGoldAmount());
 		Assert.Equal(0, PlayerPrefs.GetInt("OGU"));
 	}

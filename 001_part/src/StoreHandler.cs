@@ -926,6 +926,7 @@ public class StoreHandler : MonoBehaviour
 		if (SystemInfo.deviceModel.Contains("OUYA"))
 		{
 			this.canMakePayments = true;
+			this.ouyaChecker = GameObject.Find("OUYAChecker").GetComponent<OUYAChecker>();
 		}
 		else if (SystemInfo.deviceModel.Contains("Amazon"))
 		{
