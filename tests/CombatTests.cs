@@ -56,7 +56,7 @@ public class CombatTests : GameTest
 		dm.cycleEntity(true);
 		dm.cycleEntity(true);
 		EntityInfo hero = level.heroes[0];
-		Player.RunUntil(() => dm.GetEntity() == hero.transform && !dm.gPauseGame && hero.gBuildPathCacheIndex < 0 && hero.gBuildTargetCacheIndex < 0, 600);
+		Player.RunUntil(() => dm.GetEntity() == hero.transform && !dm.gPauseGame && Settled(hero), 600);
 	}
 
 	static List<Transform> Shown(Scenes.LevelParts level, string layer)
@@ -87,6 +87,8 @@ public class CombatTests : GameTest
 	}
 
 	static uGUIComponents Hud(Scenes.LevelParts level) => level.uGUI.GetComponent<uGUIComponents>();
+
+	static bool Settled(EntityInfo unit) => unit.gBuildPathCacheIndex < 0 && unit.gBuildTargetCacheIndex < 0;
 
 	static bool Idle(Scenes.LevelParts level, EntityInfo unit)
 	{
@@ -188,6 +190,7 @@ public class CombatTests : GameTest
 		DungeonMaster dm = level.dm;
 		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
 		Player.Watch(20);		// the path shows (a ranged or charge attack tries each tile to strike from in turn)
+		Player.RunUntil(() => Settled(hero), 600);	// and the tiles in reach are marked again
 		Assert.True(dm.SelectTile(target.GetTile(), target.transform));
 		return RunNoting(level, () => hero.HasAttacked() && Idle(level, hero));
 	}
@@ -280,7 +283,7 @@ public class CombatTests : GameTest
 		Assert.Equal(new[] { "7" }, shown);
 
 		dm.cycleEntity(true);
-		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && friend.gBuildPathCacheIndex < 0 && friend.gBuildTargetCacheIndex < 0, 600);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && Settled(friend), 600);
 		shown = Fight(level, friend, enemy);
 		Assert.Equal(enemy.stats.healthMax, enemy.getHealth());
 		Assert.Equal("Failston MISSED Skeleton with Chop!", Messages(level).Last());
@@ -313,7 +316,7 @@ public class CombatTests : GameTest
 		Assert.Contains("Guard adopts a defensive posture.", Messages(level));
 		Assert.True(guard.HasDefendStatus());
 		dm.cycleEntity(true);
-		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && friend.gBuildPathCacheIndex < 0 && friend.gBuildTargetCacheIndex < 0, 600);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && Settled(friend), 600);
 		Assert.Equal(new[] { "3" }, Fight(level, friend, guard));	// 6 less 1 + 2 defense, scaled: 3 where 5 without the defence
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
@@ -357,5 +360,34 @@ public class CombatTests : GameTest
 		Assert.Equal(0, hero.GetCurrentStatus().length);
 		Assert.False(icon.activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AKnockbackBlowPushesTheTargetBackAndACureLiftsAPoison()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], friend = level.heroes[1], enemy = level.enemy;
+		hero.getCurrentAttack().attackAccuracy = 100;
+		hero.getCurrentAttack().statusEffect = Status(statusEffects.KNOCKBACK, 6, 0, 1);
+		attackStats cure = friend.getCurrentAttack();
+		cure.healing = true;
+		cure.damageMin = cure.damageMax = 0;
+		cure.statusEffect = Status(statusEffects.CURE, 7, 0, 1);
+		Spotted(level);
+
+		List<string> shown = Fight(level, hero, enemy);
+		Assert.Equal(Scenes.Cell(1, 4), enemy.transform.position);	// one tile back, away from the hero at (1, 2)
+		Assert.Equal(level.tiles[1, 4].transform, enemy.GetTile());
+		Assert.Null(level.tiles[1, 3].getEntity());
+
+		hero.AddStatusEffect(Status(statusEffects.POISON, 3, 2, 2), enemy);	// as a poisoning blow gives it
+		dm.cycleEntity(true);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && Settled(friend), 600);
+		shown = Fight(level, friend, hero);
+		Assert.Equal(0, hero.GetCurrentStatus().length);
+		Assert.Equal("Failston CURED Payter of 1 status effect!", Messages(level).Last());
+		Assert.Equal(new[] { "Cured!" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);		// the cure's reach was still being worked out as it struck
 	}
 }

@@ -943,6 +943,7 @@ public class EntityInfo : DynamicInfo {
 			curMovement = 0;
 			bHasAttacked = true;
 			gPathCache.Clear();
+			gBuildPathCacheIndex = -1;
 		}
 		gDM.ClearSelectionAfterAttack();
 	}
