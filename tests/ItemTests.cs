@@ -160,6 +160,29 @@ public class ItemTests : GameTest
 		return e;
 	}
 
+	/// <summary>
+	/// A trap in the level's trap layer at (row, col), held by its tile as the scene holds it; its trap object (a prefab) plays
+	/// a clip whose ApplyDamage event lands the blow. The trap deals 3 and poisons for sure.
+	/// </summary>
+	static TrapInfo Trap(Scenes.LevelParts level, int row, int col, int resets)
+	{
+		TrapInfo trap = Place<TrapInfo>(level, "Traps", row, col);
+		trap.objectName = "Spike Trap";
+		trap.numTrapResets = resets;
+		trap.gTrapObject = EngineHost.Asset(() =>
+		{
+			GameObject go = new GameObject("Spikes", typeof(AudioSource));
+			Host.Anim(go, Host.Clip("Spikes Up", 0.5f, "ApplyDamage", 0.3f));
+			Host.Add<TrapObjectInfo>(go);
+			return go;
+		});
+		trap.overwriteTrapAttack.damageMin = trap.overwriteTrapAttack.damageMax = 3;
+		trap.overwriteTrapAttack.statusEffect = Status(statusEffects.POISON, 3);
+		trap.overwriteTrapAttack.statusEffect.hitChance = 100;
+		level.tiles[row, col].gTrap = trap.transform;
+		return trap;
+	}
+
 	/// <summary>The level's enemy killed: the party explores freely.</summary>
 	static void Explore(Scenes.LevelParts level)
 	{
@@ -511,6 +534,69 @@ public class ItemTests : GameTest
 		Assert.True(door.bOpen && Walkable(tile.position));
 		Assert.Equal(Vector3.zero, wall.GetComponent<BoxCollider>().size);
 		Assert.False(dm.IsEventRunning());
+		NoErrors();
+	}
+
+	[Fact]
+	public void AHeroSteppingOnATrapSpringsItTakingItsDamageAndStatusUntilItsResetsRunOut()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		TrapInfo trap = Trap(level, 1, 2, 1);
+		int health = hero.getHealth();
+
+		SendAt(level, trap.GetTile(), null);
+		Assert.True(Player.RunUntil(() => hero.getHealth() < health, 120));
+		Assert.Equal(trap.GetTile(), hero.GetTile());
+		Assert.Equal(health - 2, hero.getHealth());		// 3, less 1 defense, scaled as an enemy's blow on normal difficulty
+		Assert.Equal(1, hero.GetNegativeStatusCount());
+		Assert.True(trap.gameObject.activeSelf);		// one reset left
+
+		hero.setPosition(Scenes.Cell(1, 1));
+		hero.setPosition(Scenes.Cell(1, 2));			// back onto it: the last spring
+		Assert.True(Player.RunUntil(() => hero.getHealth() < health - 2, 120));
+		Assert.False(trap.gameObject.activeSelf);
+		Assert.Contains("Trap" + trap.name, level.dm.sDeactivatedThisTurnList.ToBuiltin(typeof(string)) as string[]);
+		hero.setPosition(Scenes.Cell(1, 1));
+		hero.setPosition(Scenes.Cell(1, 2));			// spent: nothing happens
+		Player.Watch(60);
+		Assert.Equal(health - 4, hero.getHealth());
+		Assert.False(level.dm.IsEventRunning() || level.dm.gBlockInput);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ADetectedTrapIsDisarmedOnlyWithTheDisarmAbility()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo hero = level.heroes[0];
+		TrapInfo trap = Trap(level, 1, 2, 3);
+		hero.GetComponent<PlayerInfo>().bDetectsTraps = true;
+		attackStats disarm = new attackStats();
+		Host.Serialized(disarm);
+		disarm.attackName = "Disarm Traps";
+		disarm.enabled = true;
+		disarm.attackRangeMax = 1;
+		disarm.statusEffect.statusType = statusEffects.DISARM;
+		disarm.attackAnim = Host.Clip("Disarm", 1f, "FinalizeDisarm", 0.5f);
+		Host.Anim(hero.gameObject, disarm.attackAnim);
+		hero.attacks = hero.attacks.Append(disarm).ToArray();
+		Transform tile = trap.GetTile();
+		Assert.True(level.dm.TestTileForDetectedTraps(tile.GetComponent<TileInfo>()));
+
+		SendAt(level, tile, trap.transform);		// the melee ability
+		Assert.Equal("You must select the Disarm Traps ability.", Messages(level).Last());
+		Assert.True(trap.gameObject.activeSelf);
+
+		level.input.SelectAbilityNext();			// the ability wheel's next button
+		Assert.Same(disarm, hero.getCurrentAttack());
+		Player.Watch(60);
+		SendAt(level, tile, trap.transform);
+		Assert.True(Player.RunUntil(() => !trap.gameObject.activeSelf, 120));
+		Assert.Equal(Scenes.Cell(1, 1), hero.transform.position);	// never stepped on it
+		Assert.EndsWith(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 55), Messages(level).Last());
+		Assert.Null(tile.GetComponent<TileInfo>().getTrap());
+		Assert.False(level.dm.gBlockInput);
 		NoErrors();
 	}
 }
