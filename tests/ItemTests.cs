@@ -396,7 +396,7 @@ public class ItemTests : GameTest
 	}
 
 	[Fact]
-	public void AFlaskRaisesItsStatForItsTurnsAndBlocksASecondFlaskButNotACure()
+	public void AFlaskRaisesItsStatAndBlocksASecondFlaskButNotACure()
 	{
 		Scenes.LevelParts level = BootLevel();
 		EntityInfo hero = level.heroes[0];
@@ -424,6 +424,26 @@ public class ItemTests : GameTest
 		OpenCard(level, 3);
 		Assert.True(Drink(level, ui, "Eagle Eye"));
 		Assert.Equal(100, dwarf.GetModifiedAccuracy(statusEffects.ACCURACY));
+		NoErrors();
+	}
+
+	[Fact]
+	public void SpeedAndFortifyFlasksRaiseMovementAndHealth()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo payter = level.heroes[0], dwarf = level.heroes[1];
+		Rows(level, Potion(44, "Speed Flask", PotionTypes.Speed, 2, 3), Potion(45, "Fortify Flask", PotionTypes.Fortify, 4, 3));
+		level.inventory.AddInventory(level.inventory.GetItemByID(44));
+		level.inventory.AddInventory(level.inventory.GetItemByID(45));
+		int moves = payter.getMovement(), health = dwarf.getHealth(), max = dwarf.getHealthMax();
+
+		Assert.True(Drink(level, OpenCard(level, 3), "Speed Flask"));
+		Assert.Equal(moves + 2, payter.getMovement());
+		level.dm.cycleEntity(true);
+		Player.RunUntil(() => level.dm.GetEntity() == dwarf.transform, 300);
+		Assert.True(Drink(level, OpenCard(level, 3), "Fortify Flask"));
+		Assert.Equal(max + 4, dwarf.getHealthMax());
+		Assert.Equal(health + 4, dwarf.getHealth());
 		NoErrors();
 	}
 

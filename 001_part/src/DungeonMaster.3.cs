@@ -7,7 +7,7 @@
  * gAoETargetArray the preview lists. MakeSelection and SetOther must set the selection before
  * GetSpecialAttackArea, TakePath or FinalizePath read it, and the ClearSelection methods reset it.
  * Chest and door actions are queued with AddEventToQueue, and each handler ends by calling
- * NextEventFromQueue.
+ * NextEventFromQueue (the chest's loot when its popup is closed).
  */
 using System.Collections;
 using Boo.Lang;
