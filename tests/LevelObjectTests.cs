@@ -289,7 +289,7 @@ public class LevelObjectTests : GameTest
 		play.cutsceneObject = cutscene.gameObject;
 		int secrets = dm.statSecretsFound;
 
-		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off), play).Trigger(level.heroes[0].transform);
+		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off)).Trigger(level.heroes[0].transform);
 		Assert.True(door.bOpen);
 		Assert.Null(level.tiles[4, 1].getEntity());
 		Assert.True(dm.CheckNodeAtPosition(secret.transform.position, 4));
@@ -297,6 +297,16 @@ public class LevelObjectTests : GameTest
 		Assert.Contains("A secret has been revealed?", LastMessage(level));
 		Assert.False(on.activeSelf);
 		Assert.True(off.activeSelf);
+
+		MakeTrigger(level, (2, 2), Event(TriggerTypes.CloseSecretDoor, secret)).Trigger(level.heroes[0].transform);
+		Assert.False(door.bOpen);
+		Assert.Equal(secret.transform, level.tiles[4, 1].getEntity());
+		Assert.False(dm.CheckNodeAtPosition(secret.transform.position, 4));
+		MakeTrigger(level, (3, 2), Event(TriggerTypes.ToggleAnyDoor, secret)).Trigger(level.heroes[0].transform);
+		Assert.True(door.bOpen);
+		Assert.False(dm.IsEventRunning());
+
+		MakeTrigger(level, (3, 3), play).Trigger(level.heroes[0].transform);
 		Assert.Same(cutscene, level.gui.GetCurrentEvent());
 	}
 
