@@ -136,6 +136,7 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(level.tiles[4, 2].transform, ambushers[1].GetTile());
 		Assert.False(dm.gPauseGame);
 		Assert.False(dm.IsEventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -200,6 +201,7 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(level.tiles[4, 1].transform, hero.GetTile());
 		Assert.False(teleport.gameObject.activeSelf);
 		Assert.False(level.dm.IsEventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -281,6 +283,12 @@ public class LevelObjectTests : GameTest
 		Host.Serialized(step);
 		step.sequenceType = SEQUENCE_TYPES.TUTORIAL_ACTION;
 		step.tutorialSequence.tutorialAction = TUTORIAL_ACTIONS.MESSAGE;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();	// the scene's event scenery
+		Host.Add<RectTransform>(ui.eventTextUgui);
+		Host.Get<UnityEngine.UI.Text>(ui.eventTextUgui);
+		Host.Obj("Bobbing Arrow", new GameObject("Event Sequence").transform);
+		new GameObject("Event Text");
+		level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera = Host.Obj("Cutscene Camera", null, typeof(Camera)).GetComponent<Camera>();
 		EventSequence cutscene = Host.Add<EventSequence>(new GameObject("Cutscene"));
 		cutscene.sequence = new[] { step };
 		TriggerEvent reveal = Event(TriggerTypes.SecretDoor, secret);
@@ -308,6 +316,8 @@ public class LevelObjectTests : GameTest
 
 		MakeTrigger(level, (3, 3), play).Trigger(level.heroes[0].transform);
 		Assert.Same(cutscene, level.gui.GetCurrentEvent());
+		Assert.True(cutscene.EventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -375,6 +385,7 @@ public class LevelObjectTests : GameTest
 		Assert.False(go.activeSelf);
 		Assert.Null(tile.getEntity());
 		Assert.True(dm.CheckNodeAtPosition(tile.transform.position, 5));
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	/// <summary>

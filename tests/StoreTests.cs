@@ -84,6 +84,7 @@ public class StoreTests : GameTest
 		Assert.Equal(new[] { 20 }, PlayerPrefsX.GetIntArray("PurchasedWeapons"));
 		Assert.Contains(level.inventory.gInventoryList.ToBuiltin(typeof(DungeonItem)) as DungeonItem[], i => i.itemID == 20);
 		Assert.Equal(new[] { "Claymore" }, Names(Rows(store)));	// the bought sword is gone from the list
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -157,5 +158,6 @@ public class StoreTests : GameTest
 		Assert.Equal(new[] { "DC_FullGame", "DC_1000Gold", "DC_20000Gold" }, OuyaStore.Requested);
 		Assert.Equal(50, level.saves.GetGoldAmount());
 		Assert.Equal(0, PlayerPrefs.GetInt("OGU"));
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
