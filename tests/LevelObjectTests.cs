@@ -1,5 +1,4 @@
 // The level's objects: triggers and what each of their events does, barricades, fog of war, trophies and achievements.
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
