@@ -1,5 +1,4 @@
 // The level's objects: triggers and what each of their events does, barricades, fog of war, trophies and achievements.
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -136,6 +135,7 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(level.tiles[4, 2].transform, ambushers[1].GetTile());
 		Assert.False(dm.gPauseGame);
 		Assert.False(dm.IsEventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -200,6 +200,7 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(level.tiles[4, 1].transform, hero.GetTile());
 		Assert.False(teleport.gameObject.activeSelf);
 		Assert.False(level.dm.IsEventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -281,6 +282,12 @@ public class LevelObjectTests : GameTest
 		Host.Serialized(step);
 		step.sequenceType = SEQUENCE_TYPES.TUTORIAL_ACTION;
 		step.tutorialSequence.tutorialAction = TUTORIAL_ACTIONS.MESSAGE;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();	// the scene's event scenery
+		Host.Add<RectTransform>(ui.eventTextUgui);
+		Host.Get<UnityEngine.UI.Text>(ui.eventTextUgui);
+		Host.Obj("Bobbing Arrow", new GameObject("Event Sequence").transform);
+		new GameObject("Event Text");
+		level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera = Host.Obj("Cutscene Camera", null, typeof(Camera)).GetComponent<Camera>();
 		EventSequence cutscene = Host.Add<EventSequence>(new GameObject("Cutscene"));
 		cutscene.sequence = new[] { step };
 		TriggerEvent reveal = Event(TriggerTypes.SecretDoor, secret);
@@ -289,7 +296,7 @@ public class LevelObjectTests : GameTest
 		play.cutsceneObject = cutscene.gameObject;
 		int secrets = dm.statSecretsFound;
 
-		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off), play).Trigger(level.heroes[0].transform);
+		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off)).Trigger(level.heroes[0].transform);
 		Assert.True(door.bOpen);
 		Assert.Null(level.tiles[4, 1].getEntity());
 		Assert.True(dm.CheckNodeAtPosition(secret.transform.position, 4));
@@ -297,7 +304,19 @@ public class LevelObjectTests : GameTest
 		Assert.Contains("A secret has been revealed?", LastMessage(level));
 		Assert.False(on.activeSelf);
 		Assert.True(off.activeSelf);
+
+		MakeTrigger(level, (2, 2), Event(TriggerTypes.CloseSecretDoor, secret)).Trigger(level.heroes[0].transform);
+		Assert.False(door.bOpen);
+		Assert.Equal(secret.transform, level.tiles[4, 1].getEntity());
+		Assert.False(dm.CheckNodeAtPosition(secret.transform.position, 4));
+		MakeTrigger(level, (3, 2), Event(TriggerTypes.ToggleAnyDoor, secret)).Trigger(level.heroes[0].transform);
+		Assert.True(door.bOpen);
+		Assert.False(dm.IsEventRunning());
+
+		MakeTrigger(level, (3, 3), play).Trigger(level.heroes[0].transform);
 		Assert.Same(cutscene, level.gui.GetCurrentEvent());
+		Assert.True(cutscene.EventRunning());
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -365,6 +384,7 @@ public class LevelObjectTests : GameTest
 		Assert.False(go.activeSelf);
 		Assert.Null(tile.getEntity());
 		Assert.True(dm.CheckNodeAtPosition(tile.transform.position, 5));
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	/// <summary>
