@@ -300,6 +300,7 @@ public class BossTests : GameTest
 			for (int phase = 0; phase < 4; phase++)
 			{
 				cage.gCageList[phase] = Host.Obj("Cage " + phase, cages.transform, typeof(MeshRenderer));
+				cage.gCageList[phase].SetActive(false);
 				LightningCage.Cage c = cage.gTileList[phase] = new LightningCage.Cage();
 				c.externalList = new[] { p.tiles[5, 6].transform, p.tiles[7, 6].transform };
 				c.internalList = phase < 3 ? new[] { p.tiles[6, 6].transform } : new[] { p.tiles[10, 9].transform, p.tiles[10, 10].transform, p.tiles[10, 11].transform };
@@ -308,6 +309,14 @@ public class BossTests : GameTest
 				GameObject pyramid = Parts(Host.Obj("Pyramid " + phase, cages.transform, typeof(PyramidInfo), typeof(BoxCollider)), "Short", "Impact", "Fire02", "Glow01");
 				c.pyramidList = new[] { pyramid.GetComponent<PyramidInfo>() };
 				cage.gRaiseWater[phase] = Host.Obj("Raise Water " + phase, triggers, typeof(TriggerInfo)).GetComponent<TriggerInfo>();
+				TriggerEvent flood = new TriggerEvent();
+				flood.eventType = TriggerTypes.ToggleWater;
+				flood.eventObject = new[] { p.tiles[9, 2 + phase].gameObject };
+				cage.gRaiseWater[phase].gTriggerEvents = new[] { flood };
+				TileInfo water = p.tiles[9, 2 + phase];
+				water.bWater = true;
+				water.gWaterObject = Host.Obj("Water", water.transform);
+				Host.Obj("Surface", water.gWaterObject.transform, typeof(MeshRenderer));
 				c.triggerList = new CageTrigger[0];
 			}
 			CageTrigger[] plates = new CageTrigger[2];
@@ -359,6 +368,67 @@ public class BossTests : GameTest
 		Assert.False(ac.gAegonPlayer.activeSelf);
 		Assert.Equal(-1, Array.IndexOf(level.dm.GetPlayerList(), hero.transform));
 		Assert.True(Enemy(level, merged));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AllCagePlatesTakenActivateTheCageAndTheSplitGhostIsTrappedOnItsRim()
+	{
+		Scenes.LevelParts level = BootPossession();
+		EntityInfo ghost = ac.gAegonGhost.GetComponent<EntityInfo>();
+		Step(level, 7, 5, level.heroes[0]);		// one plate of two
+		Assert.False(cage.bCageActive);
+		Step(level, 7, 7, level.heroes[1]);		// both, with the possessed inside and the rim free
+
+		Assert.True(cage.bCageActive);
+		Assert.True(cage.gCageList[0].activeSelf);
+		ac.gAegonMerged.GetComponent<EntityInfo>().TakeDamage(-5, true);
+		Assert.True(Player.RunUntil(() => Enemy(level, ghost), 300));
+		Assert.Equal(Scenes.Cell(5, 6), ghost.transform.position);
+	}
+
+	[Fact]
+	public void TheGhostCannotDieBeforeTheLastPhaseAndAMergeAfterHeavyDamageAdvancesThePhase()
+	{
+		Scenes.LevelParts level = BootPossession();
+		EntityInfo ghost = ac.gAegonGhost.GetComponent<EntityInfo>();
+		ac.gAegonMerged.GetComponent<EntityInfo>().TakeDamage(-5, true);
+		Assert.True(Player.RunUntil(() => Enemy(level, ghost), 300));
+		ghost.TakeDamage(500, true);
+		Assert.Equal(1, ghost.getHealth());
+
+		Assert.True(EndTurnAndWait(level));		// it merges back wounded: the phase advances
+		Assert.True(Player.RunUntil(() => level.tiles[9, 2].bWaterRaised, 300));
+		Assert.Equal(1, cage.gCagePhase);
+		Assert.True(cage.gTileList[0].pyramidList[0].bUsed);
+		Assert.False(cage.gTileList[0].pyramidList[0].GetComponent<BoxCollider>().enabled);
+		Assert.False(level.dm.bGameOver);
+	}
+
+	[Fact]
+	public void InTheLastPhaseTheGhostRaisesTheDeadPossessesOneAndDiesForGood()
+	{
+		Scenes.LevelParts level = BootPossession();
+		GhostInfo ghost = ac.gAegonGhost.GetComponent<GhostInfo>();
+		for (int i = 0; i < 3; i++) ac.gAegonMerged.GetComponent<PossessedBehavior>().AdvancePhase();
+		ac.gAegonMerged.GetComponent<EntityInfo>().TakeDamage(-5, true);	// healed: the ghost flies to the rod
+
+		Assert.True(Player.RunUntil(() => ghost.gPossessTransform != null && !level.dm.gBlockInput, 900));
+		EntityInfo[] raised = Array.FindAll(risen, r => r.gameObject.activeSelf);
+		Assert.Equal(2, raised.Length);
+		foreach (EntityInfo r in raised)
+		{
+			Assert.True(Enemy(level, r));
+			Assert.Contains(level.tiles[10, (int)(r.transform.position.x / 10)].transform, cage.gTileList[3].internalList);
+		}
+		Assert.False(ac.gAegonGhost.activeSelf);
+
+		EntityInfo host = ghost.gPossessTransform.GetComponent<EntityInfo>();
+		host.TakeDamage(500, true);				// its host falls: the ghost comes out
+		Assert.True(Player.RunUntil(() => Enemy(level, ghost), 600));
+		ghost.TakeDamage(500, true);
+		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 300));
+		Assert.Equal(1, GameObject.Find("TheEnd").GetComponent<PlayedEvent>().played);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }

@@ -81,7 +81,7 @@ public class ACDungeonMaster : DungeonMaster
                         if (this.gEntity)
                             this.AddEventToQueue(base.gameObject, "EndGroupMove", null);
                         if (runCombatText)
-                            this.AddEventToQueue(this.combatOnOffText.gameObject, "TurnOn", null);
+                            this.AddEventToQueue(this.combatOnOffText.gameObject, "StartCombat", null);
                     }
                     return;
                 }
