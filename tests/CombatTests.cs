@@ -390,4 +390,57 @@ public class CombatTests : GameTest
 		Assert.Equal(new[] { "Cured!" }, shown);
 		Assert.Equal(0, EngineHost.ErrorCount);		// the cure's reach was still being worked out as it struck
 	}
+
+	//==================================================================================================
+	// 4. Enemy AI
+	[Fact]
+	public void AnEnemyAfterTheWeakestHeroWalksPastTheClosestToStrikeIt()
+	{
+		Scenes.LevelParts level = BootLevel();
+		EntityInfo near = level.heroes[0], weak = level.heroes[1], enemy = level.enemy;
+		enemy.GetComponent<EnemyBehavior>().enemyTarget = EnemyTarget.Weakest;
+		enemy.getCurrentAttack().attackAccuracy = 100;
+		weak.curHealth = 8;
+
+		EndTurn(level);
+		Assert.Equal(Scenes.Cell(2, 2), enemy.transform.position);		// beside hero B at (2, 1)
+		Assert.Equal("Skeleton HIT Failston with Bone Claw for 3 damage!", Messages(level).Last());
+		Assert.Equal(5, weak.getHealth());
+		Assert.Equal(near.stats.healthMax, near.getHealth());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ATauntedEnemyGoesForItsTaunterAndAGuardKeepsToItsPost()
+	{
+		EntityInfo guard = null;	// a guard posted at (4, 3) that roams no tile from it
+		Scenes.LevelParts level = Boot(l =>
+		{
+			guard = AddUnit(l, "Guard", 4, 3, true);
+			EnemyBehavior post = guard.GetComponent<EnemyBehavior>();
+			post.enemyType = EnemyTypes.Guard;
+			post.enemyGuard = post.enemyHome = l.tiles[4, 3].transform;
+			post.enemyRoamRange = 0;
+		});
+		DungeonMaster dm = level.dm;
+		EntityInfo near = level.heroes[0], taunter = level.heroes[1], enemy = level.enemy;
+		enemy.getCurrentAttack().attackAccuracy = 100;
+		attackStats taunt = taunter.getCurrentAttack();	// hero B taunts the skeleton from where it stands, three tiles off
+		taunt.attackAccuracy = 100;
+		taunt.attackRangeMax = 3;
+		taunt.statusEffect = Status(statusEffects.TAUNT, 8, 0, 2);
+		Spotted(level);
+		dm.cycleEntity(true);
+		Player.RunUntil(() => dm.GetEntity() == taunter.transform && Idle(level, taunter) && Settled(taunter), 600);
+		Assert.Contains("Taunt", Fight(level, taunter, enemy));
+		Assert.Equal(Scenes.Cell(2, 1), taunter.transform.position);
+		Assert.Equal(taunter.transform, enemy.GetComponent<EnemyBehavior>().gTauntTarget);
+
+		EndTurn(level);		// hero A at (1, 1) is the closer, but the skeleton goes for hero B
+		Assert.Contains("Skeleton HIT Failston with Bone Claw for 2 damage!", Messages(level));
+		Assert.Equal(near.stats.healthMax, near.getHealth());
+		Assert.Equal(Scenes.Cell(4, 3), guard.transform.position);	// the party is out of its reach: it stays
+		Assert.DoesNotContain(Messages(level), m => m.StartsWith("Guard HIT"));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
