@@ -443,4 +443,23 @@ public class CombatTests : GameTest
 		Assert.DoesNotContain(Messages(level), m => m.StartsWith("Guard HIT"));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	[Fact]
+	public void AnEscortTakesItsTurnAfterThePartyAndFollowsIt()
+	{
+		EntityInfo escort = null;	// the escorted unit, at the far corner (4, 1)
+		Scenes.LevelParts level = Boot(l => escort = AddUnit(l, "Princess", 4, 1, false, u =>
+		{
+			UnityEngine.Object.DestroyImmediate(u.GetComponent<PlayerInfo>());
+			Host.Add<EscortBehavior>(u.gameObject);
+		}));
+		DungeonMaster dm = level.dm;
+		Assert.Equal(escort.transform, dm.GetEscort());
+		Spotted(level);
+		EndTurn(level);
+		Assert.Equal(Scenes.Cell(3, 1), escort.transform.position);		// up to hero B at (2, 1), the closest
+		Assert.Equal(level.tiles[3, 1].transform, escort.GetTile());
+		Assert.True(dm.bPlayerTurn);		// the enemies' turn came after, and the party's again
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
