@@ -29,7 +29,7 @@ public class CombatTests : GameTest
 	}
 
 	/// <summary>A unit made by the host's builder and linked to the level as the Dungeon links its dynamic layer (call before the first frame).</summary>
-	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy, Action<EntityInfo> dress = null)
+	static EntityInfo AddUnit(Scenes.LevelParts level, string name, int row, int col, bool enemy, Action<EntityInfo> dress = null, bool active = true)
 	{
 		GameObject holder = new GameObject("Unbuilt");	// inactive until its fields are filled, as a scene's object wakes
 		holder.SetActive(false);
@@ -37,9 +37,10 @@ public class CombatTests : GameTest
 		unit.gameObject.SetActive(false);
 		if (dress != null) dress(unit);
 		unit.transform.parent = level.dungeonObject.transform.Find("Dynamic");
-		unit.gameObject.SetActive(true);
+		unit.gameObject.SetActive(active);
 		UnityEngine.Object.DestroyImmediate(holder);
 		unit.setDM(level.dm, level.dungeon);
+		if (!active) return unit;	// a unit the level starts without (an ambush): the Dungeon only hands it the master
 		unit.setPosition(unit.transform.position);
 		level.dm.registerEntity(unit.transform);
 		return unit;
@@ -460,6 +461,60 @@ public class CombatTests : GameTest
 		Assert.Equal(Scenes.Cell(3, 1), escort.transform.position);		// up to hero B at (2, 1), the closest
 		Assert.Equal(level.tiles[3, 1].transform, escort.GetTile());
 		Assert.True(dm.bPlayerTurn);		// the enemies' turn came after, and the party's again
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	//==================================================================================================
+	// 5. Free move and combat
+	/// <summary>Runs frames until <paramref name="done"/>, noting the main text of each combat banner shown.</summary>
+	static List<string> RunBanners(Scenes.LevelParts level, Func<bool> done, int frames = 1200)
+	{
+		List<string> seen = new List<string>();
+		Transform banner = level.uGUI.transform.Find("Combat OnOff");
+		bool showing = false;
+		Player.RunUntil(() =>
+		{
+			bool now = banner.GetComponent<Animator>().GetInteger("State") == 1;
+			if (now && !showing) seen.Add(banner.Find("MainText").GetComponent<UnityEngine.UI.Text>().text);
+			showing = now;
+			return done();
+		}, frames);
+		return seen;
+	}
+
+	[Fact]
+	public void TheLastEnemysDeathBringsFreeMoveAndAnAmbushEndsIt()
+	{
+		EntityInfo ambusher = null;		// waits off the level at (4, 3) until its ambush
+		Scenes.LevelParts level = Boot(l => ambusher = AddUnit(l, "Ambusher", 4, 3, true, null, false));
+		DungeonMaster dm = level.dm;
+		EntityInfo leader = level.heroes[0], follower = level.heroes[1];
+
+		level.enemy.TakeDamage(100, false);
+		List<string> banners = RunBanners(level, () => !level.enemy.gameObject.activeSelf && dm.bFreeMove && !dm.IsEventRunning() && !dm.gPauseGame && !level.gui.InputBlocked());
+		Assert.Equal(new[] { "Area Cleared!" }, banners);
+		Assert.True(follower.bEntityHidden);		// the party walks as its leader
+		Assert.Equal(leader.transform, dm.GetEntity());
+
+		Transform tile = level.tiles[4, 2].transform;		// four tiles: no movement spent out of combat
+		Assert.True(dm.SelectTile(tile, null));
+		Player.Watch(5);
+		Assert.True(dm.SelectTile(tile, null));
+		Player.RunUntil(() => Idle(level, leader) && !leader.IsMoving(), 600);
+		Assert.Equal(tile.position, leader.transform.position);
+		Assert.Equal(5, leader.getMovement());
+		Assert.False(ES2.Exists("sequentialSaveAuto.txt"));
+
+		// an ambush, as a trigger queues it: the spawned enemy sees the party and combat starts
+		dm.AddEventToQueue(dm.gameObject, "AmbushSpawnEnemies", new[] { ambusher.gameObject });
+		banners = RunBanners(level, () => !dm.bFreeMove && !dm.IsEventRunning() && !dm.gPauseGame && !level.gui.InputBlocked());
+		Assert.Equal(new[] { "Combat!" }, banners);
+		Assert.False(follower.bEntityHidden);
+		Assert.Equal(1, dm.GetTileDistance(leader.transform.position, follower.transform.position));	// placed beside the leader
+		Assert.Equal(follower.transform, level.tiles[4, 1].getEntity());
+		Assert.Equal("AUTO-SAVING GAME!", Messages(level).Last());
+		Assert.True(ES2.Exists("sequentialSaveAuto.txt"));
+		Assert.Contains(ambusher.transform, dm.GetEnemyList());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
