@@ -610,7 +610,7 @@ public class ItemTests : GameTest
 
 		level.input.SelectAbilityNext();			// the ability wheel's next button
 		Assert.Same(disarm, hero.getCurrentAttack());
-		Player.Watch(60);
+		Player.Watch(60);							// the hero's move cache is rebuilt for the new ability before the next click
 		SendAt(level, tile, trap.transform);
 		Assert.True(Player.RunUntil(() => !trap.gameObject.activeSelf, 120));
 		Assert.Equal(Scenes.Cell(1, 1), hero.transform.position);	// never stepped on it
