@@ -431,4 +431,101 @@ public class BossTests : GameTest
 		Assert.Equal(1, GameObject.Find("TheEnd").GetComponent<PlayedEvent>().played);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	//==================================================================================================
+	// BQ: the banshee queen
+	BQEntityInfo queen;
+	ConsortInfo consort;
+
+	static attackStats Attack(string name, AttackShapes shape, int area, bool healing, AnimationClip clip)
+	{
+		attackStats a = new attackStats();
+		Host.Serialized(a);
+		a.attackName = name;
+		a.attackShape = shape;
+		a.aoeStats.attackArea = area;
+		a.aoeStats.aoeIndicatorTile = EngineHost.Asset(() => new GameObject("AoE Tile", typeof(MeshRenderer)));
+		a.healing = healing;
+		a.attackRangeMin = a.attackRangeMax = shape == AttackShapes.AoE ? 0 : 1;
+		a.attackAccuracy = a.attackChance = 100;
+		a.damageMin = a.damageMax = 10;
+		a.enabled = true;
+		a.statusEffect.statusType = statusEffects.NONE;
+		a.attackAnim = clip;
+		return a;
+	}
+
+	Scenes.LevelParts BootBansheeQueen()
+	{
+		Scenes.Size = 14;	// she rises again at x 100, z -90
+		return Boot("Banshee Queen", typeof(BQDungeon), typeof(BQDungeonMaster), (p, roots) =>
+		{
+			Transform dynamic = Layer(p, "Dynamic");
+			queen = (BQEntityInfo)Scenes.Unit("Banshee Queen", dynamic, (2, 2), true, 35, 10, typeof(BQEntityInfo), typeof(BQEnemyBehavior));
+			consort = (ConsortInfo)Scenes.Unit("Consort", dynamic, (3, 2), true, 36, 10, typeof(ConsortInfo));
+			consort.stats.healthMax = consort.curHealth = 40;
+			AnimationClip scream = Host.Clip("Scream", 1f, "FinalizeAoEAttack", 0.5f), kiss = Host.Clip("Kiss", 1f, "FinalizeAttack", 0.5f);
+			AddClips(queen, scream, kiss, Host.Clip("Die", 1.5f, "OnDeath", 0.1f));
+			queen.attacks = new[] { queen.attacks[0], Attack("Scream", AttackShapes.AoE, 2, false, scream), Attack("Kiss", AttackShapes.Single, 0, true, kiss) };
+			queen.GetComponent<BQEnemyBehavior>().gConsort = consort;
+			queen.VortexEmitter = Host.Obj("Vortex", queen.transform);
+			queen.gRespawnEffect = Host.Obj("Respawn Effect", queen.transform);
+			GameObject cam = Host.Root("BansheeCam", typeof(Camera));
+			roots.Add(cam);
+			queen.gBansheeCam = cam.GetComponent<Camera>();
+			queen.gBansheeCam.enabled = false;
+			queen.isntWorkingEvent = Event("Not Working").gameObject;
+			Event("Banshee Queen Outro");
+			queen.gSpoutList = new Transform[3];
+			for (int i = 0; i < 3; i++) queen.gSpoutList[i] = Host.Obj("Water Spout " + i, Layer(p, "Static")).transform;
+			queen.gTriggerList = new[] { Host.Obj("Spout Trigger", Layer(p, "Triggers"), typeof(TriggerInfo)) };
+			queen.gFinalTrigger = Host.Obj("Final Trigger", Layer(p, "Triggers"), typeof(TriggerInfo)).GetComponent<TriggerInfo>();
+			TriggerEvent final = new TriggerEvent();
+			final.eventType = TriggerTypes.Event;
+			final.cutsceneObject = Event("Final Stand").gameObject;
+			queen.gFinalTrigger.gTriggerEvents = new[] { final };
+		});
+	}
+
+	[Fact]
+	public void TheQueenScreamsAtTheHeroesNearHerAndKissesHerConsortWhenItIsHurtButItCannotDie()
+	{
+		Scenes.LevelParts level = BootBansheeQueen();
+		int[] health = Array.ConvertAll(level.heroes, h => h.getHealth());
+
+		Assert.True(EndTurnAndWait(level));		// both heroes within her scream
+		Assert.True(level.heroes[0].getHealth() < health[0]);
+		Assert.True(level.heroes[1].getHealth() < health[1]);
+
+		consort.TakeDamage(500, true);
+		Assert.Equal(1, consort.getHealth());	// the consort cannot die
+		Assert.True(EndTurnAndWait(level));		// hurt: she kisses it instead
+		Assert.True(consort.getHealth() > 1);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TheQueenRisesAgainUntilTheSpoutsAreOffThenTheFinalTriggerAndHerOutroEndTheLevel()
+	{
+		Scenes.LevelParts level = BootBansheeQueen();
+		Assert.True(EndTurnAndWait(level));		// a round in sight of her
+		queen.TakeDamage(500, true);
+		Assert.True(Player.RunUntil(() => queen.getHealth() == queen.getHealthMax() && !level.dm.gBlockInput && !level.dm.bWaitForDeath, 900));
+		Assert.Equal(new Vector3(100, 0, -90), queen.transform.position);
+		Assert.Equal(1, queen.isntWorkingEvent.GetComponent<PlayedEvent>().played);
+		Assert.False(queen.gBansheeCam.enabled);
+
+		foreach (Transform spout in queen.gSpoutList) spout.gameObject.SetActive(false);	// the water raised under each
+		queen.TakeDamage(500, true);
+		Assert.True(Player.RunUntil(() => queen.getHealth() == queen.getHealthMax() && !level.dm.bWaitForDeath, 900));
+		Assert.Equal(1, GameObject.Find("Final Stand").GetComponent<PlayedEvent>().played);
+		Assert.False(queen.gTriggerList[0].activeSelf);
+		Assert.False(level.dm.bGameOver);
+
+		queen.TakeDamage(500, true);
+		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 600));
+		Assert.Equal(1, GameObject.Find("Banshee Queen Outro").GetComponent<PlayedEvent>().played);
+		Assert.False(queen.gameObject.activeSelf);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
