@@ -146,6 +146,7 @@ public class BossTests : GameTest
 
 		Assert.Equal(new[] { true, true, true }, Array.ConvertAll(peons, e => e.gameObject.activeSelf));
 		Assert.True(Enemy(level, peons[0]));
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	//==================================================================================================
@@ -385,6 +386,7 @@ public class BossTests : GameTest
 		ac.gAegonMerged.GetComponent<EntityInfo>().TakeDamage(-5, true);
 		Assert.True(Player.RunUntil(() => Enemy(level, ghost), 300));
 		Assert.Equal(Scenes.Cell(5, 6), ghost.transform.position);
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
@@ -403,6 +405,7 @@ public class BossTests : GameTest
 		Assert.True(cage.gTileList[0].pyramidList[0].bUsed);
 		Assert.False(cage.gTileList[0].pyramidList[0].GetComponent<BoxCollider>().enabled);
 		Assert.False(level.dm.bGameOver);
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	[Fact]
