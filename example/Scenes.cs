@@ -151,6 +151,7 @@ public static class Scenes
 
 		// every other widget
 		Host.FillWidgets(c, Host.Path(ui, "Widgets").transform);
+		c.guParchmentGameObject.SetActive(false);	// the lore parchment waits hidden until the game shows it
 
 		// the input handler and its menus
 		GameObject handler = Host.Path(ui, "UIInputHandler");

@@ -517,4 +517,81 @@ public class CombatTests : GameTest
 		Assert.Contains(ambusher.transform, dm.GetEnemyList());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	//==================================================================================================
+	// 6. Death and levels
+	[Fact]
+	public void EnoughXPLevelsAHeroUpUnlocksItsAbilityAndItsPopupHandsTheQueueOn()
+	{
+		Scenes.LevelParts level = Boot(l =>
+		{
+			EntityInfo h = l.heroes[0];
+			attackStats whirl = new attackStats();	// the ability the second level unlocks
+			Host.Serialized(whirl);
+			whirl.attackName = "Whirl";
+			whirl.attackRangeMin = whirl.attackRangeMax = 1;
+			whirl.statusEffect.statusType = statusEffects.NONE;
+			h.attacks = new[] { h.attacks[0], whirl };
+			PlayerInfo p = h.GetComponent<PlayerInfo>();
+			DungeonLevel second = new DungeonLevel();
+			second.xpRequired = 10;
+			second.addStrength = 2;
+			second.addDefense = 1;
+			second.addHP = 5;
+			second.unlocksAbility = true;
+			second.abilityIndex = 1;
+			p.LevelTable = new[] { p.LevelTable[0], second };
+			p.levelUpParticle = EngineHost.Asset(() => new GameObject("Level Up Sparkles"));
+		});
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		bool hinted = PlayerPrefsScript.bFirstTimeLeveledUp;
+		PlayerPrefsScript.bFirstTimeLeveledUp = true;	// the one-time hint was seen in an earlier game
+		try
+		{
+			Assert.False(hero.attacks[1].enabled);
+			Animator hud = Hud(level).guMainHUDAnimator;
+
+			level.enemy.TakeDamage(100, false);		// worth 10 XP
+			List<string> shown = RunNoting(level, () => hud.GetInteger("LorePopup") == 1, 1200);
+			Assert.Equal(new[] { 5, 2, 25, 25 }, new[] { hero.stats.strength, hero.stats.defense, hero.getHealthMax(), hero.getHealth() });
+			Assert.True(hero.attacks[1].enabled);
+			Assert.Contains("Level Up!", shown);
+			string popup = Regex.Replace(Hud(level).guParchmentText.text, "<[^>]*>", "");
+			Assert.Contains("Payter has Leveled Up!\nHP:+5\nStrength: +2\nDefense: +1\nUnlocked Ability: Whirl", popup);
+			Assert.True(dm.gPauseGame && dm.IsEventRunning());
+
+			level.input.ToggleLorePopup();		// closed: the queued free move follows
+			Assert.True(Player.RunUntil(() => dm.bFreeMove && !dm.IsEventRunning() && !dm.gPauseGame, 600));
+			Assert.Equal(0, hud.GetInteger("LorePopup"));
+			Assert.Equal(0, EngineHost.ErrorCount);
+		}
+		finally { PlayerPrefsScript.bFirstTimeLeveledUp = hinted; }
+	}
+
+	[Fact]
+	public void WithAllHeroesDeadTheRestartNoticeShows()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		uGUIComponents hud = Hud(level);
+
+		bool hinted = PlayerPrefsScript.bFirstTimeDying;
+		PlayerPrefsScript.bFirstTimeDying = true;	// the one-time hint on a first death was seen in an earlier game
+		try
+		{
+			level.heroes[0].TakeDamage(100, false);
+			Assert.True(Player.RunUntil(() => !level.heroes[0].gameObject.activeSelf, 600));
+			const string notice = "Everyone has died.\nTap to restart encounter";
+			Assert.NotEqual(notice, hud.guNotificationText.text);	// one hero left
+			Assert.False(dm.bGameOver);
+			level.heroes[1].TakeDamage(100, false);
+			Assert.True(Player.RunUntil(() => hud.guNotificationText.text == notice, 600));
+			Assert.True(hud.guNotification.activeSelf);
+			Assert.True(dm.gPauseGame);
+			Assert.True(Player.RunUntil(() => dm.bGameOver && dm.GetPlayerList().Length == 0, 600));
+			Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Exception"));
+		}
+		finally { PlayerPrefsScript.bFirstTimeDying = hinted; }
+	}
 }
