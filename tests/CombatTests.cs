@@ -594,4 +594,80 @@ public class CombatTests : GameTest
 		}
 		finally { PlayerPrefsScript.bFirstTimeDying = hinted; }
 	}
+
+	//==================================================================================================
+	// 7. Camera
+	static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
+
+	static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		EngineHost.Frame();
+		Input.SetButton(button, false);
+		Player.Watch(30);
+	}
+
+	[Fact]
+	public void TheCameraZoomsWithinItsLimitsTurnsAboutItsTargetAndResetsToTheHero()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		DungeonCamera cam = GameObject.Find("Dungeon/Camera").GetComponent<DungeonCamera>();
+		Transform target = cam.GetCameraTarget();
+		Func<float> distance = () => Vector3.Distance(cam.transform.position, target.position);
+		Assert.Equal(25f, distance(), 3);		// as the scene placed it
+
+		for (int i = 0; i < 4; i++) Press("Zoom In");
+		Assert.Equal(cam.distanceMin, distance(), 3);
+		for (int i = 0; i < 6; i++) Press("Zoom Out");
+		Assert.Equal(cam.distanceMax, distance(), 3);
+
+		Vector3 offset = cam.transform.position - target.position;	// (0, 24, -18): south of the target
+		level.input.RotateCameraLeft();
+		Assert.True(dm.gPauseGame);		// held while the camera turns
+		Player.Watch(60);
+		Assert.False(dm.gPauseGame);
+		Assert.True(Near(new Vector3(offset.z, offset.y, 0f), cam.transform.position - target.position));	// west of it now
+		level.input.RotateCameraRight();
+		Player.Watch(60);
+		Assert.True(Near(offset, cam.transform.position - target.position));
+
+		dm.SnapCamera(level.enemy.transform.position);
+		Player.Watch(60);
+		Assert.Equal(level.enemy.transform.position, target.position);
+		level.input.ResetCamera();		// back over the hero, same offset
+		Player.Watch(60);
+		Assert.Equal(level.heroes[0].transform.position, target.position);
+		Assert.True(Near(level.heroes[0].transform.position + offset, cam.transform.position));
+		Assert.False(dm.gPauseGame);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void HealthBarsFollowTheirUnitsAndShowForTheSideInQuestion()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo enemy = level.enemy;
+		Transform canvas = level.uGUI.transform.Find("Overhead Canvas");
+		enemy.TakeDamage(4, false);		// 8 of 12: its bar is the one at two thirds
+		Player.Watch(2);
+		GameObject bar = canvas.GetComponentsInChildren<UnityEngine.UI.Slider>(true).Single(b => Math.Abs(b.value - 8f / 12) < 0.01f).gameObject;
+		Func<Vector3> over = () => Camera.main.WorldToScreenPoint(new Vector3(enemy.transform.position.x, enemy.GetComponentInChildren<HealthBarScript>().initY, enemy.transform.position.z));
+		Assert.Equal(over(), bar.transform.position);
+		Spotted(level);
+		Assert.False(bar.activeSelf);		// hidden while the camera settles on the hero
+
+		Assert.True(dm.SelectTile(enemy.GetTile(), enemy.transform));
+		Player.Watch(2);
+		Assert.True(bar.activeSelf);		// an enemy targeted: the enemies' bars show
+		Assert.True(dm.SelectTile(level.tiles[3, 2].transform, null));
+		Player.Watch(2);
+		Assert.False(bar.activeSelf);
+		EndTurn(level);
+		Assert.NotEqual(Scenes.Enemy, (-(int)enemy.transform.position.z / 10, (int)enemy.transform.position.x / 10));
+		Assert.Equal(over(), bar.transform.position);		// it moved, and its bar with it
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
+
