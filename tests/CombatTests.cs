@@ -517,4 +517,157 @@ public class CombatTests : GameTest
 		Assert.Contains(ambusher.transform, dm.GetEnemyList());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
+
+	//==================================================================================================
+	// 6. Death and levels
+	[Fact]
+	public void EnoughXPLevelsAHeroUpUnlocksItsAbilityAndItsPopupHandsTheQueueOn()
+	{
+		Scenes.LevelParts level = Boot(l =>
+		{
+			EntityInfo h = l.heroes[0];
+			attackStats whirl = new attackStats();	// the ability the second level unlocks
+			Host.Serialized(whirl);
+			whirl.attackName = "Whirl";
+			whirl.attackRangeMin = whirl.attackRangeMax = 1;
+			whirl.statusEffect.statusType = statusEffects.NONE;
+			h.attacks = new[] { h.attacks[0], whirl };
+			PlayerInfo p = h.GetComponent<PlayerInfo>();
+			DungeonLevel second = new DungeonLevel();
+			second.xpRequired = 10;
+			second.addStrength = 2;
+			second.addDefense = 1;
+			second.addHP = 5;
+			second.unlocksAbility = true;
+			second.abilityIndex = 1;
+			p.LevelTable = new[] { p.LevelTable[0], second };
+			p.levelUpParticle = EngineHost.Asset(() => new GameObject("Level Up Sparkles"));
+		});
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		bool hinted = PlayerPrefsScript.bFirstTimeLeveledUp;
+		PlayerPrefsScript.bFirstTimeLeveledUp = true;	// the one-time hint was seen in an earlier game
+		try
+		{
+			Assert.False(hero.attacks[1].enabled);
+			Animator hud = Hud(level).guMainHUDAnimator;
+
+			level.enemy.TakeDamage(100, false);		// worth 10 XP
+			List<string> shown = RunNoting(level, () => hud.GetInteger("LorePopup") == 1, 1200);
+			Assert.Equal(new[] { 5, 2, 25, 25 }, new[] { hero.stats.strength, hero.stats.defense, hero.getHealthMax(), hero.getHealth() });
+			Assert.True(hero.attacks[1].enabled);
+			Assert.Contains("Level Up!", shown);
+			string popup = Regex.Replace(Hud(level).guParchmentText.text, "<[^>]*>", "");
+			Assert.Contains("Payter has Leveled Up!\nHP:+5\nStrength: +2\nDefense: +1\nUnlocked Ability: Whirl", popup);
+			Assert.True(dm.gPauseGame && dm.IsEventRunning());
+
+			level.input.ToggleLorePopup();		// closed: the queued free move follows
+			Assert.True(Player.RunUntil(() => dm.bFreeMove && !dm.IsEventRunning() && !dm.gPauseGame, 600));
+			Assert.Equal(0, hud.GetInteger("LorePopup"));
+			Assert.Equal(0, EngineHost.ErrorCount);
+		}
+		finally { PlayerPrefsScript.bFirstTimeLeveledUp = hinted; }
+	}
+
+	[Fact]
+	public void WithAllHeroesDeadTheRestartNoticeShows()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		uGUIComponents hud = Hud(level);
+
+		bool hinted = PlayerPrefsScript.bFirstTimeDying;
+		PlayerPrefsScript.bFirstTimeDying = true;	// the one-time hint on a first death was seen in an earlier game
+		try
+		{
+			level.heroes[0].TakeDamage(100, false);
+			Assert.True(Player.RunUntil(() => !level.heroes[0].gameObject.activeSelf, 600));
+			const string notice = "Everyone has died.\nTap to restart encounter";
+			Assert.NotEqual(notice, hud.guNotificationText.text);	// one hero left
+			Assert.False(dm.bGameOver);
+			level.heroes[1].TakeDamage(100, false);
+			Assert.True(Player.RunUntil(() => hud.guNotificationText.text == notice, 600));
+			Assert.True(hud.guNotification.activeSelf);
+			Assert.True(dm.gPauseGame);
+			Assert.True(Player.RunUntil(() => dm.bGameOver && dm.GetPlayerList().Length == 0, 600));
+			Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Exception"));
+		}
+		finally { PlayerPrefsScript.bFirstTimeDying = hinted; }
+	}
+
+	//==================================================================================================
+	// 7. Camera
+	static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
+
+	static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		EngineHost.Frame();
+		Input.SetButton(button, false);
+		Player.Watch(30);
+	}
+
+	[Fact]
+	public void TheCameraZoomsWithinItsLimitsTurnsAboutItsTargetAndResetsToTheHero()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		DungeonCamera cam = GameObject.Find("Dungeon/Camera").GetComponent<DungeonCamera>();
+		Transform target = cam.GetCameraTarget();
+		Func<float> distance = () => Vector3.Distance(cam.transform.position, target.position);
+		Assert.Equal(25f, distance(), 3);		// as the scene placed it
+
+		for (int i = 0; i < 4; i++) Press("Zoom In");
+		Assert.Equal(cam.distanceMin, distance(), 3);
+		for (int i = 0; i < 6; i++) Press("Zoom Out");
+		Assert.Equal(cam.distanceMax, distance(), 3);
+
+		Vector3 offset = cam.transform.position - target.position;	// (0, 24, -18): south of the target
+		level.input.RotateCameraLeft();
+		Assert.True(dm.gPauseGame);		// held while the camera turns
+		Player.Watch(60);
+		Assert.False(dm.gPauseGame);
+		Assert.True(Near(new Vector3(offset.z, offset.y, 0f), cam.transform.position - target.position));	// west of it now
+		level.input.RotateCameraRight();
+		Player.Watch(60);
+		Assert.True(Near(offset, cam.transform.position - target.position));
+
+		dm.SnapCamera(level.enemy.transform.position);
+		Player.Watch(60);
+		Assert.Equal(level.enemy.transform.position, target.position);
+		level.input.ResetCamera();		// back over the hero, same offset
+		Player.Watch(60);
+		Assert.Equal(level.heroes[0].transform.position, target.position);
+		Assert.True(Near(level.heroes[0].transform.position + offset, cam.transform.position));
+		Assert.False(dm.gPauseGame);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void HealthBarsFollowTheirUnitsAndShowForTheSideInQuestion()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo enemy = level.enemy;
+		Transform canvas = level.uGUI.transform.Find("Overhead Canvas");
+		enemy.TakeDamage(4, false);		// 8 of 12: its bar is the one at two thirds
+		Player.Watch(2);
+		GameObject bar = canvas.GetComponentsInChildren<UnityEngine.UI.Slider>(true).Single(b => Math.Abs(b.value - 8f / 12) < 0.01f).gameObject;
+		Func<Vector3> over = () => Camera.main.WorldToScreenPoint(new Vector3(enemy.transform.position.x, enemy.GetComponentInChildren<HealthBarScript>().initY, enemy.transform.position.z));
+		Assert.Equal(over(), bar.transform.position);
+		Spotted(level);
+		Assert.False(bar.activeSelf);		// hidden while the camera settles on the hero
+
+		Assert.True(dm.SelectTile(enemy.GetTile(), enemy.transform));
+		Player.Watch(2);
+		Assert.True(bar.activeSelf);		// an enemy targeted: the enemies' bars show
+		Assert.True(dm.SelectTile(level.tiles[3, 2].transform, null));
+		Player.Watch(2);
+		Assert.False(bar.activeSelf);
+		EndTurn(level);
+		Assert.NotEqual(Scenes.Enemy, (-(int)enemy.transform.position.z / 10, (int)enemy.transform.position.x / 10));
+		Assert.Equal(over(), bar.transform.position);		// it moved, and its bar with it
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
 }
+
