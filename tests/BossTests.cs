@@ -13,6 +13,7 @@ public class BossTests : GameTest
 		EngineHost.RegisterScene(Scenes.Level, name, () => Scenes.BuildLevel(dungeon, master, extra));
 		PlayerPrefs.SetInt("bFogOfWar", 0);
 		PlayerPrefs.SetString("LevelName", name);
+		PlayerPrefsScript.bQuitToMain = false;	// as the program starts (a test before may have quit to the menu)
 		EngineHost.LoadScene(Scenes.Loader);
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == name, 300));
 		Scenes.LevelParts level = Scenes.Last;
@@ -42,7 +43,7 @@ public class BossTests : GameTest
 	}
 
 	/// <summary>Ends the heroes' turn as the End Turn button does and runs until the turn is theirs again.</summary>
-	static bool EndTurnAndWait(Scenes.LevelParts level, Func<bool> during = null)
+	static bool EndTurnAndWait(Scenes.LevelParts level)
 	{
 		DungeonMaster dm = level.dm;
 		level.input.EndTurn();
