@@ -266,9 +266,10 @@ public static class Scenes
 	/// <summary>
 	/// The level "01 Level 1-1": a "Dungeon" (Dungeon, DungeonMaster, DungeonGUI, EventSequenceController, ESDungeonSaver,
 	/// DungeonBuilder, AstarPath, FPSCounter) with its layers, a walled room, two heroes, one enemy, a chest and a door;
-	/// "uGUI", "Inventory" and the common objects.
+	/// "uGUI", "Inventory" and the common objects. A level of another kind names its master (Tutorial, ...) and adds
+	/// its own objects in <paramref name="extra"/> before the scene wakes.
 	/// </summary>
-	public static LevelParts BuildLevel()
+	public static LevelParts BuildLevel(Type master = null, Action<LevelParts> extra = null)
 	{
 		LevelParts p = new LevelParts();
 		Last = p;
@@ -286,7 +287,7 @@ public static class Scenes
 			Item(3, "Hand Axe", ItemTypes.Weapon, ItemUsers.Winfred), Item(4, "Hide Vest", ItemTypes.Armor, ItemUsers.Winfred) };
 		roots.Add(invGo);
 
-		GameObject d = Host.Root("Dungeon", typeof(Dungeon), typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
+		GameObject d = Host.Root("Dungeon", typeof(Dungeon), master ?? typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
 			typeof(ESDungeonSaver), typeof(DungeonBuilder), typeof(AstarPath), typeof(FPSCounter), typeof(AudioSource));
 		p.dungeonObject = d;
 		p.dungeon = d.GetComponent<Dungeon>();
@@ -380,6 +381,7 @@ public static class Scenes
 		Host.Anim(doorLeaf, Host.Clip("Door Open", 1f), Host.Clip("Door Close", 1f));
 		p.door = doorGo.GetComponent<DoorInfo>();
 		p.door.objectName = "Door";
+		if (extra != null) extra(p);
 		roots.Add(d);
 
 		// the save master's inspector lists

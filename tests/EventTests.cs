@@ -527,4 +527,111 @@ public class EventTests : GameTest
 		}
 		NoExceptions();
 	}
+
+	/// <summary>
+	/// The tutorial level: its master is a Tutorial, holding its path tiles itself, with a third hero the tutorial turns
+	/// to after the enemy's turn.
+	/// </summary>
+	static Scenes.LevelParts LoadTutorial()
+	{
+		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => Scenes.BuildLevel(typeof(Tutorial), p =>
+		{
+			p.dm.PathTile = EngineHost.Asset(() => Scenes.MakePathTiles()).GetComponent<PathTiles>().PathTile;
+			p.heroes = new[] { p.heroes[0], p.heroes[1], Scenes.Unit("Aegon", p.dungeonObject.transform.Find("Dynamic"), (3, 1), false, 4, 5) };
+		}));
+		return Load();
+	}
+
+	static SequenceContainerObject Lesson(TUTORIAL_ACTIONS action, GameObject target = null)
+	{
+		SequenceContainerObject step = Step(SEQUENCE_TYPES.TUTORIAL_ACTION);
+		step.tutorialSequence.tutorialAction = action;
+		step.tutorialSequence.@object = target;
+		step.tutorialSequence.nextEventDelay = 0.2f;
+		int group = (int)action % 6;						// the table's prompts: touch, PC, pad in threes
+		step.tutorialSequence.uniqueID = new[] { 3 * group, 3 * group + 1, 3 * group + 2, 3 * group + 2 };
+		step.tutorialSequence.completionMessageID = 20;
+		step.tutorialSequence.message = "Select the skeleton!";
+		return step;
+	}
+
+	static void Key(string button)
+	{
+		Input.SetButton(button, true);
+		EngineHost.Run(1);
+		Input.SetButton(button, false);
+		EngineHost.Run(1);
+	}
+
+	static string Tutor(int id) => DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, id);
+
+	[Fact]
+	public void TheTutorialPromptsEachStepAndGoesOnWhenItsInputComes()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Scenes.LevelParts level = LoadTutorial();
+		Tutorial dm = (Tutorial)level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		Text prompt = ui.gTutorialMessageUgui;
+		foreach (Transform hero in ui.guCardCharacters) Host.Anim(hero.gameObject, Host.Clip("Idle01", 2f), Host.Clip("Idle02", 2f));	// the card's 3D heroes
+		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
+		EventSequence lessons = Sequence<EventSequence>("Tutorial", Lesson(TUTORIAL_ACTIONS.MESSAGE), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ROTATE),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ZOOM), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_ABILITY), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_INVENTORY),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_PLAYERS, level.heroes[1].gameObject), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_SELECTION, level.enemy.gameObject),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_END_TURN));
+		lessons.isTutorial = true;
+		dm.bDoChapterIntro = false;
+		dm.eventAtStart = true;
+		dm.eventToTrigger = lessons.gameObject;
+
+		EngineHost.Run(3);
+		Assert.Equal(Tutor(3 * ((int)TUTORIAL_ACTIONS.MESSAGE % 6)), prompt.text);	// the touch wording
+		Continue(level);
+		foreach ((string key, int step) in new[] { ("Rotate Left", 1), ("Zoom In", 2), ("Change Ability Forward", 3), ("Inventory", 4), ("Change Players", 5) })
+		{
+			Assert.Equal(step, controller.gEventSequenceIndex);
+			Assert.Equal(Tutor(lessons.sequence[step].tutorialSequence.uniqueID[0]), prompt.text);
+			Assert.True(lessons.WaitingForInput());
+			Assert.True(Player.RunUntil(() => !dm.gPauseGame, 120));	// the camera done turning
+			Key(key);
+			Assert.Equal(Tutor(20), prompt.text);			// the completion message
+			Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == step + 1, 60));
+			if (key == "Inventory") level.gui.ToggleCharacterCardUGui(false);	// closes the card again
+		}
+		Assert.Equal(level.heroes[1].transform, dm.GetEntity());
+
+		EngineHost.Run(30);
+		Assert.False(dm.SelectTile(level.heroes[0].GetTile(), level.heroes[0].transform));	// not the named target
+		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
+		Assert.Contains("Select the skeleton!", log.GetChild(log.childCount - 1).GetComponent<Text>().text);
+		Assert.Equal(6, controller.gEventSequenceIndex);
+		dm.SelectTile(level.enemy.GetTile(), level.enemy.transform);
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 7, 60));
+
+		PlayerPrefs.SetInt("bConfirmEndTurn", 0);
+		Key("End Turn");
+		Assert.True(Player.RunUntil(() => !lessons.EventRunning(), 60));
+		Assert.True(Player.RunUntil(() => dm.bPlayerTurn && dm.GetEntity() == level.heroes[2].transform, 1200));	// the enemy's turn, then the third hero's
+		Assert.True(Player.RunUntil(() => !dm.IsEventRunning() && !dm.gPauseGame, 120));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheAbilityWheelAndZoomKeysDoNotPassForARotation()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequence lessons = Sequence<EventSequence>("Tutorial", Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ROTATE), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ZOOM));
+		DungeonCamera cam = level.dm.cameraScript;
+		Vector3 view = cam.GetCameraPos();
+		level.gui.BeginEvent(lessons.gameObject);
+
+		Key("Ability Wheel");
+		Key("Zoom Out");
+		Assert.True(lessons.WaitingForInput());				// still the rotation step
+		Assert.Equal(0, level.uGUI.transform.Find("HUD Canvas").GetComponent<Animator>().GetInteger("AbilityWheel"));
+		Assert.Equal(view, cam.GetCameraPos());				// held back
+		Key("Rotate Right");
+		Assert.False(lessons.WaitingForInput());
+		NoExceptions();
+	}
 }

@@ -360,16 +360,22 @@ public partial class DungeonGUI : MonoBehaviour
             gDM.ResetCamera();
         }
         else if (HandleInputCheck("Ability Wheel", false)) {
-            if (!CheckValidInput(EVENT_KEYS.ROTATE)) {
+            if (!CheckValidInput(EVENT_KEYS.CHANGE_ABILITY)) {
                 return;
             }
             AbilityWheelUGui(true);
         }
         else if (HandleInputCheck("Zoom In", false)) {
+            if (!CheckValidInput(EVENT_KEYS.ZOOM)) {
+                return;
+            }
             Debug.Log("HandleInputCheck - Zooming In");
             dCam.ZoomCamera(1f);
         }
         else if (HandleInputCheck("Zoom Out", false)) {
+            if (!CheckValidInput(EVENT_KEYS.ZOOM)) {
+                return;
+            }
             Debug.Log("HandleInputCheck - Zooming Out");
             dCam.ZoomCamera(-1f);
         }

@@ -600,6 +600,7 @@ public class EventSequence : MonoBehaviour
 							{
 								this.gDM.myGUI.SetMainHUD(false, false, true);
 								this.bWaitingForSelection = true;
+								this.gDM.SetTargetObject(this.thisSequence.tutorialSequence.@object);
 
 								if ((GameObject)this.thisSequence.tutorialSequence.object2)
 								    this.gDM.SetSelectionTargets(this.thisSequence.tutorialSequence.@object.transform, this.thisSequence.tutorialSequence.object2.transform);
