@@ -634,4 +634,66 @@ public class EventTests : GameTest
 		Assert.False(lessons.WaitingForInput());
 		NoExceptions();
 	}
+
+	/// <summary>
+	/// The necromancer's level: four heroes (the intro places them by their portraits) and the intro's scenery, the
+	/// impact with its children, the lightning bolts, the phylactery and the intro camera.
+	/// </summary>
+	static NMEventSequence LoadNecroIntro()
+	{
+		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => Scenes.BuildLevel(null, p =>
+		{
+			Transform dynamic = p.dungeonObject.transform.Find("Dynamic");
+			p.heroes = new[] { p.heroes[0], p.heroes[1], Scenes.Unit("Aegon", dynamic, (3, 1), false, 0, 5), Scenes.Unit("Gwen", dynamic, (4, 1), false, 1, 5) };
+		}));
+		Scenes.LevelParts level = Load();
+		GameObject phylactery = new GameObject("Phylactery");
+		Host.Anim(phylactery, Host.Loop(Host.Clip("Float", 2f)));
+		GameObject intro = Host.Root("Necro Intro");
+		Host.Obj("Impact", intro.transform, typeof(ExplodeAllTheThings));
+		foreach (string part in new[] { "Sparks", "Shaft", "Lightning_0", "Lightning_1", "Lightning_2", "Lightning_3", "Lightning_4", "Lightning_5", "Lightning_6", "Lightning_7" })
+			Host.Obj(part, intro.transform).SetActive(false);
+		NecroIntro necro = intro.AddComponent<NecroIntro>();
+		necro.gIntroCam = Host.Obj("Intro Camera", null, typeof(Camera)).GetComponent<Camera>();
+		necro.gIntroCam.enabled = false;
+		intro.SetActive(true);
+		NMEventSequence seq = Sequence<NMEventSequence>("Necro Event", Misc(MISC_ACTIONS.TURN_HUD), Misc(MISC_ACTIONS.TURN_HUD));
+		seq.gNecroIntro = necro;
+		Player.RunUntil(() => Settled(level), 1200);
+		return seq;
+	}
+
+	static Vector3[] Places() => Scenes.Last.heroes.Select(h => h.transform.position).ToArray();
+
+	[Fact]
+	public void TheNecromancerIntroPlayedOrSkippedLeavesThePartyInTheSamePlaces()
+	{
+		NMEventSequence seq = LoadNecroIntro();
+		DungeonMaster dm = Scenes.Last.dm;
+		Transform bolt = seq.gNecroIntro.transform.Find("Lightning_0");
+		dm.myGUI.BeginEvent(seq.gameObject);
+		Assert.Equal(-20f, GameObject.Find("Phylactery").transform.position.y);	// set up: the phylactery sunk
+		Continue(Scenes.Last);
+		Continue(Scenes.Last);								// played to its end: the intro runs
+		Assert.True(Player.RunUntil(() => bolt.gameObject.activeSelf, 300));
+		Assert.True(seq.gNecroIntro.gIntroCam.enabled && dm.gBlockInput);
+		Assert.True(Player.RunUntil(() => !seq.gNecroIntro.gIntroCam.enabled, 1200));
+		Assert.False(bolt.gameObject.activeSelf || dm.gBlockInput);
+		Assert.True(Player.RunUntil(() => !dm.gPauseGame && !dm.IsEventRunning(), 120));
+		Assert.Equal(0f, GameObject.Find("Phylactery").transform.position.y);
+		Vector3[] played = Places();
+		NoExceptions();
+
+		Restart();
+		seq = LoadNecroIntro();
+		dm = Scenes.Last.dm;
+		dm.myGUI.BeginEvent(seq.gameObject);
+		EngineHost.Frame();
+		Scenes.Last.input.SkipCutscene();					// skipped: straight to FinalizeIntro
+		Assert.True(Player.RunUntil(() => dm.GetEntity() == dm.gPlayerInfoList[3].transform && !dm.gPauseGame, 120));
+		Assert.False(seq.gNecroIntro.transform.Find("Sparks").gameObject.activeSelf);
+		Assert.Equal(played, Places());
+		Assert.False(dm.gBlockInput || dm.IsEventRunning());
+		NoExceptions();
+	}
 }
