@@ -210,7 +210,7 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void AConversationLineShowsTheSpeakerAndTheLineAndANotificationStepItsText()
+	public void AConversationLineShowsTheSpeakerAndTheLineAndNotificationAndTutorialStepsTheirText()
 	{
 		Application.platform = RuntimePlatform.WindowsPlayer;
 		Scenes.LevelParts level = Boot();
@@ -221,7 +221,7 @@ public class EventTests : GameTest
 		line.conversation.tapToContinue = true;
 		SequenceContainerObject note = Step(SEQUENCE_TYPES.NOTIFICATION);
 		note.notification.uniqueID = new[] { 5, 6, 7, 8, 9 };	// touch, PC, console, OUYA, XBOX
-		EventSequence seq = Sequence<EventSequence>("Talk", line, note);
+		EventSequence seq = Sequence<EventSequence>("Talk", line, note, Lesson(TUTORIAL_ACTIONS.MESSAGE));
 		seq.actorsInScene = new[] { sage };
 
 		level.gui.BeginEvent(seq.gameObject);
@@ -237,6 +237,8 @@ public class EventTests : GameTest
 		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, 6), ui.guNotificationText.text);	// PC controls on Windows
 		Continue(level);
 		Assert.False(ui.guNotification.activeSelf);
+		Assert.Equal(Tutor(seq.sequence[2].tutorialSequence.uniqueID[1]), ui.gTutorialMessageUgui.text);	// a tutorial line: the PC wording
+		Continue(level);
 		Assert.False(seq.EventRunning());
 		NoExceptions();
 	}
@@ -617,13 +619,15 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void TheAbilityWheelAndZoomKeysDoNotPassForARotation()
+	public void ARotationStepIsPromptedForThePadAndTheAbilityWheelAndZoomKeysDoNotPassForIt()
 	{
 		Scenes.LevelParts level = Boot();
 		EventSequence lessons = Sequence<EventSequence>("Tutorial", Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ROTATE), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ZOOM));
 		DungeonCamera cam = level.dm.cameraScript;
 		Vector3 view = cam.GetCameraPos();
+		level.dm.bConsoleControls = true;
 		level.gui.BeginEvent(lessons.gameObject);
+		Assert.Equal(Tutor(lessons.sequence[0].tutorialSequence.uniqueID[2]), level.uGUI.GetComponent<uGUIComponents>().gTutorialMessageUgui.text);	// the pad's wording
 
 		Key("Ability Wheel");
 		Key("Zoom Out");
