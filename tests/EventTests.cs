@@ -264,11 +264,14 @@ public class EventTests : GameTest
 		spawn.miscSequence.pos = new Vector3(30, 0, -30);
 		SequenceContainerObject text = Misc(MISC_ACTIONS.SET_TEXT);
 		text.miscSequence.textID = 2;
+		SequenceContainerObject fade = Misc(MISC_ACTIONS.FADE_TEXT);
+		fade.miscSequence.fade = true;
+		fade.miscSequence.fadeTime = 4f;
 		SequenceContainerObject song = Misc(MISC_ACTIONS.PLAY_MUSIC);
 		SequenceContainerObject pull = Misc(MISC_ACTIONS.PLAY_ANIMATION, lever);
 		pull.miscSequence.animClip = lever.animation["Pull"].clip;
 		EventSequence seq = Sequence<EventSequence>("Misc", Misc(MISC_ACTIONS.TURN_HUD), pause, group,
-			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, song, pull,
+			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, fade, song, pull,
 			Misc(MISC_ACTIONS.TOGGLE_OBJ_ENABLE, lever), Misc(MISC_ACTIONS.NEXT_EVENTSEQUENCE, next.gameObject));
 
 		level.gui.BeginEvent(seq.gameObject);
@@ -283,6 +286,10 @@ public class EventTests : GameTest
 		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Sparkle") && t.position == new Vector3(30, 0, -30));
 		Continue(level);
 		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT, 2), level.uGUI.GetComponent<uGUIComponents>().eventTextUgui.GetComponent<Text>().text);
+		Continue(level);
+		Animator textAnim = level.uGUI.GetComponent<uGUIComponents>().eventTextAnimator;
+		Assert.Equal(1, textAnim.GetInteger("State"));		// fades in over its time
+		Assert.Equal(0.25f, textAnim.speed);
 		Continue(level);
 		Assert.False(music.GetComponent<AudioSource>().isPlaying);	// the sequence's own music instead
 		Continue(level);
