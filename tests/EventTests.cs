@@ -707,4 +707,24 @@ public class EventTests : GameTest
 		Assert.False(dm.gBlockInput || dm.IsEventRunning());
 		NoExceptions();
 	}
+
+	[Fact]
+	public void ASelectTileStepConfirmsTheTileTheSelectionStepWaitedFor()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
+		Transform tile = level.tiles[1, 2].transform;
+		EventSequence seq = Sequence<EventSequence>("Walk", Lesson(TUTORIAL_ACTIONS.WAIT_FOR_SELECTION, tile.gameObject),
+			Misc(MISC_ACTIONS.SELECT_TILE, tile.gameObject), Misc(MISC_ACTIONS.TURN_HUD));
+		level.gui.BeginEvent(seq.gameObject);
+		EngineHost.Run(30);
+
+		Assert.True(level.dm.SelectTile(tile, null));			// the player's choice
+		Assert.Same(tile, level.dm.GetSelected());
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 2, 120));	// the step chose it again: go
+		Assert.True(Player.RunUntil(() => level.heroes[0].GetTile() == tile, 300));
+		Continue(level);
+		Assert.False(seq.EventRunning() || level.dm.IsEventRunning());
+		NoExceptions();
+	}
 }
