@@ -21,6 +21,10 @@ public class EventTests : GameTest
 
 	static Scenes.LevelParts Boot() => Scenery(BootLevel());
 
+	/// <summary>
+	/// What a level with events holds: the uGUI event text as a Text, the parchment popup hidden, the "Event Sequence"
+	/// holder with its bobbing arrow, "Event Text", and the cutscene camera with its clip.
+	/// </summary>
 	static Scenes.LevelParts Scenery(Scenes.LevelParts level)
 	{
 		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
@@ -69,7 +73,7 @@ public class EventTests : GameTest
 
 	static void NoExceptions(int from = 0) => Assert.DoesNotContain(EngineHost.Log.Skip(from), l => l.StartsWith("Exception"));
 
-	static SequenceContainerObject Camera(CAMERA_ACTIONS action, float timer = 0f)
+	static SequenceContainerObject Cam(CAMERA_ACTIONS action, float timer = 0f)
 	{
 		SequenceContainerObject step = Step(SEQUENCE_TYPES.CAMERA_ACTION, timer);
 		step.cameraSequence.cameraAction = action;
@@ -82,7 +86,7 @@ public class EventTests : GameTest
 		Scenes.LevelParts level = Load();
 		DungeonMaster dm = level.dm;
 		Camera cutscene = level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera;
-		EventSequence start = Sequence<EventSequence>("Start", Misc(MISC_ACTIONS.SET_TEXT), Camera(CAMERA_ACTIONS.ENABLE_CUTSCENECAMERA, 0.5f));
+		EventSequence start = Sequence<EventSequence>("Start", Misc(MISC_ACTIONS.SET_TEXT), Cam(CAMERA_ACTIONS.ENABLE_CUTSCENECAMERA, 0.5f));
 		start.sequence[0].miscSequence.string1 = "Long ago...";
 		dm.bDoChapterIntro = false;
 		dm.eventAtStart = true;
@@ -161,15 +165,15 @@ public class EventTests : GameTest
 		walk.actorSequence.walkSpeed = 10f;
 		SequenceContainerObject wave = Actor(ACTOR_ACTIONS.PLAY_ANIMATION);
 		wave.actorSequence.animClip = sage.animation["Wave"].clip;
-		SequenceContainerObject place = Camera(CAMERA_ACTIONS.LOCATION);
+		SequenceContainerObject place = Cam(CAMERA_ACTIONS.LOCATION);
 		place.cameraSequence.moveToPos = new Vector3(5, 30, 5);
 		place.cameraSequence.fieldOfView = 40f;
-		SequenceContainerObject fade = Camera(CAMERA_ACTIONS.CAMERA_FADE_OUT);
+		SequenceContainerObject fade = Cam(CAMERA_ACTIONS.CAMERA_FADE_OUT);
 		fade.cameraSequence.fadeTime = 2f;
-		SequenceContainerObject target = Camera(CAMERA_ACTIONS.SET_CAMERATARGET);
+		SequenceContainerObject target = Cam(CAMERA_ACTIONS.SET_CAMERATARGET);
 		target.cameraSequence.moveToPos = new Vector3(40, 0, -30);
 		EventSequence seq = Sequence<EventSequence>("Cutscene", Actor(ACTOR_ACTIONS.TURN_ACTORS_ON), Actor(ACTOR_ACTIONS.LOCATION, new Vector3(30, 0, -30)),
-			walk, wave, place, fade, target, Camera(CAMERA_ACTIONS.SHAKE_CAM), Camera(CAMERA_ACTIONS.DISABLE_CUTSCENECAMERA), Actor(ACTOR_ACTIONS.TURN_ACTORS_OFF));
+			walk, wave, place, fade, target, Cam(CAMERA_ACTIONS.SHAKE_CAM), Cam(CAMERA_ACTIONS.DISABLE_CUTSCENECAMERA), Actor(ACTOR_ACTIONS.TURN_ACTORS_OFF));
 		seq.actorsInScene = new[] { sage };
 
 		level.gui.BeginEvent(seq.gameObject);
@@ -270,12 +274,14 @@ public class EventTests : GameTest
 		SequenceContainerObject song = Misc(MISC_ACTIONS.PLAY_MUSIC);
 		SequenceContainerObject pull = Misc(MISC_ACTIONS.PLAY_ANIMATION, lever);
 		pull.miscSequence.animClip = lever.animation["Pull"].clip;
-		EventSequence seq = Sequence<EventSequence>("Misc", Misc(MISC_ACTIONS.TURN_HUD), pause, group,
+		SequenceContainerObject hud = Misc(MISC_ACTIONS.TURN_HUD);
+		hud.miscSequence.turnHud = true;
+		EventSequence seq = Sequence<EventSequence>("Misc", hud, pause, group,
 			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, fade, song, pull,
 			Misc(MISC_ACTIONS.TOGGLE_OBJ_ENABLE, lever), Misc(MISC_ACTIONS.NEXT_EVENTSEQUENCE, next.gameObject));
 
 		level.gui.BeginEvent(seq.gameObject);
-		Assert.Equal(0, HudState(level));
+		Assert.Equal(1, HudState(level));					// the HUD back on in the middle of the event
 		Continue(level);
 		Assert.True(dm.GetDMPaused());
 		Continue(level);
@@ -314,7 +320,7 @@ public class EventTests : GameTest
 	{
 		Scenes.LevelParts level = Boot();
 		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
-		SequenceContainerObject flyby = Camera(CAMERA_ACTIONS.PLAY_ANIMATION);
+		SequenceContainerObject flyby = Cam(CAMERA_ACTIONS.PLAY_ANIMATION);
 		flyby.cameraSequence.animClip = controller.cutsceneCamera.animation["Flyby"].clip;
 		flyby.cameraSequence.nextEventOnEnd = true;
 		EventSequence seq = Sequence<EventSequence>("Outro", flyby, Misc(MISC_ACTIONS.TURN_HUD, null, 0.5f), Misc(MISC_ACTIONS.SET_TEXT),
