@@ -433,6 +433,7 @@ public class EventTests : GameTest
 		Assert.True(level.heroes[0].HasAttacked());
 		int since = EngineHost.Log.Count;				// (the attack itself may log the path cache's index fault)
 		Assert.True(Player.RunUntil(() => hint.EventRunning(), 300));
+		Assert.True(dm.gBlockInput);
 		Continue(level);
 		Assert.False(hint.EventRunning());
 

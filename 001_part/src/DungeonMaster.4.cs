@@ -136,8 +136,6 @@ public partial class DungeonMaster : MonoBehaviour
             DestructableInfo destructibleTarget = (DestructableInfo)targetObj.GetComponent(typeof(DestructableInfo));
             if ((bool)sourceScript && ((bool)targetScript || (bool)destructibleTarget))
             {
-                if (turnMonitor && turnMonitor.gameObject.active)
-                    turnMonitor.IncrementAttackCount();
                 attackStats attack = sourceScript.getCurrentAttack();
                 int attackAccuracy = attack.attackAccuracy;
                 if (sourceScript.GetEffectOfType(statusEffects.ACCURACY) != 0)
@@ -223,6 +221,8 @@ public partial class DungeonMaster : MonoBehaviour
         }
         myGUI.BlockInput(false);
         gBlockInput = false;
+        if (gEntity && targetObj && turnMonitor && turnMonitor.gameObject.active)
+            turnMonitor.IncrementAttackCount(); // after the attack: the monitor's event holds input itself
     }
 
     public virtual void FinalizeAoEAttack(attackStats attack, EntityInfo sourceScript)
