@@ -734,4 +734,25 @@ public class EventTests : GameTest
 		Assert.False(seq.EventRunning() || level.dm.IsEventRunning());
 		NoExceptions();
 	}
+
+	[Fact]
+	public void ABannerQueuedBehindAnotherShowsWhenTheFirstFinishes()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		CombatOnOffScript banner = dm.combatOnOffText;
+		Text title = banner.transform.Find("MainText").GetComponent<Text>();
+		banner.gameObject.SetActive(true);					// as the DungeonMaster queues them
+		dm.AddEventToQueue(banner.gameObject, "EndCombat", null);
+		dm.AddEventToQueue(banner.gameObject, "StartCombat", null);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 107), title.text);
+
+		banner.SendMessage("Finish");
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 105), title.text);
+		Assert.True(banner.gameObject.activeSelf);			// shown, so that its clip plays to its Finish
+		Assert.True(dm.gBlockInput);
+		banner.SendMessage("Finish");
+		Assert.False(banner.gameObject.activeSelf || dm.gBlockInput || dm.IsEventRunning());
+		NoExceptions();
+	}
 }

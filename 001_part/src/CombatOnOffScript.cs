@@ -186,8 +186,9 @@ public class CombatOnOffScript : MonoBehaviour
 		gDM.FinishIntro();	// tell the DungeonMaster we're done displaying this.		
 		gDM.NextEventFromQueue();
 		
-		// Finally deactivate this gameObject
-		gameObject.SetActive(false);
+		// Finally deactivate this gameObject, unless the queue handed it the next banner
+		if(uGuiAnimator.GetInteger("State") == 0)
+			gameObject.SetActive(false);
 		
 		// run the arena's begin intro if present
 		if(gAM)
