@@ -755,4 +755,18 @@ public class EventTests : GameTest
 		Assert.False(banner.gameObject.activeSelf || dm.gBlockInput || dm.IsEventRunning());
 		NoExceptions();
 	}
+
+	[Fact]
+	public void SkippingToALevelEndLeavesTheHudOffUnderTheEndPanel()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequence seq = Sequence<EventSequence>("Outro", Misc(MISC_ACTIONS.SET_TEXT), Misc(MISC_ACTIONS.END_LEVEL));
+		level.gui.BeginEvent(seq.gameObject);
+		EngineHost.Frame();
+		level.input.SkipCutscene();
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		Assert.Equal(0, HudState(level));					// as when the last step is played
+		Assert.False(seq.EventRunning() || level.dm.IsEventRunning());
+		NoExceptions();
+	}
 }

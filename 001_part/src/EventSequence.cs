@@ -466,6 +466,7 @@ public class EventSequence : MonoBehaviour
 					bool flag6 = sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL;
 					if (flag6)
 					{
+						this.bTurnHudBackOn = false; // the end panel stays without the HUD, as when the step is played
 						this.gDM.EndLevel();
 					}
 				}
