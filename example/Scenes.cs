@@ -270,7 +270,8 @@ public static class Scenes
 	/// <summary>
 	/// The level "01 Level 1-1": a "Dungeon" (Dungeon, DungeonMaster, DungeonGUI, EventSequenceController, ESDungeonSaver,
 	/// DungeonBuilder, AstarPath, FPSCounter) with its layers, a walled room, two heroes, one enemy, a chest and a door;
-	/// "uGUI", "Inventory" and the common objects.
+	/// "uGUI", "Inventory" and the common objects. A level of another kind names its master (Tutorial, ...) and adds
+	/// its own objects in <paramref name="extra"/> before the scene wakes.
 	/// </summary>
 	public static LevelParts BuildLevel(Type dungeonType = null, Type masterType = null, Action<LevelParts, List<GameObject>> extra = null)
 	{

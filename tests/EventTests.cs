@@ -21,6 +21,10 @@ public class EventTests : GameTest
 
 	static Scenes.LevelParts Boot() => Scenery(BootLevel());
 
+	/// <summary>
+	/// What a level with events holds: the uGUI event text as a Text, the parchment popup hidden, the "Event Sequence"
+	/// holder with its bobbing arrow, "Event Text", and the cutscene camera with its clip.
+	/// </summary>
 	static Scenes.LevelParts Scenery(Scenes.LevelParts level)
 	{
 		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
@@ -69,7 +73,7 @@ public class EventTests : GameTest
 
 	static void NoExceptions(int from = 0) => Assert.DoesNotContain(EngineHost.Log.Skip(from), l => l.StartsWith("Exception"));
 
-	static SequenceContainerObject Camera(CAMERA_ACTIONS action, float timer = 0f)
+	static SequenceContainerObject Cam(CAMERA_ACTIONS action, float timer = 0f)
 	{
 		SequenceContainerObject step = Step(SEQUENCE_TYPES.CAMERA_ACTION, timer);
 		step.cameraSequence.cameraAction = action;
@@ -82,7 +86,7 @@ public class EventTests : GameTest
 		Scenes.LevelParts level = Load();
 		DungeonMaster dm = level.dm;
 		Camera cutscene = level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera;
-		EventSequence start = Sequence<EventSequence>("Start", Misc(MISC_ACTIONS.SET_TEXT), Camera(CAMERA_ACTIONS.ENABLE_CUTSCENECAMERA, 0.5f));
+		EventSequence start = Sequence<EventSequence>("Start", Misc(MISC_ACTIONS.SET_TEXT), Cam(CAMERA_ACTIONS.ENABLE_CUTSCENECAMERA, 0.5f));
 		start.sequence[0].miscSequence.string1 = "Long ago...";
 		dm.bDoChapterIntro = false;
 		dm.eventAtStart = true;
@@ -161,15 +165,15 @@ public class EventTests : GameTest
 		walk.actorSequence.walkSpeed = 10f;
 		SequenceContainerObject wave = Actor(ACTOR_ACTIONS.PLAY_ANIMATION);
 		wave.actorSequence.animClip = sage.animation["Wave"].clip;
-		SequenceContainerObject place = Camera(CAMERA_ACTIONS.LOCATION);
+		SequenceContainerObject place = Cam(CAMERA_ACTIONS.LOCATION);
 		place.cameraSequence.moveToPos = new Vector3(5, 30, 5);
 		place.cameraSequence.fieldOfView = 40f;
-		SequenceContainerObject fade = Camera(CAMERA_ACTIONS.CAMERA_FADE_OUT);
+		SequenceContainerObject fade = Cam(CAMERA_ACTIONS.CAMERA_FADE_OUT);
 		fade.cameraSequence.fadeTime = 2f;
-		SequenceContainerObject target = Camera(CAMERA_ACTIONS.SET_CAMERATARGET);
+		SequenceContainerObject target = Cam(CAMERA_ACTIONS.SET_CAMERATARGET);
 		target.cameraSequence.moveToPos = new Vector3(40, 0, -30);
 		EventSequence seq = Sequence<EventSequence>("Cutscene", Actor(ACTOR_ACTIONS.TURN_ACTORS_ON), Actor(ACTOR_ACTIONS.LOCATION, new Vector3(30, 0, -30)),
-			walk, wave, place, fade, target, Camera(CAMERA_ACTIONS.SHAKE_CAM), Camera(CAMERA_ACTIONS.DISABLE_CUTSCENECAMERA), Actor(ACTOR_ACTIONS.TURN_ACTORS_OFF));
+			walk, wave, place, fade, target, Cam(CAMERA_ACTIONS.SHAKE_CAM), Cam(CAMERA_ACTIONS.DISABLE_CUTSCENECAMERA), Actor(ACTOR_ACTIONS.TURN_ACTORS_OFF));
 		seq.actorsInScene = new[] { sage };
 
 		level.gui.BeginEvent(seq.gameObject);
@@ -210,7 +214,7 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void AConversationLineShowsTheSpeakerAndTheLineAndANotificationStepItsText()
+	public void AConversationLineShowsTheSpeakerAndTheLineAndNotificationAndTutorialStepsTheirText()
 	{
 		Application.platform = RuntimePlatform.WindowsPlayer;
 		Scenes.LevelParts level = Boot();
@@ -221,7 +225,7 @@ public class EventTests : GameTest
 		line.conversation.tapToContinue = true;
 		SequenceContainerObject note = Step(SEQUENCE_TYPES.NOTIFICATION);
 		note.notification.uniqueID = new[] { 5, 6, 7, 8, 9 };	// touch, PC, console, OUYA, XBOX
-		EventSequence seq = Sequence<EventSequence>("Talk", line, note);
+		EventSequence seq = Sequence<EventSequence>("Talk", line, note, Lesson(TUTORIAL_ACTIONS.MESSAGE));
 		seq.actorsInScene = new[] { sage };
 
 		level.gui.BeginEvent(seq.gameObject);
@@ -237,6 +241,8 @@ public class EventTests : GameTest
 		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.NOTIFICATION_UGUI, 6), ui.guNotificationText.text);	// PC controls on Windows
 		Continue(level);
 		Assert.False(ui.guNotification.activeSelf);
+		Assert.Equal(Tutor(seq.sequence[2].tutorialSequence.uniqueID[1]), ui.gTutorialMessageUgui.text);	// a tutorial line: the PC wording
+		Continue(level);
 		Assert.False(seq.EventRunning());
 		NoExceptions();
 	}
@@ -262,15 +268,20 @@ public class EventTests : GameTest
 		spawn.miscSequence.pos = new Vector3(30, 0, -30);
 		SequenceContainerObject text = Misc(MISC_ACTIONS.SET_TEXT);
 		text.miscSequence.textID = 2;
+		SequenceContainerObject fade = Misc(MISC_ACTIONS.FADE_TEXT);
+		fade.miscSequence.fade = true;
+		fade.miscSequence.fadeTime = 4f;
 		SequenceContainerObject song = Misc(MISC_ACTIONS.PLAY_MUSIC);
 		SequenceContainerObject pull = Misc(MISC_ACTIONS.PLAY_ANIMATION, lever);
 		pull.miscSequence.animClip = lever.animation["Pull"].clip;
-		EventSequence seq = Sequence<EventSequence>("Misc", Misc(MISC_ACTIONS.TURN_HUD), pause, group,
-			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, song, pull,
+		SequenceContainerObject hud = Misc(MISC_ACTIONS.TURN_HUD);
+		hud.miscSequence.turnHud = true;
+		EventSequence seq = Sequence<EventSequence>("Misc", hud, pause, group,
+			Misc(MISC_ACTIONS.ACTIVATE_PLAYER, level.heroes[1].gameObject), spawn, text, fade, song, pull,
 			Misc(MISC_ACTIONS.TOGGLE_OBJ_ENABLE, lever), Misc(MISC_ACTIONS.NEXT_EVENTSEQUENCE, next.gameObject));
 
 		level.gui.BeginEvent(seq.gameObject);
-		Assert.Equal(0, HudState(level));
+		Assert.Equal(1, HudState(level));					// the HUD back on in the middle of the event
 		Continue(level);
 		Assert.True(dm.GetDMPaused());
 		Continue(level);
@@ -281,6 +292,10 @@ public class EventTests : GameTest
 		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Sparkle") && t.position == new Vector3(30, 0, -30));
 		Continue(level);
 		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT, 2), level.uGUI.GetComponent<uGUIComponents>().eventTextUgui.GetComponent<Text>().text);
+		Continue(level);
+		Animator textAnim = level.uGUI.GetComponent<uGUIComponents>().eventTextAnimator;
+		Assert.Equal(1, textAnim.GetInteger("State"));		// fades in over its time
+		Assert.Equal(0.25f, textAnim.speed);
 		Continue(level);
 		Assert.False(music.GetComponent<AudioSource>().isPlaying);	// the sequence's own music instead
 		Continue(level);
@@ -305,7 +320,7 @@ public class EventTests : GameTest
 	{
 		Scenes.LevelParts level = Boot();
 		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
-		SequenceContainerObject flyby = Camera(CAMERA_ACTIONS.PLAY_ANIMATION);
+		SequenceContainerObject flyby = Cam(CAMERA_ACTIONS.PLAY_ANIMATION);
 		flyby.cameraSequence.animClip = controller.cutsceneCamera.animation["Flyby"].clip;
 		flyby.cameraSequence.nextEventOnEnd = true;
 		EventSequence seq = Sequence<EventSequence>("Outro", flyby, Misc(MISC_ACTIONS.TURN_HUD, null, 0.5f), Misc(MISC_ACTIONS.SET_TEXT),
@@ -418,6 +433,7 @@ public class EventTests : GameTest
 		Assert.True(level.heroes[0].HasAttacked());
 		int since = EngineHost.Log.Count;				// (the attack itself may log the path cache's index fault)
 		Assert.True(Player.RunUntil(() => hint.EventRunning(), 300));
+		Assert.True(dm.gBlockInput);
 		Continue(level);
 		Assert.False(hint.EventRunning());
 
@@ -525,6 +541,232 @@ public class EventTests : GameTest
 			Assert.False(dm.gBlockInput || dm.IsEventRunning());
 			Assert.Equal(1, HudState(level));
 		}
+		NoExceptions();
+	}
+
+	/// <summary>
+	/// The tutorial level: its master is a Tutorial, holding its path tiles itself, with a third hero the tutorial turns
+	/// to after the enemy's turn.
+	/// </summary>
+	static Scenes.LevelParts LoadTutorial()
+	{
+		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => Scenes.BuildLevel(null, typeof(Tutorial), (p, roots) =>
+		{
+			p.dm.PathTile = EngineHost.Asset(() => Scenes.MakePathTiles()).GetComponent<PathTiles>().PathTile;
+			p.heroes = new[] { p.heroes[0], p.heroes[1], Scenes.Unit("Aegon", p.dungeonObject.transform.Find("Dynamic"), (3, 1), false, 4, 5) };
+		}));
+		return Load();
+	}
+
+	static SequenceContainerObject Lesson(TUTORIAL_ACTIONS action, GameObject target = null)
+	{
+		SequenceContainerObject step = Step(SEQUENCE_TYPES.TUTORIAL_ACTION);
+		step.tutorialSequence.tutorialAction = action;
+		step.tutorialSequence.@object = target;
+		step.tutorialSequence.nextEventDelay = 0.2f;
+		int group = (int)action % 6;						// the table's prompts: touch, PC, pad in threes
+		step.tutorialSequence.uniqueID = new[] { 3 * group, 3 * group + 1, 3 * group + 2, 3 * group + 2 };
+		step.tutorialSequence.completionMessageID = 20;
+		step.tutorialSequence.message = "Select the skeleton!";
+		return step;
+	}
+
+	static void Key(string button)
+	{
+		Input.SetButton(button, true);
+		EngineHost.Run(1);
+		Input.SetButton(button, false);
+		EngineHost.Run(1);
+	}
+
+	static string Tutor(int id) => DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, id);
+
+	[Fact]
+	public void TheTutorialPromptsEachStepAndGoesOnWhenItsInputComes()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Scenes.LevelParts level = LoadTutorial();
+		Tutorial dm = (Tutorial)level.dm;
+		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();
+		Text prompt = ui.gTutorialMessageUgui;
+		foreach (Transform hero in ui.guCardCharacters) Host.Anim(hero.gameObject, Host.Clip("Idle01", 2f), Host.Clip("Idle02", 2f));	// the card's 3D heroes
+		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
+		EventSequence lessons = Sequence<EventSequence>("Tutorial", Lesson(TUTORIAL_ACTIONS.MESSAGE), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ROTATE),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ZOOM), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_ABILITY), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_INVENTORY),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_CHANGE_PLAYERS, level.heroes[1].gameObject), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_SELECTION, level.enemy.gameObject),
+			Lesson(TUTORIAL_ACTIONS.WAIT_FOR_END_TURN));
+		lessons.isTutorial = true;
+		dm.bDoChapterIntro = false;
+		dm.eventAtStart = true;
+		dm.eventToTrigger = lessons.gameObject;
+
+		EngineHost.Run(3);
+		Assert.Equal(Tutor(3 * ((int)TUTORIAL_ACTIONS.MESSAGE % 6)), prompt.text);	// the touch wording
+		Continue(level);
+		foreach ((string key, int step) in new[] { ("Rotate Left", 1), ("Zoom In", 2), ("Change Ability Forward", 3), ("Inventory", 4), ("Change Players", 5) })
+		{
+			Assert.Equal(step, controller.gEventSequenceIndex);
+			Assert.Equal(Tutor(lessons.sequence[step].tutorialSequence.uniqueID[0]), prompt.text);
+			Assert.True(lessons.WaitingForInput());
+			Assert.True(Player.RunUntil(() => !dm.gPauseGame, 120));	// the camera done turning
+			Key(key);
+			Assert.Equal(Tutor(20), prompt.text);			// the completion message
+			Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == step + 1, 60));
+			if (key == "Inventory") level.gui.ToggleCharacterCardUGui(false);	// closes the card again
+		}
+		Assert.Equal(level.heroes[1].transform, dm.GetEntity());
+
+		EngineHost.Run(30);
+		Assert.False(dm.SelectTile(level.heroes[0].GetTile(), level.heroes[0].transform));	// not the named target
+		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
+		Assert.Contains("Select the skeleton!", log.GetChild(log.childCount - 1).GetComponent<Text>().text);
+		Assert.Equal(6, controller.gEventSequenceIndex);
+		dm.SelectTile(level.enemy.GetTile(), level.enemy.transform);
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 7, 60));
+
+		PlayerPrefs.SetInt("bConfirmEndTurn", 0);
+		Key("End Turn");
+		Assert.True(Player.RunUntil(() => !lessons.EventRunning(), 60));
+		Assert.True(Player.RunUntil(() => dm.bPlayerTurn && dm.GetEntity() == level.heroes[2].transform, 1200));	// the enemy's turn, then the third hero's
+		Assert.True(Player.RunUntil(() => !dm.IsEventRunning() && !dm.gPauseGame, 120));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ARotationStepIsPromptedForThePadAndTheAbilityWheelAndZoomKeysDoNotPassForIt()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequence lessons = Sequence<EventSequence>("Tutorial", Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ROTATE), Lesson(TUTORIAL_ACTIONS.WAIT_FOR_ZOOM));
+		DungeonCamera cam = level.dm.cameraScript;
+		Vector3 view = cam.GetCameraPos();
+		level.dm.bConsoleControls = true;
+		level.gui.BeginEvent(lessons.gameObject);
+		Assert.Equal(Tutor(lessons.sequence[0].tutorialSequence.uniqueID[2]), level.uGUI.GetComponent<uGUIComponents>().gTutorialMessageUgui.text);	// the pad's wording
+
+		Key("Ability Wheel");
+		Key("Zoom Out");
+		Assert.True(lessons.WaitingForInput());				// still the rotation step
+		Assert.Equal(0, level.uGUI.transform.Find("HUD Canvas").GetComponent<Animator>().GetInteger("AbilityWheel"));
+		Assert.Equal(view, cam.GetCameraPos());				// held back
+		Key("Rotate Right");
+		Assert.False(lessons.WaitingForInput());
+		NoExceptions();
+	}
+
+	/// <summary>
+	/// The necromancer's level: four heroes (the intro places them by their portraits) and the intro's scenery, the
+	/// impact with its children, the lightning bolts, the phylactery and the intro camera.
+	/// </summary>
+	static NMEventSequence LoadNecroIntro()
+	{
+		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => Scenes.BuildLevel(null, null, (p, roots) =>
+		{
+			Transform dynamic = p.dungeonObject.transform.Find("Dynamic");
+			p.heroes = new[] { p.heroes[0], p.heroes[1], Scenes.Unit("Aegon", dynamic, (3, 1), false, 0, 5), Scenes.Unit("Gwen", dynamic, (4, 1), false, 1, 5) };
+		}));
+		Scenes.LevelParts level = Load();
+		GameObject phylactery = new GameObject("Phylactery");
+		Host.Anim(phylactery, Host.Loop(Host.Clip("Float", 2f)));
+		GameObject intro = Host.Root("Necro Intro");
+		Host.Obj("Impact", intro.transform, typeof(ExplodeAllTheThings));
+		foreach (string part in new[] { "Sparks", "Shaft", "Lightning_0", "Lightning_1", "Lightning_2", "Lightning_3", "Lightning_4", "Lightning_5", "Lightning_6", "Lightning_7" })
+			Host.Obj(part, intro.transform).SetActive(false);
+		NecroIntro necro = intro.AddComponent<NecroIntro>();
+		necro.gIntroCam = Host.Obj("Intro Camera", null, typeof(Camera)).GetComponent<Camera>();
+		necro.gIntroCam.enabled = false;
+		intro.SetActive(true);
+		NMEventSequence seq = Sequence<NMEventSequence>("Necro Event", Misc(MISC_ACTIONS.TURN_HUD), Misc(MISC_ACTIONS.TURN_HUD));
+		seq.gNecroIntro = necro;
+		Player.RunUntil(() => Settled(level), 1200);
+		return seq;
+	}
+
+	static Vector3[] Places() => Scenes.Last.heroes.Select(h => h.transform.position).ToArray();
+
+	[Fact]
+	public void TheNecromancerIntroPlayedOrSkippedLeavesThePartyInTheSamePlaces()
+	{
+		NMEventSequence seq = LoadNecroIntro();
+		DungeonMaster dm = Scenes.Last.dm;
+		Transform bolt = seq.gNecroIntro.transform.Find("Lightning_0");
+		dm.myGUI.BeginEvent(seq.gameObject);
+		Assert.Equal(-20f, GameObject.Find("Phylactery").transform.position.y);	// set up: the phylactery sunk
+		Continue(Scenes.Last);
+		Continue(Scenes.Last);								// played to its end: the intro runs
+		Assert.True(Player.RunUntil(() => bolt.gameObject.activeSelf, 300));
+		Assert.True(seq.gNecroIntro.gIntroCam.enabled && dm.gBlockInput);
+		Assert.True(Player.RunUntil(() => !seq.gNecroIntro.gIntroCam.enabled, 1200));
+		Assert.False(bolt.gameObject.activeSelf || dm.gBlockInput);
+		Assert.True(Player.RunUntil(() => !dm.gPauseGame && !dm.IsEventRunning(), 120));
+		Assert.Equal(0f, GameObject.Find("Phylactery").transform.position.y);
+		Vector3[] played = Places();
+		NoExceptions();
+
+		Restart();
+		seq = LoadNecroIntro();
+		dm = Scenes.Last.dm;
+		dm.myGUI.BeginEvent(seq.gameObject);
+		EngineHost.Frame();
+		Scenes.Last.input.SkipCutscene();					// skipped: straight to FinalizeIntro
+		Assert.True(Player.RunUntil(() => dm.GetEntity() == dm.gPlayerInfoList[3].transform && !dm.gPauseGame, 120));
+		Assert.False(seq.gNecroIntro.transform.Find("Sparks").gameObject.activeSelf);
+		Assert.Equal(played, Places());
+		Assert.False(dm.gBlockInput || dm.IsEventRunning());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ASelectTileStepConfirmsTheTileTheSelectionStepWaitedFor()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequenceController controller = level.dungeonObject.GetComponent<EventSequenceController>();
+		Transform tile = level.tiles[1, 2].transform;
+		EventSequence seq = Sequence<EventSequence>("Walk", Lesson(TUTORIAL_ACTIONS.WAIT_FOR_SELECTION, tile.gameObject),
+			Misc(MISC_ACTIONS.SELECT_TILE, tile.gameObject), Misc(MISC_ACTIONS.TURN_HUD));
+		level.gui.BeginEvent(seq.gameObject);
+		EngineHost.Run(30);
+
+		Assert.True(level.dm.SelectTile(tile, null));			// the player's choice
+		Assert.Same(tile, level.dm.GetSelected());
+		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 2, 120));	// the step chose it again: go
+		Assert.True(Player.RunUntil(() => level.heroes[0].GetTile() == tile, 300));
+		Continue(level);
+		Assert.False(seq.EventRunning() || level.dm.IsEventRunning());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ABannerQueuedBehindAnotherShowsWhenTheFirstFinishes()
+	{
+		Scenes.LevelParts level = Boot();
+		DungeonMaster dm = level.dm;
+		CombatOnOffScript banner = dm.combatOnOffText;
+		Text title = banner.transform.Find("MainText").GetComponent<Text>();
+		banner.gameObject.SetActive(true);					// as the DungeonMaster queues them
+		dm.AddEventToQueue(banner.gameObject, "EndCombat", null);
+		dm.AddEventToQueue(banner.gameObject, "StartCombat", null);
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 107), title.text);
+
+		banner.SendMessage("Finish");
+		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 105), title.text);
+		Assert.True(banner.gameObject.activeSelf);			// shown, so that its clip plays to its Finish
+		Assert.True(dm.gBlockInput);
+		banner.SendMessage("Finish");
+		Assert.False(banner.gameObject.activeSelf || dm.gBlockInput || dm.IsEventRunning());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void SkippingToALevelEndLeavesTheHudOffUnderTheEndPanel()
+	{
+		Scenes.LevelParts level = Boot();
+		EventSequence seq = Sequence<EventSequence>("Outro", Misc(MISC_ACTIONS.SET_TEXT), Misc(MISC_ACTIONS.END_LEVEL));
+		level.gui.BeginEvent(seq.gameObject);
+		EngineHost.Frame();
+		level.input.SkipCutscene();
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		Assert.Equal(0, HudState(level));					// as when the last step is played
+		Assert.False(seq.EventRunning() || level.dm.IsEventRunning());
 		NoExceptions();
 	}
 }

@@ -466,6 +466,7 @@ public class EventSequence : MonoBehaviour
 					bool flag6 = sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL;
 					if (flag6)
 					{
+						this.bTurnHudBackOn = false; // the end panel stays without the HUD, as when the step is played
 						this.gDM.EndLevel();
 					}
 				}
@@ -600,6 +601,7 @@ public class EventSequence : MonoBehaviour
 							{
 								this.gDM.myGUI.SetMainHUD(false, false, true);
 								this.bWaitingForSelection = true;
+								this.gDM.SetTargetObject(this.thisSequence.tutorialSequence.@object);
 
 								if ((GameObject)this.thisSequence.tutorialSequence.object2)
 								    this.gDM.SetSelectionTargets(this.thisSequence.tutorialSequence.@object.transform, this.thisSequence.tutorialSequence.object2.transform);
