@@ -87,6 +87,7 @@ public static class Scenes
 		Host.Add<RectTransform>(Host.Path(ui, "HUD Canvas/Player Stats/MessageText"));
 		Host.At<Text>(ui, "HUD Canvas/Ability Wheel/Active Ability Text");
 		Host.At<Text>(ui, "HUD Canvas/Ability Wheel/Active Ability Text/Active Ability Title");
+		Host.Add<RectTransform>(Host.Path(ui, "HUD Canvas/Ability Wheel/Abilities Toggle Group/Container"));	// a uGUI layout sits on a rect
 		Host.At<GridLayoutGroup>(ui, "HUD Canvas/Ability Wheel/Abilities Toggle Group/Container");
 		GameObject inv = Host.Path(ui, "Inventory Canvas");
 		Host.Add<RectTransform>(inv);

@@ -669,5 +669,105 @@ public class CombatTests : GameTest
 		Assert.Equal(over(), bar.transform.position);		// it moved, and its bar with it
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
-}
 
+	//==================================================================================================
+	// 8. HUD
+	[Fact]
+	public void TheHudShowsTheHeroAndEachKindOfTarget()
+	{
+		Scenes.LevelParts level = Boot(l => l.door.keyID = 3);
+		DungeonMaster dm = level.dm;
+		uGUIComponents hud = Hud(level);
+		Spotted(level);
+		Assert.Equal("Payter", hud.guNameLabel.text);
+		Assert.Equal("HP: 20/20\nSTR: 3 DEF: 1", hud.guHPLabel.text);
+		Assert.Equal("Slash", hud.guAbilityName.text);
+		Assert.Equal(hud.guAbilityPortraitList.portraitList[0], hud.guAbilityPortrait.GetComponent<UnityEngine.UI.Image>().sprite);	// icon 0, not yet used
+		Func<int> panel = () => hud.guMainHUDAnimator.GetInteger("Target");
+		Assert.Equal(0, panel());
+
+		Assert.True(dm.SelectTile(level.enemy.GetTile(), level.enemy.transform));
+		Player.Watch(3);
+		Assert.Equal(1, panel());
+		Assert.Equal(new[] { "Skeleton", "HP: 12/12\nSTR: 2 DEF: 1" }, new[] { hud.guEnemyNameLabel.text, hud.guEnemyHPLabel.text });
+
+		Transform doorTile = level.tiles[Scenes.Door.row, Scenes.Door.col].transform;
+		Assert.True(dm.SelectTile(doorTile, level.door.transform));
+		Player.Watch(3);
+		Assert.Equal(new[] { "Door", "Locked" }, new[] { hud.guEnemyNameLabel.text, hud.guEnemyHPLabel.text });
+		DungeonItem key = Scenes.Item(9, "Iron Key", ItemTypes.Key, ItemUsers.Pater);
+		key.itemValue = 3;
+		level.inventory.AddInventory(key);
+		Player.Watch(3);
+		Assert.Equal("Unlocked", hud.guEnemyHPLabel.text);
+		Assert.Equal(1, panel());
+
+		// a chest has no target panel: the game hides it, as for a plain tile
+		Transform chestTile = level.tiles[Scenes.Chest.row, Scenes.Chest.col].transform;
+		Assert.True(dm.SelectTile(chestTile, level.chest.transform));
+		Player.Watch(3);
+		Assert.Equal(level.chest.transform, dm.GetgOther());
+		Assert.Equal(0, panel());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TheAbilityWheelDescribesEachAbilityAndSwitchesToTheChosenOne()
+	{
+		Scenes.LevelParts level = Boot(l =>
+		{
+			EntityInfo h = l.heroes[0];
+			attackStats bolt = new attackStats();	// a ranged ability, and one the hero has not reached yet
+			Host.Serialized(bolt);
+			bolt.attackNameID = 6;
+			bolt.attackRangeMin = 2;
+			bolt.attackRangeMax = 4;
+			bolt.damageMin = 1;
+			bolt.damageMax = 3;
+			bolt.statusEffect.statusType = statusEffects.NONE;
+			attackStats later = new attackStats();
+			Host.Serialized(later);
+			later.statusEffect.statusType = statusEffects.NONE;
+			h.attacks = new[] { h.attacks[0], bolt, later };
+			PlayerInfo p = h.GetComponent<PlayerInfo>();
+			DungeonLevel second = new DungeonLevel();
+			second.unlocksAbility = true;
+			second.abilityIndex = 1;
+			DungeonLevel third = new DungeonLevel();
+			third.xpRequired = 100;
+			third.unlocksAbility = true;
+			third.abilityIndex = 2;
+			p.LevelTable = new[] { p.LevelTable[0], second, third };
+		});
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0];
+		uGUIComponents hud = Hud(level);
+		Transform wheel = level.uGUI.transform.Find("HUD Canvas/Ability Wheel/Active Ability Text");
+		Func<string> title = () => wheel.Find("Active Ability Title").GetComponent<UnityEngine.UI.Text>().text;
+		Func<string> text = () => Regex.Replace(wheel.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", "");
+		GameObject group = level.uGUI.transform.Find("HUD Canvas/Ability Wheel/Abilities Toggle Group/Container").gameObject;
+		UnityEngine.UI.Toggle[] toggles = Enumerable.Range(0, 3).Select(i => Host.At<UnityEngine.UI.Toggle>(group, "Ability " + i)).ToArray();
+
+		level.input.AbilityPanelUGui(true);		// opened on the current ability, its toggle ticked
+		Assert.True(dm.gPauseGame);
+		Assert.Equal(1, hud.guMainHUDAnimator.GetInteger("AbilityWheel"));
+		Assert.Equal(new[] { true, false, false }, toggles.Select(t => t.isOn));
+		Assert.Equal("Slash", title());
+		Assert.Contains("Damage: 3 - 7 Pts", text());		// 2-4, +3/2 and +3 strength
+
+		level.input.AbilityWheelDescription(2);		// not reached yet: stays on the current one
+		Assert.Equal(new[] { "?", "Unlocked at Level 3" }, new[] { title(), text() });
+		Assert.Equal(0, hero.getCurrentAttackIndex());
+		level.input.AbilityWheelDescription(1);
+		Assert.Equal("Cleave", title());
+		Assert.Contains("Range: 2 - 4 Tiles \nDamage: 2 - 6 Pts", text());
+		Assert.Equal(1, hero.getCurrentAttackIndex());
+
+		level.input.AbilityPanelUGui(false);
+		Player.Watch(3);
+		Assert.False(dm.gPauseGame);
+		Assert.Equal(0, hud.guMainHUDAnimator.GetInteger("AbilityWheel"));
+		Assert.Equal("Cleave", hud.guAbilityName.text);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
