@@ -465,6 +465,7 @@ public static class Scenes
 		GameObject col = Host.Obj("Collider", go.transform, typeof(BoxCollider));
 		Host.Obj("Health Bar", go.transform, typeof(HealthBarScript));
 		Host.Obj("ShadowBlob", go.transform, typeof(MeshRenderer));
+		Host.Obj("Stun Emitter", go.transform, typeof(ParticleEmitter));	// the stars over a stunned unit
 
 		EntityInfo e = Host.Add<EntityInfo>(go);
 		e.IsEnemy = enemy;

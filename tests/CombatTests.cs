@@ -364,6 +364,34 @@ public class CombatTests : GameTest
 	}
 
 	[Fact]
+	public void AShieldTakesABlowBeforeHealthDoes()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], friend = level.heroes[1], enemy = level.enemy;
+		attackStats ward = friend.getCurrentAttack();	// hero B shields hero A
+		ward.healing = true;
+		ward.damageMin = ward.damageMax = 0;
+		ward.attackAccuracy = 100;
+		ward.statusEffect = Status(statusEffects.SHIELD, 9, 4, 0);
+		friend.stats.strength = 0;
+		enemy.getCurrentAttack().attackAccuracy = 100;
+		Spotted(level);
+		dm.cycleEntity(true);
+		Player.RunUntil(() => dm.GetEntity() == friend.transform && Idle(level, friend) && Settled(friend), 600);
+		Fight(level, friend, hero);
+		Assert.Equal("Failston SHIELDED Payter for 4 damage!", Messages(level).Last());
+		Assert.Equal(4, hero.GetCurrentShieldAmount());
+
+		EndTurnNoting(level, out List<string> shown);	// the skeleton's blow of 2 goes to the shield
+		Assert.Equal("Skeleton HIT Payter with Bone Claw for 0 damage! (2 absorbed)", Messages(level).Last());
+		Assert.Equal(new[] { "0" }, shown);
+		Assert.Equal(2, hero.GetCurrentShieldAmount());
+		Assert.Equal(hero.stats.healthMax, hero.getHealth());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
 	public void AKnockbackBlowPushesTheTargetBackAndACureLiftsAPoison()
 	{
 		Scenes.LevelParts level = BootLevel();
@@ -768,6 +796,36 @@ public class CombatTests : GameTest
 		Assert.False(dm.gPauseGame);
 		Assert.Equal(0, hud.guMainHUDAnimator.GetInteger("AbilityWheel"));
 		Assert.Equal("Cleave", hud.guAbilityName.text);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void BurnsAndFrostTickAtTheTurnsStartFrostSlowsAndAStunHoldsTheHero()
+	{
+		Scenes.LevelParts level = BootLevel();
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], enemy = level.enemy;
+		enemy.getCurrentAttack().attackAccuracy = 0;		// the skeleton's blows miss: only the statuses hurt
+		hero.AddStatusEffect(Status(statusEffects.FIRE, 4, 1, 3), enemy);	// as blows give them
+		hero.AddStatusEffect(Status(statusEffects.ICE, 5, 2, 3), enemy);
+		hero.AddStatusEffect(Status(statusEffects.STUN, 2, 0, 2), enemy);
+		Assert.Equal(new[] { "Ignite", "Freeze", "Stunned" }, RunNoting(level, () => true));
+		Assert.True(hero.IsStunned());
+		int n = Messages(level).Count;
+
+		EndTurnNoting(level, out List<string> shown);
+		Assert.Equal(new[] { "Payter BURNS for 2 damage!", "Payter FREEZES for 2 damage!", "Payter is STUNNED and unable to act!" }, Messages(level).Skip(n).TakeLast(3));
+		Assert.Equal(new[] { "2", "2", "Stun!" }, shown.TakeLast(3));
+		Assert.Equal(hero.stats.healthMax - 4, hero.getHealth());
+		Assert.True(hero.IsStunned());		// held this turn too
+		Assert.Equal(0, hero.getMovement());
+		uGUIComponents hud = Hud(level);
+		Assert.Equal(new[] { true, true, true, false }, new[] { hud.guFireStatus, hud.guFrozenStatus, hud.guStunnedStatus, hud.guPoisonedStatus }.Select(i => i.activeSelf));
+
+		EndTurnNoting(level, out shown);		// the stun is over: the frost still takes 2 from the movement
+		Assert.False(hero.IsStunned());
+		Assert.Equal(5 - 2, hero.getMovement());
+		Assert.False(hud.guStunnedStatus.activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
