@@ -97,7 +97,6 @@ public class CombatTests : GameTest
 		return !unit.IsMoving() && !unit.IsAttackAnimPlaying() && !dm.IsEventRunning() && !dm.gPauseGame;
 	}
 
-	static void Dbg(string s) { System.IO.File.AppendAllText("/tmp/ct/log", s + "\n"); }
 
 	//==================================================================================================
 	// 1. Move
@@ -231,6 +230,23 @@ public class CombatTests : GameTest
 		Assert.Equal(9, second.getHealth());
 		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
 		Assert.Equal(new[] { "4", "3" }, shown);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ABlastHitsEachEnemyInTheLineItIsAimedAlong()
+	{
+		EntityInfo second = null;	// a bat behind the skeleton, in the blast's line
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 1, 4, true));
+		DungeonMaster dm = level.dm;
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		Shape(hero, AttackShapes.Blast, 3, 1).attackRangeMax = 3;	// three tiles on from the hero
+		Spotted(level);
+
+		Assert.Equal(new[] { "4", "3" }, Fight(level, hero, first));
+		Assert.Equal(Scenes.Cell(1, 1), hero.transform.position);		// in line already: blasted from where it stood
+		Assert.Equal(new[] { 8, 9 }, new[] { first.getHealth(), second.getHealth() });
+		Assert.Equal(new[] { "Payter HIT Skeleton with Slash for 4 damage!", "Payter HIT Bat with Slash for 3 damage!" }, Messages(level).TakeLast(2));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
