@@ -97,7 +97,6 @@ public class CombatTests : GameTest
 		return !unit.IsMoving() && !unit.IsAttackAnimPlaying() && !dm.IsEventRunning() && !dm.gPauseGame;
 	}
 
-
 	//==================================================================================================
 	// 1. Move
 	[Fact]
