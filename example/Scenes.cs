@@ -257,7 +257,7 @@ public static class Scenes
 	public static LevelParts Last;
 
 	// the room: rows 1..4, columns 1..5 of a 6 x 6 grid, walled around; the door sits in the east wall (row 2, column 5)
-	public const int Size = 6;
+	public static int Size = 6;	// the last built level's; a test's level may be larger
 	public static readonly (int row, int col) HeroA = (1, 1), HeroB = (2, 1), Enemy = (1, 3), Chest = (4, 4), Door = (2, 5);
 
 	/// <summary>World position of grid cell (row, col): x = 10·col, z = −10·row.</summary>
@@ -266,10 +266,12 @@ public static class Scenes
 	/// <summary>
 	/// The level "01 Level 1-1": a "Dungeon" (Dungeon, DungeonMaster, DungeonGUI, EventSequenceController, ESDungeonSaver,
 	/// DungeonBuilder, AstarPath, FPSCounter) with its layers, a walled room, two heroes, one enemy, a chest and a door;
-	/// "uGUI", "Inventory" and the common objects.
+	/// "uGUI", "Inventory" and the common objects. A boss level gives its Dungeon and DungeonMaster subclasses, its size
+	/// and the objects it adds before the scene wakes.
 	/// </summary>
-	public static LevelParts BuildLevel()
+	public static LevelParts BuildLevel(Type dungeonType = null, Type masterType = null, int size = 6, Action<LevelParts> extra = null)
 	{
+		Size = size;
 		LevelParts p = new LevelParts();
 		Last = p;
 		List<GameObject> roots = BuildCommon();
@@ -286,7 +288,7 @@ public static class Scenes
 			Item(3, "Hand Axe", ItemTypes.Weapon, ItemUsers.Winfred), Item(4, "Hide Vest", ItemTypes.Armor, ItemUsers.Winfred) };
 		roots.Add(invGo);
 
-		GameObject d = Host.Root("Dungeon", typeof(Dungeon), typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
+		GameObject d = Host.Root("Dungeon", dungeonType ?? typeof(Dungeon), masterType ?? typeof(DungeonMaster), typeof(DungeonGUI), typeof(EventSequenceController),
 			typeof(ESDungeonSaver), typeof(DungeonBuilder), typeof(AstarPath), typeof(FPSCounter), typeof(AudioSource));
 		p.dungeonObject = d;
 		p.dungeon = d.GetComponent<Dungeon>();
@@ -391,6 +393,7 @@ public static class Scenes
 		es.doorObjects = new[] { doorGo };
 		es.dungeonObject = d;
 		es.inventoryObject = invGo;
+		if (extra != null) extra(p);	// what a test's level adds
 
 		Host.Activate(roots.ToArray());
 		return p;
@@ -446,7 +449,7 @@ public static class Scenes
 	/// A unit on the dynamic layer at (row, col): EntityInfo (+ PlayerInfo or EnemyBehavior), Seeker, the "Collider" and
 	/// health-bar children, and the clips the code plays, the attack clip carrying FinalizeAttack as the asset does.
 	/// </summary>
-	public static EntityInfo Unit(string name, Transform layer, (int row, int col) at, bool enemy, int portrait, int attackNameID)
+	public static EntityInfo Unit(string name, Transform layer, (int row, int col) at, bool enemy, int portrait, int attackNameID, Type info = null, Type behavior = null)
 	{
 		GameObject go = Host.Obj(name, layer);
 		go.transform.position = Cell(at.row, at.col);
@@ -464,7 +467,7 @@ public static class Scenes
 		Host.Obj("Health Bar", go.transform, typeof(HealthBarScript));
 		Host.Obj("ShadowBlob", go.transform, typeof(MeshRenderer));
 
-		EntityInfo e = Host.Add<EntityInfo>(go);
+		EntityInfo e = (EntityInfo)Host.Add(go, info ?? typeof(EntityInfo));
 		e.IsEnemy = enemy;
 		e.objectName = name;
 		e.stats.entityName = name;
@@ -495,7 +498,7 @@ public static class Scenes
 
 		if (enemy)
 		{
-			EnemyBehavior eb = Host.Add<EnemyBehavior>(go);
+			EnemyBehavior eb = (EnemyBehavior)Host.Add(go, behavior ?? typeof(EnemyBehavior));
 			eb.enemyType = EnemyTypes.Basic;
 		}
 		else

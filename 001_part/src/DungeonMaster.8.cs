@@ -31,7 +31,7 @@ public partial class DungeonMaster {
 			if(!PlayerPrefsScript.GetBool("ACHIEVEMENT_Chap1")){
 				PlayerPrefsScript.SetBool("ACHIEVEMENT_Chap1",true);
 				if(steamManagerGO!=null)
-					steamManagerGO.SendMessage("UnlockAchievement",0);
+					steamManagerGO.SendMessage("UnlockAchievement",(object)0);	// a bare 0 would be taken for SendMessageOptions
 				if(Application.platform==RuntimePlatform.Android)
 					if(!SystemInfo.deviceModel.Contains("OUYA")&&!SystemInfo.deviceModel.Contains("Amazon"))
 						PlayGameServices.unlockAchievement(GPGManager.destiny_island__mushrooms,true);

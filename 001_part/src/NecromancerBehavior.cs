@@ -42,7 +42,7 @@ public class NecromancerBehavior : EnemyBehavior {
 		SetTargetAbility(gTarget.GetComponent(typeof(EntityInfo)) as EntityInfo,true);
 		
 		if (gPath != null) {
-			var yroot =  gPath[gPath.Length-1];
+			var yroot =  gPath[gPath.Length-2];	// the tile before the target's, which ends the path
 			yroot.y = 0;
 			var finalPos = transform.position;
 			finalPos.y = 0;
@@ -105,6 +105,7 @@ public class NecromancerBehavior : EnemyBehavior {
 				
 				// Wait and Hold
 				yield return new WaitForSeconds(0.5f);
+				targetInfo.OnObjectSelected(true);	// then strike from there, as a walk up to the target does
 			} else {
 				// Target is closest or guard is in place;
 				// Just Attack to say HI

@@ -11,6 +11,7 @@ public class SDDungeonMaster : DungeonMaster
 
     public override void Start()
     {
+        PathTile = ((Instantiate(Resources.Load("PathTiles")) as GameObject).GetComponent(typeof(PathTiles)) as PathTiles).PathTile;	// the move and target tiles' pool, as the base Start loads it
         if (!bConsoleControls && (bool)gCursor)
             gCursor.gameObject.active = false;
         bStartOver = false;

@@ -1,0 +1,190 @@
+// The boss levels of the necromancer (his phylactery and its generators) and of the skeleton dragon, built as their
+// scenes hold them and booted through the loader by name; then their turns played as the game starts them.
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Boss scenes for the tests: the host's level with the boss's Dungeon/DungeonMaster and units.</summary>
+public static class BossScenes
+{
+	public const int Index = 3;
+
+	/// <summary>Registers the level under its name and boots it through the loader, as a player reaches it, until the party may act.</summary>
+	public static Scenes.LevelParts Boot(string name, Func<Scenes.LevelParts> build)
+	{
+		EngineHost.RegisterScene(Index, name, () => build());
+		PlayerPrefs.SetInt("bFogOfWar", 0);
+		PlayerPrefs.SetString("LevelName", name);
+		EngineHost.LoadScene(Scenes.Loader);
+		Player.RunUntil(() => Application.loadedLevelName == name, 300);
+		Scenes.LevelParts level = Scenes.Last;
+		DungeonMaster dm = level.dm;
+		Player.RunUntil(() => Player.IntroFinished && !dm.gPauseGame && !dm.IsEventRunning() && !level.gui.InputBlocked(), 1200);
+		return level;
+	}
+
+	/// <summary>Ends the party's turn and watches the enemies act until the party's turn is back.</summary>
+	public static bool EnemyTurn(Scenes.LevelParts level, int frames = 4000)
+	{
+		DungeonMaster dm = level.dm;
+		level.input.EndTurn();
+		Player.Watch(2);
+		level.input.ConfirmEndTurnUGui(true);
+		bool enemyTurn = false;
+		return Player.RunUntil(() => (enemyTurn |= !dm.bPlayerTurn) && dm.bPlayerTurn && !dm.gBlockInput && !dm.IsEventRunning(), frames);
+	}
+
+	/// <summary>What the levels' event sequences find: the "Event Sequence" holder, "Event Text" and the cutscene camera.</summary>
+	public static void EventScenery(Scenes.LevelParts level)
+	{
+		GameObject eventText = level.uGUI.GetComponent<uGUIComponents>().eventTextUgui;
+		Host.Add<RectTransform>(eventText);
+		Host.Get<UnityEngine.UI.Text>(eventText);
+		new GameObject("Bobbing Arrow").transform.parent = new GameObject("Event Sequence").transform;
+		new GameObject("Event Text");
+		level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera = new GameObject("Cutscene Camera").AddComponent<Camera>();
+	}
+
+	/// <summary>An event sequence named <paramref name="name"/> whose one step ends the level.</summary>
+	public static EventSequence EndLevelEvent(string name)
+	{
+		SequenceContainerObject step = new SequenceContainerObject();
+		Host.Serialized(step);
+		step.sequenceType = SEQUENCE_TYPES.MISC_ACTION;
+		step.miscSequence.miscAction = MISC_ACTIONS.END_LEVEL;
+		EventSequence seq = Host.Add<EventSequence>(new GameObject(name));
+		seq.sequence = new[] { step };
+		return seq;
+	}
+
+	static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
+
+	// ---------------------------------------------------------------------------------------------
+	// The necromancer's level: the party at the west wall, the necromancer at (8,8), the phylactery on (6,6)-(6,7),
+	// two generators in the walls at (2,0) and (2,11) whose lightning runs over (2,1)-(2,3), and one pooled skeleton.
+	public const string NMName = "NM Necromancer";
+
+	public static Scenes.LevelParts BuildNM()
+	{
+		return Scenes.BuildLevel(typeof(NMDungeon), typeof(NMDungeonMaster), 12, p =>
+		{
+			Transform dynamic = Layer(p, "Dynamic"), statics = Layer(p, "Static"), d = p.dungeonObject.transform;
+			UnityEngine.Object.DestroyImmediate(p.enemy.gameObject);
+			p.dm.gSmokeParticle = EngineHost.Asset(() => new GameObject("Smoke"));
+			Host.Obj("NinjaCloud", d);
+			EntityInfo necro = Scenes.Unit("Necromancer", dynamic, (8, 8), true, 30, 10, typeof(NecromancerInfo), typeof(NecromancerBehavior));
+
+			GameObject rod = Host.Obj("Lightning Rod", d, typeof(NecroIntro));
+			Host.Obj("Impact", rod.transform, typeof(ExplodeAllTheThings));
+			rod.GetComponent<NecroIntro>().gIntroCam = Host.Obj("Intro Cam", rod.transform, typeof(Camera)).GetComponent<Camera>();
+			Reanimator reanimator = Host.Obj("Reanimator", d, typeof(Reanimator)).GetComponent<Reanimator>();
+			EntityInfo pooled = Scenes.Unit("Risen Skeleton", dynamic, (0, 0), true, 29, 10);
+			Host.Add<ReanimatedInfo>(pooled.gameObject);
+			pooled.gameObject.SetActive(false);
+			reanimator.gReanimateList = new[] { pooled.gameObject };
+
+			GeneratorInfo[] gens = { Generator(statics, (2, 0)), Generator(statics, (2, 11)) };
+			Transform[] line = { p.tiles[2, 1].transform, p.tiles[2, 2].transform, p.tiles[2, 3].transform };
+			Transform bolt = Host.Obj("Bolt", d).transform;
+			for (int i = 0; i < 2; i++)
+			{
+				gens[i].gSpawnPartnerX = gens[i].gSpawnPartnerY = gens[1 - i].transform;
+				gens[i].gSpawnTilesX = gens[i].gSpawnTilesY = line;
+				gens[i].gLightningX = gens[i].gLightningY = bolt;
+			}
+
+			EntityInfo phyl = Scenes.Unit("Phylactery", statics, (6, 6), true, 31, 10, typeof(PhylacteryInfo), typeof(PhylacteryBehavior));
+			Host.Anim(phyl.gameObject, Host.Clip("Glowing Phylactery White", 2f), Host.Clip("Glowing Phylactery Red", 2f));
+			PhylacteryInfo pi = (PhylacteryInfo)phyl;
+			pi.stats.healthMax = pi.curHealth = 200;
+			pi.gTileArray = new[] { p.tiles[6, 7].transform, p.tiles[6, 6].transform };	// its grid position is its last tile's
+			pi.bGeneratorUsed = new bool[2];
+			pi.gGenerator = gens;
+			pi.gLightning = new[] { Host.Obj("Lightning 0", d).transform, Host.Obj("Lightning 1", d).transform };
+			pi.gBlastBone = Host.Obj("Blast Bone", d);
+			pi.gBlastLightning = Host.Obj("Blast Lightning", d);
+			pi.gBlastEffect = Host.Obj("Blast Effect", d);
+			p.saves.enemyObjects = new[] { necro.gameObject };
+		});
+	}
+
+	static GeneratorInfo Generator(Transform layer, (int row, int col) at)
+	{
+		GameObject go = Host.Obj("Generator " + at.row + "," + at.col, layer, typeof(GeneratorInfo), typeof(BoxCollider));
+		go.transform.position = Scenes.Cell(at.row, at.col);
+		foreach (string part in new[] { "Impact", "Sparks", "Short" }) Host.Obj(part, go.transform);
+		Host.Add<ExplodeAllTheThings>(go.transform.Find("Impact").gameObject);
+		return go.GetComponent<GeneratorInfo>();
+	}
+}
+
+public class BossLevelTests : GameTest
+{
+	static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+	static int Distance(Transform a, Transform b) => Mathf.RoundToInt((Mathf.Abs(a.position.x - b.position.x) + Mathf.Abs(a.position.z - b.position.z)) / 10);
+
+	[Fact]
+	public void NecromancerTeleportsToAHeroAndStrikesUnharmedThenThePhylacteryBlastsAndTheTurnComesBack()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.NMName, BossScenes.BuildNM);
+		Transform necro = GameObject.Find("Necromancer").transform;
+		int partyHealth = level.heroes[0].getHealth() + level.heroes[1].getHealth();
+
+		Assert.Equal(BossScenes.NMName, Application.loadedLevelName);
+		Assert.True(BossScenes.EnemyTurn(level));
+
+		Assert.Equal(1, Math.Min(Distance(necro, level.heroes[0].transform), Distance(necro, level.heroes[1].transform)));
+		Assert.True(level.heroes[0].getHealth() + level.heroes[1].getHealth() < partyHealth);
+
+		EntityInfo necroInfo = necro.GetComponent<EntityInfo>();		// and the heroes' blows do him no harm
+		level.dm.GetEntity().GetComponent<EntityInfo>().getCurrentAttack().attackAccuracy = 100;
+		level.dm.FinalizeAttack(necro);
+		Assert.Equal(necroInfo.getHealthMax(), necroInfo.getHealth());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AHurtPhylacterySparksAGeneratorWhoseLightningShocksTheHeroOnTheLineRaisesTheDeadAndHealsIt()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.NMName, BossScenes.BuildNM);
+		PhylacteryInfo phyl = Find<PhylacteryInfo>("Phylactery");
+		EntityInfo onLine = level.heroes[1];		// at (2,1)
+		onLine.stats.healthMax = onLine.curHealth = 100;
+		phyl.curHealth = 100;
+		GameObject risen = Find<Reanimator>("Reanimator").gReanimateList[0];
+
+		Assert.True(BossScenes.EnemyTurn(level));
+
+		Assert.True(phyl.bGeneratorUsed[0] && !phyl.bGeneratorUsed[1]);		// the outer one first
+		Assert.True(phyl.gGenerator[0].bUsed);
+		Assert.Equal(200, phyl.getHealth());
+		Assert.True(onLine.getHealth() <= 100 - 30);
+		Assert.True(risen.activeSelf);
+		Assert.Contains(risen.transform, level.dm.GetEnemyList());
+		Assert.Equal(2, -(int)risen.transform.position.z / 10);			// on the line
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ThePhylacteryHoldsOnAtOneUntilEveryGeneratorIsSpentThenItsOutroEndsTheLevel()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.NMName, BossScenes.BuildNM);
+		BossScenes.EventScenery(level);
+		BossScenes.EndLevelEvent("Outro");
+		PhylacteryInfo phyl = Find<PhylacteryInfo>("Phylactery");
+		level.heroes[0].getCurrentAttack().attackAccuracy = 100;
+		phyl.curHealth = 1;
+
+		level.dm.FinalizeAttack(phyl.transform);		// the selected hero's blow
+		Player.Watch(300);
+		Assert.Equal(1, phyl.getHealth());
+		Assert.False(level.dm.bGameOver);
+
+		phyl.bGeneratorUsed[0] = phyl.bGeneratorUsed[1] = true;
+		level.dm.FinalizeAttack(phyl.transform);
+		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 600));
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
