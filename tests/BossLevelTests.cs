@@ -13,6 +13,7 @@ public static class BossScenes
 	public static Scenes.LevelParts Boot(string name, Func<Scenes.LevelParts> build)
 	{
 		EngineHost.RegisterScene(Index, name, () => build());
+		Player.Reset();
 		PlayerPrefs.SetInt("bFogOfWar", 0);
 		PlayerPrefs.SetString("LevelName", name);
 		EngineHost.LoadScene(Scenes.Loader);
@@ -108,6 +109,65 @@ public static class BossScenes
 		});
 	}
 
+	// ---------------------------------------------------------------------------------------------
+	// The skeleton dragon's level: a 14 x 14 hall, the dragon's 4 x 3 body on rows 1-4, columns 6-8, facing south
+	// (its breath reaches rows 5-9, columns 5-9), its landing spots facing west at (7,10), south at (2,7) and east
+	// at (7,4); the party at the west wall out of its reach unless a test puts it elsewhere.
+	public const string SDName = "SD Skeleton Dragon";
+
+	public static Scenes.LevelParts BuildSD() => BuildSD((1, 1), (2, 1));
+
+	/// <summary>The dragon's level with the two heroes at the cells given.</summary>
+	public static Scenes.LevelParts BuildSD((int row, int col) heroA, (int row, int col) heroB)
+	{
+		EntityInfo dragon = null;
+		Scenes.LevelParts level = Scenes.BuildLevel(typeof(SDDungeon), typeof(SDDungeonMaster), 16, p =>
+		{
+			UnityEngine.Object.DestroyImmediate(p.enemy.gameObject);
+			foreach (EntityInfo hero in p.heroes) hero.stats.healthMax = hero.curHealth = 300;
+			p.heroes[0].transform.position = Scenes.Cell(heroA.row, heroA.col);
+			p.heroes[1].transform.position = Scenes.Cell(heroB.row, heroB.col);
+			// made first, it wakes before the Dungeon links it (its Awake sets up the body the link fills), as in its scene
+			dragon = Scenes.Unit("Skeleton Dragon", null, (2, 7), true, 32, 10, typeof(SDEntityInfo), typeof(SDEnemyBehavior));
+			dragon.transform.eulerAngles = new Vector3(0, 180, 0);
+			dragon.stats.healthMax = dragon.curHealth = 400;
+			Host.Anim(dragon.gameObject, Host.Loop(Host.Clip("Idle01", 2f)),
+				Host.Clip("Claw", 1f, "ClawEm", 0.5f), Host.Clip("Tail Swipe", 1f, "WhipEm", 0.5f), Host.Clip("Flame Breath", 1.5f, "BreathFire", 0.5f),
+				Host.Clip("Take Off", 2f, "BeginTakeOff", 0.5f, "FinalizeTakeOff", 1.5f), Host.Clip("Land", 1f),
+				Host.Clip("Make It Rain", 3f, "MakeItRain", 0.5f, "FireRainFinalizeAttack", 1.5f, "FinalizeMakeItRain", 2.5f));
+			dragon.attacks = new attackStats[5];		// claw, tail, breath, wind blast, fire rain
+			for (int i = 0; i < 5; i++)
+			{
+				attackStats a = dragon.attacks[i] = new attackStats();
+				Host.Serialized(a);
+				a.attackName = "Dragon attack " + i;
+				a.attackNameID = 10;
+				a.attackRangeMin = a.attackRangeMax = 1;
+				a.attackAccuracy = a.attackChance = 100;
+				a.damageMin = 3;
+				a.damageMax = 5;
+				a.enabled = true;
+				a.attackShape = AttackShapes.Single;
+				a.statusEffect.statusType = statusEffects.NONE;
+			}
+			dragon.sounds.attackSound = new AudioClip[5];
+			SDEnemyBehavior sd = dragon.GetComponent<SDEnemyBehavior>();
+			sd.gLandingInfo = new[] { Land(7, 10, 270), Land(2, 7, 180), Land(7, 4, 90) };
+			new GameObject("Skeleton Dragon Death").transform.parent = p.dungeonObject.transform;
+			p.saves.enemyObjects = new[] { dragon.gameObject };
+		});
+		dragon.transform.parent = Layer(level, "Dynamic");
+		return level;
+	}
+
+	static LandInfo Land(int row, int col, float facing)
+	{
+		LandInfo land = new LandInfo();
+		land.position = Scenes.Cell(row, col);
+		land.rotation = new Vector3(0, facing, 0);
+		return land;
+	}
+
 	static GeneratorInfo Generator(Transform layer, (int row, int col) at)
 	{
 		GameObject go = Host.Obj("Generator " + at.row + "," + at.col, layer, typeof(GeneratorInfo), typeof(BoxCollider));
@@ -183,6 +243,78 @@ public class BossLevelTests : GameTest
 
 		phyl.bGeneratorUsed[0] = phyl.bGeneratorUsed[1] = true;
 		level.dm.FinalizeAttack(phyl.transform);
+		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 600));
+		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	static Transform[] Footprint(SDEntityInfo dragon) => Array.FindAll(dragon.gTileArray, t => t != null);
+
+	[Fact]
+	public void DragonWithNoOneInReachWaitsThenTakesOffWithAWindBlastRainsFireAndLandsOnALandingSpot()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.SDName, BossScenes.BuildSD);
+		SDEntityInfo dragon = Find<SDEntityInfo>("Skeleton Dragon");
+		SDEnemyBehavior sd = dragon.GetComponent<SDEnemyBehavior>();
+		EntityInfo hero = level.heroes[0];
+		Assert.Equal(12, Footprint(dragon).Length);
+		Assert.All(Footprint(dragon), t => Assert.Equal(dragon.transform, t.GetComponent<TileInfo>().getEntity()));
+
+		Assert.True(BossScenes.EnemyTurn(level));		// no one in reach: it waits a turn
+		Assert.False(sd.bAirborne);
+		Assert.Equal(300, hero.getHealth());
+
+		Assert.True(BossScenes.EnemyTurn(level));		// then takes off
+		Assert.True(sd.bAirborne);
+		Assert.Empty(Footprint(dragon));
+		int afterBlast = hero.getHealth();
+		Assert.True(afterBlast < 300);
+
+		Assert.True(BossScenes.EnemyTurn(level));		// rains fire and flies to a landing spot
+		Assert.True(hero.getHealth() < afterBlast);
+		Assert.Equal(sd.gLandingInfo[sd.attackPosition - 1].position, dragon.transform.position);
+
+		Assert.True(BossScenes.EnemyTurn(level));		// and lands there
+		Assert.False(sd.bAirborne);
+		Assert.Equal(12, Footprint(dragon).Length);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	/// <summary>The damage each hero takes in one enemy turn of the dragon with the heroes at the cells given.</summary>
+	static int[] DragonTurnOn((int, int) heroA, (int, int) heroB)
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.SDName, () => BossScenes.BuildSD(heroA, heroB));
+		Assert.True(BossScenes.EnemyTurn(level));
+		Assert.False(GameObject.Find("Skeleton Dragon").GetComponent<SDEnemyBehavior>().bAirborne);
+		return new[] { 300 - level.heroes[0].getHealth(), 300 - level.heroes[1].getHealth() };
+	}
+
+	[Fact]
+	public void OnTheGroundTheDragonStrikesTheHeroInFrontAndBreathesOnThoseInItsConeWhenNoneIsInFront()
+	{
+		int[] hurt = DragonTurnOn((5, 7), (8, 5));		// one before its jaws, one in the cone: claw or tail on the first
+		Assert.True(hurt[0] > 0);
+		Assert.Equal(0, hurt[1]);
+
+		hurt = DragonTurnOn((7, 6), (9, 9));			// both in the cone, none before its jaws: fire on both
+		Assert.True(hurt[0] > 0 && hurt[1] > 0);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TheDragonsBodyIsTargetedOnItsTilesAndItsDeathEndsTheLevel()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.SDName, BossScenes.BuildSD);
+		SDEntityInfo dragon = Find<SDEntityInfo>("Skeleton Dragon");
+
+		Assert.True(dragon.OnObjectSelected(true));		// the hero picks the dragon: a tile of its body is selected
+		Assert.Contains(level.dm.GetSelected(), Footprint(dragon));
+
+		Assert.True(BossScenes.EnemyTurn(level));		// it has shown itself (and waited)
+		level.heroes[0].getCurrentAttack().attackAccuracy = 100;
+		dragon.curHealth = 1;
+		level.dm.FinalizeAttack(dragon.transform);
+		Assert.Equal(1, dragon.getHealth());
 		Assert.True(Player.RunUntil(() => level.dm.bGameOver, 600));
 		Assert.True(level.uGUI.GetComponent<uGUIComponents>().levelClearedPanel.activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
