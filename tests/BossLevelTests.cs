@@ -16,8 +16,9 @@ public static class BossScenes
 		Player.Reset();
 		PlayerPrefs.SetInt("bFogOfWar", 0);
 		PlayerPrefs.SetString("LevelName", name);
+		PlayerPrefsScript.LoadPlayerPrefs();		// the settings as the main menu reads them at start
 		EngineHost.LoadScene(Scenes.Loader);
-		Player.RunUntil(() => Application.loadedLevelName == name, 300);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == name, 300));
 		Scenes.LevelParts level = Scenes.Last;
 		DungeonMaster dm = level.dm;
 		Player.RunUntil(() => Player.IntroFinished && !dm.gPauseGame && !dm.IsEventRunning() && !level.gui.InputBlocked(), 1200);

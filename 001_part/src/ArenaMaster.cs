@@ -214,7 +214,8 @@ public class ArenaMaster : DungeonMaster
             thisPlayerInfo = ((Component)thisPlayer).GetComponent(typeof(PlayerInfo)) as PlayerInfo;
             thisPlayerInfo.gCurrentLevel = 0;
             thisPlayerInfo.gCurrentXP = wave;
-            StartCoroutine(thisPlayerInfo.LevelUpFrom(0));
+            if (thisPlayerInfo.gEntityInfo)	// not started yet: its Start replays the level table with this XP
+                StartCoroutine(thisPlayerInfo.LevelUpFrom(0));
         }
     }
 
@@ -701,6 +702,8 @@ public class ArenaMaster : DungeonMaster
         SpawnHelper thisKreeg = deadEntity.GetComponent(typeof(SpawnHelper)) as SpawnHelper;
         if(thisKreeg)
             UnityEngine.Object.Destroy(deadEntity.gameObject);
+        else
+            return;	// only the wave's spawned monsters count toward its end, not a fallen hero
         gMonsterCount--;
         if (gMonsterCount == 0)
         {
