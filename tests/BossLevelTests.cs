@@ -29,6 +29,9 @@ public static class BossScenes
 	public static bool EnemyTurn(Scenes.LevelParts level, int frames = 4000)
 	{
 		DungeonMaster dm = level.dm;
+		EntityInfo hero = dm.GetEntity().GetComponent<EntityInfo>();	// the player looks over the hero's reach first
+		Player.Watch(10);
+		Player.RunUntil(() => hero.gBuildPathCacheIndex < 0 && hero.gBuildTargetCacheIndex < 0, 1000);
 		level.input.EndTurn();
 		Player.Watch(2);
 		level.input.ConfirmEndTurnUGui(true);
@@ -299,6 +302,21 @@ public class BossLevelTests : GameTest
 
 		hurt = DragonTurnOn((7, 6), (9, 9));			// both in the cone, none before its jaws: fire on both
 		Assert.True(hurt[0] > 0 && hurt[1] > 0);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void EnoughDamageTakenSendsTheDragonUpEvenWithHeroesInReach()
+	{
+		Scenes.LevelParts level = BossScenes.Boot(BossScenes.SDName, () => BossScenes.BuildSD((5, 7), (8, 5)));
+		SDEntityInfo dragon = Find<SDEntityInfo>("Skeleton Dragon");
+		dragon.TakeDamage(100, true);
+
+		Assert.True(BossScenes.EnemyTurn(level));		// it gathers itself for a turn
+		Assert.Equal(300, level.heroes[0].getHealth());
+		Assert.True(BossScenes.EnemyTurn(level));
+		Assert.True(dragon.GetComponent<SDEnemyBehavior>().bAirborne);
+		Assert.Equal(0, dragon.gDamageTaken);			// counted afresh
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
