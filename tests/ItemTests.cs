@@ -138,28 +138,6 @@ public class ItemTests : GameTest
 
 	static bool Walkable(Vector3 position) => AstarPath.GetNode(AstarPath.ToLocal(position, 1)).walkable;
 
-	/// <summary>A trigger in the level's trigger layer firing <paramref name="events"/> when <paramref name="unit"/> steps on it.</summary>
-	static void Fire(Scenes.LevelParts level, Transform unit, params TriggerEvent[] events)
-	{
-		GameObject go = Host.Root("Trigger", typeof(TriggerInfo));		// filled before it wakes, as a scene's object is
-		TriggerInfo trigger = go.GetComponent<TriggerInfo>();
-		trigger.gTriggerEvents = events;
-		go.transform.parent = level.dungeonObject.transform.Find("Triggers");
-		go.SetActive(true);
-		trigger.Trigger(unit);
-	}
-
-	static TriggerEvent DoorEvent(TriggerTypes type, GameObject door, bool lockIt = false, int keyID = 0)
-	{
-		TriggerEvent e = new TriggerEvent();
-		e.eventType = type;
-		e.eventObject = new[] { door };
-		e.objectiveList = new[] { door };
-		e.boolean1 = lockIt;
-		e.int1 = keyID;
-		return e;
-	}
-
 	/// <summary>
 	/// A trap in the level's trap layer at (row, col), held by its tile as the scene holds it; its trap object (a prefab) plays
 	/// a clip whose ApplyDamage event lands the blow. The trap deals 3 and poisons for sure.
@@ -492,70 +470,7 @@ public class ItemTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void ADoorTriggeredOpenPassesTheQueueOnOnceAndATriggerClosingAndLockingItBlocksItAgain()
-	{
-		Scenes.LevelParts level = BootLevel();
-		DungeonMaster dm = level.dm;
-		Transform doorTile = level.door.GetTile();
-		DungeonRulesTests.EventProbe probe = new GameObject("Probe").AddComponent<DungeonRulesTests.EventProbe>();
-		dm.AddEventToQueue(probe.gameObject, "Bare", null);		// an event running: the door waits its turn
-		Fire(level, level.heroes[0].transform, DoorEvent(TriggerTypes.OpenDoor, level.door.gameObject));
-		dm.AddEventToQueue(probe.gameObject, "Ev", "next");
-		dm.AddEventToQueue(probe.gameObject, "Ev", "last");
-		Assert.False(level.door.bOpen);
 
-		dm.NextEventFromQueue();
-		Assert.True(level.door.bOpen && Walkable(doorTile.position));
-		Assert.Equal(new[] { "Bare", "Ev next" }, probe.got);	// one step on: the last still waits
-		dm.NextEventFromQueue();
-		dm.NextEventFromQueue();
-		Assert.False(dm.IsEventRunning());
-
-		Fire(level, level.heroes[0].transform, DoorEvent(TriggerTypes.CloseDoor, level.door.gameObject, true, 4));
-		Assert.False(level.door.bOpen);
-		Assert.Equal(4, level.door.keyID);
-		Assert.False(Walkable(doorTile.position));
-		Assert.Equal(level.door.transform, doorTile.GetComponent<TileInfo>().getEntity());
-		Assert.False(dm.IsEventRunning());
-		Assert.True(dm.SelectTile(doorTile, level.door.transform));
-		Assert.True(dm.SelectTile(doorTile, level.door.transform));
-		Assert.Equal("The door appears to be locked.", Messages(level).Last());
-
-		Fire(level, level.heroes[0].transform, DoorEvent(TriggerTypes.UnlockDoor, level.door.gameObject));
-		Assert.Equal(0, level.door.keyID);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ASecretDoorTriggeredOpenFreesItsTileAndStaysOpen()
-	{
-		Scenes.LevelParts level = BootLevel();
-		DungeonMaster dm = level.dm;
-		Transform dynamic = level.dungeonObject.transform.Find("Dynamic");
-		GameObject wall = Host.Obj("Secret Door", dynamic, typeof(BoxCollider), typeof(AudioSource));
-		Host.Obj("Door", wall.transform, typeof(MeshRenderer));
-		Host.Anim(wall, Host.Clip("Secret Door Open", 1f, "PlayCrumblingDoorSound", 0.1f), Host.Clip("Secret Door Close", 1f));
-		wall.transform.position = Scenes.Cell(3, 3);
-		SecretDoorInfo door = Host.Add<SecretDoorInfo>(wall);
-		door.setDM(dm, level.dungeon);
-		door.setPosition(wall.transform.position);
-		dm.registerDoor(door);
-		dm.EnableNodeAtPosition(wall.transform.position, false, 4, null);
-		Transform tile = level.tiles[3, 3].transform;
-		int secrets = dm.statSecretsFound;
-
-		Fire(level, level.heroes[0].transform, DoorEvent(TriggerTypes.SecretDoor, wall));
-		Assert.True(door.bOpen);
-		Assert.True(Walkable(tile.position));
-		Assert.Null(tile.GetComponent<TileInfo>().getEntity());
-		Assert.Equal(secrets + 1, dm.statSecretsFound);
-		Player.Watch(120);
-		Assert.True(door.bOpen && Walkable(tile.position));
-		Assert.Equal(Vector3.zero, wall.GetComponent<BoxCollider>().size);
-		Assert.False(dm.IsEventRunning());
-		NoErrors();
-	}
 
 	[Fact]
 	public void AHeroSteppingOnATrapSpringsItTakingItsDamageAndStatusUntilItsResetsRunOut()

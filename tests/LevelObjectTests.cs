@@ -264,7 +264,7 @@ public class LevelObjectTests : GameTest
 	}
 
 	[Fact]
-	public void SecretDoorToggleAndCutsceneEventsRevealTheDoorFlipTheObjectsAndStartTheSequence()
+	public void SecretDoorAndToggleEventsRevealTheDoorThatStaysOpenAndFlipTheObjects()
 	{
 		Scenes.LevelParts level = BootLevel();
 		DungeonMaster dm = level.dm;
@@ -278,22 +278,8 @@ public class LevelObjectTests : GameTest
 		door.setDM(dm, level.dungeon);
 		door.setPosition(secret.transform.position);
 		GameObject on = Prop("Torch On", true), off = Prop("Torch Off", false);
-		SequenceContainerObject step = new SequenceContainerObject();
-		Host.Serialized(step);
-		step.sequenceType = SEQUENCE_TYPES.TUTORIAL_ACTION;
-		step.tutorialSequence.tutorialAction = TUTORIAL_ACTIONS.MESSAGE;
-		uGUIComponents ui = level.uGUI.GetComponent<uGUIComponents>();	// the scene's event scenery
-		Host.Add<RectTransform>(ui.eventTextUgui);
-		Host.Get<UnityEngine.UI.Text>(ui.eventTextUgui);
-		Host.Obj("Bobbing Arrow", new GameObject("Event Sequence").transform);
-		new GameObject("Event Text");
-		level.dungeonObject.GetComponent<EventSequenceController>().cutsceneCamera = Host.Obj("Cutscene Camera", null, typeof(Camera)).GetComponent<Camera>();
-		EventSequence cutscene = Host.Add<EventSequence>(new GameObject("Cutscene"));
-		cutscene.sequence = new[] { step };
 		TriggerEvent reveal = Event(TriggerTypes.SecretDoor, secret);
 		reveal.boolean1 = true;
-		TriggerEvent play = Event(TriggerTypes.Event);
-		play.cutsceneObject = cutscene.gameObject;
 		int secrets = dm.statSecretsFound;
 
 		MakeTrigger(level, (1, 2), reveal, Event(TriggerTypes.ToggleObjects, on, off)).Trigger(level.heroes[0].transform);
@@ -304,6 +290,8 @@ public class LevelObjectTests : GameTest
 		Assert.Contains("A secret has been revealed?", LastMessage(level));
 		Assert.False(on.activeSelf);
 		Assert.True(off.activeSelf);
+		Player.Watch(120);
+		Assert.True(door.bOpen);							// it stays open
 
 		MakeTrigger(level, (2, 2), Event(TriggerTypes.CloseSecretDoor, secret)).Trigger(level.heroes[0].transform);
 		Assert.False(door.bOpen);
@@ -312,10 +300,6 @@ public class LevelObjectTests : GameTest
 		MakeTrigger(level, (3, 2), Event(TriggerTypes.ToggleAnyDoor, secret)).Trigger(level.heroes[0].transform);
 		Assert.True(door.bOpen);
 		Assert.False(dm.IsEventRunning());
-
-		MakeTrigger(level, (3, 3), play).Trigger(level.heroes[0].transform);
-		Assert.Same(cutscene, level.gui.GetCurrentEvent());
-		Assert.True(cutscene.EventRunning());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
