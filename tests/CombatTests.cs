@@ -507,6 +507,31 @@ public class CombatTests : GameTest
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
+	[Fact]
+	public void APatrolThatSeesNobodyWalksToItsPointAndTurnsForHome()
+	{
+		EntityInfo rat = null;	// a patrol from its home (4, 1) to (4, 3) and back, woken once the party is out of sight
+		Scenes.LevelParts level = Boot(l => rat = AddUnit(l, "Rat", 4, 1, true, u =>
+		{
+			EnemyBehavior beat = u.GetComponent<EnemyBehavior>();
+			beat.enemyType = EnemyTypes.Patrol;
+			beat.enemyPatrol = new[] { l.tiles[4, 3].transform };
+			beat.enemyHome = l.tiles[4, 1].transform;
+			u.stats.movement = 3;
+		}, false));
+		DungeonMaster dm = level.dm;
+		foreach (EntityInfo h in level.heroes) h.bEntityHidden = true;	// no ray is blocked here: hidden, the party is seen by nobody
+		dm.EnableEntity(rat.transform);
+		Assert.Equal(EnemyStates.Patrol, rat.GetComponent<EnemyBehavior>().gCurrentState);
+
+		EndTurn(level);		// two steps to its point, then one of the two back home
+		Assert.Equal(Scenes.Cell(4, 2), rat.transform.position);
+		Assert.Equal(level.tiles[4, 2].transform, rat.GetTile());
+		Assert.Equal(1, rat.GetComponent<EnemyBehavior>().gPatrolPoint);
+		Assert.True(dm.bPlayerTurn);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
 	//==================================================================================================
 	// 5. Free move and combat
 	/// <summary>Runs frames until <paramref name="done"/>, noting the main text of each combat banner shown.</summary>
