@@ -233,6 +233,26 @@ public class CombatTests : GameTest
 	}
 
 	[Fact]
+	public void ACleaveThatKillsTwoEnemiesUnlocksMassMurderOnGooglePlay()
+	{
+		EntityInfo second = null;	// a bat behind the skeleton, in the line of the cleave; both at 1 HP
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 1, 4, true));
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		Shape(hero, AttackShapes.Cleave, 2, 1);
+		first.setHealth(1);
+		second.setHealth(1);
+		Spotted(level);
+		Application.platform = RuntimePlatform.Android;
+		Prime31.PlayGameServices.Sent.Clear();
+
+		Fight(level, hero, first);
+		Assert.Equal(new[] { 0, 0 }, new[] { first.getHealth(), second.getHealth() });
+		Assert.True(PlayerPrefsScript.GetBool("ACHIEVEMENT_MassMurder"));
+		Assert.Equal(new[] { "unlock YOUR_MASS_MURDER_ACHIEVEMENT_ID" }, Prime31.PlayGameServices.Sent);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
 	public void ABlastHitsEachEnemyInTheLineItIsAimedAlong()
 	{
 		EntityInfo second = null;	// a bat behind the skeleton, in the blast's line
