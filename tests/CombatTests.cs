@@ -233,6 +233,26 @@ public class CombatTests : GameTest
 	}
 
 	[Fact]
+	public void ACleaveThatKillsTwoEnemiesUnlocksMassMurderOnGooglePlay()
+	{
+		EntityInfo second = null;	// a bat behind the skeleton, in the line of the cleave; both at 1 HP
+		Scenes.LevelParts level = Boot(l => second = AddUnit(l, "Bat", 1, 4, true));
+		EntityInfo hero = level.heroes[0], first = level.enemy;
+		Shape(hero, AttackShapes.Cleave, 2, 1);
+		first.setHealth(1);
+		second.setHealth(1);
+		Spotted(level);
+		Application.platform = RuntimePlatform.Android;
+		Prime31.PlayGameServices.Sent.Clear();
+
+		Fight(level, hero, first);
+		Assert.Equal(new[] { 0, 0 }, new[] { first.getHealth(), second.getHealth() });
+		Assert.True(PlayerPrefsScript.GetBool("ACHIEVEMENT_MassMurder"));
+		Assert.Equal(new[] { "unlock YOUR_MASS_MURDER_ACHIEVEMENT_ID" }, Prime31.PlayGameServices.Sent);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
 	public void ABlastHitsEachEnemyInTheLineItIsAimedAlong()
 	{
 		EntityInfo second = null;	// a bat behind the skeleton, in the blast's line
@@ -504,6 +524,31 @@ public class CombatTests : GameTest
 		Assert.Equal(Scenes.Cell(3, 1), escort.transform.position);		// up to hero B at (2, 1), the closest
 		Assert.Equal(level.tiles[3, 1].transform, escort.GetTile());
 		Assert.True(dm.bPlayerTurn);		// the enemies' turn came after, and the party's again
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void APatrolThatSeesNobodyWalksToItsPointAndTurnsForHome()
+	{
+		EntityInfo rat = null;	// a patrol from its home (4, 1) to (4, 3) and back, woken once the party is out of sight
+		Scenes.LevelParts level = Boot(l => rat = AddUnit(l, "Rat", 4, 1, true, u =>
+		{
+			EnemyBehavior beat = u.GetComponent<EnemyBehavior>();
+			beat.enemyType = EnemyTypes.Patrol;
+			beat.enemyPatrol = new[] { l.tiles[4, 3].transform };
+			beat.enemyHome = l.tiles[4, 1].transform;
+			u.stats.movement = 3;
+		}, false));
+		DungeonMaster dm = level.dm;
+		foreach (EntityInfo h in level.heroes) h.bEntityHidden = true;	// no ray is blocked here: hidden, the party is seen by nobody
+		dm.EnableEntity(rat.transform);
+		Assert.Equal(EnemyStates.Patrol, rat.GetComponent<EnemyBehavior>().gCurrentState);
+
+		EndTurn(level);		// two steps to its point, then one of the two back home
+		Assert.Equal(Scenes.Cell(4, 2), rat.transform.position);
+		Assert.Equal(level.tiles[4, 2].transform, rat.GetTile());
+		Assert.Equal(1, rat.GetComponent<EnemyBehavior>().gPatrolPoint);
+		Assert.True(dm.bPlayerTurn);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
