@@ -65,14 +65,6 @@ public class CombatTests : GameTest
 		return level.dungeonObject.transform.Find(layer).Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
 	}
 
-	static List<string> Messages(Scenes.LevelParts level)
-	{
-		List<string> all = new List<string>();
-		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
-			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
-		return all;
-	}
-
 	/// <summary>End Turn pressed (and confirmed); runs the enemies' turn until the party's comes back.</summary>
 	static void EndTurn(Scenes.LevelParts level) { EndTurnNoting(level, out _); }
 

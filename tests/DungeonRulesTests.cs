@@ -1,21 +1,11 @@
 // The rules the level's jobs rest on: damage per difficulty, the selection's refusals, the event queue, the path grids,
 // tile geometry, an enemy's death and the turn's hero cycle.
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class DungeonRulesTests : GameTest
 {
-	/// <summary>The newest line of the HUD's message log, without its colour markup.</summary>
-	static string LastMessage(Scenes.LevelParts level)
-	{
-		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
-		return log.childCount == 0 ? "" : Regex.Replace(log.GetChild(log.childCount - 1).GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", "");
-	}
-
-	static bool Walkable(Vector3 position, int grid) => AstarPath.GetNode(AstarPath.ToLocal(position, grid)).walkable;
-
 	/// <summary>Records the events the queue delivers.</summary>
 	public class EventProbe : MonoBehaviour
 	{
@@ -223,13 +213,5 @@ public class DungeonRulesTests : GameTest
 		dm.cycleEntity(true);
 		Player.Watch(30);
 		Assert.Equal(a, dm.GetEntity());
-	}
-
-	static List<string> Messages(Scenes.LevelParts level)
-	{
-		List<string> all = new List<string>();
-		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
-			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
-		return all;
 	}
 }

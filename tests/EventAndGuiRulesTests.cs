@@ -194,10 +194,9 @@ public class EventAndGuiRulesTests : GameTest
 	public void BoostMessagesSayTheStatIsBuffed()
 	{
 		Scenes.LevelParts level = BootLevel();
-		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
 
 		level.gui.AddStatusMessage("Payter", new Vector2(2, 3), statusEffects.MOVEBOOST);
-		string line = Regex.Replace(log.GetChild(log.childCount - 1).GetComponent<Text>().text, "<[^>]*>", "");
+		string line = LastMessage(level);
 		Assert.Contains(" BUFFS Payter's MOVE +2", line);
 		Assert.DoesNotContain("BURNS", line);
 	}

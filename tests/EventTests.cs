@@ -618,8 +618,7 @@ public class EventTests : GameTest
 
 		EngineHost.Run(30);
 		Assert.False(dm.SelectTile(level.heroes[0].GetTile(), level.heroes[0].transform));	// not the named target
-		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
-		Assert.Contains("Select the skeleton!", log.GetChild(log.childCount - 1).GetComponent<Text>().text);
+		Assert.Contains("Select the skeleton!", LastMessage(level));
 		Assert.Equal(6, controller.gEventSequenceIndex);
 		dm.SelectTile(level.enemy.GetTile(), level.enemy.transform);
 		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 7, 60));

@@ -1,6 +1,9 @@
 // Shared setup for the tests: a fresh engine holding the host's scenes, with the game's data in a temporary folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public abstract class GameTest : IDisposable
@@ -33,6 +36,21 @@ public abstract class GameTest : IDisposable
 		PlayerPrefsScript.difficulty = 1;
 		Fresh();
 	}
+
+	/// <summary>The combat log's lines, oldest first, without their markup.</summary>
+	protected static List<string> Messages(Scenes.LevelParts level)
+	{
+		List<string> all = new List<string>();
+		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
+			all.Add(Regex.Replace(t.GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", ""));
+		return all;
+	}
+
+	/// <summary>The combat log's last line without its markup ("" while the log is empty).</summary>
+	protected static string LastMessage(Scenes.LevelParts level) => Messages(level).LastOrDefault() ?? "";
+
+	/// <summary>Whether the A* node at <paramref name="position"/> is walkable on the grid given (the units' grid, 1, unless named).</summary>
+	protected static bool Walkable(Vector3 position, int grid = 1) => AstarPath.GetNode(AstarPath.ToLocal(position, grid)).walkable;
 
 	/// <summary>Loads a scene and runs a few frames.</summary>
 	protected static void Open(int scene)

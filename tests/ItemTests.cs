@@ -1,7 +1,6 @@
 // Items and the level's objects: loot (chest, interactive object, lore tablet), gold piles, equipping, potions, doors and traps.
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -97,14 +96,6 @@ public class ItemTests : GameTest
 
 	static void NoErrors() => Assert.True(EngineHost.ErrorCount == 0, string.Join("\n", EngineHost.Log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception"))));
 
-	static List<string> Messages(Scenes.LevelParts level)
-	{
-		List<string> all = new List<string>();
-		foreach (Transform t in level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText"))
-			all.Add(Regex.Replace(t.GetComponent<Text>().text, "<[^>]*>", ""));
-		return all;
-	}
-
 	static bool Has(Scenes.LevelParts level, int itemID) => level.inventory.gInventoryList.ToBuiltin(typeof(DungeonItem)) is DungeonItem[] a && a.Any(i => i.itemID == itemID);
 
 	/// <summary>Sends the current hero at a tile (select, then select again) and waits until everything has settled.</summary>
@@ -136,7 +127,6 @@ public class ItemTests : GameTest
 		return info;
 	}
 
-	static bool Walkable(Vector3 position) => AstarPath.GetNode(AstarPath.ToLocal(position, 1)).walkable;
 
 	/// <summary>
 	/// A trap in the level's trap layer at (row, col), held by its tile as the scene holds it; its trap object (a prefab) plays

@@ -1,16 +1,9 @@
 // The level's objects: triggers and what each of their events does, barricades, fog of war, trophies and achievements.
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class LevelObjectTests : GameTest
 {
-	static string LastMessage(Scenes.LevelParts level)
-	{
-		Transform log = level.uGUI.transform.Find("HUD Canvas/Player Stats/MessageText");
-		return log.childCount == 0 ? "" : Regex.Replace(log.GetChild(log.childCount - 1).GetComponent<UnityEngine.UI.Text>().text, "<[^>]*>", "");
-	}
-
 	static TriggerEvent Event(TriggerTypes type, params GameObject[] objects)
 	{
 		TriggerEvent e = new TriggerEvent();

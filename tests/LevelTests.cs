@@ -4,8 +4,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-	static bool Walkable(Vector3 position) => AstarPath.GetNode(AstarPath.ToLocal(position, 1)).walkable;
-
 	[Fact]
 	public void LevelBootsLinksItsObjectsWritesTheStartSaveAndSelectsTheFirstHero()
 	{
