@@ -679,7 +679,8 @@ public class CombatTests : GameTest
 	// 7. Camera
 	static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
 
-	static void Press(string button)
+	/// <summary>A button held for one frame, then 30 frames watched as the host does, long enough for the camera to move.</summary>
+	static void PressAndWatch(string button)
 	{
 		Input.SetButton(button, true);
 		EngineHost.Frame();
@@ -697,9 +698,9 @@ public class CombatTests : GameTest
 		Func<float> distance = () => Vector3.Distance(cam.transform.position, target.position);
 		Assert.Equal(25f, distance(), 3);		// as the scene placed it
 
-		for (int i = 0; i < 4; i++) Press("Zoom In");
+		for (int i = 0; i < 4; i++) PressAndWatch("Zoom In");
 		Assert.Equal(cam.distanceMin, distance(), 3);
-		for (int i = 0; i < 6; i++) Press("Zoom Out");
+		for (int i = 0; i < 6; i++) PressAndWatch("Zoom Out");
 		Assert.Equal(cam.distanceMax, distance(), 3);
 
 		Vector3 offset = cam.transform.position - target.position;	// (0, 24, -18): south of the target

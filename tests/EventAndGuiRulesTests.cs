@@ -42,14 +42,6 @@ public class EventAndGuiRulesTests : GameTest
 		return seq;
 	}
 
-	static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		EngineHost.Frame();
-		Input.SetButton(button, false);
-		EngineHost.Frame();
-	}
-
 	[Fact]
 	public void EventsWaitTheirTurnInTheQueueAndAnObjectWithoutASequenceDoesNotStallIt()
 	{

@@ -571,14 +571,6 @@ public class EventTests : GameTest
 		return step;
 	}
 
-	static void Key(string button)
-	{
-		Input.SetButton(button, true);
-		EngineHost.Run(1);
-		Input.SetButton(button, false);
-		EngineHost.Run(1);
-	}
-
 	static string Tutor(int id) => DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, id);
 
 	[Fact]
@@ -609,7 +601,7 @@ public class EventTests : GameTest
 			Assert.Equal(Tutor(lessons.sequence[step].tutorialSequence.uniqueID[0]), prompt.text);
 			Assert.True(lessons.WaitingForInput());
 			Assert.True(Player.RunUntil(() => !dm.gPauseGame, 120));	// the camera done turning
-			Key(key);
+			Press(key);
 			Assert.Equal(Tutor(20), prompt.text);			// the completion message
 			Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == step + 1, 60));
 			if (key == "Inventory") level.gui.ToggleCharacterCardUGui(false);	// closes the card again
@@ -624,7 +616,7 @@ public class EventTests : GameTest
 		Assert.True(Player.RunUntil(() => controller.gEventSequenceIndex == 7, 60));
 
 		PlayerPrefs.SetInt("bConfirmEndTurn", 0);
-		Key("End Turn");
+		Press("End Turn");
 		Assert.True(Player.RunUntil(() => !lessons.EventRunning(), 60));
 		Assert.True(Player.RunUntil(() => dm.bPlayerTurn && dm.GetEntity() == level.heroes[2].transform, 1200));	// the enemy's turn, then the third hero's
 		Assert.True(Player.RunUntil(() => !dm.IsEventRunning() && !dm.gPauseGame, 120));
@@ -642,12 +634,12 @@ public class EventTests : GameTest
 		level.gui.BeginEvent(lessons.gameObject);
 		Assert.Equal(Tutor(lessons.sequence[0].tutorialSequence.uniqueID[2]), level.uGUI.GetComponent<uGUIComponents>().gTutorialMessageUgui.text);	// the pad's wording
 
-		Key("Ability Wheel");
-		Key("Zoom Out");
+		Press("Ability Wheel");
+		Press("Zoom Out");
 		Assert.True(lessons.WaitingForInput());				// still the rotation step
 		Assert.Equal(0, level.uGUI.transform.Find("HUD Canvas").GetComponent<Animator>().GetInteger("AbilityWheel"));
 		Assert.Equal(view, cam.GetCameraPos());				// held back
-		Key("Rotate Right");
+		Press("Rotate Right");
 		Assert.False(lessons.WaitingForInput());
 		NoExceptions();
 	}

@@ -52,6 +52,15 @@ public abstract class GameTest : IDisposable
 	/// <summary>Whether the A* node at <paramref name="position"/> is walkable on the grid given (the units' grid, 1, unless named).</summary>
 	protected static bool Walkable(Vector3 position, int grid = 1) => AstarPath.GetNode(AstarPath.ToLocal(position, grid)).walkable;
 
+	/// <summary>A button held for one frame, then let go for one.</summary>
+	protected static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		EngineHost.Frame();
+		Input.SetButton(button, false);
+		EngineHost.Frame();
+	}
+
 	/// <summary>Loads a scene and runs a few frames.</summary>
 	protected static void Open(int scene)
 	{
