@@ -360,6 +360,7 @@ public class EventTests : GameTest
 		dm.AddEventToQueue(level.heroes[0].gameObject, "LevelNotify", null);	// as a hero's first level-up queues it
 		level.gui.BeginEvent(seq.gameObject);									// waits behind it
 		dm.AdjustableNotification(false, Vector2.zero, new Vector2(300, 200), "A lever creaks.", null);
+		level.gui.RegularNotification("The floor shakes.", true);				// a pausing one behind the plain one
 
 		Assert.True(ui.guNotification.activeSelf && dm.gPauseGame);
 		Assert.Equal(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 237), ui.guNotificationText.text);
@@ -369,7 +370,10 @@ public class EventTests : GameTest
 		Assert.True(seq.EventRunning());
 		Assert.False(dm.gPauseGame);
 		level.input.CloseNotification();					// a plain one hands nothing on
-		Assert.False(ui.guNotification.activeSelf);
+		Assert.Equal("The floor shakes.", ui.guNotificationText.text);
+		Assert.True(dm.gPauseGame);							// the pause follows the notice shown
+		level.input.CloseNotification();
+		Assert.False(ui.guNotification.activeSelf || dm.gPauseGame);
 		Assert.Equal(0, level.dungeonObject.GetComponent<EventSequenceController>().gEventSequenceIndex);
 		Continue(level);
 		Assert.False(seq.EventRunning() || dm.IsEventRunning() || dm.gPauseGame);
@@ -650,6 +654,7 @@ public class EventTests : GameTest
 	/// </summary>
 	static NMEventSequence LoadNecroIntro()
 	{
+		Scenes.Size = 14;	// the intro's places lie at x 50-80, z -80 to -110
 		EngineHost.RegisterScene(Scenes.Level, Scenes.LevelName, () => Scenes.BuildLevel(null, null, (p, roots) =>
 		{
 			Transform dynamic = p.dungeonObject.transform.Find("Dynamic");
@@ -659,6 +664,7 @@ public class EventTests : GameTest
 		GameObject phylactery = new GameObject("Phylactery");
 		Host.Anim(phylactery, Host.Loop(Host.Clip("Float", 2f)));
 		GameObject intro = Host.Root("Necro Intro");
+		intro.transform.position = new Vector3(65, 0, -95);	// amid the four tiles the intro sets the party on
 		Host.Obj("Impact", intro.transform, typeof(ExplodeAllTheThings));
 		foreach (string part in new[] { "Sparks", "Shaft", "Lightning_0", "Lightning_1", "Lightning_2", "Lightning_3", "Lightning_4", "Lightning_5", "Lightning_6", "Lightning_7" })
 			Host.Obj(part, intro.transform).SetActive(false);
@@ -691,6 +697,10 @@ public class EventTests : GameTest
 		Assert.True(Player.RunUntil(() => !dm.gPauseGame && !dm.IsEventRunning(), 120));
 		Assert.Equal(0f, GameObject.Find("Phylactery").transform.position.y);
 		Vector3[] played = Places();
+		// the intro's tiles are freed and the heroes' new ones held, but for the selected hero's own, as setEntity leaves it
+		Vector3[] intro = { new Vector3(70, 0, -100), new Vector3(60, 0, -100), new Vector3(60, 0, -90), new Vector3(70, 0, -90) };
+		bool Freed() => intro.All(p => Walkable(p)) && dm.gPlayerInfoList.All(h => Walkable(h.transform.position) == (h.transform == dm.GetEntity()));
+		Assert.True(Freed());
 		NoExceptions();
 
 		Restart();
@@ -702,6 +712,7 @@ public class EventTests : GameTest
 		Assert.True(Player.RunUntil(() => dm.GetEntity() == dm.gPlayerInfoList[3].transform && !dm.gPauseGame, 120));
 		Assert.False(seq.gNecroIntro.transform.Find("Sparks").gameObject.activeSelf);
 		Assert.Equal(played, Places());
+		Assert.True(Freed());
 		Assert.False(dm.gBlockInput || dm.IsEventRunning());
 		NoExceptions();
 	}

@@ -61,6 +61,9 @@ public class SmallScriptTests : GameTest
 
 	static Scenes.LevelParts PlayChallengeMap()
 	{
+		EngineHost.RegisterScene(Challenge1, "Challenge 1", () => Scenes.BuildLevel().dungeon.bChallenge = true);
+		EngineHost.RegisterScene(Challenge1 + 1, "Loading", () => Scenes.BuildLoader());
+		PlayerPrefs.SetInt("bFogOfWar", 0);
 		Open(Scenes.MainMenu);
 		Player.Reset();
 		Buttons.LoadChallengeMap(1);
@@ -73,9 +76,6 @@ public class SmallScriptTests : GameTest
 	[Fact]
 	public void ChallengeMapLoadsAfterTheRegularLevelsReportsItselfAndSavesAndResumesInItsOwnSlot()
 	{
-		EngineHost.RegisterScene(Challenge1, "Challenge 1", () => Scenes.BuildLevel().dungeon.bChallenge = true);
-		EngineHost.RegisterScene(Challenge1 + 1, "Loading", () => Scenes.BuildLoader());
-		PlayerPrefs.SetInt("bFogOfWar", 0);
 		Scenes.LevelParts level = PlayChallengeMap();
 		Assert.Equal(Challenge1, Application.loadedLevel);
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Log: Analytics: ChallengeMap - "));
@@ -85,6 +85,7 @@ public class SmallScriptTests : GameTest
 		Assert.True(ES2.Exists("sequentialSaveChallenge" + Challenge1 + ".txt"));
 		Assert.False(ES2.Exists("sequentialSaveUser.txt"));
 		Assert.True(RunUntilLoaded(Scenes.MainMenuName));
+		Assert.False(PlayerPrefsX.GetBool("challengeCompleted1"));	// played and quit: not complete
 
 		level = PlayChallengeMap();
 		Assert.Equal(1, Count("Log: Loading Challenge Save"));
@@ -94,7 +95,11 @@ public class SmallScriptTests : GameTest
 	[Fact]
 	public void ChallengeMapListScrollsAndItsNameShowsWhetherTheMapIsComplete()
 	{
-		PlayerPrefs.SetInt("challengeCompleted2", 1);		// as PlayerPrefsX keeps a bool
+		Scenes.LevelParts level = PlayChallengeMap();
+		level.dm.EndLevel();
+		level.input.LoadNextLevel();			// the level-complete button
+		Assert.True(RunUntilLoaded("Loading"));
+		Open(Scenes.MainMenu);
 		GameObject list = Host.Root("Challenge List", typeof(ChallengeMapScroll));
 		ChallengeMapScroll scroll = list.GetComponent<ChallengeMapScroll>();
 		scroll.scrollRect = Host.At<RectTransform>(list, "Content");
@@ -111,8 +116,8 @@ public class SmallScriptTests : GameTest
 		EngineHost.Run(10);
 
 		Assert.Equal(100f - 10 * 0.05f * 20f, scroll.scrollRect.localPosition.y, 3);
-		Assert.False(names[0].transform.Find("Challenge Map/Complete_Text").gameObject.activeSelf);
-		Assert.True(names[1].transform.Find("Challenge Map/Complete_Text").gameObject.activeSelf);
+		Assert.True(names[0].transform.Find("Challenge Map/Complete_Text").gameObject.activeSelf);
+		Assert.False(names[1].transform.Find("Challenge Map/Complete_Text").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -79,10 +79,11 @@ public partial class DungeonGUI : MonoBehaviour
 
 	public virtual void CloseNotification()
 	{
-		// un-pause before the controller may start the next queued event
+		// the pause follows the notice shown next, set before the controller may start the next queued event
 		Notification[] queue = gEvtController.gNotificationQueue;
-		if (queue != null && queue.Length > 0 && queue[0].notifyPause && (queue.Length == 1 || !queue[1].notifyPause))
-			gDM.PauseGame(false);
+		bool bNextPauses = queue != null && queue.Length > 1 && queue[1].notifyPause;
+		if (queue != null && queue.Length > 0 && queue[0].notifyPause != bNextPauses)
+			gDM.PauseGame(bNextPauses);
 		gEvtController.CloseNotification();
 	}
 

@@ -152,6 +152,8 @@ public partial class DungeonMaster {
 		}
 
         bGameOver=true;
+		if(gDungeon.bChallenge)
+			PlayerPrefsScript.SetBool("challengeCompleted"+(Application.loadedLevel-17),true);	// LoadChallengeMap(n) loads 17+n
 		gDungeon.SaveBetweenLevelData();
 		
 		DungeonBuilder db = (DungeonBuilder)GetComponent(typeof(DungeonBuilder));

@@ -48,24 +48,28 @@ public class NecroIntro : MonoBehaviour {
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(70,0,-100);
 		targetInfo.transform.eulerAngles = new Vector3(0,180,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[1];
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(60,0,-100);
 		targetInfo.transform.eulerAngles = new Vector3(0,180,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[2];
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(60,0,-90);
 		targetInfo.transform.eulerAngles = new Vector3(0,180,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[3];
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(70,0,-90);
 		targetInfo.transform.eulerAngles = new Vector3(0,180,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 	}
 	
@@ -142,23 +146,31 @@ public class NecroIntro : MonoBehaviour {
 		gDM.RefreshPlayerInfoList();
 		EntityInfo targetInfo = null;
 		targetInfo = gDM.gPlayerInfoList[0];
+		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(80,0,-110);
 		targetInfo.transform.eulerAngles = new Vector3(0,315,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[1];
+		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(50,0,-110);
 		targetInfo.transform.eulerAngles = new Vector3(0,45,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[2];
+		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(50,0,-80);
 		targetInfo.transform.eulerAngles = new Vector3(0,135,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		targetInfo = gDM.gPlayerInfoList[3];
+		gDM.EnableNodeAtPosition(targetInfo.transform.position,true,4,targetInfo);
 		targetInfo.transform.position = new Vector3(80,0,-80);
 		targetInfo.transform.eulerAngles = new Vector3(0,225,0);
+		targetInfo.setPosition(targetInfo.transform.position);
 		gDM.EnableNodeAtPosition(targetInfo.transform.position,false,4,targetInfo);
 		
 		yield return new WaitForSeconds(0.01f);
