@@ -62,7 +62,7 @@ public static class BossScenes
 		return seq;
 	}
 
-	static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
+	public static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
 
 	// ---------------------------------------------------------------------------------------------
 	// The necromancer's level: the party at the west wall, the necromancer at (8,8), the phylactery on (6,6)-(6,7),

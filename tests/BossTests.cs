@@ -32,8 +32,6 @@ public class BossTests : GameTest
 		Host.Anim(unit.gameObject, clips).clip = idle;
 	}
 
-	static Transform Layer(Scenes.LevelParts p, string name) => p.dungeonObject.transform.Find(name);
-
 	/// <summary>A root woken before the "Dungeon" (the level's masters look it up in their Awake).</summary>
 	static GameObject RootBeforeDungeon(Scenes.LevelParts p, List<GameObject> roots, string name, params Type[] components)
 	{
@@ -80,12 +78,12 @@ public class BossTests : GameTest
 	{
 		return Boot("Goblin King", typeof(GKDungeon), typeof(GKDungeonMaster), (p, roots) =>
 		{
-			Transform dynamic = Layer(p, "Dynamic");
+			Transform dynamic = BossScenes.Layer(p, "Dynamic");
 			GameObject cam = RootBeforeDungeon(p, roots, "GoblinCam", typeof(Camera));
 			cam.tag = "MainCamera";
 			cam.GetComponent<Camera>().enabled = false;
 			pool = RootBeforeDungeon(p, roots, "GoblinPool", typeof(GoblinPool)).GetComponent<GoblinPool>();
-			p.dm.gCamera = Layer(p, "Camera").gameObject;
+			p.dm.gCamera = BossScenes.Layer(p, "Camera").gameObject;
 			GameObject king = Host.Root("Goblin King", typeof(King));	// on his throne, out of the fight
 			Host.Anim(king, Host.Loop(Host.Clip("Idle1", 2f)), Host.Clip("Attack", 1f, "FinishSummon", 0.8f));
 			roots.Add(king);
@@ -159,7 +157,7 @@ public class BossTests : GameTest
 	{
 		return Boot("Death Knight", typeof(Dungeon), typeof(DKDungeonMaster), (p, roots) =>
 		{
-			knight = (DKEntityInfo)Scenes.Unit("Death Knight", Layer(p, "Dynamic"), (3, 3), true, 32, 10, typeof(DKEntityInfo), typeof(DKEnemyBehavior));
+			knight = (DKEntityInfo)Scenes.Unit("Death Knight", BossScenes.Layer(p, "Dynamic"), (3, 3), true, 32, 10, typeof(DKEntityInfo), typeof(DKEnemyBehavior));
 			GameObject k = knight.gameObject;
 			AddClips(knight, Host.Clip("Attack2", 1f), Host.Clip("Attack3", 1f));
 			knight.attacks = new[] { knight.attacks[0], knight.attacks[0], knight.attacks[0] };
@@ -176,7 +174,7 @@ public class BossTests : GameTest
 			knight.armorRemovedEvent = Event("Armor Removed").gameObject;
 			Event("Death Knight Outro");
 			// two plates the heroes stand on; the spray plates under the knight and beside him
-			Transform triggers = Layer(p, "Triggers");
+			Transform triggers = BossScenes.Layer(p, "Triggers");
 			(int, int)[] at = { (4, 1), (4, 2), (3, 3), (3, 4) };
 			AcidTrigger[] all = new AcidTrigger[4];
 			for (int i = 0; i < 4; i++)
@@ -270,7 +268,7 @@ public class BossTests : GameTest
 		Scenes.Size = 14;	// the ghost's fixed flight points lie at x 100-105, z -60 to -110
 		return Boot("Possession", typeof(ACDungeon), typeof(ACDungeonMaster), (p, roots) =>
 		{
-			Transform dynamic = Layer(p, "Dynamic");
+			Transform dynamic = BossScenes.Layer(p, "Dynamic");
 			ac = (ACDungeon)p.dungeon;
 			EntityInfo merged = BossUnit("Aegon", dynamic, (6, 6), true, typeof(PossessedInfo), typeof(PossessedBehavior));
 			AddClips(merged, Host.Clip("SlamStaff", 1f, "FinalizeAoEAttack", 0.5f));
@@ -298,7 +296,7 @@ public class BossTests : GameTest
 			cage.gCageList = new GameObject[4];
 			cage.gTileList = new LightningCage.Cage[4];
 			cage.gRaiseWater = new TriggerInfo[4];
-			Transform triggers = Layer(p, "Triggers");
+			Transform triggers = BossScenes.Layer(p, "Triggers");
 			for (int phase = 0; phase < 4; phase++)
 			{
 				cage.gCageList[phase] = Host.Obj("Cage " + phase, cages.transform, typeof(MeshRenderer));
@@ -464,7 +462,7 @@ public class BossTests : GameTest
 		Scenes.Size = 14;	// she rises again at x 100, z -90
 		return Boot("Banshee Queen", typeof(BQDungeon), typeof(BQDungeonMaster), (p, roots) =>
 		{
-			Transform dynamic = Layer(p, "Dynamic");
+			Transform dynamic = BossScenes.Layer(p, "Dynamic");
 			queen = (BQEntityInfo)Scenes.Unit("Banshee Queen", dynamic, (2, 2), true, 35, 10, typeof(BQEntityInfo), typeof(BQEnemyBehavior));
 			consort = (ConsortInfo)Scenes.Unit("Consort", dynamic, (3, 2), true, 36, 10, typeof(ConsortInfo));
 			consort.stats.healthMax = consort.curHealth = 40;
@@ -481,9 +479,9 @@ public class BossTests : GameTest
 			queen.isntWorkingEvent = Event("Not Working").gameObject;
 			Event("Banshee Queen Outro");
 			queen.gSpoutList = new Transform[3];
-			for (int i = 0; i < 3; i++) queen.gSpoutList[i] = Host.Obj("Water Spout " + i, Layer(p, "Static")).transform;
-			queen.gTriggerList = new[] { Host.Obj("Spout Trigger", Layer(p, "Triggers"), typeof(TriggerInfo)) };
-			queen.gFinalTrigger = Host.Obj("Final Trigger", Layer(p, "Triggers"), typeof(TriggerInfo)).GetComponent<TriggerInfo>();
+			for (int i = 0; i < 3; i++) queen.gSpoutList[i] = Host.Obj("Water Spout " + i, BossScenes.Layer(p, "Static")).transform;
+			queen.gTriggerList = new[] { Host.Obj("Spout Trigger", BossScenes.Layer(p, "Triggers"), typeof(TriggerInfo)) };
+			queen.gFinalTrigger = Host.Obj("Final Trigger", BossScenes.Layer(p, "Triggers"), typeof(TriggerInfo)).GetComponent<TriggerInfo>();
 			TriggerEvent final = new TriggerEvent();
 			final.eventType = TriggerTypes.Event;
 			final.cutsceneObject = Event("Final Stand").gameObject;
