@@ -257,8 +257,7 @@ public class ArenaMaster : DungeonMaster
 
     public override bool GetDMPaused()
     {
-        base.GetDMPaused();
-        return false;
+        return base.GetDMPaused();
     }
 
     public override void FinishIntro()
@@ -473,8 +472,7 @@ public class ArenaMaster : DungeonMaster
 
     public override bool CheckForAndApplyStatusDamage(attackStats attack, int damageDealt, EntityInfo sourceEntityInfo, EntityInfo targetEntityInfo, bool isAoE)
     {
-        base.CheckForAndApplyStatusDamage(attack, damageDealt, sourceEntityInfo, targetEntityInfo, isAoE);
-        return false;
+        return base.CheckForAndApplyStatusDamage(attack, damageDealt, sourceEntityInfo, targetEntityInfo, isAoE);
     }
 
     public override System.Collections.IEnumerator CheckIfAllPlayersAttacked()
