@@ -96,7 +96,7 @@ public class ArenaSpawnMaster : MonoBehaviour
 				Debug.LogWarning(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Spawning ", monsterList[minionIndex].monster), " worth "), minionValue), " points."));
 				spawnPool.Push(SpawnMonsterAtValue(minionIndex, minionValue));
 			}
-			PlaceGroup(spawnList[i], (Transform[])spawnPool.ToBuiltin(typeof(Transform)), monsterList[leaderIndex].ranged, 2);
+			PlaceGroup(spawnList[i], (Transform[])spawnPool.ToBuiltin(typeof(Transform)), minionIndex >= 0 ? monsterList[minionIndex].ranged : monsterList[leaderIndex].ranged, 2);
 		}
 	}
 	
