@@ -105,7 +105,7 @@ public class CombatOnOffScript : MonoBehaviour
 			tempMusicVol = musicAudioSource.volume;
 		    musicAudioSource.volume = 0.0f;
 		    
-		    audio.volume = PlayerPrefsScript.musicVol;
+		    audio.volume = PlayerPrefsScript.soundVol;
 		    audio.PlayOneShot(gDM.gameSoundEffects.combatEnded);
 		    
 		    Debug.Log("CombatOnOff EndCombat State 1 - uGui");
