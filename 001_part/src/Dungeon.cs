@@ -556,7 +556,8 @@ public class Dungeon : MonoBehaviour
 			
 			if(childTr.gameObject.activeSelf == false)
 			{
-				objInfo.setDM(gDM, this);
+				if(objInfo)
+					objInfo.setDM(gDM, this);
 				childTr.gameObject.SetActive(false);
 				continue;
 			}
@@ -696,9 +697,13 @@ public class Dungeon : MonoBehaviour
 			if (gMusic && gMusic.isPlaying)
 		  		gMusic.Stop();
 			
-			gMusic = Instantiate(levelMusic[index], camera.transform.position, camera.transform.rotation) as AudioSource;			
+			GameObject musicGo = new GameObject("BG Music", typeof(AudioSource));
+			musicGo.transform.position = camera.transform.position;
+			musicGo.transform.rotation = camera.transform.rotation;
+			gMusic = musicGo.GetComponent(typeof(AudioSource)) as AudioSource;
 			if(gMusic)
 		  	{
+				gMusic.clip = levelMusic[index];
 		  		gMusic.Play();
 				gMusicIndex = index;
 				gMusic.transform.parent = camera.transform;
@@ -709,8 +714,13 @@ public class Dungeon : MonoBehaviour
 	
 	public virtual void OnApplicationFocus(bool focusStatus)
 	{
-		if(Application.platform == RuntimePlatform.BlackBerryPlayer)
-			gMusic.Pause();
+		if(Application.platform == RuntimePlatform.BlackBerryPlayer && gMusic)
+		{
+			if(!focusStatus)
+				gMusic.Pause();
+			else if(!gMusic.isPlaying)
+				gMusic.Play();
+		}
 	}
 	
 	public virtual WallInfo GetWallInfo(Vector2 wallPos)				// index by [y][x]
