@@ -342,8 +342,8 @@ public partial class DungeonGUI : MonoBehaviour
 			DungeonItem equippedWeapon = CharInfo.GetEquippedWeapon();
 			DungeonItem itemStats = CharInfo.GetEquippedWeapon();
 			DungeonItem armorStats = CharInfo.GetEquippedArmor();
-			guCardWeaponName.text = itemStats.itemName;
-			guCardArmorName.text = armorStats.itemName;
+			guCardWeaponName.text = (itemStats == null)? "" : itemStats.itemName;
+			guCardArmorName.text = (armorStats == null)? "" : armorStats.itemName;
 			
 			int itemValueWeapon = (equippedWeapon == null)? 0 : equippedWeapon.itemValue;
 			int itemValueModifiers = gCardEntity.GetCurrentFlaskEffect(2)+gCardEntity.GetCurrentBuffEffect(2);
@@ -359,7 +359,7 @@ public partial class DungeonGUI : MonoBehaviour
 			itemValueModifiers = gCardEntity.GetCurrentFlaskEffect(3)+gCardEntity.GetCurrentBuffEffect(3)-gCardEntity.GetEffectOfType(statusEffects.FIRE);
 
 			int defense = gCardEntity.stats.defense;
-			if (itemStats.statusEffect.statusType == statusEffects.EQUIP_DEFENSEBOOST)
+			if (itemStats != null && itemStats.statusEffect.statusType == statusEffects.EQUIP_DEFENSEBOOST)
 			{
 				itemValueModifiers += itemStats.statusEffect.minDamage;
 				defense -= itemStats.statusEffect.minDamage;
