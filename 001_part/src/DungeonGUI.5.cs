@@ -44,7 +44,7 @@ public partial class DungeonGUI : MonoBehaviour
 		closeNavigation = uGUIComponentsObj.guCardCharCloseButton.navigation;
 		closeNavigation.selectOnRight = uGUIComponentsObj.guCardCharTogglePayter;
 		uGUIComponentsObj.guCardCharCloseButton.navigation = closeNavigation;
-		if (uGUIComponentsObj.guCardCharToggleWinston.isOn)
+		if (uGUIComponentsObj.guCardCharToggleWinston.gameObject.activeSelf)
 		{
 			closeNavigation = uGUIComponentsObj.guCardCharCloseButton.navigation;
 			closeNavigation.selectOnLeft = uGUIComponentsObj.guCardCharToggleWinston;
