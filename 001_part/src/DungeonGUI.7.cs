@@ -172,6 +172,7 @@ public partial class DungeonGUI : MonoBehaviour {
 			for (int lootIndex = 0; lootIndex < interactiveInfo.lootInfo.Length; lootIndex++) {
 				DungeonItem dItem = gInventory.GetItemByID(interactiveInfo.lootInfo[lootIndex].itemID);
 				dItem = dItem.CopyItem();
+				dItem.itemCount = interactiveInfo.lootInfo[lootIndex].itemCount;
 				
 				listItem = (GameObject) Instantiate(dItem.uGuiListItemContainer);		// Instantiate a list item.
 				listItem.transform.SetParent(guLootList.transform); //Have to set the parent transform to lootList
