@@ -379,7 +379,7 @@ public partial class DungeonGUI : MonoBehaviour
             Debug.Log("HandleInputCheck - Zooming Out");
             dCam.ZoomCamera(-1f);
         }
-        else if (Input.GetKeyDown("1")) {
+        else if (Debug.isDebugBuild && Input.GetKeyDown("1")) {
             Debug.Log("Setting to 5,000 Gold");
             gInventory.gGoldAmount = 5000;
             ES2Writer gSaveStatsWriter = null;
@@ -389,11 +389,11 @@ public partial class DungeonGUI : MonoBehaviour
             gSaveStatsWriter.Save(false);
             gSaveStatsWriter.Dispose();
         }
-        else if (Input.GetKeyDown("2")) {
+        else if (Debug.isDebugBuild && Input.GetKeyDown("2")) {
             GameObject steamManager =  GameObject.Find("Steam Manager");
             steamManager.SendMessage("UnlockAchievement", 0);
         }
-        else if (Input.GetKeyDown("3")) {
+        else if (Debug.isDebugBuild && Input.GetKeyDown("3")) {
             Debug.Log("Deleting PlayerPrefs");
             PlayerPrefs.DeleteAll();
         }

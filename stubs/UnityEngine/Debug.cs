@@ -1,4 +1,4 @@
-// Stand-in for part of the Unity engine: Debug (log lines go to EngineHost.Log).
+// Stand-in for part of the Unity engine: Debug (log lines go to EngineHost.Log; a release build unless the host sets isDebugBuild).
 using System;
 
 namespace UnityEngine
@@ -7,6 +7,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
+		public static bool isDebugBuild;
 		public static void Log(object message) { EngineHost.Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { EngineHost.Write(LogType.Log, message); }
 		public static void LogWarning(object message) { EngineHost.Write(LogType.Warning, message); }
