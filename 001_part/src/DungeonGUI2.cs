@@ -179,7 +179,7 @@ public partial class DungeonGUI : MonoBehaviour
             }
         }
 
-        if ((bool)objectInfo && (bool)entityInfo && entityInfo.IsEnemy)
+        if ((bool)entityInfo && entityInfo.IsEnemy)
         {
             string text = new Color(224f / 255f, 169f / 255f, 34f / 255f) + entityInfo.stats.entityName + "\n";
             text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 3) + " " + Color.white + entityInfo.stats.strength + "\n";
@@ -197,7 +197,7 @@ public partial class DungeonGUI : MonoBehaviour
             return;
         }
 
-        float fValue = itemNumber / (iScrollViewCount - 1);
+        float fValue = iScrollViewCount > 1 ? itemNumber / (iScrollViewCount - 1) : 0f;
         uGUIComponentsObj.guCardInventoryScrollRect.verticalNormalizedPosition = 1f - fValue;
     }
 
