@@ -353,7 +353,7 @@ public class DungeonInput : MonoBehaviour {
 	
 	public virtual void NewGame() {
 		// Get SaveLevel
-		int saveLevel = PlayerPrefs.GetInt("SaveLevel");
+		int saveLevel = PlayerPrefs.GetInt("SaveLevel", -1);
 		
 		// Check for Save
 		if(guiCanvas) {
@@ -444,17 +444,24 @@ public class DungeonInput : MonoBehaviour {
 		PlayerPrefsScript.SetLoadType(DungeonLoadType.LoadAutoSave);
 		
 		if(PlayerPrefsScript.bStreamFromWeb) {
-			bool ready = false;
-			while(!ready) {
-				if(Application.CanStreamedLevelBeLoaded(whichLevelToLoad)) {
-			    	Application.LoadLevel(whichLevelToLoad);
-					ready = true;
-				}
-			}
+			StartCoroutine(LoadWhenStreamed(whichLevelToLoad));
 		} else {
 			StartCoroutine(LoadLevelWithProgress(whichLevelToLoad));
 		}
 	}
+	
+	public virtual IEnumerator LoadWhenStreamed(int whichLevelToLoad) {
+		bool ready = false;
+		while(!ready) {
+			if(Application.CanStreamedLevelBeLoaded(whichLevelToLoad)) {
+				Application.LoadLevel(whichLevelToLoad);
+				ready = true;
+			} else {
+				yield return null;
+			}
+		}
+	}
+	
 	public virtual void LoadUserSave() {
 		int currentLevel = PlayerPrefs.GetInt("SaveLevel");
 		int whichLevelToLoad = WhichLevelToLoad(currentLevel);
