@@ -49,6 +49,7 @@ public class DungeonInventory : MonoBehaviour {
 			Debug.Log("Loading inventory");
 			DungeonItem savedItem = GetItemByID(gInventoryIDList[i]);
 			if(savedItem != null) {
+				savedItem = savedItem.CopyItem();
 				savedItem.itemCount = gInventoryCountList[i];
 				gInventoryList.Push(savedItem);
 				Debug.Log("savedItem: " + savedItem.itemName + ", itemCount: " + savedItem.itemCount);
