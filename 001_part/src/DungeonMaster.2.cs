@@ -14,6 +14,7 @@ public partial class DungeonMaster : MonoBehaviour {
 				break;
 			}
 		}
+		if(!leaderTile) return;
 		
 		Vector3 gDirection = gEntity.forward*10f;
 		Vector3 forwardVect = new Vector3(leaderTile.position.x + gDirection.x, 0f, leaderTile.position.z + gDirection.z);
@@ -79,7 +80,7 @@ public partial class DungeonMaster : MonoBehaviour {
 		
 		for(int i=0; i<gPlayerInfoList.Length; i++) {
 			if(gPlayerInfoList[i]) {
-				if(!foundLeaderTrans) {
+				if(!foundLeaderTrans && !gPlayerInfoList[i].bEntityHidden) {
 					gPlayerTileList[i] = leaderTile;
 					foundLeaderTrans = true;
 				}
@@ -213,8 +214,9 @@ public partial class DungeonMaster : MonoBehaviour {
 		{
 			Debug.Log("Tile is taken: "
 				+ gDungeon.positionSelectable(testTile, true) + ", tileInfo: " + testTileInfo
-				+ ", isWater: " + testTileInfo.bWater + ", Raised:" + testTileInfo.bWaterRaised
-				+ ", Entity?" + testTileInfo.getEntity() + ", Destructable?" + testTileInfo.gDestructable);
+				+ ", isWater: " + (testTileInfo && testTileInfo.bWater) + ", Raised:" + (testTileInfo && testTileInfo.bWaterRaised)
+				+ ", Entity?" + (testTileInfo ? "" + testTileInfo.getEntity() : "null")
+				+ ", Destructable?" + (testTileInfo ? "" + testTileInfo.gDestructable : "null"));
 			return true;
 		}
 		for(int i=0; i<gPlayerTileList.Length; i++) {
