@@ -109,6 +109,8 @@ public partial class DungeonMaster : MonoBehaviour
         ClearAoETiles();
         if (thisEntity.HasAttacked())
         {
+            if (flag)
+                gSelection = null;
             blast = null;
             return false;
         }
@@ -117,7 +119,7 @@ public partial class DungeonMaster : MonoBehaviour
         {
             case AttackShapes.AoE:
                 Debug.Log("Finding AoE Shape: " + thisEntity + ", " + playerTransform + ", " + gPath + ", " +
-                          gPath.Length);
+                          (gPath == null ? 0 : gPath.Length));
                 // A ranged AoE (max range above 1) is centred on the selection when the target is
                 // an enemy, the source is an enemy, or the attack heals.
                 if (component && (component.IsEnemy || thisEntity.IsEnemy ||
@@ -129,7 +131,7 @@ public partial class DungeonMaster : MonoBehaviour
 
                 // A self-centred AoE applies only with no other object, a path that is just the
                 // entity's own tile, a positive area, and either zero range or a healing attack.
-                if (!gOther && gPath.Length == 1 && (bool)playerTransform && num1 > 0 && !thisEntity.HasAttacked() &&
+                if (!gOther && gPath != null && gPath.Length == 1 && (bool)playerTransform && num1 > 0 && !thisEntity.HasAttacked() &&
                     (maxRange == 0 || thisEntity.getCurrentAttack().healing))
                 {
                     transform3 = thisEntity.transform;
@@ -155,6 +157,8 @@ public partial class DungeonMaster : MonoBehaviour
                 // Blast and Cleave need a path end tile, a non-empty path, a positive area and an
                 // entity under the cursor, or nothing is collected.
                 if (!playerTransform || gPath.Length <= 0 || num1 <= 0 || !component)
+                    break;
+                if (playerTransform == gSelection && gPath.Length < 2)
                     break;
                 // The line's direction comes from two tiles, an origin and a front. If the path
                 // ends off the selection, the path end is the origin and the selection is the
