@@ -370,7 +370,7 @@ public partial class DungeonMaster : MonoBehaviour
                     hitChance = ItemInfo.statusEffect.hitChance;
                     roll = Random.Range(0, 100);
                     normalRoll = (int)RandomFromDistribution.RandomRangeNormalDistribution(0.0f, 100f, confidence);
-                    addStatusEffect = normalRoll < 100 - hitChance;
+                    addStatusEffect = addStatusEffect && normalRoll < 100 - hitChance;
                 }
             }
             if (addStatusEffect)
@@ -428,7 +428,7 @@ public partial class DungeonMaster : MonoBehaviour
                                     int damageMax = attack.damageMax + attackBonus;
                                     if (targetEntityInfo.transform != gOther)
                                         damageMax = damageMax * attack.aoeStats.aoeDamageModifier / 100;
-                                    Vector2 damageResult = targetEntityInfo.ModifyDamage(damageMin, damageMax, attack.healing, true);
+                                    Vector2 damageResult = targetEntityInfo.ModifyDamage(damageMin, damageMax, attack.healing, !gActiveTrap ? sourceEntityInfo.IsEnemy : true);
                                     targetEntityInfo.AddOverheadParticle(damageResult.x.ToString(), !attack.healing ? Color.red : Color.green, true);
                                     myGUI.AddHitMessage(sourceEntityInfo.stats.entityName, targetEntityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 37) ,Color.red, damageResult, attack.healing);
                                     targetEntityInfo.TakeDamage((int)(!attack.healing ? damageResult.x : -damageResult.x), !attack.impactEffect ? true : false);
