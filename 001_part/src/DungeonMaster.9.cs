@@ -208,7 +208,7 @@ PlayPlayerSelectSound(plrInfo) ;
 }
 }
 public virtual IEnumerator EndGroupMove () {
-if(allowGroupMove) {
+if(allowGroupMove && gEntity) {
 Debug.LogWarning("EndGroupMove!!!");
 if(!gEntity) yield break;
 int i = 0;
