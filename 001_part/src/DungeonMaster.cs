@@ -455,7 +455,7 @@ public partial class DungeonMaster : MonoBehaviour {
 	}
 
 	public virtual void SetTextManager(OverheadTextManager textManager){gTextManager = textManager;}
-	public virtual OverheadTextManager GetTextManager(){return GameObject.Find("/uGUI/Overhead Canvas").GetComponent(typeof(OverheadTextManager)) as OverheadTextManager;}
+	public virtual OverheadTextManager GetTextManager(){if(gTextManager == null){gTextManager = GameObject.Find("/uGUI/Overhead Canvas").GetComponent(typeof(OverheadTextManager)) as OverheadTextManager;} return gTextManager;}
 
 	//5.30 HUD changes - updates the current player stat selection/target, run every frame but if there is nothing updated then it is transparent
 	public virtual void ForceDisplayStats()
