@@ -21,7 +21,7 @@ GameObject dungeonGO = GameObject.Find("Dungeon");
 gDM = dungeonGO.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
 }
 Transform tile = gDM.getTileAtPosition(new Vector2(-transform.position.z / (10), transform.position.x / (10)));
-TileInfo tileInfo = tile.GetComponent(typeof(TileInfo)) as TileInfo;
+TileInfo tileInfo = tile ? tile.GetComponent(typeof(TileInfo)) as TileInfo : null;
 if(tile && tileInfo && (tileInfo.gInitiallyVisible) == true && selectTarget != false) {
 gDM.myGUI.gInventory.AddGold(gRewardAmount);
 string goldString = "+" + (gRewardAmount) + " Gold";
