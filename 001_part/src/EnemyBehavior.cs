@@ -506,7 +506,7 @@ public class EnemyBehavior : MonoBehaviour
 			bCurTargetBlocked = !testValid;
 		} else {
 			if (gPrevTarget == gTarget) return;
-			if (newEntityInfo.getHealth() == curEntityInfo.getHealth() || Random.value >= 0.5f) {
+			if (gPrevTarget == newTarget || Random.value >= 0.5f) {
 				gPath = testPath;
 				gTarget = newTarget;
 				bCurTargetBlocked = !testValid;
