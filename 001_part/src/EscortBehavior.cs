@@ -111,6 +111,8 @@ public class EscortBehavior : MonoBehaviour
 			return;
 		}
 		
+		if( testPath.Length == 0 )
+			return;
 		if( gPath.Length < testPath.Length )
 			return;
 		if( testPath.Length < gPath.Length )
