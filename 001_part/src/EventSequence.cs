@@ -443,6 +443,7 @@ public class EventSequence : MonoBehaviour
 			}
 			else
 			{
+				this.playingCameraAnimation = false;
 				bool flag3 = (this.gEvtController.gEventSequenceIndex > -1) && (this.gEvtController.gEventSequenceIndex < this.sequence.Length);
 				if (flag3)
 				{
@@ -463,7 +464,7 @@ public class EventSequence : MonoBehaviour
 					}
 					this.thisSequence = this.sequence[this.sequence.Length - 1];
 					SequenceContainerObject sequenceContainerObject = this.thisSequence;
-					bool flag6 = sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL;
+					bool flag6 = !this.isTutorial && sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL;
 					if (flag6)
 					{
 						this.bTurnHudBackOn = false; // the end panel stays without the HUD, as when the step is played
