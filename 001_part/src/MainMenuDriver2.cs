@@ -41,7 +41,7 @@ public class MainMenuDriver2 : MonoBehaviour
 			RenderSettings.fog = true;
 		}
 
-		mainCamera = (object)GameObject.Find("Main Camera") as Camera;
+		mainCamera = GameObject.Find("Main Camera").GetComponent(typeof(Camera)) as Camera;
 		mcGO = GameObject.Find("Main Camera");
 		guiCanvasAnim = GameObject.Find("uGUI").GetComponent(typeof(Animation)) as Animation;
 
