@@ -20,7 +20,10 @@ public class NMDungeon : Dungeon
 			UnityRuntimeServices.Update(enumerator, child);
 			if (!child.gameObject.activeSelf)
 			{
-				objectInfo.setDM(gDM, this);
+				if (objectInfo != null)
+				{
+					objectInfo.setDM(gDM, this);
+				}
 				child.gameObject.SetActiveRecursively(false);
 				UnityRuntimeServices.Update(enumerator, child);
 				continue;
