@@ -41,6 +41,7 @@ public class OverheadTextUgui : MonoBehaviour
 
 		transform.position = tempPos;
 		
+		zoomDistance = dCamera.GetZoomDistance();
 		float zDistance = dCamera.distanceMax - dCamera.distanceMin;
 		float zPeram = (zDistance * 2)/100f;
 		float modPeram = ((zoomDistance - dCamera.distanceMin)/zPeram)/100f;
