@@ -120,10 +120,10 @@ public class PlayerInfo : MonoBehaviour
 				Debug.Log("Equipping #" + gEquippedWeaponID + " item for " + gEntityInfo.stats.entityName);
 				// Passing fromInventory as false leaves the item in the inventory listing.
 				weapon = gInventory.GetItemByID(gEquippedWeaponID);
-				Debug.Log("Weapon: " + weapon + ", " + weapon.itemName);
+				Debug.Log("Weapon: " + weapon + ", " + (weapon != null ? weapon.itemName : null));
 				if(weapon != null)
                     EquipItem(weapon, false);
-				Debug.Log("Weapon Equipped: " + gEquippedWeapon + ", " + gEquippedWeapon.itemName);
+				Debug.Log("Weapon Equipped: " + gEquippedWeapon + ", " + (gEquippedWeapon != null ? gEquippedWeapon.itemName : null));
 			}
 			
 			if(gEquippedArmorID >= 0)
