@@ -69,6 +69,8 @@ public class Reanimator : MonoBehaviour
 			//get our random index
 			for(index = 0; index < maxSpawn; index++)
 			{
+				if(!HasFreeTile(tileList))
+					break;
 				int i = Random.Range(0, bEnemyActive.Length);
 				//keep getting new index if the enemy in this field is taken
 				while(bEnemyActive[i])
@@ -101,6 +103,18 @@ public class Reanimator : MonoBehaviour
 		}
 	}
 	
+	//returns true if at least one tile in the list is unoccupied
+	private bool HasFreeTile(Transform[] tileList)
+	{
+		foreach(Transform tile in tileList)
+		{
+			TileInfo info = tile.GetComponent(typeof(TileInfo)) as TileInfo;
+			if(info.GetTileObject() == null)
+				return true;
+		}
+		return false;
+	}
+	
 	//So that we can control the number of enemies from the event
 	public virtual void ReanimateWithNum(Transform[] tileList, int numToSpawn, Vector3 spawnRotation)
 	{
@@ -123,6 +137,8 @@ public class Reanimator : MonoBehaviour
 		//get our random index
 		for(index = 0; index < numToSpawn; index++)
 		{
+			if(!HasFreeTile(tileList))
+				break;
 			Debug.Log("i: " + index + ", NumToSpawn: " + numToSpawn);
 			
 			int i = Random.Range(0, bEnemyActive.Length);
