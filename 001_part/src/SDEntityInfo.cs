@@ -101,7 +101,7 @@ public class SDEntityInfo : EntityInfo {
 		// store my forward and right vector values
 		float fwdX = transform.forward.x + transform.right.x;   // if we move to a new tile
 		float fwdY = transform.forward.z + transform.right.z;		// we will be in the right position to measure our first position
-		if( (int)transform.forward.x != 0) {
+		if( (int)Mathf.Round(transform.forward.x) != 0) {
 			switch(index) {
 				case 1: gridPos = new Vector2(placePos.x + fwdY,  placePos.y - fwdX);
 					break;
