@@ -107,7 +107,10 @@ public class SecretDoorInfo : DynamicInfo
 			TileInfo tInfo = tempTile.GetComponent(typeof(TileInfo)) as TileInfo;
 			
 			if( tInfo.getEntity() != null )
+			{
+				gDM.NextEventFromQueue();
 				return;
+			}
 				
 			BoxCollider gCollider = GetComponent(typeof(BoxCollider)) as BoxCollider;
 			gCollider.enabled = true;
