@@ -120,7 +120,7 @@ public class TileInfo : ObjectInfo {
         
         if (gEntity && gObjectType == ObjectTypes.Chest) {
             m_chest = gEntity.gameObject.GetComponent(typeof(ChestInfo)) as ChestInfo;
-            if (m_chest && m_chest.IsLooted()) {
+            if (!enable || (m_chest && m_chest.IsLooted())) {
                 enable = false;
             } else {
                 enable = true;
