@@ -53,7 +53,7 @@ public class TrapInfo : DynamicInfo
 			tInfo.targetObj		= targetObj;
 			
 			//	Overwrite Trap Damamges If Specified
-			if(overwriteTrapAttack.damageMin != 0 && overwriteTrapAttack.damageMax != 0)
+			if(overwriteTrapAttack.damageMin != 0 || overwriteTrapAttack.damageMax != 0)
 			{
 				tInfo.trapAttack.damageMin	= overwriteTrapAttack.damageMin;
 				tInfo.trapAttack.damageMax	= overwriteTrapAttack.damageMax;
