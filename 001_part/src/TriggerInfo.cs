@@ -216,7 +216,11 @@ public class TriggerInfo : ObjectInfo
 							if (bMSObjectivesReverse && tempTriggerEvent.eventObject[j])
 							{
 								tempTriggerEvent.eventObject[j].animation.Play();
-								TriggerSecretDoors(tempTriggerEvent);
+								SecretDoorInfo tempReverseDoorInfo = tempTriggerEvent.eventObject[j].GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo;
+								if (tempReverseDoorInfo)
+								{
+									tempReverseDoorInfo.OpenDoor();
+								}
 							}
 							else
 							{
