@@ -40,6 +40,7 @@ public class TurnMonitorScript : MonoBehaviour
         {
             gDM.AddEventToQueue(gDM.myGUI.gameObject, "BeginEventQueued", eventToTrigger);
             turnCount = 0;
+            PlayerPrefs.SetInt(RuntimeServices.op_Addition("FirstAttackMonitor", Application.loadedLevel), turnCount);
             if (disableAfterEvent)
             {
 				PlayerPrefs.SetInt(RuntimeServices.op_Addition("FirstAttackMonitor", Application.loadedLevel), -1);
