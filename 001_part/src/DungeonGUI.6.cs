@@ -88,7 +88,7 @@ public partial class DungeonGUI : MonoBehaviour
         nav = uGUIComponentsObj.guCardCharCloseButton.navigation;
         nav.selectOnRight = uGUIComponentsObj.guCardCharTogglePayter;
         uGUIComponentsObj.guCardCharCloseButton.navigation = nav;
-        if (uGUIComponentsObj.guCardCharToggleWinston.isOn)
+        if (uGUIComponentsObj.guCardCharToggleWinston.gameObject.activeSelf)
         {
             nav = uGUIComponentsObj.guCardCharCloseButton.navigation;
             nav.selectOnLeft = uGUIComponentsObj.guCardCharToggleWinston;
