@@ -469,6 +469,7 @@ public class EnemyBehavior : MonoBehaviour
 			bCurTargetBlocked = false;
 			return;
 		}
+		if (testPath.Length == 0) return;
 		if (gPath.Length < testPath.Length) return;
 		if (testPath.Length < gPath.Length) {
 			gPath = testPath;
