@@ -721,6 +721,16 @@ public class CombatTests : GameTest
 		Assert.Equal(level.heroes[0].transform.position, target.position);
 		Assert.True(Near(level.heroes[0].transform.position + offset, cam.transform.position));
 		Assert.False(dm.gPauseGame);
+
+		int gold = level.inventory.gGoldAmount;
+		foreach (KeyCode key in new[] { KeyCode.Alpha1, KeyCode.Alpha3 })	// a debug build's cheats: no gold given, no settings wiped
+		{
+			Input.SetKey(key, true);
+			EngineHost.Frame();
+			Input.SetKey(key, false);
+		}
+		Assert.Equal(gold, level.inventory.gGoldAmount);
+		Assert.True(PlayerPrefs.HasKey("SaveLevel"));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

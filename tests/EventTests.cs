@@ -440,6 +440,7 @@ public class EventTests : GameTest
 		Assert.True(dm.gBlockInput);
 		Continue(level);
 		Assert.False(hint.EventRunning());
+		Assert.Equal(0, PlayerPrefs.GetInt("FirstAttackMonitor" + Application.loadedLevel));	// the count starts over in the save too
 
 		// the hero named by the level monitor levels up for the first time
 		EventSequence praise = Sequence<EventSequence>("Level Hint", Misc(MISC_ACTIONS.TURN_HUD));

@@ -205,6 +205,7 @@ public class ItemTests : GameTest
 		InteractiveStaticInfo urn = Place<InteractiveStaticInfo>(level, "Chests", 3, 2);
 		urn.goldAmount = 7;
 		urn.lootInfo = new[] { Scenes.Item(20, "", ItemTypes.Potion, ItemUsers.All) };
+		urn.lootInfo[0].itemCount = 3;
 		InteractiveStaticInfo tablet = Place<InteractiveStaticInfo>(level, "Chests", 1, 4);
 		tablet.gObjectType = InteractiveType.Lore;
 		tablet.loreID = new[] { 0, 1 };
@@ -214,6 +215,7 @@ public class ItemTests : GameTest
 		Assert.Equal(2, ui.guLootList.transform.childCount);
 		Assert.Equal(7, level.inventory.gGoldAmount);
 		Assert.True(Has(level, 20) && urn.IsLooted());
+		Assert.Equal(3, level.inventory.gInventoryCountList[System.Array.IndexOf(level.inventory.gInventoryIDList, 20)]);
 		level.input.ToggleLootPopup();
 		Assert.False(ui.guLootPopup.activeSelf || dm.gPauseGame);
 		SendAt(level, urn.GetTile(), urn.transform);		// opened again: empty
@@ -334,6 +336,14 @@ public class ItemTests : GameTest
 		hero.curHealth = hero.getHealthMax();
 		Refused(level, "Red Potion", "Currently at Full Health!");
 		Assert.True(Has(level, 20));
+
+		level.inventory.gInventoryList.Clear();
+		level.inventory.gInventoryIDList = new[] { 20 };
+		level.inventory.gInventoryCountList = new[] { 2 };
+		level.inventory.Start();						// a saved bag of two
+		level.inventory.AddInventory(level.inventory.GetItemByID(20));
+		Assert.Equal(new[] { 3 }, level.inventory.gInventoryCountList);
+		Assert.Equal(1, level.inventory.GetItemByID(20).itemCount);	// the loot table's entry stays as it was
 		NoErrors();
 	}
 

@@ -293,6 +293,11 @@ public class LevelObjectTests : GameTest
 		MakeTrigger(level, (3, 2), Event(TriggerTypes.ToggleAnyDoor, secret)).Trigger(level.heroes[0].transform);
 		Assert.True(door.bOpen);
 		Assert.False(dm.IsEventRunning());
+		level.tiles[4, 1].setEntity(level.enemy.transform);	// someone stands in the doorway: no wall shuts on it, the queue goes on
+		MakeTrigger(level, (3, 3), Event(TriggerTypes.CloseDoor, secret), Event(TriggerTypes.OpenDoor, level.door.gameObject)).Trigger(level.heroes[0].transform);
+		Assert.Equal(level.enemy.transform, level.tiles[4, 1].getEntity());
+		Assert.True(level.door.bOpen);
+		Assert.False(dm.IsEventRunning());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
