@@ -179,7 +179,7 @@ public class ArenaMaster : DungeonMaster
             }
 
         Debug.Log("gArenaIntro: " + arenaIntro + ", " + gArenaIntro);
-        Debug.Log("" + ((ArenaIntro)arenaIntro.GetComponent(typeof(ArenaIntro)) as ArenaIntro));
+        Debug.Log("" + (arenaIntro.GetComponent(typeof(ArenaIntro)) as ArenaIntro));
         StartCoroutine(gArenaIntro.SetupIntro());
 
         GameObject spawners = GameObject.Find("Spawners");

@@ -12,8 +12,8 @@ public class BroadcastPurchaseOrEquipItem : MonoBehaviour
 		}
 		
 		GameObject go = GameObject.Find("Dungeon");
-		DungeonGUI dGUI = (DungeonGUI)go.GetComponent(typeof(DungeonGUI)) as DungeonGUI;
-		DungeonIcon icon = (DungeonIcon)gameObject.GetComponent(typeof(DungeonIcon)) as DungeonIcon;
+		DungeonGUI dGUI = go.GetComponent(typeof(DungeonGUI)) as DungeonGUI;
+		DungeonIcon icon = gameObject.GetComponent(typeof(DungeonIcon)) as DungeonIcon;
 		if(dGUI && !bPurchase) {		// if we're in the inventory screen, equip the item
 			Debug.Log ("PurchaseOrEquipItem: " + icon + " gItem: " + icon.gItem);
 			
@@ -31,8 +31,8 @@ public class BroadcastPurchaseOrEquipItem : MonoBehaviour
 			GameObject go2 = GameObject.Find("UIStoreHandler");
 			if(go2) {
 				Debug.Log("Found StoreHandler - sending message");
-				StoreHandler store = (StoreHandler)go2.GetComponent(typeof(StoreHandler)) as StoreHandler;
-			    icon = (DungeonIcon)gameObject.GetComponent(typeof(DungeonIcon)) as DungeonIcon;
+				StoreHandler store = go2.GetComponent(typeof(StoreHandler)) as StoreHandler;
+			    icon = gameObject.GetComponent(typeof(DungeonIcon)) as DungeonIcon;
 				store.PurchaseItemUGui(icon);
 			}
 		}

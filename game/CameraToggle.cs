@@ -14,7 +14,7 @@ public class CameraToggle : MonoBehaviour
 	{
 	    // set my reference to the DungeonMaster script
 	    GameObject go = GameObject.Find("Dungeon");
-	    gDM = (DungeonMaster)go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
+	    gDM = go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
 		
 		if( enable_iOS) {			
 			// disable parts included in the SD

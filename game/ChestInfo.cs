@@ -51,7 +51,7 @@ public class ChestInfo : DynamicInfo
 			  tileTrans = gDM.getTileAtPosition(gGridPos);		
 			  if(tileTrans) {
 				  gTile = null;
-				  dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+				  dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
 				  dInfo.setEntity(null);
 			  }			
 		}
@@ -62,8 +62,8 @@ public class ChestInfo : DynamicInfo
 			  tileTrans = gDM.getTileAtPosition(gGridPos);		
 			  if(tileTrans) {
 				  gTile = tileTrans;
-				  dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
-				  dInfo.setEntity((Transform)GetComponent(typeof(Transform)) as Transform);
+				  dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+				  dInfo.setEntity(GetComponent(typeof(Transform)) as Transform);
 	
 				Debug.Log("Chest " + gameObject.name + " is being set to: " + tileTrans);
 	

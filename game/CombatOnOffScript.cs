@@ -33,10 +33,10 @@ public class CombatOnOffScript : MonoBehaviour
 		
  
 		GameObject go = GameObject.Find("Dungeon");
-		gDM = (DungeonMaster)go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
-		gAM = (ArenaMaster)go.GetComponent(typeof(ArenaMaster)) as ArenaMaster;
+		gDM = go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
+		gAM = go.GetComponent(typeof(ArenaMaster)) as ArenaMaster;
 		
-		DungeonGUI dGUI = (DungeonGUI)go.GetComponent(typeof(DungeonGUI)) as DungeonGUI;
+		DungeonGUI dGUI = go.GetComponent(typeof(DungeonGUI)) as DungeonGUI;
 		
 		Transform tempTrans = null;
 				
@@ -48,11 +48,11 @@ public class CombatOnOffScript : MonoBehaviour
 		if(tempTrans)
 			subTextUGui = (UnityEngine.UI.Text)tempTrans.GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text;
 					
-		uGuiAnimator = (Animator)gameObject.GetComponent(typeof(Animator)) as Animator;
+		uGuiAnimator = gameObject.GetComponent(typeof(Animator)) as Animator;
 		fadeObject = transform.Find("Full Screen Fade");
 	 	
 	 	bgMusic = GameObject.Find("BG Music");
-	 	musicAudioSource = (AudioSource)bgMusic.GetComponent(typeof(AudioSource)) as AudioSource;
+	 	musicAudioSource = bgMusic.GetComponent(typeof(AudioSource)) as AudioSource;
 		tempMusicVol = 1.0f;
 	}
 	
@@ -66,7 +66,7 @@ public class CombatOnOffScript : MonoBehaviour
 	    if(!gDM)
 	    {
 			GameObject go = GameObject.Find("Dungeon");
-			gDM = (DungeonMaster)go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
+			gDM = go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
 	    }
 	
 	    gDM.SetBlockInput(true);
@@ -98,7 +98,7 @@ public class CombatOnOffScript : MonoBehaviour
 	    if(!gDM)
 	    {
 			GameObject go = GameObject.Find("Dungeon");
-			gDM = (DungeonMaster)go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
+			gDM = go.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
 	    }
 	        gDM.SetBlockInput(true);
 	    

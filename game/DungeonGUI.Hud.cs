@@ -11,7 +11,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 	public virtual void  AbilityWheelUGui( bool bActive ) {
 		Debug.Log("Loading Ability Wheel UGUI Version");
 		Transform entity = gDM.GetEntity();
-		EntityInfo entityInfo = ( (EntityInfo)entity.GetComponent(typeof(EntityInfo)) as EntityInfo );
+		EntityInfo entityInfo = ( entity.GetComponent(typeof(EntityInfo)) as EntityInfo );
 		int curAbilityIndex = entityInfo.getCurrentAttackIndex();
 		if( bActive ) {
 			if( dCamColorScript == null ) dCamColorScript = (((dCam.GetCamera()).gameObject).GetComponent(typeof(ColorCorrectionCurves)) as ColorCorrectionCurves);
@@ -207,7 +207,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 		if( portraitIndex != guCurPortraitIndex ) {
 			guCurPortraitIndex = (int)portraitIndex;
 			RectTransform temp = guPlayerPortrait;
-			Image tempImgUgui = ( (Image)temp.GetComponent(typeof(Image)) as Image );
+			Image tempImgUgui = ( temp.GetComponent(typeof(Image)) as Image );
 			tempImgUgui.sprite = guPlayerPortraitList.portraitList[(int)portraitIndex];
 		}
 		
@@ -233,7 +233,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 				if( abilityPortraitIndex != guCurAbilityPortraitIndex ) {
 					guCurAbilityPortraitIndex = (int)abilityPortraitIndex;
 					RectTransform temp = guAbilityPortrait;
-					Image tempImgUgui = ( (Image)temp.GetComponent(typeof(Image)) as Image );
+					Image tempImgUgui = ( temp.GetComponent(typeof(Image)) as Image );
 					if( !entityInfo.HasAttacked() ) tempImgUgui.sprite = guAbilityPortraitList.portraitList[((int)(abilityPortraitIndex * 2))];
 					else tempImgUgui.sprite = guAbilityPortraitList.portraitList[((int)(abilityPortraitIndex * 2 + 1))];
 				}
@@ -267,7 +267,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 		if( portraitIndex != guCurEnemyPortraitIndex ) {
 			guCurEnemyPortraitIndex = (int)portraitIndex;
 			RectTransform temp = guEnemyPortrait;
-			Image tempImgUgui = ( (Image)temp.GetComponent(typeof(Image)) as Image );
+			Image tempImgUgui = ( temp.GetComponent(typeof(Image)) as Image );
 			tempImgUgui.sprite = guEnemyPortraitList.portraitList[(int)portraitIndex];
 		}
 		
@@ -302,7 +302,7 @@ public partial class DungeonGUI : MonoBehaviour  {
 		if( portraitIndex != guCurEnemyPortraitIndex ) {
 			guCurEnemyPortraitIndex = (int)portraitIndex;
 			RectTransform temp = guEnemyPortrait;
-			Image tempImgUgui = ( (Image)temp.GetComponent(typeof(Image)) as Image );
+			Image tempImgUgui = ( temp.GetComponent(typeof(Image)) as Image );
 			tempImgUgui.sprite = guEnemyPortraitList.portraitList[(int)portraitIndex];
 		}
 		

@@ -100,7 +100,7 @@ public class DungeonInput : MonoBehaviour {
 		
 		//##################################
 		// Load Next Level, retry if Arena
-		ACDungeonMaster acDM = (ACDungeonMaster)gDM.GetComponent(typeof(ACDungeonMaster)) as ACDungeonMaster;
+		ACDungeonMaster acDM = gDM.GetComponent(typeof(ACDungeonMaster)) as ACDungeonMaster;
 		if(Application.loadedLevelName.Contains("Arena")) {
 			Application.LoadLevel(Application.loadedLevel);
 		} else if(acDM != null) {
@@ -133,7 +133,7 @@ public class DungeonInput : MonoBehaviour {
        		EntityInfo[] playerInfo = new EntityInfo[playerList.Length];
         	EntityInfo playerStats = null;
         	for (int i = 0; i < playerList.Length; i++) {
-        		playerStats = (EntityInfo) playerList[i].GetComponent(typeof(EntityInfo)) as EntityInfo;
+        		playerStats = playerList[i].GetComponent(typeof(EntityInfo)) as EntityInfo;
             	if(!playerStats.HasAttacked()) bInactive = false;
         	}
 			
@@ -276,7 +276,7 @@ public class DungeonInput : MonoBehaviour {
 	// FPS Counter
 	public virtual void ToggleFPSCounter() {
 		GameObject d = GameObject.Find("Dungeon");
-		FPSCounter counter = (FPSCounter)(FPSCounter)d.GetComponent(typeof(FPSCounter)) as FPSCounter;
+		FPSCounter counter = (FPSCounter)d.GetComponent(typeof(FPSCounter)) as FPSCounter;
 		counter.enabled = !counter.enabled;
 		counter.updateInterval = 1.0f;
 	}
@@ -322,7 +322,7 @@ public class DungeonInput : MonoBehaviour {
 	
 	public virtual void MusicSlider2(float value) {
 		Debug.Log("music slider: " + value);
-		AudioSource aSource = (AudioSource)(AudioSource)bgMusic.GetComponent(typeof(AudioSource)) as AudioSource;
+		AudioSource aSource = (AudioSource)bgMusic.GetComponent(typeof(AudioSource)) as AudioSource;
 		aSource.volume = value;
 		
 		PlayerPrefsScript.SetMusicVol(value);
@@ -941,7 +941,7 @@ public class DungeonInput : MonoBehaviour {
 	}
 	
 	public virtual void ToggleVignette(Text buttonText) {
-		Vignetting vig = (Vignetting)(Vignetting)Camera.main.GetComponent(typeof(Vignetting)) as Vignetting;
+		Vignetting vig = (Vignetting)Camera.main.GetComponent(typeof(Vignetting)) as Vignetting;
 		vig.enabled = !vig.enabled;
 		buttonText.text = "Vignette: " + vig.enabled;
 	}
@@ -966,10 +966,10 @@ public class DungeonInput : MonoBehaviour {
 	
 	public virtual void ToggleBuyGold() {
 		GameObject guiCanvas = GameObject.Find("uGUI");
-		uGUIComponents uGUIScript = (uGUIComponents)(uGUIComponents)guiCanvas.GetComponent(typeof(uGUIComponents)) as uGUIComponents;
+		uGUIComponents uGUIScript = (uGUIComponents)guiCanvas.GetComponent(typeof(uGUIComponents)) as uGUIComponents;
 	
 		RectTransform hudCanvas = guiCanvas.transform.Find("HUD Canvas") as RectTransform;
-		Animator hudAnimator = (Animator)(Animator)hudCanvas.GetComponent(typeof(Animator)) as Animator;
+		Animator hudAnimator = (Animator)hudCanvas.GetComponent(typeof(Animator)) as Animator;
 		
 		if(hudAnimator.GetInteger("VisitStore") == 1) hudAnimator.SetInteger("VisitStore", 2); //close it
 		else hudAnimator.SetInteger("VisitStore", 1); //open it

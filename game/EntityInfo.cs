@@ -338,7 +338,7 @@ public class EntityInfo : DynamicInfo {
 					}
 				}
 			}
-			if (activeProjectile && !IsAttackAnimPlaying() && ((ProjectileBehavior)(activeProjectile.GetComponent(typeof(ProjectileBehavior)) as ProjectileBehavior)).DestinationReached()) {
+			if (activeProjectile && !IsAttackAnimPlaying() && (activeProjectile.GetComponent(typeof(ProjectileBehavior)) as ProjectileBehavior).DestinationReached()) {
 				UnityEngine.Object.DestroyImmediate(activeProjectile);
 				activeProjectile = null;
 				SetAttacked();
@@ -375,7 +375,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual bool IsAttackAnimFinished () {
-		EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+		EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 		if ((!this.IsAttackAnimPlaying() || !(bool)(UnityEngine.Object)enemyBehavior || !enemyBehavior.bEnemyVisible) && finalizingAttack || bHiddenAttack) {
 			this.ToggleTrailRenderers(false, getCurrentAttack().trailRenderer);
 			finalizingAttack = false;
@@ -552,7 +552,7 @@ public class EntityInfo : DynamicInfo {
 				break;
 			case statusEffects.TAUNT:
 				{
-					EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+					EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 					if ((bool)(UnityEngine.Object)enemyBehavior && (bool)(UnityEngine.Object)sourceScript) {
 						this.AddOverheadParticle(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 53), Color.white, false);
 						enemyBehavior.SetTauntTarget(sourceScript.transform, effect.turnDuration);
@@ -800,7 +800,7 @@ public class EntityInfo : DynamicInfo {
 			attackStats currentAttack = getCurrentAttack();
 			if (currentAttack.shakeCam) gDM.ShakeCamera(1f);
 			if ((bool)(UnityEngine.Object)currentAttack.activateEffect) {
-				ManualEffect manualEffect = (ManualEffect)(currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect);
+				ManualEffect manualEffect = currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect;
 				if (!(bool)(UnityEngine.Object)manualEffect) {
 					UnityEngine.GameObject effectObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(currentAttack.activateEffect, transform.position, transform.rotation);
 					if ((bool)(UnityEngine.Object)effectObject) effectObject.transform.parent = this.transform;
@@ -814,7 +814,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void FinalizeDisarm () {
-		TrapInfo trapInfo = (TrapInfo)(attackTarget.GetComponent(typeof(TrapInfo)) as TrapInfo);
+		TrapInfo trapInfo = attackTarget.GetComponent(typeof(TrapInfo)) as TrapInfo;
 		if ((bool)(UnityEngine.Object)gDM.GetTextManager()) gDM.GetTextManager().DisplayCombatText(trapInfo.GetTile(), DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 71), Color.red, false);
 		gDM.myGUI.AddMessage(stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 55));
 		trapInfo.DisarmTrap();
@@ -830,7 +830,7 @@ public class EntityInfo : DynamicInfo {
 			attackStats currentAttack = getCurrentAttack();
 			if (currentAttack.shakeCam) gDM.ShakeCamera(1f);
 			if ((bool)(UnityEngine.Object)currentAttack.activateEffect) {
-				ManualEffect manualEffect = (ManualEffect)(currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect);
+				ManualEffect manualEffect = currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect;
 				if (!(bool)(UnityEngine.Object)manualEffect) {
 					UnityEngine.GameObject effectObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(currentAttack.activateEffect, transform.position, transform.rotation);
 					if ((bool)(UnityEngine.Object)effectObject) effectObject.transform.parent = this.transform;
@@ -846,7 +846,7 @@ public class EntityInfo : DynamicInfo {
 	public virtual void ActivateManualEffect () {
 		attackStats currentAttack = getCurrentAttack();
 		if ((bool)(UnityEngine.Object)currentAttack.activateEffect) {
-			ManualEffect manualEffect = (ManualEffect)(currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect);
+			ManualEffect manualEffect = currentAttack.activateEffect.GetComponent(typeof(ManualEffect)) as ManualEffect;
 			if ((bool)(UnityEngine.Object)manualEffect) StartCoroutine(manualEffect.Activate());
 		}
 	}
@@ -959,7 +959,7 @@ public class EntityInfo : DynamicInfo {
 		activeProjectile.transform.parent = transform;
 		activeProjectile.name = "Projectile";
 		Transform selected = gDM.GetSelected();
-		((ProjectileBehavior)(activeProjectile.GetComponent(typeof(ProjectileBehavior)) as ProjectileBehavior)).SetDestination((selected != null) ? selected.position : attackTile.position, attacks[attackIndex].projectileSpeed, attackTarget);
+		(activeProjectile.GetComponent(typeof(ProjectileBehavior)) as ProjectileBehavior).SetDestination((selected != null) ? selected.position : attackTile.position, attacks[attackIndex].projectileSpeed, attackTarget);
 		UnityEngine.Transform projectileLight = activeProjectile.transform.Find("Light");
 		if (gDungeon.bHdVersion) {
 			if ((bool)(UnityEngine.Object)projectileLight) {
@@ -978,7 +978,7 @@ public class EntityInfo : DynamicInfo {
 			int defense = stats.defense;
 			int defenseModifier = GetCurrentFlaskEffect(3) + GetCurrentBuffEffect(3) - GetEffectOfType(statusEffects.FIRE);
 			defense += defenseModifier;
-			PlayerInfo playerInfo = (PlayerInfo)(this.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
+			PlayerInfo playerInfo = this.GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 			int armorValue = 0;
 			DungeonItem armor = null;
 			if ((bool)(UnityEngine.Object)playerInfo) {
@@ -1004,7 +1004,7 @@ public class EntityInfo : DynamicInfo {
 			int defense = stats.defense;
 			int defenseModifier = GetCurrentFlaskEffect(3) + GetCurrentBuffEffect(3) - GetEffectOfType(statusEffects.FIRE);
 			defense += defenseModifier;
-			PlayerInfo playerInfo = (PlayerInfo)(this.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
+			PlayerInfo playerInfo = this.GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 			int armorValue = 0;
 			DungeonItem armor = null;
 			if ((bool)(UnityEngine.Object)playerInfo) {
@@ -1044,7 +1044,7 @@ public class EntityInfo : DynamicInfo {
 
 	public virtual int GetBonusDamage () {
 		int bonusDamage = stats.strength;
-		PlayerInfo playerInfo = (PlayerInfo)(this.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
+		PlayerInfo playerInfo = this.GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 		int weaponValue = 0;
 		DungeonItem weapon = null;
 		if ((bool)(UnityEngine.Object)playerInfo) {
@@ -1092,7 +1092,7 @@ public class EntityInfo : DynamicInfo {
 		this.UpdateHealthBar();
 		if (curHealth <= 0) {
 			curHealth = 0;
-			EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+			EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 			if ((bool)(UnityEngine.Object)enemyBehavior && !enemyBehavior.bEnemyVisible) {
 				this.DisableEntity();
 				return;
@@ -1133,7 +1133,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void ScanBlockedPath (Transform targetTile) {
-		Seeker seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+		Seeker seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 		Vector3 startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 		Vector3 endPosition = targetTile.position;
 		bSeekingBlocked = true;
@@ -1143,17 +1143,17 @@ public class EntityInfo : DynamicInfo {
 
 	public virtual Transform TestBlockedPath (Vector3[] testPath) {
 		bool foundBlocker = false;
-		EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+		EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 		for (int pointIndex = testPath.Length - 1; pointIndex >= 0; pointIndex--) {
 			Transform pathTile = gDM.getTileAtPosition(new Vector2(-testPath[pointIndex].z / 10, testPath[pointIndex].x / 10));
 			if ((bool)(UnityEngine.Object)pathTile) {
 				if (foundBlocker) return pathTile;
-				TileInfo tileInfo = (TileInfo)(pathTile.GetComponent(typeof(TileInfo)) as TileInfo);
+				TileInfo tileInfo = pathTile.GetComponent(typeof(TileInfo)) as TileInfo;
 				if ((bool)(UnityEngine.Object)tileInfo) {
 					Transform tileEntity = tileInfo.getEntity();
 					DestructableInfo destructable = tileInfo.gDestructable;
 					if ((bool)(UnityEngine.Object)tileEntity || ((bool)(UnityEngine.Object)destructable && destructable.gameObject.active)) {
-						EnemyBehavior tileEnemy = (!(bool)(UnityEngine.Object)tileEntity) ? null : ((EnemyBehavior)(tileEntity.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior));
+						EnemyBehavior tileEnemy = (!(bool)(UnityEngine.Object)tileEntity) ? null : (tileEntity.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
 						if (!(bool)(UnityEngine.Object)tileEnemy || tileEnemy.bEnemyVisible || (bool)(UnityEngine.Object)enemyBehavior) foundBlocker = true;
 					}
 				}
@@ -1173,7 +1173,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void ScanPossibleRangedPath () {
-		Seeker seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+		Seeker seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 		Transform rangedTarget = gRangedTargetList[nRangedTargetIndex];
 		Vector3 startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 		Vector3 endPosition = rangedTarget.position;
@@ -1188,7 +1188,7 @@ public class EntityInfo : DynamicInfo {
 		} else TestPathLength(testPath);
 		nRangedTargetIndex++;
 		if (nRangedTargetIndex >= gRangedTargetList.Length) {
-			EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+			EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 			bSeekingRanged = false;
 			bHasRangedTarget = true;
 			if ((bool)(UnityEngine.Object)enemyBehavior && !enemyBehavior.HasTarget()) StartCoroutine(enemyBehavior.TestPossiblePath(gRangedPath, gBlockedTarget));
@@ -1211,10 +1211,10 @@ public class EntityInfo : DynamicInfo {
 				cachedPath.pathTransform = pathTargets[targetIndex];
 				cachedPath.pathTarget = new Vector3(pathTargets[targetIndex].position.x, 0, pathTargets[targetIndex].position.z);
 				cachedPath.pathValid = true;
-				tileInfo = (TileInfo)(pathTargets[targetIndex].GetComponent(typeof(TileInfo)) as TileInfo);
+				tileInfo = pathTargets[targetIndex].GetComponent(typeof(TileInfo)) as TileInfo;
 				Transform tileEntity = (!(bool)(UnityEngine.Object)tileInfo) ? null : tileInfo.getEntity();
-				SecretDoorInfo secretDoor = (!(bool)(UnityEngine.Object)tileEntity) ? null : ((SecretDoorInfo)(tileEntity.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo));
-				EnemyBehavior tileEnemy = (!(bool)(UnityEngine.Object)tileEntity) ? null : ((EnemyBehavior)(tileEntity.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior));
+				SecretDoorInfo secretDoor = (!(bool)(UnityEngine.Object)tileEntity) ? null : (tileEntity.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo);
+				EnemyBehavior tileEnemy = (!(bool)(UnityEngine.Object)tileEntity) ? null : (tileEntity.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
 				if (!(bool)(UnityEngine.Object)secretDoor) {
 					if ((bool)(UnityEngine.Object)tileInfo && (!(bool)(UnityEngine.Object)tileInfo.GetTileObject() || ((bool)(UnityEngine.Object)tileEnemy && !tileEnemy.bEnemyVisible))) gPathCache.Push(cachedPath);
 					else gTargetCache.Push(cachedPath);
@@ -1230,7 +1230,7 @@ public class EntityInfo : DynamicInfo {
 			gBuildPathCacheIndex = -1;
 			ScanPossibleCachedTarget();
 		} else {
-			Seeker seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+			Seeker seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 			CachedPath cachedPath = (CachedPath)gPathCache[gBuildPathCacheIndex];
 			Vector3 startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 			Vector3 endPosition = cachedPath.pathTarget;
@@ -1248,7 +1248,7 @@ public class EntityInfo : DynamicInfo {
 		} else {
 			isValidTarget = true;
 			CachedPath cachedPath = (CachedPath)gTargetCache[gBuildTargetCacheIndex];
-			TileInfo tileInfo = (TileInfo)(cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo);
+			TileInfo tileInfo = cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo;
 			Transform tileObject = tileInfo.GetTileObject();
 			if (!(bool)(UnityEngine.Object)tileObject) {
 				cachedPath.pathValid = false;
@@ -1258,8 +1258,8 @@ public class EntityInfo : DynamicInfo {
 			EntityInfo targetEntity = default(EntityInfo);
 			DestructableInfo targetDestructable = default(DestructableInfo);
 			if ((bool)(UnityEngine.Object)tileObject) {
-				targetEntity = (EntityInfo)(tileObject.GetComponent(typeof(EntityInfo)) as EntityInfo);
-				targetDestructable = (DestructableInfo)(tileObject.GetComponent(typeof(DestructableInfo)) as DestructableInfo);
+				targetEntity = tileObject.GetComponent(typeof(EntityInfo)) as EntityInfo;
+				targetDestructable = tileObject.GetComponent(typeof(DestructableInfo)) as DestructableInfo;
 			}
 			if ((bool)(UnityEngine.Object)targetEntity || (bool)(UnityEngine.Object)targetDestructable) {
 				if (!gDM.CheckTargetValidity(this, targetEntity, targetDestructable, getCurrentAttack().healing, bHasAttacked)) isValidTarget = false;
@@ -1275,7 +1275,7 @@ public class EntityInfo : DynamicInfo {
 			Vector3 startPosition = default(Vector3);
 			Vector3 endPosition = default(Vector3);
 			if (isValidTarget) {
-				seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+				seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 				startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 				endPosition = cachedPath.pathTarget;
 				if (targetEntity != this) gDM.EnableNodeAtPosition(endPosition, true, 4, targetEntity, true);
@@ -1355,7 +1355,7 @@ public class EntityInfo : DynamicInfo {
 		if (facingTarget) {
 			if (attackShape == AttackShapes.Charge) StartCoroutine(InitiateCharge());
 			else {
-				EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+				EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 				if (!(bool)(UnityEngine.Object)enemyBehavior || enemyBehavior.bEnemyVisible) {
 					((Animation)base.animation).Play(GetAttackAnimString(getCurrentAttackIndex()));
 					((Animation)base.animation).PlayQueued("Idle01", UnityEngine.QueueMode.CompleteOthers);
@@ -1492,7 +1492,7 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void FogOfWarCheck () {
-		PlayerInfo playerInfo = (PlayerInfo)(this.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
+		PlayerInfo playerInfo = this.GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 		if ((bool)(UnityEngine.Object)playerInfo) {
 			int firstBlockingLayer = 8;
 			int secondBlockingLayer = 15;
@@ -1571,7 +1571,7 @@ public class EntityInfo : DynamicInfo {
 			tileInfo = gDM.GetTileInfoAtPosition(new Vector2((float)y, (float)x));
 			if ((bool)(UnityEngine.Object)tileInfo) {
 				tileEntity = tileInfo.getEntity();
-				secretDoor = (!(bool)(UnityEngine.Object)tileEntity) ? null : ((SecretDoorInfo)(tileEntity.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo));
+				secretDoor = (!(bool)(UnityEngine.Object)tileEntity) ? null : (tileEntity.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo);
 				if ((bool)(UnityEngine.Object)secretDoor) {
 					((UnityEngine.Renderer)tileInfo.renderer).enabled = true;
 					tileInfo.gInitiallyVisible = true;
@@ -1601,7 +1601,7 @@ public class EntityInfo : DynamicInfo {
 		points = null;
 		((Animation)base.animation).CrossFade("Idle01");
 		gDM.FinalizePath();
-		EscortBehavior escortBehavior = (EscortBehavior)(this.GetComponent(typeof(EscortBehavior)) as EscortBehavior);
+		EscortBehavior escortBehavior = this.GetComponent(typeof(EscortBehavior)) as EscortBehavior;
 		if (!(bool)(UnityEngine.Object)escortBehavior && !makingAttack && !finalizingAttack && !gDM.bPlayerTurn) {
 			if (bCanDefend && !this.HasDefendStatus()) {
 				setCurrentAttackIndex(getNumAttacks() - 1);
@@ -1620,7 +1620,7 @@ public class EntityInfo : DynamicInfo {
 		points = null;
 		((Animation)base.animation).CrossFade("Idle01");
 		gDM.FinalizePath();
-		EscortBehavior escortBehavior = (EscortBehavior)(this.GetComponent(typeof(EscortBehavior)) as EscortBehavior);
+		EscortBehavior escortBehavior = this.GetComponent(typeof(EscortBehavior)) as EscortBehavior;
 		if (!(bool)(UnityEngine.Object)escortBehavior && !makingAttack && !finalizingAttack && !gDM.bPlayerTurn) {
 			if (bCanDefend && !this.HasDefendStatus()) {
 				setCurrentAttackIndex(getNumAttacks() - 1);
@@ -1692,8 +1692,8 @@ public class EntityInfo : DynamicInfo {
 	}
 
 	public virtual void PathComplete (Vector3[] points) {
-		EnemyBehavior enemyBehavior = (EnemyBehavior)(this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
-		EscortBehavior escortBehavior = (EscortBehavior)(this.GetComponent(typeof(EscortBehavior)) as EscortBehavior);
+		EnemyBehavior enemyBehavior = this.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
+		EscortBehavior escortBehavior = this.GetComponent(typeof(EscortBehavior)) as EscortBehavior;
 		Seeker seeker = null;
 		Vector3 startPosition = default(Vector3);
 		Vector3 endPosition = default(Vector3);
@@ -1702,17 +1702,17 @@ public class EntityInfo : DynamicInfo {
 		if (gBuildPathCacheIndex >= 0) {
 			cachedPath = (CachedPath)gPathCache[gBuildPathCacheIndex];
 			cachedPath.pathPoints = points;
-			tileInfo = (TileInfo)(cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo);
+			tileInfo = cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo;
 			if (points != null && points.Length == 0 && !gDM.TestTileForDetectedTraps(tileInfo)) cachedPath.pathBlocked = true;
 			else if (points.Length - 1 > getMovement() && !gDM.TestTileForDetectedTraps(tileInfo)) cachedPath.pathOutOfRange = true;
 			ScanPossibleCachedPath();
 		} else if (gBuildTargetCacheIndex >= 0) {
 			cachedPath = (CachedPath)gTargetCache[gBuildTargetCacheIndex];
-			tileInfo = (TileInfo)(cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo);
+			tileInfo = cachedPath.pathTransform.GetComponent(typeof(TileInfo)) as TileInfo;
 			Transform tileObject = tileInfo.GetTileObject();
 			Transform currentEntity = gDM.GetEntity();
-			EntityInfo targetEntity = (!(bool)(UnityEngine.Object)tileObject) ? null : ((EntityInfo)(tileObject.GetComponent(typeof(EntityInfo)) as EntityInfo));
-			InteractiveStaticInfo interactive = (!(bool)(UnityEngine.Object)tileObject) ? null : ((InteractiveStaticInfo)(tileObject.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo));
+			EntityInfo targetEntity = (!(bool)(UnityEngine.Object)tileObject) ? null : (tileObject.GetComponent(typeof(EntityInfo)) as EntityInfo);
+			InteractiveStaticInfo interactive = (!(bool)(UnityEngine.Object)tileObject) ? null : (tileObject.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo);
 			if (targetEntity != this && tileObject != currentEntity) gDM.EnableNodeAtPosition(cachedPath.pathTransform.position, false, 4, targetEntity);
 			cachedPath.pathPoints = points;
 			if (points != null && points.Length == 0) cachedPath.pathBlocked = true;
@@ -1748,7 +1748,7 @@ public class EntityInfo : DynamicInfo {
 					bSeekingBlocked = false;
 					gBlockedTarget = TestBlockedPath(points);
 					if ((bool)(UnityEngine.Object)gBlockedTarget) {
-						seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+						seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 						startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 						endPosition = new Vector3(gBlockedTarget.position.x, 0f, gBlockedTarget.position.z);
 						seeker.grid = (!IsFlying) ? 0 : 3;
@@ -1766,7 +1766,7 @@ public class EntityInfo : DynamicInfo {
 					bSeekingBlocked = false;
 					gBlockedTarget = TestBlockedPath(points);
 					if ((bool)(UnityEngine.Object)gBlockedTarget) {
-						seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+						seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 						startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 						endPosition = new Vector3(gBlockedTarget.position.x, 0f, gBlockedTarget.position.z);
 						seeker.grid = 0;
@@ -1784,7 +1784,7 @@ public class EntityInfo : DynamicInfo {
 				bSeekingBlocked = false;
 				gBlockedTarget = TestBlockedPath(points);
 				if ((bool)(UnityEngine.Object)gBlockedTarget) {
-					seeker = (Seeker)(this.GetComponent(typeof(Seeker)) as Seeker);
+					seeker = this.GetComponent(typeof(Seeker)) as Seeker;
 					startPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 					endPosition = new Vector3(gBlockedTarget.position.x, 0f, gBlockedTarget.position.z);
 					seeker.grid = (IsFlying) ? 3 : ((IsEnemy || (object)escortBehavior != null) ? 0 : 1);
@@ -1888,7 +1888,7 @@ public class EntityInfo : DynamicInfo {
 		UnityEngine.Component[] lights = ((Component)transform).GetComponentsInChildren(typeof(UnityEngine.Light), true);
 		for (int lightIndex = 0; lightIndex < lights.Length; lightIndex++) {
 			UnityEngine.GameObject lightObject = ((UnityEngine.Light)lights[lightIndex]).gameObject;
-			EnemyBehavior enemyBehavior = (EnemyBehavior)(this.gameObject.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+			EnemyBehavior enemyBehavior = this.gameObject.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
 			UnityEngine.Debug.Log("Toggling light for: " + gameObject.name + ", " + onOff + ", " + bEntityHidden + ", " + lightObject.name + ", hd: " + gDungeon.bHdVersion);
 			if ((bool)(UnityEngine.Object)enemyBehavior) {
 				if (onOff) lightObject.SetActive(gDungeon.bHdVersion);
@@ -1904,7 +1904,7 @@ public class EntityInfo : DynamicInfo {
 
 	public virtual void GetDungeon () {
 		UnityEngine.GameObject dungeonObject = GameObject.Find("Dungeon");
-		gDungeon = (Dungeon)(dungeonObject.GetComponent(typeof(Dungeon)) as Dungeon);
+		gDungeon = dungeonObject.GetComponent(typeof(Dungeon)) as Dungeon;
 		if (gDungeon == null) gDungeon = dungeonObject.GetComponent(typeof(ACDungeon)) as Dungeon;
 	}
 }

@@ -16,7 +16,7 @@ public class NMDungeon : Dungeon
 		while (enumerator.MoveNext())
 		{
 			child = ((Transform)RuntimeServices.Coerce(enumerator.Current, typeof(Transform)));
-			ObjectInfo objectInfo = (ObjectInfo)(child.GetComponent(typeof(ObjectInfo)) as ObjectInfo);
+			ObjectInfo objectInfo = child.GetComponent(typeof(ObjectInfo)) as ObjectInfo;
 			UnityRuntimeServices.Update(enumerator, child);
 			if (!child.gameObject.activeSelf)
 			{
@@ -40,7 +40,7 @@ public class NMDungeon : Dungeon
 				lightGO.active = false;
 				i += 1;
 			}
-			EntityInfo entity = (EntityInfo)(child.GetComponent(typeof(EntityInfo)) as EntityInfo);
+			EntityInfo entity = child.GetComponent(typeof(EntityInfo)) as EntityInfo;
 			UnityRuntimeServices.Update(enumerator, child);
 			if ((bool)entity)
 			{
@@ -53,7 +53,7 @@ public class NMDungeon : Dungeon
 					j += 1;
 				}
 			}
-			GeneratorInfo generator = (GeneratorInfo)(child.GetComponent(typeof(GeneratorInfo)) as GeneratorInfo);
+			GeneratorInfo generator = child.GetComponent(typeof(GeneratorInfo)) as GeneratorInfo;
 			UnityRuntimeServices.Update(enumerator, child);
 			if ((bool)generator)
 			{
@@ -72,7 +72,7 @@ public class NMDungeon : Dungeon
 			UnityRuntimeServices.Update(enumerator, child);
 			if (parentLayer == levelLayer[2] && (bool)gDM)
 			{
-				EntityInfo entityInfo = (EntityInfo)(child.GetComponent(typeof(EntityInfo)) as EntityInfo);
+				EntityInfo entityInfo = child.GetComponent(typeof(EntityInfo)) as EntityInfo;
 				UnityRuntimeServices.Update(enumerator, child);
 				if ((bool)entityInfo)
 				{
@@ -81,14 +81,14 @@ public class NMDungeon : Dungeon
 				}
 				else
 				{
-					DoorInfo doorInfo = (DoorInfo)(child.GetComponent(typeof(DoorInfo)) as DoorInfo);
+					DoorInfo doorInfo = child.GetComponent(typeof(DoorInfo)) as DoorInfo;
 					UnityRuntimeServices.Update(enumerator, child);
 					if ((bool)doorInfo)
 					{
 						gDM.registerDoor(doorInfo);
 						continue;
 					}
-					SecretDoorInfo secretDoorInfo = (SecretDoorInfo)(child.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo);
+					SecretDoorInfo secretDoorInfo = child.GetComponent(typeof(SecretDoorInfo)) as SecretDoorInfo;
 					UnityRuntimeServices.Update(enumerator, child);
 					if ((bool)secretDoorInfo)
 					{
@@ -98,14 +98,14 @@ public class NMDungeon : Dungeon
 			}
 			else if (parentLayer == levelLayer[4] && (bool)gDM)
 			{
-				ChestInfo chestInfo = (ChestInfo)(child.GetComponent(typeof(ChestInfo)) as ChestInfo);
+				ChestInfo chestInfo = child.GetComponent(typeof(ChestInfo)) as ChestInfo;
 				UnityRuntimeServices.Update(enumerator, child);
 				if ((bool)chestInfo)
 				{
 					gDM.registerChest(chestInfo);
 					continue;
 				}
-				InteractiveStaticInfo staticInfo = (InteractiveStaticInfo)(child.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo);
+				InteractiveStaticInfo staticInfo = child.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo;
 				UnityRuntimeServices.Update(enumerator, child);
 				if ((bool)staticInfo)
 				{

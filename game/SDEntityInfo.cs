@@ -43,7 +43,7 @@ public class SDEntityInfo : EntityInfo {
 		Transform tileTrans = null;
 		TileInfo dInfo = null;
 		
-		SDEnemyBehavior sdBehaviorScript = (SDEnemyBehavior)GetComponent(typeof(SDEnemyBehavior)) as SDEnemyBehavior;
+		SDEnemyBehavior sdBehaviorScript = GetComponent(typeof(SDEnemyBehavior)) as SDEnemyBehavior;
 		
 		Vector2 newPos = gridPos;
 		
@@ -52,7 +52,7 @@ public class SDEntityInfo : EntityInfo {
 				tileTrans = gDM.getTileAtPosition(gGridPosArray[ index]);		
 				if(tileTrans) {
 					gTileArray[index] = null;
-	                dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+	                dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
 	                dInfo.setEntity(null);
 				}			
 			}
@@ -61,7 +61,7 @@ public class SDEntityInfo : EntityInfo {
 		
 			// set inactive if dead
 			bool bTileActive = true;
-			EntityInfo eInfo = (EntityInfo)GetComponent(typeof(EntityInfo)) as EntityInfo;
+			EntityInfo eInfo = GetComponent(typeof(EntityInfo)) as EntityInfo;
 			if( eInfo && (eInfo.getHealth()<= 0) || sdBehaviorScript.bAirborne) {
 				bTileActive = false;
 			}
@@ -71,7 +71,7 @@ public class SDEntityInfo : EntityInfo {
 					tileTrans = gDM.getTileAtPosition( gGridPosArray[ index]);		
 					if(tileTrans) {
 						gTileArray[index] = tileTrans;
-		                dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+		                dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
 		                dInfo.setEntity(transform);
 					}
 				}
@@ -242,7 +242,7 @@ public class SDEntityInfo : EntityInfo {
 			if(gDM) {	// clear tile where I just was
 				tileTrans = gDM.getTileAtPosition(gGridPosArray[ index]);		
 				if(tileTrans) {
-	                dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+	                dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
 	                dInfo.setEntity(null);
 					if(!dInfo.bWater) {		// don't treat water tiles as though they have no tiles..
 						gDM.EnableNodeAtPosition(tileTrans.position, true, 5, null);	// this will disable node connections to that location
@@ -250,7 +250,7 @@ public class SDEntityInfo : EntityInfo {
 				}			
 			}
 		}
-		SDEnemyBehavior sdBehaviorScript = (SDEnemyBehavior)GetComponent(typeof(SDEnemyBehavior)) as SDEnemyBehavior;
+		SDEnemyBehavior sdBehaviorScript = GetComponent(typeof(SDEnemyBehavior)) as SDEnemyBehavior;
 		sdBehaviorScript.SetVisibility(false);
 	}
 	
@@ -261,7 +261,7 @@ public class SDEntityInfo : EntityInfo {
 			if(gDM) {	// clear tile where I just was
 				tileTrans = gDM.getTileAtPosition(gGridPosArray[ index]);		
 				if(tileTrans) {
-	                dInfo = (TileInfo)tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
+	                dInfo = tileTrans.GetComponent(typeof(TileInfo)) as TileInfo;
 					if(!dInfo.bWater) {		// don't treat water tiles as though they don't have tiles
 						gDM.EnableNodeAtPosition(tileTrans.position, false, 4, null);	// allow entry this tile again'
 					}

@@ -22,7 +22,7 @@ public class TrophyInfo : ObjectInfo
     {
         Dungeon dungeon = null;
         GameObject dungeon2 = GameObject.Find("Dungeon");
-        dungeon = (Dungeon)(dungeon2.GetComponent(typeof(Dungeon)) as Dungeon);
+        dungeon = dungeon2.GetComponent(typeof(Dungeon)) as Dungeon;
         if (dungeon.bHdVersion)
         {
             Component[] renderers = transform.GetComponentsInChildren(typeof(Renderer), true);
@@ -53,7 +53,7 @@ public class TrophyInfo : ObjectInfo
         if (!gDM)
         {
             GameObject dungeon = GameObject.Find("Dungeon");
-            gDM = (DungeonMaster)(dungeon.GetComponent(typeof(DungeonMaster)) as DungeonMaster);
+            gDM = dungeon.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
         }
         Transform tile = gDM.getTileAtPosition(new Vector2(UnityBuiltins.parseInt(Mathf.Round(-transform.position.z / 10)), UnityBuiltins.parseInt(Mathf.Round(transform.position.x / 10))));
         if (tile)

@@ -18,7 +18,7 @@ public class TurnMonitorScript : MonoBehaviour
     public virtual void Start()
     {
         GameObject dungeon = GameObject.Find("Dungeon");
-        gDM = (DungeonMaster)(dungeon.GetComponent(typeof(DungeonMaster)) as DungeonMaster);
+        gDM = dungeon.GetComponent(typeof(DungeonMaster)) as DungeonMaster;
         if (PlayerPrefs.GetInt(RuntimeServices.op_Addition("FirstAttackMonitor", Application.loadedLevel), 1) != -1)
         {
             gameObject.SetActive(true);

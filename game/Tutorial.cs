@@ -32,7 +32,7 @@ public class Tutorial : DungeonMaster
             object objectValue = gPlayerList[k];
             if (!(objectValue is Transform)) objectValue = RuntimeServices.Coerce(objectValue, typeof(Transform));
             Transform player = (Transform)objectValue;
-            gInfo = (EntityInfo)(player.GetComponent(typeof(EntityInfo)) as EntityInfo);
+            gInfo = player.GetComponent(typeof(EntityInfo)) as EntityInfo;
             nodePosition = gInfo.GetTile().transform.position;
             EnableNodeAtPosition(nodePosition, false, 4, gInfo);
             k++;
@@ -43,10 +43,10 @@ public class Tutorial : DungeonMaster
             object objectValue2 = gEnemyList[k];
             if (!(objectValue2 is Transform)) objectValue2 = RuntimeServices.Coerce(objectValue2, typeof(Transform));
             Transform enemyIter = (Transform)objectValue2;
-            gInfo = (EntityInfo)(enemyIter.GetComponent(typeof(EntityInfo)) as EntityInfo);
+            gInfo = enemyIter.GetComponent(typeof(EntityInfo)) as EntityInfo;
             nodePosition = gInfo.GetTile().transform.position;
             EnableNodeAtPosition(nodePosition, false, 4, gInfo);
-            EnemyBehavior enemyBehavior = (EnemyBehavior)(enemyIter.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior);
+            EnemyBehavior enemyBehavior = enemyIter.GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
             if (enemyBehavior)
             {
                 enemyBehavior.CheckEnemyTargets(gPlayerList.ToBuiltin(typeof(Transform)) as Transform[], false);
@@ -163,7 +163,7 @@ public class Tutorial : DungeonMaster
         int iterIndex = 0;
         for (iterIndex = 0; iterIndex < targetArray.Length; iterIndex++)
         {
-            EntityInfo info = (EntityInfo)(targetArray[iterIndex].GetComponent(typeof(EntityInfo)) as EntityInfo);
+            EntityInfo info = targetArray[iterIndex].GetComponent(typeof(EntityInfo)) as EntityInfo;
             info.EndTurn();
         }
         if (gEnemyList.length > 0)
@@ -218,13 +218,13 @@ public class Tutorial : DungeonMaster
 
     public override void LootChest()
     {
-        ChestInfo chestRef = (ChestInfo)(gOther.GetComponent(typeof(ChestInfo)) as ChestInfo);
+        ChestInfo chestRef = gOther.GetComponent(typeof(ChestInfo)) as ChestInfo;
         myGUI.ToggleLootPopup(chestRef);
         Transform tile = null;
         tile = chestRef.GetTile();
         if (tile)
         {
-            TileInfo tileInfo = (TileInfo)(tile.GetComponent(typeof(TileInfo)) as TileInfo);
+            TileInfo tileInfo = tile.GetComponent(typeof(TileInfo)) as TileInfo;
             tileInfo.setEntity(null);
             EnableNodeAtPosition(tile.position, true, 5, null);
             gOther.gameObject.SetActiveRecursively(false);
