@@ -107,8 +107,7 @@ public class EventSequence : MonoBehaviour
 		}
 		if (this.playingCameraAnimation)
 		{
-			bool nextEventOnEnd = this.thisSequence.cameraSequence.nextEventOnEnd;
-			if (nextEventOnEnd)
+			if (this.thisSequence.cameraSequence.nextEventOnEnd)
 			{
 				bool isPlaying = this.gEvtController.cutsceneCamera.animation.isPlaying;
 				if (!isPlaying)
@@ -126,8 +125,7 @@ public class EventSequence : MonoBehaviour
 
 	public virtual void BeginEvent(GameObject eventObject)
 	{
-		bool flag = !this.gDM;
-		if (flag)
+		if (!this.gDM)
 		{
 			GameObject gameObject = GameObject.Find("Dungeon");
 			this.gDM = (gameObject.GetComponent(typeof(DungeonMaster)) as DungeonMaster);
@@ -145,8 +143,7 @@ public class EventSequence : MonoBehaviour
 		this.gDMPathTiles.SetActive (false);
 		this.bShowCombatOnOffWhenDone = false;
 		this.gDM.myGUI.SetSkipButton(true);
-		bool flag4 = this.pauseDMOnStart;
-		if (flag4)
+		if (this.pauseDMOnStart)
 		{
 			this.gDM.PauseDM(true);
 		}
@@ -228,8 +225,7 @@ public class EventSequence : MonoBehaviour
 		this.nextEventButtonUgui.interactable = true;
 		this.nextEventBImageUgui.enabled = true;
 
-		bool flag = !this.gDM;
-		if (flag)
+		if (!this.gDM)
 		{
 			GameObject gameObject = GameObject.Find("Dungeon");
 			this.gDM = (gameObject.GetComponent(typeof(DungeonMaster)) as DungeonMaster);
@@ -249,27 +245,23 @@ public class EventSequence : MonoBehaviour
 		{
 			GameObject gameObject = GameObject.Find("Dungeon/Path");
 			Component[] componentsInChildren = null;
-			bool flag = gameObject != null;
-			if (flag)
+			if (gameObject != null)
 			{
 				componentsInChildren = gameObject.transform.GetComponentsInChildren(typeof(MeshRenderer), true);
 			}
 			GameObject gameObject2 = GameObject.Find("Dungeon/Indicator");
 			Component[] componentsInChildren2 = null;
-			bool flag2 = gameObject2 != null;
-			if (flag2)
+			if (gameObject2 != null)
 			{
 				componentsInChildren2 = gameObject2.transform.GetComponentsInChildren(typeof(MeshRenderer), true);
 			}
 			MeshRenderer meshRenderer = null;
-			bool flag3 = !RuntimeServices.EqualityOperator(componentsInChildren, null);
-			if (flag3)
+			if (!RuntimeServices.EqualityOperator(componentsInChildren, null))
 			{
 				foreach (object obj in componentsInChildren)
 				{
 					object item = obj;
-					bool flag4 = !(item is MeshRenderer);
-					if (flag4)
+					if (!(item is MeshRenderer))
 					{
 						item = RuntimeServices.Coerce(item, typeof(MeshRenderer));
 					}
@@ -277,14 +269,12 @@ public class EventSequence : MonoBehaviour
 					meshRenderer.enabled = false;
 				}
 			}
-			bool flag5 = componentsInChildren2 != null;
-			if (flag5)
+			if (componentsInChildren2 != null)
 			{
 				foreach (object obj2 in componentsInChildren2)
 				{
 					object item2 = obj2;
-					bool flag6 = !(item2 is MeshRenderer);
-					if (flag6)
+					if (!(item2 is MeshRenderer))
 					{
 						item2 = RuntimeServices.Coerce(item2, typeof(MeshRenderer));
 					}
@@ -298,22 +288,19 @@ public class EventSequence : MonoBehaviour
 			foreach (Transform component in componentsInChildren3)
 			{
 				entityInfo = (component.GetComponent(typeof(EntityInfo)) as EntityInfo);
-				bool flag7 = entityInfo && entityInfo.getHealth() > 0;
-				if (flag7)
+				if (entityInfo && entityInfo.getHealth() > 0)
 				{
 					component.gameObject.SetActiveRecursively(false);
 				}
 			}
-			bool flag8 = (GKDungeonMaster)this.gDM.GetComponent(typeof(GKDungeonMaster)) != null;
-			if (flag8)
+			if ((GKDungeonMaster)this.gDM.GetComponent(typeof(GKDungeonMaster)) != null)
 			{
 				gameObject3 = GameObject.Find("GoblinPool");
 				componentsInChildren3 = gameObject3.transform.GetComponentsInChildren(typeof(Transform), true);
 				foreach (Transform component2 in componentsInChildren3)
 				{
 					entityInfo = (component2.GetComponent(typeof(EntityInfo)) as EntityInfo);
-					bool flag9 = entityInfo && entityInfo.getHealth() > 0;
-					if (flag9)
+					if (entityInfo && entityInfo.getHealth() > 0)
 					{
 						Vector3 position = component2.position;
 						position.y = 1000;
@@ -321,8 +308,7 @@ public class EventSequence : MonoBehaviour
 					}
 				}
 				Transform transform = gameObject3.transform.Find("GoblinKing");
-				bool flag10 = transform;
-				if (flag10)
+				if (transform)
 				{
 					Vector3 position2 = transform.position;
 					position2.y = 1000;
@@ -335,8 +321,7 @@ public class EventSequence : MonoBehaviour
 			{
 				GameObject gameObject4 = this.actorsInScene[j].gameObject;
 				gameObject4.SetActiveRecursively(true);
-				bool flag11 = !this.gDM.GetDungeon().bHdVersion;
-				if (flag11)
+				if (!this.gDM.GetDungeon().bHdVersion)
 				{
 					Component[] componentsInChildren4 = this.actorsInScene[j].transform.GetComponentsInChildren(typeof(Light), true);
 					foreach (Light light in componentsInChildren4)
@@ -355,32 +340,27 @@ public class EventSequence : MonoBehaviour
 	public virtual void TurnActorsOff()
 	{
 		Debug.Log ("TurnActorsOff() " + bActorsOn);
-		bool flag = this.bActorsOn;
-		if (flag)
+		if (this.bActorsOn)
 		{
 			GameObject gameObject = GameObject.Find("Dungeon/Path");
 			Component[] componentsInChildren = null;
-			bool flag2 = gameObject;
-			if (flag2)
+			if (gameObject)
 			{
 				componentsInChildren = gameObject.transform.GetComponentsInChildren(typeof(MeshRenderer), true);
 			}
 			GameObject gameObject2 = GameObject.Find("Dungeon/Indicator");
 			Component[] componentsInChildren2 = null;
-			bool flag3 = gameObject2;
-			if (flag3)
+			if (gameObject2)
 			{
 				componentsInChildren2 = gameObject2.transform.GetComponentsInChildren(typeof(MeshRenderer), true);
 			}
 			MeshRenderer meshRenderer = null;
-			bool flag4 = componentsInChildren != null;
-			if (flag4)
+			if (componentsInChildren != null)
 			{
 				foreach (object obj in componentsInChildren)
 				{
 					object item = obj;
-					bool flag5 = !(item is MeshRenderer);
-					if (flag5)
+					if (!(item is MeshRenderer))
 					{
 						item = RuntimeServices.Coerce(item, typeof(MeshRenderer));
 					}
@@ -388,14 +368,12 @@ public class EventSequence : MonoBehaviour
 					meshRenderer.enabled = true;
 				}
 			}
-			bool flag6 = componentsInChildren2 != null;
-			if (flag6)
+			if (componentsInChildren2 != null)
 			{
 				foreach (object obj2 in componentsInChildren2)
 				{
 					object item2 = obj2;
-					bool flag7 = !(item2 is MeshRenderer);
-					if (flag7)
+					if (!(item2 is MeshRenderer))
 					{
 						item2 = RuntimeServices.Coerce(item2, typeof(MeshRenderer));
 					}
@@ -410,8 +388,7 @@ public class EventSequence : MonoBehaviour
 			foreach (Transform component in componentsInChildren3)
 			{
 				entityInfo = (component.GetComponent(typeof(EntityInfo)) as EntityInfo);
-				bool flag8 = entityInfo && entityInfo.getHealth() > 0;
-				if (flag8)
+				if (entityInfo && entityInfo.getHealth() > 0)
 				{
 					component.gameObject.SetActiveRecursively(true);
 					entityInfo.ToggleTrailRenderers(false, null);
@@ -436,24 +413,20 @@ public class EventSequence : MonoBehaviour
 		{
 			Debug.Log ("NEXT EVENT: Dismissing: " + this.gEvtController.gEventSequenceIndex + ", bSkipToNext: " + bSkipToNext + ", " + bSkipToEnd);
 			this.gDM.combatOnOffText.gameObject.SetActive (false);
-			bool flag2 = this.timeToElapse > 0;
-			if (flag2)
+			if (this.timeToElapse > 0)
 			{
 				this.timeToElapse = 0;
 			}
 			else
 			{
 				this.playingCameraAnimation = false;
-				bool flag3 = (this.gEvtController.gEventSequenceIndex > -1) && (this.gEvtController.gEventSequenceIndex < this.sequence.Length);
-				if (flag3)
+				if ((this.gEvtController.gEventSequenceIndex > -1) && (this.gEvtController.gEventSequenceIndex < this.sequence.Length))
 				{
 					this.DismissEvent();
 				}
-				bool flag4 = bSkipToEnd;
-				if (flag4)
+				if (bSkipToEnd)
 				{
-					bool flag5 = this.isTutorial;
-					if (flag5)
+					if (this.isTutorial)
 					{
 						this.gEvtController.gEventSequenceIndex = (this.sequence.Length - 1);
 					}
@@ -464,8 +437,7 @@ public class EventSequence : MonoBehaviour
 					}
 					this.thisSequence = this.sequence[this.sequence.Length - 1];
 					SequenceContainerObject sequenceContainerObject = this.thisSequence;
-					bool flag6 = !this.isTutorial && sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL;
-					if (flag6)
+					if (!this.isTutorial && sequenceContainerObject.sequenceType == SEQUENCE_TYPES.MISC_ACTION && sequenceContainerObject.miscSequence.miscAction == MISC_ACTIONS.END_LEVEL)
 					{
 						this.bTurnHudBackOn = false; // the end panel stays without the HUD, as when the step is played
 						this.gDM.EndLevel();
@@ -475,8 +447,7 @@ public class EventSequence : MonoBehaviour
 				{
 					this.gEvtController.gEventSequenceIndex = this.gEvtController.gEventSequenceIndex + 1;
 				}
-				bool flag10 = this.gEvtController.gEventSequenceIndex < this.sequence.Length;
-				if (flag10)
+				if (this.gEvtController.gEventSequenceIndex < this.sequence.Length)
 				{
 					this.thisSequence = this.sequence[this.gEvtController.gEventSequenceIndex];
 					
@@ -487,11 +458,9 @@ public class EventSequence : MonoBehaviour
 						return;
 					}
 
-					bool flag11 = bSkipToNext || bSkipToNextSkippable;
-					if (flag11)
+					if (bSkipToNext || bSkipToNextSkippable)
 					{
-						bool flag12 = !this.thisSequence.bStopOnSkip && this.thisSequence.bDontWaitForInput;
-						if (flag12)
+						if (!this.thisSequence.bStopOnSkip && this.thisSequence.bDontWaitForInput)
 						{
 							Debug.Log ("NextEvent() - setting skippable event to 0.0 timer " + bSkipToNext + ", " + bSkipToNextSkippable);
 							this.bSkipToNextSkippable = true;
@@ -505,8 +474,7 @@ public class EventSequence : MonoBehaviour
 					}
 					SequenceContainerObject sequenceContainerObject = this.thisSequence;
 					SEQUENCE_TYPES sequenceType = sequenceContainerObject.sequenceType;
-					bool flag13 = sequenceType == SEQUENCE_TYPES.TUTORIAL_ACTION;
-					if (flag13)
+					if (sequenceType == SEQUENCE_TYPES.TUTORIAL_ACTION)
 					{
 						this.gEvtController.cutsceneCamera.enabled = false;
 						this.gDM.SetBlockInput(false);
@@ -522,40 +490,32 @@ public class EventSequence : MonoBehaviour
 						bool bConsoleControls = this.gDM.bConsoleControls;
 						if (bConsoleControls)
 						{
-							bool bConsoleCursor2 = this.thisSequence.tutorialSequence.bConsoleCursor;
-							if (bConsoleCursor2)
+							if (this.thisSequence.tutorialSequence.bConsoleCursor)
 							{
 								this.ShowPointer(this.thisSequence.tutorialSequence.pos);
 							}
 						}
 						else
 						{
-							bool pCControls = PlayerPrefsScript.PCControls;
-							bool flag14 = pCControls;
-							if (flag14)
+							if (PlayerPrefsScript.PCControls)
 							{
-								bool bPCCursor = this.thisSequence.tutorialSequence.bPCCursor;
-								bool flag15 = bPCCursor;
-								if (flag15)
+								if (this.thisSequence.tutorialSequence.bPCCursor)
 								{
 									this.ShowPointer(this.thisSequence.tutorialSequence.pos);
 								}
 							}
 							else
 							{
-								bool flag16 = !PlayerPrefsScript.PCControls;
-								if (flag16)
+								if (!PlayerPrefsScript.PCControls)
 								{
-									bool bTouchCursor = this.thisSequence.tutorialSequence.bTouchCursor;
-									if (bTouchCursor)
+									if (this.thisSequence.tutorialSequence.bTouchCursor)
 									{
 										this.ShowPointer(this.thisSequence.tutorialSequence.pos);
 									}
 								}
 							}
 						}
-						bool flag17 = SystemInfo.deviceModel.Contains("OUYA");
-						if (flag17)
+						if (SystemInfo.deviceModel.Contains("OUYA"))
 						{
 							this.gDM.myGUI.SetTutorialMessage(
 								DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, 
@@ -563,8 +523,7 @@ public class EventSequence : MonoBehaviour
 						}
 						else
 						{
-							bool bConsoleControls2 = this.gDM.bConsoleControls;
-							if (bConsoleControls2)
+							if (this.gDM.bConsoleControls)
 							{
 								this.gDM.myGUI.SetTutorialMessage(
 									DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, 
@@ -572,8 +531,7 @@ public class EventSequence : MonoBehaviour
 							}
 							else
 							{
-								bool pCControls2 = PlayerPrefsScript.PCControls;
-								if (pCControls2)
+								if (PlayerPrefsScript.PCControls)
 								{
 									this.gDM.myGUI.SetTutorialMessage(
 										DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.TUTORIAL, 
@@ -609,8 +567,7 @@ public class EventSequence : MonoBehaviour
 								else
 									this.gDM.SetSelectionTargets(this.thisSequence.tutorialSequence.@object.transform, null);
 
-								bool boolean = this.thisSequence.tutorialSequence.boolean1;
-								if (boolean)
+								if (this.thisSequence.tutorialSequence.boolean1)
 								{
 									Vector3 vector = this.thisSequence.tutorialSequence.@object.transform.position;
 									this.bobbingArrow.transform.position = new Vector3(vector.x, this.thisSequence.tutorialSequence.arrowHeight, vector.z);
@@ -656,8 +613,7 @@ public class EventSequence : MonoBehaviour
 					{
 						sequenceContainerObject = this.thisSequence;
 						SEQUENCE_TYPES sequenceType2 = sequenceContainerObject.sequenceType;
-						bool flag31 = sequenceType2 == SEQUENCE_TYPES.MISC_ACTION;
-						if (flag31)
+						if (sequenceType2 == SEQUENCE_TYPES.MISC_ACTION)
 						{
 							MiscSequence miscSequence;
 							MISC_ACTIONS miscAction3 = (miscSequence = sequenceContainerObject.miscSequence).miscAction;
@@ -676,8 +632,7 @@ public class EventSequence : MonoBehaviour
 							}
 							case MISC_ACTIONS.SET_SKIP:
 							{
-								bool flag32 = miscSequence.boolean1;
-								if (flag32)
+								if (miscSequence.boolean1)
 								{
 									this.gDM.myGUI.SetSkipButton(false);
 								}
@@ -689,8 +644,7 @@ public class EventSequence : MonoBehaviour
 							}
 							case MISC_ACTIONS.HIDE_WALLS:
 							{
-								bool flag33 = miscSequence.boolean1;
-								if (flag33)
+								if (miscSequence.boolean1)
 								{
 									this.gDM.RestoreHiddenWalls();
 								}
@@ -731,16 +685,14 @@ public class EventSequence : MonoBehaviour
 								this.eventTextUgui.SetActive(true);
 								Text text = (Text) eventTextUgui.GetComponent(typeof(Text));
 
-								bool flag34 = miscSequence.fade && (miscSequence.fadeTime != 0f);
-								if (flag34)
+								if (miscSequence.fade && (miscSequence.fadeTime != 0f))
 								{
 									this.eventTextAnimator.speed = 1 / miscSequence.fadeTime;
 									this.eventTextAnimator.SetInteger("State", 1);
 								}
 								else
 								{
-									bool fade = miscSequence.fade;
-									if (fade)
+									if (miscSequence.fade)
 									{
 										float a = 1f;
 										Color color = text.color;
@@ -763,8 +715,7 @@ public class EventSequence : MonoBehaviour
 							{
 								this.eventTextUgui.SetActive(true);
 								Text text = (Text) eventTextUgui.GetComponent(typeof(Text));
-								bool flag38 = miscSequence.textID > -1;
-								if (flag38)
+								if (miscSequence.textID > -1)
 								{
 									text.text = DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.EVENT, miscSequence.textID);
 								}
@@ -780,13 +731,11 @@ public class EventSequence : MonoBehaviour
 							}
 							case MISC_ACTIONS.MOVE_OBJECT:
 							{
-								bool flag40 = !miscSequence.@object;
-								if (flag40)
+								if (!miscSequence.@object)
 								{
 									break;
 								}
-								bool flag41 = miscSequence.@object.transform.name == "Event Text";
-								if (flag41)
+								if (miscSequence.@object.transform.name == "Event Text")
 								{
 									Text text = (Text) eventTextUgui.GetComponent(typeof(Text));
 									if (!(miscSequence.pos.y >= -300f))
@@ -829,11 +778,9 @@ public class EventSequence : MonoBehaviour
 							}
 							case MISC_ACTIONS.TOGGLE_OBJ_ENABLE:
 							{
-								bool flag51 = miscSequence.@object != null;
-								if (flag51)
+								if (miscSequence.@object != null)
 								{
-									bool boolean = miscSequence.boolean2;
-									if (boolean)
+									if (miscSequence.boolean2)
 									{
 										miscSequence.@object.SetActiveRecursively(true);
 									}
@@ -877,8 +824,7 @@ public class EventSequence : MonoBehaviour
 						{
 							sequenceContainerObject = this.thisSequence;
 							SEQUENCE_TYPES sequenceType3 = sequenceContainerObject.sequenceType;
-							bool flag52 = sequenceType3 == SEQUENCE_TYPES.ACTOR_ACTION;
-							if (flag52)
+							if (sequenceType3 == SEQUENCE_TYPES.ACTOR_ACTION)
 							{
 								ACTOR_ACTIONS actorAction = this.thisSequence.actorSequence.actorAction;
 								ACTOR_ACTIONS actorAction2 = actorAction;
@@ -915,8 +861,7 @@ public class EventSequence : MonoBehaviour
 							{
 								sequenceContainerObject = this.thisSequence;
 								SEQUENCE_TYPES sequenceType4 = sequenceContainerObject.sequenceType;
-								bool flag57 = sequenceType4 == SEQUENCE_TYPES.CAMERA_ACTION;
-								if (flag57)
+								if (sequenceType4 == SEQUENCE_TYPES.CAMERA_ACTION)
 								{
 									CAMERA_ACTIONS cameraAction = this.thisSequence.cameraSequence.cameraAction;
 									CAMERA_ACTIONS cameraAction2 = cameraAction;
@@ -975,8 +920,7 @@ public class EventSequence : MonoBehaviour
 								{
 									sequenceContainerObject = this.thisSequence;
 									SEQUENCE_TYPES sequenceType5 = sequenceContainerObject.sequenceType;
-									bool flag65 = sequenceType5 == SEQUENCE_TYPES.CONVERSATION;
-									if (flag65)
+									if (sequenceType5 == SEQUENCE_TYPES.CONVERSATION)
 									{
 										this.DisplayConversation(this.thisSequence.conversation);
 									}
@@ -984,8 +928,7 @@ public class EventSequence : MonoBehaviour
 									{
 										sequenceContainerObject = this.thisSequence;
 										SEQUENCE_TYPES sequenceType6 = sequenceContainerObject.sequenceType;
-										bool flag66 = sequenceType6 == SEQUENCE_TYPES.NOTIFICATION;
-										if (flag66)
+										if (sequenceType6 == SEQUENCE_TYPES.NOTIFICATION)
 										{
 											this.gEvtController.DisplayEventNotification(this.thisSequence.notification);
 										}
@@ -1012,8 +955,7 @@ public class EventSequence : MonoBehaviour
 		this.gDM.myGUI.SetTutorialMessage(" ");
 		SequenceContainerObject sequenceContainerObject = thisSequence;
 		SEQUENCE_TYPES sequenceType = sequenceContainerObject.sequenceType;
-		bool flag = sequenceType == SEQUENCE_TYPES.ACTOR_ACTION;
-		if (flag)
+		if (sequenceType == SEQUENCE_TYPES.ACTOR_ACTION)
 		{
 			this.updateWalk = false;
 		} 
@@ -1050,8 +992,7 @@ public class EventSequence : MonoBehaviour
 	public virtual void ActivatePlayer(MiscSequence thisMiscSequence)
 	{
 		Debug.Log ("Am i setting the player or what?!" + thisMiscSequence.@object);
-		bool flag = !thisMiscSequence.boolean1;
-		if (flag)
+		if (!thisMiscSequence.boolean1)
 		{
 			this.gDM.sDeactivatedThisTurnList.Push("Static" + thisMiscSequence.@object.name);
 		}
@@ -1063,8 +1004,7 @@ public class EventSequence : MonoBehaviour
 		this.bMusicPlaying = true;
 		this.bgMusic = GameObject.Find("BG Music");
 		AudioSource audioBGMusic = bgMusic.GetComponent(typeof(AudioSource)) as AudioSource;
-		bool flag = audioBGMusic != null;
-		if (flag)
+		if (audioBGMusic != null)
 		{
 			this.tempMusicVol = audioBGMusic.volume;
 			audioBGMusic.volume = 0f;
@@ -1088,8 +1028,7 @@ public class EventSequence : MonoBehaviour
 
 	public virtual void MoveActorTo(ActorSequence thisActorSequence)
 	{
-		bool flag = actorsInScene[thisActorSequence.whoIsActing] != null;
-		if (flag)
+		if (actorsInScene[thisActorSequence.whoIsActing] != null)
 		{
 			actorsInScene[thisActorSequence.whoIsActing].transform.position = thisActorSequence.moveToPos;
 			actorsInScene[thisActorSequence.whoIsActing].transform.eulerAngles = thisActorSequence.rot;
@@ -1124,8 +1063,7 @@ public class EventSequence : MonoBehaviour
 	public virtual void BeginActorAnimation(ActorSequence thisActorSequence)
 	{
 		actorsInScene[thisActorSequence.whoIsActing].gameObject.animation.Play(thisActorSequence.animClip.name);
-		bool flag = !thisActorSequence.boolean1;
-		if (flag)
+		if (!thisActorSequence.boolean1)
 		{
 			actorsInScene[thisActorSequence.whoIsActing].gameObject.animation.CrossFadeQueued("Idle01", 1f, QueueMode.CompleteOthers);
 		}
@@ -1185,11 +1123,9 @@ public class EventSequence : MonoBehaviour
 			{
 				flag2 = false;
 			}
-			bool flag3 = flag2;
-			if (flag3)
+			if (flag2)
 			{
-				bool flag4 = prevConvo.whoIsSpeaking == thisConvo.whoIsSpeaking;
-				if (flag4)
+				if (prevConvo.whoIsSpeaking == thisConvo.whoIsSpeaking)
 				{
 					speakAnimation = false;
 				}
@@ -1213,8 +1149,7 @@ public class EventSequence : MonoBehaviour
 			convoPortraitUgui.SetNativeSize();
 		}
 
-		bool cameraLookAt = thisConvo.cameraLookAt;
-		if (cameraLookAt)
+		if (thisConvo.cameraLookAt)
 		{
 			Debug.Log ("Conversation - Camera Look At");
 			gEvtController.cutsceneCamera.animation.Stop();
@@ -1282,8 +1217,7 @@ public class EventSequence : MonoBehaviour
 			TUTORIAL_ACTIONS tutorialAction = thisSequence.tutorialSequence.tutorialAction;
 			bool flag2 = tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_CONFIRMATION;
 			bool flag3 = tutorialAction == TUTORIAL_ACTIONS.WAIT_FOR_ATTACK;
-			bool flag4 = flag2 || flag3;
-			if (flag4)
+			if (flag2 || flag3)
 			{
 				Debug.Log("Clearing out targets");
 				gDM.SetSelectionTargets(null, null);
