@@ -79,37 +79,37 @@ public partial class DungeonMaster : MonoBehaviour
         int maxRange = (int)thisEntity.getRange().y;
         Array blast = new Array();
         int aoe_play;
-        int num1 = thisEntity.GetAttackArea();
+        int attackArea = thisEntity.GetAttackArea();
         // The last path point is turned into a tile by the world-to-grid rule used throughout:
         // grid x is -z/10 and grid y is x/10. For example, a point at (30, 0, -20) gives tile (2,
         // 3).
-        Transform playerTransform = gPath == null
+        Transform pathEndTile = gPath == null
             ? null
             : getTileAtPosition(new Vector2((-gPath[gPath.Length - 1].z) / 10f,
                 gPath[gPath.Length - 1].x / 10f));
-        Transform transform1 = null;
-        Transform transform2 = null;
-        Vector2 vector2_1 = new Vector2();
-        Vector2 vector2_2 = new Vector2();
+        Transform lineOrigin = null;
+        Transform testTile = null;
+        Vector2 testPos = new Vector2();
+        Vector2 stepPos = new Vector2();
         TileInfo tileInfo = null;
-        EntityInfo component = (!gOther
+        EntityInfo targetEntity = (!gOther
             ? null
             : (gOther.GetComponent(typeof(EntityInfo)) as EntityInfo));
-        Transform transform3 = null;
-        bool flag = false;
+        Transform aoeCenter = null;
+        bool borrowedSelection = false;
         // When only the entity under the cursor is known, its transform stands in as gSelection
         // for the tile tests below. The flag makes sure it is cleared again before returning.
-        if (!gSelection && component)
+        if (!gSelection && targetEntity)
         {
-            flag = true;
-            gSelection = component.transform;
+            borrowedSelection = true;
+            gSelection = targetEntity.transform;
         }
 
         // The old preview is cleared first, so every early exit leaves both AoE lists empty.
         ClearAoETiles();
         if (thisEntity.HasAttacked())
         {
-            if (flag)
+            if (borrowedSelection)
                 gSelection = null;
             blast = null;
             return false;
@@ -118,35 +118,35 @@ public partial class DungeonMaster : MonoBehaviour
         switch (currentAttackShape)
         {
             case AttackShapes.AoE:
-                Debug.Log("Finding AoE Shape: " + thisEntity + ", " + playerTransform + ", " + gPath + ", " +
+                Debug.Log("Finding AoE Shape: " + thisEntity + ", " + pathEndTile + ", " + gPath + ", " +
                           (gPath == null ? 0 : gPath.Length));
                 // A ranged AoE (max range above 1) is centred on the selection when the target is
                 // an enemy, the source is an enemy, or the attack heals.
-                if (component && (component.IsEnemy || thisEntity.IsEnemy ||
-                                  thisEntity.getCurrentAttack().healing) && (maxRange > 1 && num1 > 0))
+                if (targetEntity && (targetEntity.IsEnemy || thisEntity.IsEnemy ||
+                                  thisEntity.getCurrentAttack().healing) && (maxRange > 1 && attackArea > 0))
                 {
-                    transform3 = gSelection;
+                    aoeCenter = gSelection;
                     Debug.Log("Found AoE Center");
                 }
 
                 // A self-centred AoE applies only with no other object, a path that is just the
                 // entity's own tile, a positive area, and either zero range or a healing attack.
-                if (!gOther && gPath != null && gPath.Length == 1 && (bool)playerTransform && num1 > 0 && !thisEntity.HasAttacked() &&
+                if (!gOther && gPath != null && gPath.Length == 1 && (bool)pathEndTile && attackArea > 0 && !thisEntity.HasAttacked() &&
                     (maxRange == 0 || thisEntity.getCurrentAttack().healing))
                 {
-                    transform3 = thisEntity.transform;
+                    aoeCenter = thisEntity.transform;
                     Debug.Log("Found AoE Center");
                 }
 
-                if (transform3)
+                if (aoeCenter)
                 {
                     Debug.Log("Creating gAoEArray");
                     // Calls CreateTileListForRanged once for each distance from 1 up to the attack
                     // area and appends every result. An area of 2 therefore joins the lists for
                     // distances 1 and 2.
-                    for (aoe_play = 1; aoe_play <= num1; ++aoe_play)
+                    for (aoe_play = 1; aoe_play <= attackArea; ++aoe_play)
                     {
-                        blast = CreateTileListForRanged(aoe_play, transform3, true);
+                        blast = CreateTileListForRanged(aoe_play, aoeCenter, true);
                         gAoEArray = gAoEArray.Concat((ICollection)blast);
                     }
                 }
@@ -156,86 +156,86 @@ public partial class DungeonMaster : MonoBehaviour
             case AttackShapes.Cleave:
                 // Blast and Cleave need a path end tile, a non-empty path, a positive area and an
                 // entity under the cursor, or nothing is collected.
-                if (!playerTransform || gPath.Length <= 0 || num1 <= 0 || !component)
+                if (!pathEndTile || gPath.Length <= 0 || attackArea <= 0 || !targetEntity)
                     break;
-                if (playerTransform == gSelection && gPath.Length < 2)
+                if (pathEndTile == gSelection && gPath.Length < 2)
                     break;
                 // The line's direction comes from two tiles, an origin and a front. If the path
                 // ends off the selection, the path end is the origin and the selection is the
                 // front. Otherwise the second-to-last path point is the origin.
-                if (playerTransform != gSelection)
+                if (pathEndTile != gSelection)
                 {
-                    transform1 = playerTransform;
-                    playerTransform = gSelection;
+                    lineOrigin = pathEndTile;
+                    pathEndTile = gSelection;
                 }
                 else
-                    transform1 = getTileAtPosition(new Vector2((-gPath[gPath.Length - 2].z) / 10f,
+                    lineOrigin = getTileAtPosition(new Vector2((-gPath[gPath.Length - 2].z) / 10f,
                         gPath[gPath.Length - 2].x / 10f));
 
-                // Equal world x means both tiles lie in one column. Each of the num1 steps then
+                // Equal world x means both tiles lie in one column. Each of the attackArea steps then
                 // moves one cell on the grid's y component, with the sign set by comparing the two
                 // tiles' z.
-                if (transform1.position.x == (double)playerTransform.position.x)
+                if (lineOrigin.position.x == (double)pathEndTile.position.x)
                 {
-                    tileInfo = ((!transform1
+                    tileInfo = ((!lineOrigin
                         ? null
-                        : transform1.GetComponent(typeof(TileInfo))) as TileInfo);
-                    vector2_2 = tileInfo.getPosition();
-                    for (blastArea = 0; blastArea < num1; ++blastArea)
+                        : lineOrigin.GetComponent(typeof(TileInfo))) as TileInfo);
+                    stepPos = tileInfo.getPosition();
+                    for (blastArea = 0; blastArea < attackArea; ++blastArea)
                     {
-                        vector2_2 = transform1.position.z <= (double)playerTransform.position.z
-                            ? new Vector2(vector2_2.x, vector2_2.y - 1f)
-                            : new Vector2(vector2_2.x, vector2_2.y + 1f);
+                        stepPos = lineOrigin.position.z <= (double)pathEndTile.position.z
+                            ? new Vector2(stepPos.x, stepPos.y - 1f)
+                            : new Vector2(stepPos.x, stepPos.y + 1f);
                         // Grid coordinates are swapped into (y, x) order before
                         // TestTileAtPosition, the same swap IsValidAttackPosition makes for its
                         // source tile.
-                        vector2_1 = new Vector2(vector2_2.y, vector2_2.x);
-                        transform2 = TestTileAtPosition(vector2_1, gSelection, true);
+                        testPos = new Vector2(stepPos.y, stepPos.x);
+                        testTile = TestTileAtPosition(testPos, gSelection, true);
                         // The centre cell is skipped when it is the front tile itself. Side cells
                         // have no such check.
-                        if (transform2 && transform2 != playerTransform)
-                            gAoEArray.Push(transform2);
+                        if (testTile && testTile != pathEndTile)
+                            gAoEArray.Push(testTile);
                         // Adds (GetBlastWidth() - 1) / 2 cells on each side of every step. With
                         // integer division, a width of 3 adds one cell per side, and a width of 1
                         // or 2 adds none.
                         for (aoe_play = 1; aoe_play <= (thisEntity.GetBlastWidth() - 1) / 2; ++aoe_play)
                         {
-                            vector2_1 = new Vector2(vector2_2.y, vector2_2.x - aoe_play);
-                            transform2 = TestTileAtPosition(vector2_1, gSelection, true);
-                            if (transform2)
-                                gAoEArray.Push(transform2);
-                            vector2_1 = new Vector2(vector2_2.y, vector2_2.x + aoe_play);
-                            transform2 = TestTileAtPosition(vector2_1, gSelection, true);
-                            if (transform2)
-                                gAoEArray.Push(transform2);
+                            testPos = new Vector2(stepPos.y, stepPos.x - aoe_play);
+                            testTile = TestTileAtPosition(testPos, gSelection, true);
+                            if (testTile)
+                                gAoEArray.Push(testTile);
+                            testPos = new Vector2(stepPos.y, stepPos.x + aoe_play);
+                            testTile = TestTileAtPosition(testPos, gSelection, true);
+                            if (testTile)
+                                gAoEArray.Push(testTile);
                         }
                     }
                 }
-                else if (transform1.position.z == (double)playerTransform.position.z)
+                else if (lineOrigin.position.z == (double)pathEndTile.position.z)
                 {
-                    tileInfo = ((!transform1
+                    tileInfo = ((!lineOrigin
                         ? null
-                        : transform1.GetComponent(typeof(TileInfo))) as TileInfo);
-                    vector2_2 = tileInfo.getPosition();
-                    for (blastArea = 0; blastArea < num1; ++blastArea)
+                        : lineOrigin.GetComponent(typeof(TileInfo))) as TileInfo);
+                    stepPos = tileInfo.getPosition();
+                    for (blastArea = 0; blastArea < attackArea; ++blastArea)
                     {
-                        vector2_2 = transform1.position.x <= (double)playerTransform.position.x
-                            ? new Vector2(vector2_2.x + 1f, vector2_2.y)
-                            : new Vector2(vector2_2.x - 1f, vector2_2.y);
-                        vector2_1 = new Vector2(vector2_2.y, vector2_2.x);
-                        transform2 = TestTileAtPosition(vector2_1, gSelection, true);
-                        if (transform2 && transform2 != playerTransform)
-                            gAoEArray.Push(transform2);
+                        stepPos = lineOrigin.position.x <= (double)pathEndTile.position.x
+                            ? new Vector2(stepPos.x + 1f, stepPos.y)
+                            : new Vector2(stepPos.x - 1f, stepPos.y);
+                        testPos = new Vector2(stepPos.y, stepPos.x);
+                        testTile = TestTileAtPosition(testPos, gSelection, true);
+                        if (testTile && testTile != pathEndTile)
+                            gAoEArray.Push(testTile);
                         for (aoe_play = 1; aoe_play <= (thisEntity.GetBlastWidth() - 1) / 2; ++aoe_play)
                         {
-                            vector2_1 = new Vector2(vector2_2.y - aoe_play, vector2_2.x);
-                            transform2 = TestTileAtPosition(vector2_1, gSelection, true);
-                            if (transform2)
-                                gAoEArray.Push(transform2);
-                            vector2_1 = new Vector2(vector2_2.y + aoe_play, vector2_2.x);
-                            transform2 = TestTileAtPosition(vector2_1, gSelection, true);
-                            if (transform2)
-                                gAoEArray.Push(transform2);
+                            testPos = new Vector2(stepPos.y - aoe_play, stepPos.x);
+                            testTile = TestTileAtPosition(testPos, gSelection, true);
+                            if (testTile)
+                                gAoEArray.Push(testTile);
+                            testPos = new Vector2(stepPos.y + aoe_play, stepPos.x);
+                            testTile = TestTileAtPosition(testPos, gSelection, true);
+                            if (testTile)
+                                gAoEArray.Push(testTile);
                         }
                     }
                 }
@@ -244,7 +244,7 @@ public partial class DungeonMaster : MonoBehaviour
         }
 
         // Undoes the borrowed selection so the cursor state is as it was before the call.
-        if (flag)
+        if (borrowedSelection)
             gSelection = null;
         blast = null;
         return gAoEArray.length > 0;
@@ -285,75 +285,75 @@ public partial class DungeonMaster : MonoBehaviour
             : (thisEntity.GetComponent(typeof(EscortBehavior)) as EscortBehavior));
         if (escortBehavior)
             return false;
-        EntityInfo component = (!targetDynamic
+        EntityInfo targetEntity = (!targetDynamic
             ? null
             : targetDynamic.GetComponent(typeof(EntityInfo)) as EntityInfo);
         DestructableInfo destructableInfo = (!targetDynamic
             ? null
             : (targetDynamic.GetComponent(typeof(DestructableInfo)) as DestructableInfo));
-        int range1 = (int)thisEntity.getRange().y;
-        int range2 = (int)thisEntity.getRange().x;
-        Array array1 = new Array();
-        Array array2 = new Array();
+        int maxRange = (int)thisEntity.getRange().y;
+        int minRange = (int)thisEntity.getRange().x;
+        Array distanceTiles = new Array();
+        Array approachTiles = new Array();
         AttackShapes attackShape = thisEntity.getCurrentAttack().attackShape;
         // Valid pairs are an entity target that is an enemy (or any entity when the source is an
         // enemy or heals), or a destructable attacked by a non-enemy with a damaging attack.
-        if ((component && (component.IsEnemy || thisEntity.IsEnemy || thisEntity.getCurrentAttack().healing) ||
+        if ((targetEntity && (targetEntity.IsEnemy || thisEntity.IsEnemy || thisEntity.getCurrentAttack().healing) ||
              (destructableInfo && !thisEntity.IsEnemy && !thisEntity.getCurrentAttack().healing)))
         {
             // Only attacks with max range above 1, or Blast attacks, get a ranged approach. Melee
             // attacks fall through to false.
-            if (range1 > 1 || attackShape == AttackShapes.Blast)
+            if (maxRange > 1 || attackShape == AttackShapes.Blast)
             {
-                bool flag = false;
+                bool borrowedSelection = false;
                 // As in GetSpecialAttackArea, the target stands in as gSelection while tiles are
                 // built and is cleared afterwards.
                 if (!gSelection)
                 {
-                    flag = true;
+                    borrowedSelection = true;
                     gSelection = targetDynamic.transform;
                 }
 
                 if (attackShape == AttackShapes.Blast)
                 {
                     int blastRange = GetBlastRange(thisEntity, gSelection);
-                    array2 = CreateTileListForBlast(blastRange, gSelection);
+                    approachTiles = CreateTileListForBlast(blastRange, gSelection);
                 }
                 else if (attackShape == AttackShapes.Charge)
                 {
                     // Distances run from max down to min. With a range of (2, 4), the lists for
                     // distances 4, 3 and 2 are joined in that order.
-                    for (int maxDistance = range1; maxDistance >= range2; --maxDistance)
+                    for (int maxDistance = maxRange; maxDistance >= minRange; --maxDistance)
                     {
-                        array1 = CreateTileListForCharge(maxDistance, gSelection);
-                        array2 = array2.Concat((ICollection)array1);
+                        distanceTiles = CreateTileListForCharge(maxDistance, gSelection);
+                        approachTiles = approachTiles.Concat((ICollection)distanceTiles);
                     }
                 }
                 else
                 {
-                    for (int maxDistance = range1; maxDistance >= range2; --maxDistance)
+                    for (int maxDistance = maxRange; maxDistance >= minRange; --maxDistance)
                     {
-                        array1 = CreateTileListForRanged(maxDistance, gSelection, false);
-                        array2 = array2.Concat((ICollection)array1);
+                        distanceTiles = CreateTileListForRanged(maxDistance, gSelection, false);
+                        approachTiles = approachTiles.Concat((ICollection)distanceTiles);
                     }
                 }
 
-                if (flag)
+                if (borrowedSelection)
                     gSelection = null;
-                if (array2.length > 0)
+                if (approachTiles.length > 0)
                 {
                     // The collected list is converted to a Transform[] before it is handed to the
                     // entity.
-                    thisEntity.SelectRangedPathFromList(array2.ToBuiltin(typeof(Transform)) as Transform[]);
-                    array2 = null;
-                    array1 = null;
+                    thisEntity.SelectRangedPathFromList(approachTiles.ToBuiltin(typeof(Transform)) as Transform[]);
+                    approachTiles = null;
+                    distanceTiles = null;
                     return true;
                 }
             }
         }
 
-        array2 = null;
-        array1 = null;
+        approachTiles = null;
+        distanceTiles = null;
         return false;
     }
 
