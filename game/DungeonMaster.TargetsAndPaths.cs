@@ -34,7 +34,7 @@ public partial class DungeonMaster : MonoBehaviour
         AttackShapes currentAttackShape = sourceInfo.getCurrentAttackShape();
         // Only the y component of getRange, the upper bound, is used here. CheckForRangedAttack
         // treats x as the lower bound when it loops down from y.
-        int num = (int)sourceInfo.getRange().y;
+        int maxRange = (int)sourceInfo.getRange().y;
         bool healing = currentAttack.healing;
         // Outside an AoE preview, an empty target such as a bare tile is always accepted, so the
         // switch below only judges real targets or AoE previews.
@@ -50,8 +50,8 @@ public partial class DungeonMaster : MonoBehaviour
             case AttackShapes.AoE:
                 // A zero-range AoE is centred on the source and needs no target, while an AoE with
                 // range 3 needs one. In both cases a healing AoE may not be aimed at an enemy.
-                if ((num == 0 && !targetInfo && !sourceInfo.HasAttacked() ||
-                     (num > 0 && targetInfo && !sourceInfo.HasAttacked())) &&
+                if ((maxRange == 0 && !targetInfo && !sourceInfo.HasAttacked() ||
+                     (maxRange > 0 && targetInfo && !sourceInfo.HasAttacked())) &&
                     (!healing || !targetInfo || !targetInfo.IsEnemy))
                     return true;
                 break;
@@ -500,12 +500,12 @@ public partial class DungeonMaster : MonoBehaviour
     /// </summary>
     public virtual void TakePath()
     {
-        EntityInfo component1 = (gEntity.GetComponent(typeof(EntityInfo)) as EntityInfo);
-        EntityInfo component2 = (!gOther
+        EntityInfo entityInfo = (gEntity.GetComponent(typeof(EntityInfo)) as EntityInfo);
+        EntityInfo otherEntity = (!gOther
             ? null
             : (gOther.GetComponent(typeof(EntityInfo)) as EntityInfo));
-        TrapInfo component3 = (!gOther ? null : (gOther.GetComponent(typeof(TrapInfo)) as TrapInfo));
-        if (bPlayerTurn && component1.IsStunned())
+        TrapInfo otherTrap = (!gOther ? null : (gOther.GetComponent(typeof(TrapInfo)) as TrapInfo));
+        if (bPlayerTurn && entityInfo.IsStunned())
         {
             PlayErrorSound();
             myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 88));
@@ -515,13 +515,13 @@ public partial class DungeonMaster : MonoBehaviour
         {
             // Reads as: the other object is an entity or a trap, and the mover has already
             // attacked.
-            if (((!component2 ? (bool)component3 : true) && component1.HasAttacked()))
+            if (((!otherEntity ? (bool)otherTrap : true) && entityInfo.HasAttacked()))
             {
                 PlayErrorSound();
                 myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 89));
                 ClearSelection();
             }
-            else if ((bool)component2 && component2.IsEnemy && component1.getCurrentAttack().healing)
+            else if ((bool)otherEntity && otherEntity.IsEnemy && entityInfo.getCurrentAttack().healing)
             {
                 PlayErrorSound();
                 myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 91));
@@ -539,8 +539,8 @@ public partial class DungeonMaster : MonoBehaviour
                 }
                 else
                 {
-                    PlayerInfo component4 = (component1.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
-                    component1.TakePath(gPlayerPath);
+                    PlayerInfo playerInfo = (entityInfo.GetComponent(typeof(PlayerInfo)) as PlayerInfo);
+                    entityInfo.TakePath(gPlayerPath);
                 }
             }
         }
@@ -557,73 +557,73 @@ public partial class DungeonMaster : MonoBehaviour
     /// </summary>
     public virtual void FinalizePath()
     {
-        EntityInfo component1 = (gEntity.GetComponent(typeof(EntityInfo)) as EntityInfo);
-        EscortBehavior component2 = (gEntity.GetComponent(typeof(EscortBehavior)) as EscortBehavior);
+        EntityInfo entityInfo = (gEntity.GetComponent(typeof(EntityInfo)) as EntityInfo);
+        EscortBehavior escortBehavior = (gEntity.GetComponent(typeof(EscortBehavior)) as EscortBehavior);
         bool deselect = true;
-        if (component2)
+        if (escortBehavior)
         {
-            EscortEndTurn(component1);
+            EscortEndTurn(entityInfo);
             return;
         }
 
         if (gOther)
         {
-            EntityInfo component3 = (gOther.GetComponent(typeof(EntityInfo)) as EntityInfo);
-            ChestInfo component4 = (gOther.GetComponent(typeof(ChestInfo)) as ChestInfo);
-            DoorInfo component5 = (gOther.GetComponent(typeof(DoorInfo)) as DoorInfo);
-            InteractiveStaticInfo component6 = (gOther.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo);
-            DestructableInfo component7 = (gOther.GetComponent(typeof(DestructableInfo)) as DestructableInfo);
-            TrapInfo component8 = (gOther.GetComponent(typeof(TrapInfo)) as TrapInfo);
+            EntityInfo otherEntity = (gOther.GetComponent(typeof(EntityInfo)) as EntityInfo);
+            ChestInfo chest = (gOther.GetComponent(typeof(ChestInfo)) as ChestInfo);
+            DoorInfo door = (gOther.GetComponent(typeof(DoorInfo)) as DoorInfo);
+            InteractiveStaticInfo interactive = (gOther.GetComponent(typeof(InteractiveStaticInfo)) as InteractiveStaticInfo);
+            DestructableInfo destructable = (gOther.GetComponent(typeof(DestructableInfo)) as DestructableInfo);
+            TrapInfo trap = (gOther.GetComponent(typeof(TrapInfo)) as TrapInfo);
             // The distance is measured from the selection, flattened to height 0, to the tile the
             // entity stands on now.
             int distance = GetTileDistance(
                 new Vector3(gSelection.transform.position.x, 0, gSelection.transform.position.z),
-                getTileAtPosition(component1.getPosition()).transform.position);
-            Vector2 vector2 = component1.getRange();
-            AttackShapes attackShapes = component1.getCurrentAttack().attackShape;
+                getTileAtPosition(entityInfo.getPosition()).transform.position);
+            Vector2 range = entityInfo.getRange();
+            AttackShapes attackShapes = entityInfo.getCurrentAttack().attackShape;
             // A Blast is valid from 1 tile up to the attack area, whatever the weapon range. For
             // example, an area of 3 gives (1, 3).
             if (attackShapes == AttackShapes.Blast)
-                vector2 = new Vector2(1, component1.GetAttackArea());
-            if (IsValidAttackPosition(gSelection, component1, distance, attackShapes, vector2,
-                getTileAtPosition(component1.getPosition())))
+                range = new Vector2(1, entityInfo.GetAttackArea());
+            if (IsValidAttackPosition(gSelection, entityInfo, distance, attackShapes, range,
+                getTileAtPosition(entityInfo.getPosition())))
             {
                 myGUI.BlockInput(true);
                 gBlockInput = true;
                 // Input stays blocked and the selection is kept (deselect false) while the attack
                 // plays out. gAoECounter restarts at zero for the new attack.
                 gAoECounter = 0;
-                component1.MakeAttack(gOther, gSelection, distance);
+                entityInfo.MakeAttack(gOther, gSelection, distance);
                 deselect = false;
             }
             else
             {
-                if (component4 && distance == 1)
+                if (chest && distance == 1)
                 {
                     // The loot event is queued only when LootChest reports success. The selection
                     // then stays in place until the event runs.
-                    if (component4.LootChest())
+                    if (chest.LootChest())
                     {
-                        AddEventToQueue(gameObject, "LootChestEvent", component4);
+                        AddEventToQueue(gameObject, "LootChestEvent", chest);
                         deselect = false;
                     }
                 }
-                else if (component5 && distance == 1)
+                else if (door && distance == 1)
                 {
                     // A keyID of 0 opens without any key. Any other value needs a matching key in
                     // the inventory.
-                    if (component5.keyID == 0 || (myGUI.gInventory.HasDoorKey(component5.keyID) != null))
-                        AddEventToQueue(gameObject, "OpenDoorEvent", component5);
+                    if (door.keyID == 0 || (myGUI.gInventory.HasDoorKey(door.keyID) != null))
+                        AddEventToQueue(gameObject, "OpenDoorEvent", door);
                 }
-                else if (component6 && distance == 1)
+                else if (interactive && distance == 1)
                 {
-                    component6.OpenObject(myGUI);
+                    interactive.OpenObject(myGUI);
                 }
                 else
                 {
-                    if (component8 && distance == 1)
+                    if (trap && distance == 1)
                     {
-                        attackStats attackData = component1.getCurrentAttack();
+                        attackStats attackData = entityInfo.getCurrentAttack();
                         // Traps can only be attacked with an attack whose status effect is DISARM.
                         // Any other attack just shows a message.
                         if (attackData != null && attackData.statusEffect != null && attackData.statusEffect.statusType ==
@@ -631,7 +631,7 @@ public partial class DungeonMaster : MonoBehaviour
                         {
                             myGUI.BlockInput(true);
                             gBlockInput = true;
-                            component1.MakeAttack(gOther, gSelection, distance);
+                            entityInfo.MakeAttack(gOther, gSelection, distance);
                             deselect = false;
                         }
                         else
@@ -640,13 +640,13 @@ public partial class DungeonMaster : MonoBehaviour
                                 DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 247));
                         }
                     }
-                    else if (component7)
+                    else if (destructable)
                     {
-                        if (IsValidDestructableTarget(component7, component1, distance, attackShapes, vector2))
+                        if (IsValidDestructableTarget(destructable, entityInfo, distance, attackShapes, range))
                         {
                             myGUI.BlockInput(true);
                             gBlockInput = true;
-                            component1.MakeAttack(gOther, gSelection, distance);
+                            entityInfo.MakeAttack(gOther, gSelection, distance);
                             deselect = false;
                         }
                     }
