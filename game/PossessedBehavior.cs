@@ -79,111 +79,111 @@ public class PossessedBehavior : EnemyBehavior
 			}
 			return null;
 		}
-		DungeonMaster dM = this.gEntityInfo.getDM();
-		Transform tile = this.gEntityInfo.GetTile();
-		if (tile == null)
+		DungeonMaster dm = this.gEntityInfo.getDM();
+		Transform myHomeTile = this.gEntityInfo.GetTile();
+		if (myHomeTile == null)
 		{
 			return null;
 		}
-		Vector3 position = tile.position;
-		UnityScript.Lang.Array list = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array list2 = new UnityScript.Lang.Array();
-		int num = 0;
+		Vector3 enemyPos = myHomeTile.position;
+		UnityScript.Lang.Array newSeenCurrentList = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array newSeenPastList = new UnityScript.Lang.Array();
+		int i = 0;
 		int length = targetList.Length;
-		while (num < length)
+		while (i < length)
 		{
-			EntityInfo entityInfo = (EntityInfo)targetList[num].GetComponent(typeof(EntityInfo));
-			if (entityInfo && !entityInfo.bEntityHidden)
+			EntityInfo targetInfo = (EntityInfo)targetList[i].GetComponent(typeof(EntityInfo));
+			if (targetInfo && !targetInfo.bEntityHidden)
 			{
-				bool flag = false;
-				int num2 = 0;
-				list.Clear();
-				int num3 = 0;
+				bool seen = false;
+				int indexSeen = 0;
+				newSeenCurrentList.Clear();
+				int j = 0;
 				int length2 = this.gSeenCurrentList.Length;
-				while (num3 < length2)
+				while (j < length2)
 				{
-					list.Add(this.gSeenCurrentList[num3]);
-					num3++;
+					newSeenCurrentList.Add(this.gSeenCurrentList[j]);
+					j++;
 				}
-				num3 = 0;
+				j = 0;
 				int length3 = this.gSeenCurrentList.Length;
-				while (num3 < length3)
+				while (j < length3)
 				{
-					if (this.gSeenCurrentList[num3] == targetList[num])
+					if (this.gSeenCurrentList[j] == targetList[i])
 					{
-						flag = true;
-						num2 = num3;
+						seen = true;
+						indexSeen = j;
 						break;
 					}
-					num3++;
+					j++;
 				}
-				Vector3 vector = new Vector3(base.transform.position.x, 1f, base.transform.position.z);
-				Vector3 normalized = (targetList[num].position - vector).normalized;
-				float num4 = Vector3.Distance(vector, targetList[num].position);
+				Vector3 enemySeePos = new Vector3(base.transform.position.x, 1f, base.transform.position.z);
+				Vector3 enemyToTarget = (targetList[i].position - enemySeePos).normalized;
+				float maxRayDist = Vector3.Distance(enemySeePos, targetList[i].position);
 				int layerMask = 1 << 8 | 1 << 15;
-				bool flag2 = true;
-				bool flag3 = Physics.Raycast(vector, normalized, num4, layerMask);
-				Transform tile2 = this.gEntityInfo.GetTile();
-				if (tile2)
+				bool hittingBlockingLayer = true;
+				bool hittingSomething = Physics.Raycast(enemySeePos, enemyToTarget, maxRayDist, layerMask);
+				Transform enemyTile = this.gEntityInfo.GetTile();
+				if (enemyTile)
 				{
-					TileInfo tileInfo = (TileInfo)tile2.GetComponent(typeof(TileInfo));
+					TileInfo tileInfo = (TileInfo)enemyTile.GetComponent(typeof(TileInfo));
 					if (tileInfo)
 					{
-						flag2 = !tileInfo.gInitiallyVisible;
+						hittingBlockingLayer = !tileInfo.gInitiallyVisible;
 					}
 				}
-				if (flag3)
+				if (hittingSomething)
 				{
-					if (flag)
+					if (seen)
 					{
-						list.RemoveAt(num2);
+						newSeenCurrentList.RemoveAt(indexSeen);
 					}
 				}
-				else if (!flag)
+				else if (!seen)
 				{
-					if (!flag2)
+					if (!hittingBlockingLayer)
 					{
-						list.Push(targetList[num]);
+						newSeenCurrentList.Push(targetList[i]);
 					}
-					list2.Clear();
-					int num5 = 0;
+					newSeenPastList.Clear();
+					int k = 0;
 					int length4 = this.gSeenPastList.Length;
-					while (num5 < length4)
+					while (k < length4)
 					{
-						list2.Add(this.gSeenPastList[num5]);
-						num5++;
+						newSeenPastList.Add(this.gSeenPastList[k]);
+						k++;
 					}
-					bool flag4 = false;
-					num5 = 0;
+					bool inPastList = false;
+					k = 0;
 					int length5 = this.gSeenPastList.Length;
-					while (num5 < length5)
+					while (k < length5)
 					{
-						if (RuntimeServices.EqualityOperator(list2[num5], targetList[num]))
+						if (RuntimeServices.EqualityOperator(newSeenPastList[k], targetList[i]))
 						{
-							flag4 = true;
+							inPastList = true;
 							break;
 						}
-						num5++;
+						k++;
 					}
-					if (!flag4)
+					if (!inPastList)
 					{
-						list2.Push(targetList[num]);
-						if (base.GetTargetCount((Transform[])list2.ToBuiltin(typeof(Transform))) == 1 && setStop)
+						newSeenPastList.Push(targetList[i]);
+						if (base.GetTargetCount((Transform[])newSeenPastList.ToBuiltin(typeof(Transform))) == 1 && setStop)
 						{
-							dM.gStopMove = true;
+							dm.gStopMove = true;
 						}
 					}
-					this.gSeenPastList = (Transform[])list2.ToBuiltin(typeof(Transform));
+					this.gSeenPastList = (Transform[])newSeenPastList.ToBuiltin(typeof(Transform));
 					this.gSeenPastList = base.CullTargetList(this.gSeenPastList);
 				}
-				else if (flag2)
+				else if (hittingBlockingLayer)
 				{
-					list.RemoveAt(num2);
+					newSeenCurrentList.RemoveAt(indexSeen);
 				}
-				this.gSeenCurrentList = (Transform[])list.ToBuiltin(typeof(Transform));
+				this.gSeenCurrentList = (Transform[])newSeenCurrentList.ToBuiltin(typeof(Transform));
 				this.gSeenCurrentList = base.CullTargetList(this.gSeenCurrentList);
 			}
-			num++;
+			i++;
 		}
 		if (base.GetCurrentCount() == 0)
 		{
@@ -198,20 +198,20 @@ public class PossessedBehavior : EnemyBehavior
 					this.gCurrentState = EnemyStates.Patrol;
 				}
 			}
-			dM.EnableNodeAtPosition(position, true, 1, this.gEntityInfo);
+			dm.EnableNodeAtPosition(enemyPos, true, 1, this.gEntityInfo);
 			base.SetEnemyVisibility(false);
 		}
 		else
 		{
 			if (!this.bEnemyVisible)
 			{
-				if (dM.bPlayerTurn)
+				if (dm.bPlayerTurn)
 				{
-					dM.EnableNodeAtPosition(position, false, 1, this.gEntityInfo);
+					dm.EnableNodeAtPosition(enemyPos, false, 1, this.gEntityInfo);
 				}
 				if (setStop)
 				{
-					dM.gStopMove = true;
+					dm.gStopMove = true;
 				}
 			}
 			base.SetEnemyVisibility(true);
