@@ -16,10 +16,10 @@ public partial class DungeonGUI : MonoBehaviour
 		uGUIComponentsObj.guCardCharTogglePayter.gameObject.SetActive(false);
 		uGUIComponentsObj.guCardCharToggleRoy.gameObject.SetActive(false);
 		uGUIComponentsObj.guCardCharToggleWinston.gameObject.SetActive(false);
-		Transform[] array = gDM.GetPlayerList();
-		for (int i = 0; i < array.Length; i = i + 1)
+		Transform[] players = gDM.GetPlayerList();
+		for (int i = 0; i < players.Length; i = i + 1)
 		{
-			PlayerInfo playerInfo = array[i].GetComponent(typeof(PlayerInfo)) as PlayerInfo;
+			PlayerInfo playerInfo = players[i].GetComponent(typeof(PlayerInfo)) as PlayerInfo;
 			string playerName = playerInfo.GetPlayerName();
 			if (playerName == "Aegon")
 			{
@@ -60,37 +60,37 @@ public partial class DungeonGUI : MonoBehaviour
 			uGUIComponentsObj.guCardCharCloseButton.navigation = closeNavigation;
 		}
 		Debug.Log("Populate Inventory List UGUI: " + gCurrentTab + ", " + cardPlayer.GetPlayerName());
-		DungeonItem[] array2 = (DungeonItem[])gInventory.gInventoryList.ToBuiltin(typeof(DungeonItem));
-		Array.Sort(array2, new Comparison<DungeonItem>(CompareWeaponsArmor));
+		DungeonItem[] sortedInventory = (DungeonItem[])gInventory.gInventoryList.ToBuiltin(typeof(DungeonItem));
+		Array.Sort(sortedInventory, new Comparison<DungeonItem>(CompareWeaponsArmor));
 		Component[] componentsInChildren = guCardInventoryList.transform.GetComponentsInChildren(typeof(Transform), true);
-		int i2 = 0;
-		Component[] array3 = componentsInChildren;
-		for (int length = array3.Length; i2 < length; i2++)
+		int childIndex = 0;
+		Component[] listChildren = componentsInChildren;
+		for (int length = listChildren.Length; childIndex < length; childIndex++)
 		{
-			if (array3[i2].gameObject.name != guCardInventoryList.gameObject.name)
+			if (listChildren[childIndex].gameObject.name != guCardInventoryList.gameObject.name)
 			{
-				UnityEngine.Object.Destroy(array3[i2].gameObject);
+				UnityEngine.Object.Destroy(listChildren[childIndex].gameObject);
 			}
 		}
 		ItemTypes itemTypes = default(ItemTypes);
-		bool flag = false;
+		bool forCardHeroOnly = false;
 		switch (gCurrentTab)
 		{
 		case 1:
 			itemTypes = ItemTypes.Weapon;
-			flag = true;
+			forCardHeroOnly = true;
 			break;
 		case 2:
 			itemTypes = ItemTypes.Armor;
-			flag = true;
+			forCardHeroOnly = true;
 			break;
 		case 3:
 			itemTypes = ItemTypes.Potion;
-			flag = false;
+			forCardHeroOnly = false;
 			break;
 		case 4:
 			itemTypes = ItemTypes.Key;
-			flag = false;
+			forCardHeroOnly = false;
 			break;
 		default:
 			return;
@@ -98,7 +98,7 @@ public partial class DungeonGUI : MonoBehaviour
 		GameObject listItem = null;
 		Button previousButton = null;
 		DungeonItem dungeonItem = null;
-		Transform transform = null;
+		Transform childPart = null;
 		if (itemTypes == ItemTypes.Key && gInventory.gGoldAmount > 0)
 		{
 			listItem = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)gInventory.GoldUguiListItemContainer);
@@ -132,19 +132,19 @@ public partial class DungeonGUI : MonoBehaviour
 				Quaternion localRotation = listItem.transform.localRotation;
 				localRotation.y = 0;
 				listItem.transform.localRotation = localRotation;
-				transform = listItem.transform.Find("Item Icon/Item Name");
-				if ((bool)transform)
+				childPart = listItem.transform.Find("Item Icon/Item Name");
+				if ((bool)childPart)
 				{
-					Text nameText = transform.GetComponent(typeof(Text)) as Text;
+					Text nameText = childPart.GetComponent(typeof(Text)) as Text;
 					if ((bool)nameText)
 					{
 						nameText.text = dungeonItem.itemName;
 					}
 				}
-				transform = listItem.transform.Find("Item Icon/Equipped Icon");
-				if ((bool)transform)
+				childPart = listItem.transform.Find("Item Icon/Equipped Icon");
+				if ((bool)childPart)
 				{
-					Image image = transform.GetComponent(typeof(Image)) as Image;
+					Image image = childPart.GetComponent(typeof(Image)) as Image;
 					if ((bool)image)
 					{
 						image.enabled = true;
@@ -157,10 +157,10 @@ public partial class DungeonGUI : MonoBehaviour
 					Text levelLabel = levelText.GetComponent(typeof(Text)) as Text;
 					levelLabel.text = string.Empty + dungeonItem.itemLevelRequired;
 				}
-				transform = listItem.transform.Find("Price");
-				if ((bool)transform)
+				childPart = listItem.transform.Find("Price");
+				if ((bool)childPart)
 				{
-					Text priceText = transform.GetComponent(typeof(Text)) as Text;
+					Text priceText = childPart.GetComponent(typeof(Text)) as Text;
 					if ((bool)priceText)
 					{
 						priceText.text = " ";
@@ -176,17 +176,17 @@ public partial class DungeonGUI : MonoBehaviour
 				}
 			}
 		}
-		int num10 = -1;
+		int itemNumber = -1;
 		iScrollViewCount = 0;
-		for (int i3 = 0; i3 < array2.Length; i3 = i3 + 1)
+		for (int itemIndex = 0; itemIndex < sortedInventory.Length; itemIndex = itemIndex + 1)
 		{
 			listItem = null;
-			if (array2[i3].itemType == itemTypes)
+			if (sortedInventory[itemIndex].itemType == itemTypes)
 			{
-				if (!flag || (int)array2[i3].itemUser == gCardEntity.stats.portraitIndex + 1 || array2[i3].itemUser == ItemUsers.All)
+				if (!forCardHeroOnly || (int)sortedInventory[itemIndex].itemUser == gCardEntity.stats.portraitIndex + 1 || sortedInventory[itemIndex].itemUser == ItemUsers.All)
 				{
-					Debug.Log("inventory[i]: " + array2[i3].itemName);
-					listItem = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)array2[i3].uGuiListItemContainer);
+					Debug.Log("inventory[i]: " + sortedInventory[itemIndex].itemName);
+					listItem = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)sortedInventory[itemIndex].uGuiListItemContainer);
 					listItem.transform.parent = guCardInventoryList.transform;
 					listItem.transform.localScale = new Vector3(1f, 1f, 1f);
 					Vector3 localPosition = listItem.transform.localPosition;
@@ -202,9 +202,9 @@ public partial class DungeonGUI : MonoBehaviour
 				continue;
 			}
 			Button button = listItem.GetComponent(typeof(Button)) as Button;
-			num10++;
+			itemNumber++;
 			Navigation navigation;
-			if (num10 == 0)
+			if (itemNumber == 0)
 			{
 				navigation = button.navigation;
 				navigation.selectOnUp = uGUIComponentsObj.guCardCharTogglePayter;
@@ -284,45 +284,45 @@ public partial class DungeonGUI : MonoBehaviour
 			uGUIComponentsObj.guCardCharToggleMisc.navigation = navigation;
 			previousButton = button;
 			iScrollViewCount++;
-			listItem.SendMessage("SetItemNumber", new Vector2(num10, iScrollViewCount));
-			transform = listItem.transform.Find("Item Icon/Item Name");
-			if ((bool)transform)
+			listItem.SendMessage("SetItemNumber", new Vector2(itemNumber, iScrollViewCount));
+			childPart = listItem.transform.Find("Item Icon/Item Name");
+			if ((bool)childPart)
 			{
-				Text nameText = transform.GetComponent(typeof(Text)) as Text;
+				Text nameText = childPart.GetComponent(typeof(Text)) as Text;
 				if ((bool)nameText)
 				{
-					nameText.text = array2[i3].itemName;
+					nameText.text = sortedInventory[itemIndex].itemName;
 				}
 			}
 			Transform levelText = listItem.transform.Find("Level Required/Text");
 			if ((bool)levelText)
 			{
-				Debug.Log("Adding Level Required: " + array2[i3].itemLevelRequired);
+				Debug.Log("Adding Level Required: " + sortedInventory[itemIndex].itemLevelRequired);
 				Text levelLabel = levelText.GetComponent(typeof(Text)) as Text;
-				levelLabel.text = string.Empty + array2[i3].itemLevelRequired;
+				levelLabel.text = string.Empty + sortedInventory[itemIndex].itemLevelRequired;
 			}
-			transform = listItem.transform.Find("Price");
-			if ((bool)transform)
+			childPart = listItem.transform.Find("Price");
+			if ((bool)childPart)
 			{
-				Text priceText = transform.GetComponent(typeof(Text)) as Text;
+				Text priceText = childPart.GetComponent(typeof(Text)) as Text;
 				if ((bool)priceText)
 				{
 					priceText.text = " ";
 				}
 			}
-			SetItemCountUGui(listItem.transform, array2[i3].itemCount);
+			SetItemCountUGui(listItem.transform, sortedInventory[itemIndex].itemCount);
 			if (itemTypes == ItemTypes.Weapon)
 			{
-				SetWeaponBonusUGui(listItem.transform, array2[i3].itemValue, array2[i3].statusEffect);
+				SetWeaponBonusUGui(listItem.transform, sortedInventory[itemIndex].itemValue, sortedInventory[itemIndex].statusEffect);
 			}
 			else if (itemTypes == ItemTypes.Armor)
 			{
-				SetArmorBonusUGui(listItem.transform, array2[i3].itemValue, array2[i3].statusEffect);
+				SetArmorBonusUGui(listItem.transform, sortedInventory[itemIndex].itemValue, sortedInventory[itemIndex].statusEffect);
 			}
 			DungeonIcon dungeonIcon = listItem.GetComponent(typeof(DungeonIcon)) as DungeonIcon;
 			if ((bool)dungeonIcon)
 			{
-				dungeonIcon.gItem = array2[i3];
+				dungeonIcon.gItem = sortedInventory[itemIndex];
 				Debug.Log("Setting gItem: " + dungeonIcon.gItem + ", " + dungeonIcon.gameObject.name);
 			}
 		}
