@@ -24,22 +24,22 @@ public partial class DungeonMaster : MonoBehaviour
 
     public virtual void CheckForGoldDrop(EntityInfo entityInfo)
     {
-        int num1 = 30;
+        int noDropChance = 30;
         if (PlayerPrefsScript.difficulty == 0)
-            num1 = 80;
+            noDropChance = 80;
         else if (PlayerPrefsScript.difficulty == 1)
-            num1 = 50;
+            noDropChance = 50;
         else if (!bNormalGoldDrop)
-            num1 = 0;
-        if (UnityBuiltins.parseInt(Mathf.Round(UnityEngine.Random.Range(0, 100))) < num1)
+            noDropChance = 0;
+        if (UnityBuiltins.parseInt(Mathf.Round(UnityEngine.Random.Range(0, 100))) < noDropChance)
             return;
         Transform tileTransform = entityInfo.GetTile();
         if (!tileTransform)
             return;
-        TileInfo component = tileTransform.GetComponent(typeof(TileInfo)) as TileInfo;
-        if (!component)
+        TileInfo tileInfo = tileTransform.GetComponent(typeof(TileInfo)) as TileInfo;
+        if (!tileInfo)
             return;
-        SpawnGoldAtTile(component, 10);
+        SpawnGoldAtTile(tileInfo, 10);
     }
 
     public virtual void SpawnGoldAtTile(TileInfo tileInfo, int amount)
@@ -68,11 +68,11 @@ public partial class DungeonMaster : MonoBehaviour
     public virtual void CheckForFreeMove(bool runCombatText)
     {
         Transform[] enemies = (Transform[]) gEnemyList.ToBuiltin(typeof(Transform));
-        int num = 0;
-        for (; num < enemies.Length; ++num)
+        int i = 0;
+        for (; i < enemies.Length; ++i)
         {
-            EnemyBehavior component = enemies[num].GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
-            if (!component || component.GetTargetCount() <= 0)
+            EnemyBehavior enemyBehavior = enemies[i].GetComponent(typeof(EnemyBehavior)) as EnemyBehavior;
+            if (!enemyBehavior || enemyBehavior.GetTargetCount() <= 0)
                 continue;
             if (bFreeMove)
             {
@@ -96,8 +96,8 @@ public partial class DungeonMaster : MonoBehaviour
             int index = 0;
             for (; index < builtin.Length; ++index)
             {
-                EntityInfo component = builtin[index].GetComponent(typeof(EntityInfo)) as EntityInfo;
-                component.EndTurn();
+                EntityInfo enemyBehavior = builtin[index].GetComponent(typeof(EntityInfo)) as EntityInfo;
+                enemyBehavior.EndTurn();
             }
             bFreeMove = true;
             AddEventToQueue(gameObject, "BeginGroupMove", null);
@@ -120,55 +120,55 @@ public partial class DungeonMaster : MonoBehaviour
     public virtual void BeginGroupMove()
     {
         Debug.LogWarning("BeginGroupMove!!!");
-        int index1 = 0;
-        bool flag = false;
+        int i = 0;
+        bool foundLeader = false;
         Renderer renderer = null;
         Transform tileTransform = null;
         TileInfo tileInfo = null;
-        BoxCollider boxCollider1 = null;
+        BoxCollider boxCollider = null;
         RefreshPlayerInfoList();
 		cameraScript.TogglePlayerHealthBars(false);
-		for (index1 = 0; index1 < gPlayerInfoList.Length; ++index1)
+		for (i = 0; i < gPlayerInfoList.Length; ++i)
 		{
-			if ((bool)((UnityEngine.Object)gPlayerInfoList [index1])) {
-				if (!flag) {
-					flag = true;
+			if ((bool)((UnityEngine.Object)gPlayerInfoList [i])) {
+				if (!foundLeader) {
+					foundLeader = true;
 					if (allowGroupMove)
-						StartCoroutine (setEntity (gPlayerInfoList [index1].transform, true));
-					gPlayerInfoList [index1].RemoveAllStatusEffects ();
-					gPlayerInfoList [index1].setHealth (gPlayerInfoList [index1].getHealthMax ());
-					foreach (Renderer componentsInChild in gPlayerInfoList[index1].GetComponentsInChildren(typeof(Renderer)))
+						StartCoroutine (setEntity (gPlayerInfoList [i].transform, true));
+					gPlayerInfoList [i].RemoveAllStatusEffects ();
+					gPlayerInfoList [i].setHealth (gPlayerInfoList [i].getHealthMax ());
+					foreach (Renderer componentsInChild in gPlayerInfoList[i].GetComponentsInChildren(typeof(Renderer)))
 					{
 						renderer = (Renderer)componentsInChild;
 						if (!renderer.enabled && (renderer.gameObject).name != "HealthBar")
 							renderer.enabled = true;
 					}
-					if (index1 == 2)
-						gPlayerInfoList [index1].setCurrentAttackIndex (1);
+					if (i == 2)
+						gPlayerInfoList [i].setCurrentAttackIndex (1);
 					else
-						gPlayerInfoList [index1].setCurrentAttackIndex (0);
+						gPlayerInfoList [i].setCurrentAttackIndex (0);
 				} else {
-					gPlayerInfoList [index1].RemoveAllStatusEffects ();
-					gPlayerInfoList [index1].setHealth (gPlayerInfoList [index1].getHealthMax ());
-					if (index1 == 2)
-						gPlayerInfoList [index1].setCurrentAttackIndex (1);
+					gPlayerInfoList [i].RemoveAllStatusEffects ();
+					gPlayerInfoList [i].setHealth (gPlayerInfoList [i].getHealthMax ());
+					if (i == 2)
+						gPlayerInfoList [i].setCurrentAttackIndex (1);
 					else
-						gPlayerInfoList [index1].setCurrentAttackIndex (0);
+						gPlayerInfoList [i].setCurrentAttackIndex (0);
 					if (allowGroupMove) {
-						foreach (Renderer componentsInChild in gPlayerInfoList[index1].GetComponentsInChildren(typeof(Renderer)))
+						foreach (Renderer componentsInChild in gPlayerInfoList[i].GetComponentsInChildren(typeof(Renderer)))
 						{
 							renderer = (Renderer)componentsInChild;
 							if (renderer.enabled && (renderer.gameObject).name != "HealthBar")
 								renderer.enabled = false;
 						}
-						if ((bool)gPlayerInfoList [index1].myCollider)
+						if ((bool)gPlayerInfoList [i].myCollider)
 						{
-							boxCollider1 = gPlayerInfoList [index1].myCollider.GetComponent (typeof(BoxCollider)) as BoxCollider;
-							if ((bool)boxCollider1)
-								boxCollider1.enabled = false;
+							boxCollider = gPlayerInfoList [i].myCollider.GetComponent (typeof(BoxCollider)) as BoxCollider;
+							if ((bool)boxCollider)
+								boxCollider.enabled = false;
 						}
-						gPlayerInfoList [index1].bEntityHidden = true;
-						tileTransform = gPlayerInfoList [index1].GetTile ();
+						gPlayerInfoList [i].bEntityHidden = true;
+						tileTransform = gPlayerInfoList [i].GetTile ();
 						tileInfo = !(bool)tileTransform ? null : tileTransform.GetComponent (typeof(TileInfo)) as TileInfo;
 						if ((bool)tileInfo) {
 							tileInfo.setEntity (null);
@@ -180,11 +180,11 @@ public partial class DungeonMaster : MonoBehaviour
 		}
         if ((bool)gEscort)
         {
-            EntityInfo component2 = gEscort.GetComponent(typeof(EntityInfo)) as EntityInfo;
-            EscortBehavior component3 = gEscort.GetComponent(typeof(EscortBehavior)) as EscortBehavior;
-            component3.bGroupMove = true;
-            component2.RemoveAllStatusEffects();
-            component2.setHealth(component2.getHealthMax());
+            EntityInfo escortInfo = gEscort.GetComponent(typeof(EntityInfo)) as EntityInfo;
+            EscortBehavior escortBehavior = gEscort.GetComponent(typeof(EscortBehavior)) as EscortBehavior;
+            escortBehavior.bGroupMove = true;
+            escortInfo.RemoveAllStatusEffects();
+            escortInfo.setHealth(escortInfo.getHealthMax());
             if (allowGroupMove)
             {
                 foreach (Renderer componentsInChild in gEscort.GetComponentsInChildren(typeof(Renderer)))
@@ -193,14 +193,14 @@ public partial class DungeonMaster : MonoBehaviour
                     if (renderer.enabled && (renderer.gameObject).name != "HealthBar")
                         renderer.enabled = false;
                 }
-                if ((bool)component2.myCollider)
+                if ((bool)escortInfo.myCollider)
                 {
-                    boxCollider1 = component2.myCollider.GetComponent(typeof(BoxCollider)) as BoxCollider;
-                    if ((bool)boxCollider1)
-                        boxCollider1.enabled = false;
+                    boxCollider = escortInfo.myCollider.GetComponent(typeof(BoxCollider)) as BoxCollider;
+                    if ((bool)boxCollider)
+                        boxCollider.enabled = false;
                 }
-                component2.bEntityHidden = true;
-                tileTransform = component2.GetTile();
+                escortInfo.bEntityHidden = true;
+                tileTransform = escortInfo.GetTile();
                 tileInfo = !(bool)tileTransform ? null : tileTransform.GetComponent(typeof(TileInfo)) as TileInfo;
                 if ((bool)tileInfo)
                 {
