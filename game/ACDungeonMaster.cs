@@ -30,28 +30,28 @@ public class ACDungeonMaster : DungeonMaster
             }
             else
             {
-                bool flag = false;
+                bool escortDied = false;
                 if (deadEntity == gEscort)
                 {
-                    flag = true;
+                    escortDied = true;
                     gEscort = null;
                 }
                 this.myGUI.AddMessage(info.stats.entityName + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 15), Color.red);
-                bool flag2 = true;
+                bool allPlayersDead = true;
                 for (i = 0; i < gPlayerList.length; i += 1)
                 {
                     EntityInfo info3 = (EntityInfo)(gPlayerList[i] as Transform).GetComponent(typeof(EntityInfo));
                     if (info3.getHealth() > 0)
-                        flag2 = false;
+                        allPlayersDead = false;
                 }
-                if (flag2)
+                if (allPlayersDead)
                     this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 85), true);
                 else if (this.bResetOnDeath)
                 {
                     this.bGameOver = true;
                     this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 86), true);
                 }
-                else if (flag)
+                else if (escortDied)
                 {
                     this.bGameOver = true;
                     this.myGUI.RegularNotification(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 87), true);
@@ -105,8 +105,8 @@ public class ACDungeonMaster : DungeonMaster
     {
         PossessedInfo info = (PossessedInfo)(!targetInfo ? null : targetInfo.GetComponent(typeof(PossessedInfo)));
         attackStats stats = sourceInfo.getCurrentAttack();
-        bool flag = ((stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self) ? 1 : 0) != 0;
-        return ((destructable && sourceInfo.IsEnemy) || (!sourceInfo.IsEnemy && destructable && isHealing) || (targetInfo && isHealing && targetInfo.IsEnemy && !info && !flag) || (targetInfo && !isHealing && (sourceInfo.IsEnemy == targetInfo.IsEnemy)) || base.IsSmartSelect(sourceInfo, targetInfo) || hasAttacked) ? false : true;
+        bool damagingAttack = (stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self);
+        return ((destructable && sourceInfo.IsEnemy) || (!sourceInfo.IsEnemy && destructable && isHealing) || (targetInfo && isHealing && targetInfo.IsEnemy && !info && !damagingAttack) || (targetInfo && !isHealing && (sourceInfo.IsEnemy == targetInfo.IsEnemy)) || base.IsSmartSelect(sourceInfo, targetInfo) || hasAttacked) ? false : true;
     }
 
     public override bool TargetValid( EntityInfo sourceInfo, EntityInfo targetInfo, bool aoeDrawCheck)
@@ -117,7 +117,7 @@ public class ACDungeonMaster : DungeonMaster
             return (targetInfo && !targetInfo.IsEnemy);
         PossessedInfo info2 = (PossessedInfo)(!targetInfo ? null : targetInfo.GetComponent(typeof(PossessedInfo)));
         attackStats stats = sourceInfo.getCurrentAttack();
-        bool flag = ((stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self) ? 1 : 0) != 0;
+        bool damagingAttack = (stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self);
         AttackShapes attackShape = sourceInfo.getCurrentAttackShape();
         int num = (int)sourceInfo.getRange().y;
         bool healing = stats.healing;
@@ -132,12 +132,12 @@ public class ACDungeonMaster : DungeonMaster
                 }
             case AttackShapes.AoE:
                 {
-                    result = (((num == 0) && !targetInfo && !sourceInfo.HasAttacked()) || ((num > 0) && targetInfo && !sourceInfo.HasAttacked())) && (!healing || !targetInfo || !targetInfo.IsEnemy || (healing && info2 && flag));
+                    result = (((num == 0) && !targetInfo && !sourceInfo.HasAttacked()) || ((num > 0) && targetInfo && !sourceInfo.HasAttacked())) && (!healing || !targetInfo || !targetInfo.IsEnemy || (healing && info2 && damagingAttack));
                     break;
                 }
             default:
                 {
-                    result = targetInfo && !sourceInfo.HasAttacked() && (!healing || !targetInfo.IsEnemy || (healing && info2 && flag));
+                    result = targetInfo && !sourceInfo.HasAttacked() && (!healing || !targetInfo.IsEnemy || (healing && info2 && damagingAttack));
                     break;
                 }
         }
@@ -174,8 +174,8 @@ public class ACDungeonMaster : DungeonMaster
         if (currentAttack.healing)
         {
             PossessedInfo info5 = (PossessedInfo)(!info ? null : info.GetComponent(typeof(PossessedInfo)));
-            bool flag4 = ((currentAttack.damageMax > 0) && (currentAttack.attackShape != AttackShapes.Self) ? 1 : 0) != 0;
-            if ((!sourceEntity.IsEnemy && ((info && info.IsEnemy && (!info5 || !flag4)) || info2)) || (sourceEntity.IsEnemy && (!info || !info.IsEnemy)))
+            bool damagingAttack = (currentAttack.damageMax > 0) && (currentAttack.attackShape != AttackShapes.Self);
+            if ((!sourceEntity.IsEnemy && ((info && info.IsEnemy && (!info5 || !damagingAttack)) || info2)) || (sourceEntity.IsEnemy && (!info || !info.IsEnemy)))
                 return false;
             if (((targetDistance >= attackRange.x) && (targetDistance <= attackRange.y)) && ((targetDistance == 1) || (base.TestTileAtPosition(targetTilePos, targetTransform, false) != null)))
                 return true;
@@ -209,7 +209,7 @@ public class ACDungeonMaster : DungeonMaster
         TrapInfo info3 =  (TrapInfo)(!this.gOther ? null :  this.gOther.GetComponent(typeof(TrapInfo)));
         PossessedInfo info4 = (PossessedInfo)(!this.gOther ? null : this.gOther.GetComponent(typeof(PossessedInfo)));
         attackStats stats = info.getCurrentAttack();
-        bool flag = ((stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self) ? 1 : 0) != 0;
+        bool damagingAttack = (stats.damageMax > 0) && (stats.attackShape != AttackShapes.Self);
         if (this.bPlayerTurn && info.IsStunned())
         {
             this.PlayErrorSound();
@@ -226,7 +226,7 @@ public class ACDungeonMaster : DungeonMaster
             }
             else
             {
-                if (((info2 && info2.IsEnemy) && info.getCurrentAttack().healing) && (!info4 || !flag))
+                if (((info2 && info2.IsEnemy) && info.getCurrentAttack().healing) && (!info4 || !damagingAttack))
                 {
                     this.PlayErrorSound();
                     this.myGUI.AddMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 91));
