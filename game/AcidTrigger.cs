@@ -26,19 +26,19 @@ public class AcidTrigger : TriggerInfo
 		{
 			int i = 0;
 			AcidTrigger acidTrigger = null;
-			int num = default(int);
+			int occupiedCount = default(int);
 			while (i < this.gObjectiveList.Length)
 			{
 				acidTrigger = (AcidTrigger)this.gObjectiveList[i].GetComponent(typeof(AcidTrigger));
 				if (acidTrigger.gEntity != null)
 				{
-					num++;
+					occupiedCount++;
 				}
 				i++;
 			}
-			if (num != this.gObjectiveList.Length)
+			if (occupiedCount != this.gObjectiveList.Length)
 			{
-				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 75), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 75), " ("), occupiedCount), "/"), this.gObjectiveList.Length), ")"));
 			}
 			else
 			{
@@ -47,11 +47,11 @@ public class AcidTrigger : TriggerInfo
 					acidTrigger = (AcidTrigger)this.gLinkedTriggers[0].GetComponent(typeof(AcidTrigger));
 					if (acidTrigger.bTriggered)
 					{
-						this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 76), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+						this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 76), " ("), occupiedCount), "/"), this.gObjectiveList.Length), ")"));
 						return;
 					}
 				}
-				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 77), " ("), num), "/"), this.gObjectiveList.Length), ")"));
+				this.gDM.myGUI.AddMessage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 77), " ("), occupiedCount), "/"), this.gObjectiveList.Length), ")"));
 				DKEntityInfo dKEntityInfo = null;
 				int i2 = 0;
 				while (i2 < this.gLinkedTriggers.Length)
@@ -94,17 +94,17 @@ public class AcidTrigger : TriggerInfo
 			{
 				dKEntityInfo = (DKEntityInfo)this.gEntity.GetComponent(typeof(DKEntityInfo));
 			}
-			int num = 25;
-			int num2 = 20;
+			int maxDamage = 25;
+			int minDamage = 20;
 			if (dKEntityInfo)
 			{
-				num2 = 10;
-				num = 10;
+				minDamage = 10;
+				maxDamage = 10;
 			}
-			Vector2 vector = entityInfo.ModifyDamage(num2, num, false, true);
-			entityInfo.AddOverheadParticle(vector.x.ToString(), Color.red, true);
-			this.gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 78), entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 79), Color.red, vector, false);
-			entityInfo.TakeDamage((int)vector.x, false);
+			Vector2 damage = entityInfo.ModifyDamage(minDamage, maxDamage, false, true);
+			entityInfo.AddOverheadParticle(damage.x.ToString(), Color.red, true);
+			this.gDM.myGUI.AddHitMessage(DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 78), entityInfo.stats.entityName, DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MESSAGE, 79), Color.red, damage, false);
+			entityInfo.TakeDamage((int)damage.x, false);
 		}
 		return dKEntityInfo;
 	}

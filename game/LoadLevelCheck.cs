@@ -6,14 +6,14 @@ public class LoadLevelCheck : MonoBehaviour
 {
     public virtual void OnEnable()
     {
-        int num = PlayerPrefs.GetInt("SaveLevel");
-        int num2 = 0;
-        if (ES2.Exists("DTSQ_" + num + ".txt")) num2++;
-        else if (ES2.Exists("sequentialSaveAuto.txt")) num2++;
-        else if (ES2.Exists("sequentialSaveEasy.txt")) num2++;
-        else if (ES2.Exists("sequentialSaveUser.txt")) num2++;
-        else if (ES2.Exists("UserEasySave.txt")) num2++;
-        else if (ES2.Exists("AutoEasySave.txt")) num2++;
-        if (num < 0 || num2 <= 0) gameObject.SetActive(false);
+        int saveLevel = PlayerPrefs.GetInt("SaveLevel");
+        int savesFound = 0;
+        if (ES2.Exists("DTSQ_" + saveLevel + ".txt")) savesFound++;
+        else if (ES2.Exists("sequentialSaveAuto.txt")) savesFound++;
+        else if (ES2.Exists("sequentialSaveEasy.txt")) savesFound++;
+        else if (ES2.Exists("sequentialSaveUser.txt")) savesFound++;
+        else if (ES2.Exists("UserEasySave.txt")) savesFound++;
+        else if (ES2.Exists("AutoEasySave.txt")) savesFound++;
+        if (saveLevel < 0 || savesFound <= 0) gameObject.SetActive(false);
     }
 }
