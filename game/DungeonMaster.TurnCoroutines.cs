@@ -210,7 +210,6 @@ PlayPlayerSelectSound(plrInfo) ;
 public virtual IEnumerator EndGroupMove () {
 if(allowGroupMove && gEntity) {
 Debug.LogWarning("EndGroupMove!!!");
-if(!gEntity) yield break;
 int i = 0;
 Component[] renderers = null;
 Transform tile = null;

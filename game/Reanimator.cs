@@ -103,8 +103,10 @@ public class Reanimator : MonoBehaviour
 		}
 	}
 	
-	//returns true if at least one tile in the list is unoccupied
-	private bool HasFreeTile(Transform[] tileList)
+	//=============================================
+	// Returns true if at least one tile in the list is unoccupied
+	//=============================================
+	public virtual bool HasFreeTile(Transform[] tileList)
 	{
 		foreach(Transform tile in tileList)
 		{
