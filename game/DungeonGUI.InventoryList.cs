@@ -64,12 +64,11 @@ public partial class DungeonGUI : MonoBehaviour
 		Array.Sort(sortedInventory, new Comparison<DungeonItem>(CompareWeaponsArmor));
 		Component[] componentsInChildren = guCardInventoryList.transform.GetComponentsInChildren(typeof(Transform), true);
 		int childIndex = 0;
-		Component[] listChildren = componentsInChildren;
-		for (int length = listChildren.Length; childIndex < length; childIndex++)
+		for (int length = componentsInChildren.Length; childIndex < length; childIndex++)
 		{
-			if (listChildren[childIndex].gameObject.name != guCardInventoryList.gameObject.name)
+			if (componentsInChildren[childIndex].gameObject.name != guCardInventoryList.gameObject.name)
 			{
-				UnityEngine.Object.Destroy(listChildren[childIndex].gameObject);
+				UnityEngine.Object.Destroy(componentsInChildren[childIndex].gameObject);
 			}
 		}
 		ItemTypes itemTypes = default(ItemTypes);
