@@ -70,7 +70,7 @@ public class ESEnemySaver : MonoBehaviour
 		{
 			if ((bool)enemyBehavior.gSeenPastList[count])
 			{
-				ES2.Save(enemyBehavior.gSeenPastList[count], RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenPastList"), count));
+				ES2.Save(enemyBehavior.gSeenPastList[count].name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenPastList"), count));
 				continue;
 			}
 			break;
@@ -80,7 +80,7 @@ public class ESEnemySaver : MonoBehaviour
 		{
 			if ((bool)enemyBehavior.gTargetList[count])
 			{
-				ES2.Save(enemyBehavior.gTargetList[count], RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTargetList"), count));
+				ES2.Save(enemyBehavior.gTargetList[count].name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTargetList"), count));
 				continue;
 			}
 			break;
@@ -90,7 +90,7 @@ public class ESEnemySaver : MonoBehaviour
 		{
 			if ((bool)enemyBehavior.gSeenCurrentList[count])
 			{
-				ES2.Save(enemyBehavior.gSeenCurrentList[count], RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentList"), count));
+				ES2.Save(enemyBehavior.gSeenCurrentList[count].name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentList"), count));
 				continue;
 			}
 			break;
@@ -98,16 +98,16 @@ public class ESEnemySaver : MonoBehaviour
 		ES2.Save(count, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentListCount"));
 		if ((bool)enemyBehavior.gTarget)
 		{
-			ES2.Save(enemyBehavior.gTarget, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTarget"));
+			ES2.Save(enemyBehavior.gTarget.name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTarget"));
 		}
 		if ((bool)enemyBehavior.gPrevTarget)
 		{
-			ES2.Save(enemyBehavior.gPrevTarget, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gPrevTarget"));
+			ES2.Save(enemyBehavior.gPrevTarget.name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gPrevTarget"));
 		}
 		ES2.Save(enemyBehavior.bEnemyVisible, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "bEnemyVisible"));
 		if ((bool)enemyBehavior.gTauntTarget)
 		{
-			ES2.Save(enemyBehavior.gTauntTarget, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntTarget"));
+			ES2.Save(enemyBehavior.gTauntTarget.name, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntTarget"));
 		}
 		ES2.Save(enemyBehavior.gTauntDuration, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntDuration"));
 		if ((bool)dkEntityInfo)
@@ -182,7 +182,7 @@ public class ESEnemySaver : MonoBehaviour
 			savedCount = ES2.Load<int>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenPastListCount"));
 			for (index = 0; index < savedCount; index++)
 			{
-				loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenPastList"), index));
+				loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenPastList"), index)));
 				list.Add(loadedTransform);
 			}
 			enemyBehavior.gSeenPastList = (Transform[])list.ToBuiltin(typeof(Transform));
@@ -193,7 +193,7 @@ public class ESEnemySaver : MonoBehaviour
 			savedCount = ES2.Load<int>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTargetListCount"));
 			for (index = 0; index < savedCount; index++)
 			{
-				loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTargetList"), index));
+				loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTargetList"), index)));
 				list.Add(loadedTransform);
 			}
 			enemyBehavior.gTargetList = (Transform[])list.ToBuiltin(typeof(Transform));
@@ -204,19 +204,19 @@ public class ESEnemySaver : MonoBehaviour
 			savedCount = ES2.Load<int>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentListCount"));
 			for (index = 0; index < savedCount; index++)
 			{
-				loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentList"), index));
+				loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gSeenCurrentList"), index)));
 				list.Add(loadedTransform);
 			}
 			enemyBehavior.gSeenCurrentList = (Transform[])list.ToBuiltin(typeof(Transform));
 		}
 		if (ES2.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTarget")))
 		{
-			loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTarget"));
+			loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTarget")));
 			enemyBehavior.gTarget = loadedTransform;
 		}
 		if (ES2.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gPrevTarget")))
 		{
-			loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gPrevTarget"));
+			loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gPrevTarget")));
 			enemyBehavior.gPrevTarget = loadedTransform;
 		}
 		if (ES2.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "bEnemyVisible")))
@@ -225,7 +225,7 @@ public class ESEnemySaver : MonoBehaviour
 		}
 		if (ES2.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntTarget")))
 		{
-			loadedTransform = ES2.Load<Transform>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntTarget"));
+			loadedTransform = FindTarget(ES2.Load<string>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntTarget")));
 			enemyBehavior.gTauntTarget = loadedTransform;
 		}
 		if (ES2.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gTauntDuration")))
@@ -238,6 +238,11 @@ public class ESEnemySaver : MonoBehaviour
 			dkEntityInfo.gAcidCount = ES2.Load<int>(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, "?tag=Entity"), objectName), "gAcidCount"));
 		}
 		return true;
+	}
+	public virtual Transform FindTarget(string targetName)
+	{
+		GameObject target = GameObject.Find(targetName);
+		return (bool)target ? target.transform : null;
 	}
 	public virtual void Main()
 	{

@@ -79,7 +79,7 @@ public class ESEscortSaver : MonoBehaviour
 
 		if(escortBehavior.gPrevTarget)
 		{
-			ES2.Save(escortBehavior.gPrevTarget, fileName + "?tag=Entity" + objectName + "gPrevTarget");
+			ES2.Save(escortBehavior.gPrevTarget.name, fileName + "?tag=Entity" + objectName + "gPrevTarget");
 		}
 
 		ES2.Save(escortBehavior.bGroupMove, fileName + "?tag=Entity" + objectName + "bGroupMove");
@@ -120,12 +120,19 @@ public class ESEscortSaver : MonoBehaviour
 
 		if (ES2.Exists(fileName + "?tag=Entity" + objectName + "gPrevTarget"))
 		{
-			Transform tempTraans = ES2.Load<Transform>(fileName + "?tag=Entity" + objectName + "gPrevTarget");
+			Transform tempTraans = FindTarget(ES2.Load<string>(fileName + "?tag=Entity" + objectName + "gPrevTarget"));
 			escortBehavior.gPrevTarget = tempTraans;
 		}
 
 		//Load Group Move Value
 		escortBehavior.bGroupMove = ES2.Load<bool>(fileName + "?tag=Entity" + objectName + "bGroupMove");
 
+	}
+
+	//Find the saved target by its name
+	public virtual Transform FindTarget(string targetName)
+	{
+		GameObject target = GameObject.Find(targetName);
+		return target ? target.transform : null;
 	}
 }

@@ -77,7 +77,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			{
 				if (enemyBehavior.gSeenPastList[i])
 				{
-					ES2.Save<UnityEngine.Transform>(enemyBehavior.gSeenPastList[i], filepath + "?tag=Reanimator" + objectName + "gSeenPastList" + i);
+					ES2.Save<string>(enemyBehavior.gSeenPastList[i].name, filepath + "?tag=Reanimator" + objectName + "gSeenPastList" + i);
 				}
 				else
 				{
@@ -92,7 +92,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			{
 				if (enemyBehavior.gTargetList[i])
 				{
-					ES2.Save<UnityEngine.Transform>(enemyBehavior.gTargetList[i], filepath + "?tag=Reanimator" + objectName + "gTargetList" + i);
+					ES2.Save<string>(enemyBehavior.gTargetList[i].name, filepath + "?tag=Reanimator" + objectName + "gTargetList" + i);
 				}
 				else
 				{
@@ -107,7 +107,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			{
 				if (enemyBehavior.gSeenCurrentList[i])
 				{
-					ES2.Save<UnityEngine.Transform>(enemyBehavior.gSeenCurrentList[i], filepath + "?tag=Reanimator" + objectName + "gSeenCurrentList" + i);
+					ES2.Save<string>(enemyBehavior.gSeenCurrentList[i].name, filepath + "?tag=Reanimator" + objectName + "gSeenCurrentList" + i);
 				}
 				else
 				{
@@ -118,16 +118,16 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 		}
 		if (enemyBehavior.gTarget)
 		{
-			ES2.Save<UnityEngine.Transform>(enemyBehavior.gTarget, filepath + "?tag=Reanimator" + objectName + "gTarget");
+			ES2.Save<string>(enemyBehavior.gTarget.name, filepath + "?tag=Reanimator" + objectName + "gTarget");
 		}
 		if (enemyBehavior.gPrevTarget)
 		{
-			ES2.Save<UnityEngine.Transform>(enemyBehavior.gPrevTarget, filepath + "?tag=Reanimator" + objectName + "gPrevTarget");
+			ES2.Save<string>(enemyBehavior.gPrevTarget.name, filepath + "?tag=Reanimator" + objectName + "gPrevTarget");
 		}
 		ES2.Save<bool>(enemyBehavior.bEnemyVisible, filepath + "?tag=Reanimator" + objectName + "bEnemyVisible");
 		if (enemyBehavior.gTauntTarget)
 		{
-			ES2.Save<UnityEngine.Transform>(enemyBehavior.gTauntTarget, filepath + "?tag=Reanimator" + objectName + "gTauntTarget");
+			ES2.Save<string>(enemyBehavior.gTauntTarget.name, filepath + "?tag=Reanimator" + objectName + "gTauntTarget");
 		}
 		ES2.Save<int>(enemyBehavior.gTauntDuration, filepath + "?tag=Reanimator" + objectName + "gTauntDuration");
 	}
@@ -202,7 +202,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			count = ES2.Load<int>(filepath + "?tag=Reanimator" + objectName + "gSeenPastListCount");
 			for (int i = (int)0; i < count; i++)
 			{
-				transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gSeenPastList" + i);
+				transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gSeenPastList" + i));
 				array.Add(transformLoad);
 			}
 			enemyBehavior.gSeenPastList = (UnityEngine.Transform[])array.ToBuiltin(typeof(UnityEngine.Transform));
@@ -213,7 +213,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			count = ES2.Load<int>(filepath + "?tag=Reanimator" + objectName + "gTargetListCount");
 			for (int i = (int)0; i < count; i++)
 			{
-				transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gTargetList" + i);
+				transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gTargetList" + i));
 				array.Add(transformLoad);
 			}
 			enemyBehavior.gTargetList = (UnityEngine.Transform[])array.ToBuiltin(typeof(UnityEngine.Transform));
@@ -224,19 +224,19 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			count = ES2.Load<int>(filepath + "?tag=Reanimator" + objectName + "gSeenCurrentListCount");
 			for (int i = (int)0; i < count; i++)
 			{
-				transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gSeenCurrentList" + i);
+				transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gSeenCurrentList" + i));
 				array.Add(transformLoad);
 			}
 			enemyBehavior.gSeenCurrentList = (UnityEngine.Transform[])array.ToBuiltin(typeof(UnityEngine.Transform));
 		}
 		if (ES2.Exists(filepath + "?tag=Reanimator" + objectName + "gTarget"))
 		{
-			transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gTarget");
+			transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gTarget"));
 			enemyBehavior.gTarget = transformLoad;
 		}
 		if (ES2.Exists(filepath + "?tag=Reanimator" + objectName + "gPrevTarget"))
 		{
-			transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gPrevTarget");
+			transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gPrevTarget"));
 			enemyBehavior.gPrevTarget = transformLoad;
 		}
 		if (ES2.Exists(filepath + "?tag=Reanimator" + objectName + "bEnemyVisible"))
@@ -245,7 +245,7 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 		}
 		if (ES2.Exists(filepath + "?tag=Reanimator" + objectName + "gTauntTarget"))
 		{
-			transformLoad = ES2.Load<UnityEngine.Transform>(filepath + "?tag=Reanimator" + objectName + "gTauntTarget");
+			transformLoad = FindTarget(ES2.Load<string>(filepath + "?tag=Reanimator" + objectName + "gTauntTarget"));
 			enemyBehavior.gTauntTarget = transformLoad;
 		}
 		if (ES2.Exists(filepath + "?tag=Reanimator" + objectName + "gTauntDuration"))
@@ -253,6 +253,12 @@ public class ESReanimatorEnemySaver : UnityEngine.MonoBehaviour
 			enemyBehavior.gTauntDuration = ES2.Load<int>(filepath + "?tag=Reanimator" + objectName + "gTauntDuration");
 		}
 		return true;
+	}
+	
+	public virtual UnityEngine.Transform FindTarget(string targetName)
+	{
+		UnityEngine.GameObject target = UnityEngine.GameObject.Find(targetName);
+		return target ? target.transform : (UnityEngine.Transform)null;
 	}
 	
 	public virtual void Main()

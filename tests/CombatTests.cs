@@ -516,6 +516,14 @@ public class CombatTests : GameTest
 		Assert.Equal(Scenes.Cell(3, 1), escort.transform.position);		// up to hero B at (2, 1), the closest
 		Assert.Equal(level.tiles[3, 1].transform, escort.GetTile());
 		Assert.True(dm.bPlayerTurn);		// the enemies' turn came after, and the party's again
+
+		EscortBehavior follower = escort.GetComponent<EscortBehavior>();	// its saved last target loads back as that hero
+		follower.gPrevTarget = level.heroes[1].transform;
+		ESEscortSaver saver = Host.Add<ESEscortSaver>(escort.gameObject);
+		saver.EasySave(new SaveMessage(2, Scenes.Level));
+		follower.gPrevTarget = null;
+		saver.EasyLoad(new SaveMessage(2, Scenes.Level));
+		Assert.Same(level.heroes[1].transform, follower.gPrevTarget);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

@@ -171,6 +171,20 @@ public class SaveTests : GameTest
 		level.dungeonObject.SendMessage("EasyLoad", start);
 		Assert.False(trigger.bTriggered);
 		Assert.Equal(0, level.dm.statDamageDealt);
+
+		EnemyBehavior ghoul = level.saves.enemyObjects[1].GetComponent<EnemyBehavior>();	// an enemy's targets load back as the heroes themselves
+		foreach (System.Type saverType in new[] { typeof(ESEnemySaver), typeof(ESReanimatorEnemySaver) })
+		{
+			ghoul.gTarget = level.heroes[1].transform;
+			ghoul.gSeenCurrentList = new[] { level.heroes[0].transform };
+			Component saver = Host.Add(ghoul.gameObject, saverType);
+			saver.SendMessage("EasySave", user);
+			ghoul.gTarget = null;
+			ghoul.gSeenCurrentList = new Transform[0];
+			saver.SendMessage("EasyLoad", user);
+			Assert.Same(level.heroes[1].transform, ghoul.gTarget);
+			Assert.Equal(new[] { level.heroes[0].transform }, ghoul.gSeenCurrentList);
+		}
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
