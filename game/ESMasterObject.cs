@@ -1040,6 +1040,6 @@ public class ESMasterObject : MonoBehaviour {
 		for(i = 0; i < enemyObjects.Length; i++)
 			if(name == enemyObjects[i].name)
 				return enemyObjects[i];
-		return null;
+		return GameObject.Find(name);
 	}
 }

@@ -524,6 +524,12 @@ public class CombatTests : GameTest
 		follower.gPrevTarget = null;
 		saver.EasyLoad(new SaveMessage(2, Scenes.Level));
 		Assert.Same(level.heroes[1].transform, follower.gPrevTarget);
+		EnemyBehavior skeleton = level.enemy.GetComponent<EnemyBehavior>();	// an enemy's aim at the escort outlasts the level's save and load
+		skeleton.gTarget = escort.transform;
+		level.saves.SaveGame(2);
+		skeleton.gTarget = null;
+		Assert.True(level.saves.LoadGame(2));
+		Assert.Same(escort.transform, skeleton.gTarget);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
