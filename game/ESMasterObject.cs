@@ -590,7 +590,7 @@ public class ESMasterObject : MonoBehaviour {
 		aDungeonInventory.gGoldAmount = amount;
 		writer.Write(amount, "GoldAmount");
 		
-		writer.Save(false);
+		writer.Save(true);
 		writer.Dispose();
 		Debug.Log("Save and Apply Gold Closed...");
 		

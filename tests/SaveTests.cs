@@ -224,6 +224,11 @@ public class SaveTests : GameTest
 			saves.LoadInventoryAndGold(slot);
 			Assert.Equal(new[] { 1, 2 + slot }, inventory.gInventoryIDList);
 		}
+		saves.SaveAndApplyGold(90);		// a new gold amount leaves the lists be
+		inventory.gInventoryIDList = new int[0];
+		Assert.True(saves.LoadInventoryAndGold(2));
+		Assert.Equal(new[] { 1, 4 }, inventory.gInventoryIDList);
+		Assert.Equal(90, inventory.gGoldAmount);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
