@@ -441,7 +441,7 @@ public class EntityInfo : DynamicInfo {
 				curHealth = (int)(curHealth + statusInfo.y);
 				} else if (statusType == statusEffects.STUN) {
 				SetStunned(true);
-				gStunEmitter.emit = true;
+				if ((bool)(UnityEngine.Object)gStunEmitter) gStunEmitter.emit = true;
 				} else if (statusType == statusEffects.DEFEND) {
 				int defendBonus = 3;
 				effect.minDamage = defendBonus;
@@ -764,7 +764,7 @@ public class EntityInfo : DynamicInfo {
 				if (statusType == statusEffects.STUN) stunCount++;
 			}
 			if (stunCount == 1) {
-				gStunEmitter.emit = false;
+				if ((bool)(UnityEngine.Object)gStunEmitter) gStunEmitter.emit = false;
 				bStunned = false;
 				bHasAttacked = false;
 				curMovement = stats.movement + GetCurrentFlaskEffect(4) - this.GetEffectOfType(statusEffects.ICE);

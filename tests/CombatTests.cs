@@ -903,6 +903,11 @@ public class CombatTests : GameTest
 		Assert.False(hero.IsStunned());
 		Assert.Equal(5 - 2, hero.getMovement());
 		Assert.False(hud.guStunnedStatus.activeSelf);
+
+		EntityInfo bare = AddUnit(level, "Bare", 4, 4, true, u => UnityEngine.Object.DestroyImmediate(u.transform.Find("Stun Emitter").gameObject));
+		bare.AddStatusEffect(Status(statusEffects.STUN, 2, 0, 2), hero);	// a unit without the stun's sparks is stunned all the same
+		Assert.True(bare.IsStunned());
+		Assert.Contains((int)statusEffects.STUN, bare.gStatusType);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
