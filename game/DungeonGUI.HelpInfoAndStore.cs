@@ -181,11 +181,11 @@ public partial class DungeonGUI : MonoBehaviour
 
         if ((bool)entityInfo && entityInfo.IsEnemy)
         {
-            string text = new Color(224f / 255f, 169f / 255f, 34f / 255f) + entityInfo.stats.entityName + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 3) + " " + Color.white + entityInfo.stats.strength + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 6) + " " + Color.white + entityInfo.stats.defense + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 185) + " " + Color.white + entityInfo.stats.movement + "\n";
-            text = text + Color.red + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 164) + ": " + Color.white + entityInfo.curHealth + "\\" + entityInfo.stats.healthMax + "\n";
+            string text = "<color=#" + RGBToHex(new Color(224f / 255f, 169f / 255f, 34f / 255f)) + ">" + entityInfo.stats.entityName + "</color>\n";
+            text = text + "<color=#" + RGBToHex(Color.red) + ">" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 3) + " </color><color=#" + RGBToHex(Color.white) + ">" + entityInfo.stats.strength + "</color>\n";
+            text = text + "<color=#" + RGBToHex(Color.red) + ">" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 6) + " </color><color=#" + RGBToHex(Color.white) + ">" + entityInfo.stats.defense + "</color>\n";
+            text = text + "<color=#" + RGBToHex(Color.red) + ">" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 185) + " </color><color=#" + RGBToHex(Color.white) + ">" + entityInfo.stats.movement + "</color>\n";
+            text = text + "<color=#" + RGBToHex(Color.red) + ">" + DMLocalization.instance.GetLocalizationText(DMLocalization.TABLE.MENU, 164) + ": </color><color=#" + RGBToHex(Color.white) + ">" + entityInfo.curHealth + "\\" + entityInfo.stats.healthMax + "</color>\n";
             AdjustableNotification(true, new Vector2(0, 0), new Vector2(300, 250), text, null);
         }
     }
