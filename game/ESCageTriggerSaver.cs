@@ -68,7 +68,7 @@ public class ESCageTriggerSaver : UnityEngine.MonoBehaviour
 		}
 		if (cageTrigger.gEntity != null)
 		{
-			ES2.Save(cageTrigger.gEntity, text + "?tag=CageTrigger" + objectName + "gEntity") ;
+			ES2.Save(cageTrigger.gEntity.name, text + "?tag=CageTrigger" + objectName + "gEntity") ;
 		}
 	}
 
@@ -132,8 +132,8 @@ public class ESCageTriggerSaver : UnityEngine.MonoBehaviour
 		}
 		if (ES2.Exists(text + "?tag=CageTrigger" + objectName + "gEntity"))
 		{
-			var transform = ES2.Load<UnityEngine.Transform>(text + "?tag=CageTrigger" + objectName + "gEntity") ;
-			cageTrigger.gEntity = transform ;
+			var entity = UnityEngine.GameObject.Find(ES2.Load<string>(text + "?tag=CageTrigger" + objectName + "gEntity")) ;
+			cageTrigger.gEntity = entity ? entity.transform : null ;
 		}
 		return true ;
 	}

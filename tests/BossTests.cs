@@ -378,6 +378,12 @@ public class BossTests : GameTest
 		EntityInfo ghost = ac.gAegonGhost.GetComponent<EntityInfo>();
 		Step(level, 7, 5, level.heroes[0]);		// one plate of two
 		Assert.False(cage.bCageActive);
+		CageTrigger plate = cage.gTileList[0].triggerList[0];	// a saved plate loads back the hero on it
+		ESCageTriggerSaver saver = Host.Add<ESCageTriggerSaver>(plate.gameObject);
+		saver.EasySave(new SaveMessage(2, Application.loadedLevel));
+		plate.gEntity = null;
+		saver.EasyLoad(new SaveMessage(2, Application.loadedLevel));
+		Assert.Same(level.heroes[0].transform, plate.gEntity);
 		Step(level, 7, 7, level.heroes[1]);		// both, with the possessed inside and the rim free
 
 		Assert.True(cage.bCageActive);
